@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty asset whose identity alone is used as a lookup key.
+/// </summary>
+public class EffectTag : ScriptableObject
+{
+};

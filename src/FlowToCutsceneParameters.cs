@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class FlowToCutsceneParameters : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

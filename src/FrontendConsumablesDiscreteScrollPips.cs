@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FrontendConsumablesDiscreteScrollPips : FrontendDiscreteScrollPips
+{
+    protected override void OnStart()
+    {
+        FrontendConsumablesMediator.GetFromCustomisationCentral().Register(this);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UILabel))]
+[AddComponentMenu("Frontend/Weapons Purchase Label")]
+public class FrontendWeaponsPurchaseLabel : MonoBehaviour
+{
+}

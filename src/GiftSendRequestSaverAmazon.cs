@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class GiftSendRequestSaverAmazon : ProgressSaver
+{
+    private string friendID;
+
+    /// <summary>
+    /// Must be called before SaveProgress, because the friend id is captured when the poster is
+    /// built.
+    /// </summary>
+    public void SetCurrentFriendID(string inFriendID)
+    {
+        friendID = inFriendID;
+    }
+
+    public override void SaveProgress(ProgressAuthenticatorInterface authenticator, SocialUserIdentifier localPlayer)
+    {
+        CurrentAuthenticator = authenticator;
+        saver = new PostGiftSendRequestToAmazonUsingURL(playerStoreURL, friendID);
+        saver.SendProgress(authenticator, localPlayer);
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Condition true when the pistol is not owned and either price is affordable.
+/// </summary>
+public class IGMCanBuyPistol : IGMCondition
+{
+	public IGMCanBuyPistol()
+	{
+	}
+
+	public override void OnFloorComplete()
+	{
+		Boolean result = false;
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		if (!player.IsWeaponOwned("Pistol"))
+		{
+			CustomisationMgr.WeaponType weapon;
+			if (CustomisationMgr.GetFromCustomisationCentral().FindWeaponType("Pistol", out weapon))
+			{
+				// A negative price marks that currency as unavailable for the item.
+				result = ((weapon.goldPrice >= 0) && (weapon.goldPrice <= player.GetCurrentGold())) || ((weapon.coinPrice >= 0) && (weapon.coinPrice <= player.GetCurrentCoins()));
+			}
+		}
+		BaseDoFloorUpdate(result);
+	}
+}

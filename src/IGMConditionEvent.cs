@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class IGMConditionEvent : ScriptableObject
+{
+	public abstract bool Evaluate(GameObject owner);
+}

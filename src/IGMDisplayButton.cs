@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class IGMDisplayButton : MonoBehaviour
+{
+	public GameObject igmFsmObject;
+	public FrontendDelayTriggerIgnoreTimescale delay;
+	
+	private PlayMakerFSM[] fsms;
+
+	void Start ()
+	{
+		delay.Reset();
+	}
+
+	void OnClick ()
+	{
+		delay.Set();
+	}
+
+	void Update ()
+	{
+		if (delay.IsTriggered())
+		{
+			Trigger();
+			delay.Reset();
+		}
+	}
+
+	private void Trigger ()
+	{
+		if (igmFsmObject != null)
+		{
+			fsms = igmFsmObject.GetComponents<PlayMakerFSM>();
+			foreach (PlayMakerFSM fsm in fsms)
+			{
+				fsm.Fsm.Event("DoAction");
+			}
+		}
+		else
+		{
+			NTExtensions.LogWarningTime( gameObject + " has an empty IGM FSM reference on it." );
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Reports enable and disable to the manager. The manager uses this to know a message box is open
+/// and to hold chain actions back.
+/// </summary>
+public class IGMPanel : MonoBehaviour
+{
+    //*****************
+    //***
+    //***		Public Variables
+    //***
+    //*****************
+	
+	public enum ButtonsType
+	{
+		YesNoChoice,
+		OnlyOK,
+	}
+
+    public ButtonsType panelType = ButtonsType.OnlyOK;
+
+    void OnEnable()
+    {
+		IGMManager bob = IGMManager.GetFromInGameMessaging();
+		if (bob != null)
+		{
+			IGMManager.GetFromInGameMessaging().OnIGMPanelEnable();
+		}
+	}
+	
+    void OnDisable()
+    {
+		IGMManager bob = IGMManager.GetFromInGameMessaging();
+		if (bob != null)
+		{
+			IGMManager.GetFromInGameMessaging().OnIGMPanelDisable();
+		}
+	}
+}

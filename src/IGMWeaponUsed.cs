@@ -1,0 +1,35 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Condition true after a floor where the weapon was used.
+/// </summary>
+public class IGMWeaponUsed : IGMCondition
+{
+	public IGMWeaponUsed()
+	{
+	}
+
+
+	//Combines test for Floor
+	private Boolean DoMyTest()
+	{
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+
+		//EndGame Screens don't have a player, so we need this precaution for the floor complete screen.
+		//Good thing equipped weapon is always Blank in the EndScreens so we can just return false
+		//for those cases.
+
+		if (player != null)
+		{
+			Boolean result = (player.WasWeaponUsed());
+			return result;
+		}
+		return false;
+	}
+
+	public override void OnFloorComplete()
+	{
+		BaseDoFloorUpdate(DoMyTest());
+	}
+}
