@@ -16,5 +16,10 @@ public enum CurrencyType
 	/// <summary>
 	/// Real money.
 	/// </summary>
-	Real = 2
+	Real = 2,
+
+	/// <summary>
+	/// No currency.
+	/// </summary>
+	None = 3
 }

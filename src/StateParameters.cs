@@ -63,9 +63,9 @@ public class StateParameters : ScriptableObject, State, StateConstructionInterfa
 		{
 			if(param.IsValid(context, evt))
 			{
-				ActionInterface<GameObjectContextInterface> action = param.Action as ActionInterface<GameObjectContextInterface>;
+				ActionInterface<GameObject> action = param.Action as ActionInterface<GameObject>;
 				// Every matching action is scheduled with delay 0, not only the first.
-				actionControl.ScheduleAction<GameObjectContextInterface>(0, action, context as GameObjectContextInterface);					
+				actionControl.ScheduleAction<GameObject>(0, action, go);					
 			}
 		}
 	}
