@@ -101,9 +101,4 @@ public class GameplayEvent
 		this.additionalInfo = additionalInfo;
 		this.additionalValue = additionalValue;
 	}
-
-	public override string ToString()
-	{
-		return "GameplayEvent(" + type + ", " + (additionalInfo ?? "null") + ", " + additionalValue + ")";
-	}
 }

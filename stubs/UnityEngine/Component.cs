@@ -98,6 +98,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Cloner.InitSerialized(so);
 			Host.SendAwakeAndEnable(so);
 			return so;
 		}

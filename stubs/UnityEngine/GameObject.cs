@@ -74,6 +74,7 @@ namespace UnityEngine
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.InitSerialized(c);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			if (activeInHierarchy) Host.ActivateComponent(c);

@@ -129,6 +129,23 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>Unity's serializer never leaves a serialized field of a [Serializable] class, an array or a
+		/// List null on a component or asset: new ones get empty values.</summary>
+		internal static void InitSerialized(object o)
+		{
+			foreach (FieldInfo f in Fields(o.GetType(), typeof(Behaviour)))
+			{
+				if (!Serialized(f) || f.GetValue(o) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(o, "");
+				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+				else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+					&& !t.IsAbstract && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					f.SetValue(o, Activator.CreateInstance(t, true));
+			}
+		}
+
 		static bool Serialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
