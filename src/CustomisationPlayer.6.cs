@@ -4,7 +4,7 @@ using LitJson;
 /// <summary>
 /// Ordered from the state before any prompt to the state after the player has left a review.
 /// </summary>
-public class CustomisationPlayer : MonoBehaviour
+public partial class CustomisationPlayer : MonoBehaviour
 {
     public enum RateMyAppStatus
     {
