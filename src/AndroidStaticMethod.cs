@@ -40,7 +40,7 @@ public class AndroidStaticMethod : MonoBehaviour {
 		jo.Call(MethodName, id);
 	}
 
-	public static void AndroidGoldCoinMethod(string MethodName,int id,int firstpur)
+	public static void AndroidGoldCoinMethod(string MethodName,int id,int firstpur = 0)
 	{
 		object[] values = new object[2];
 		values [0] = id;

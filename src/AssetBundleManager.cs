@@ -136,7 +136,7 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager>
     /// <summary>
     /// Removing the entry lets a later DownloadBundle fetch the bundle again.
     /// </summary>
-    public void UnloadBundle(string url, int version, bool unloadAllObjects)
+    public void UnloadBundle(string url, int version, bool unloadAllLoadedObjects)
     {
         string key = GetKey(url, version);
         AssetBundleData data;
@@ -144,7 +144,7 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager>
         {
             if (data.Bundle != null)
             {
-                data.Bundle.Unload(unloadAllObjects);
+                data.Bundle.Unload(unloadAllLoadedObjects);
             }
 
             data.ClearData();

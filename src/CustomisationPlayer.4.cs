@@ -194,8 +194,8 @@ public partial class CustomisationPlayer : MonoBehaviour
                 case "TemporaryBuff":
                     {
                         TemporaryUpgrade newRecord = new TemporaryUpgrade();
-                        // Any limit value other than "Floors" is treated as Battles.
-                        newRecord.howLimited = tokens[i + 1] == "Floors" ? TemporaryUpgrade.LimitedBy.Floors : TemporaryUpgrade.LimitedBy.Battles;
+                        // Any limit value other than "Floors" is treated as Waves.
+                        newRecord.howLimited = tokens[i + 1] == "Floors" ? TemporaryUpgrade.LimitedBy.Floors : TemporaryUpgrade.LimitedBy.Waves;
                         newRecord.numOfLimit = int.Parse(tokens[i + 2]);
                         newRecord.originalLimit = int.Parse(tokens[i + 3]);
                         // The cast yields null for an upgrade that is not a BaseUpgrade, and such

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using AnalyticsAttributes.EnemyTypeHit;
+using static AnalyticsAttributes.EnemyTypeHit;
 
 /// <summary>
 /// Tuning for how an enemy reacts to incoming strikes.

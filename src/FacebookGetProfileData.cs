@@ -53,7 +53,7 @@ public class FacebookGetProfileData : SocialMediaBaseJob, ISocialMediaJob
         NTExtensions.LogTime(String.Format("NT: FB get profile data result: {0}", result.Text));
 
         // Non-object JSON becomes null through the "as" cast, and the callback still runs.
-        if (CurrentOnCompletedEvent != null) { CurrentOnCompletedEvent(MiniJSON.Deserialize(result.Text) as IDictionary); }
+        if (CurrentOnCompletedEvent != null) { CurrentOnCompletedEvent(Facebook.MiniJSON.Json.Deserialize(result.Text) as IDictionary); }
         OnSuccess();
     }
 

@@ -57,6 +57,14 @@ public class FlowRunner
         StartFlow(CurrentFlowIndex);
     }
 
+    public void Start(int flowIndex)
+    {
+        CurrentFlowIndex = flowIndex;
+        StartFlow(CurrentFlowIndex);
+    }
+
+    public int FlowCount { get { return LevelFlows.Count; } }
+
     protected FlowResult StartFlow(int flowIndex)
     {
         if (LevelFlows == null)

@@ -207,6 +207,14 @@ public static class NTExtensions
 		}
 	}
 
+	public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+	{
+		foreach (T item in items)
+		{
+			action(item);
+		}
+	}
+
 	public static void ForEachComponent<T>(this Component component, Action<T> action) where T : class
 	{
 		component.gameObject.ForEachComponent<T>(action);

@@ -24,7 +24,7 @@ public class ProgressionRetrieverFromWWW : IPlayerProgressionRetriever
         timeElapsed += deltaTime;
     	if(!string.IsNullOrEmpty(www.error))
 	    {
-            return www.error.StartsWith("403") ? ProgressRetrieveStatus.NotAuthenticated : ProgressRetrieveStatus.RetrieveFailed;
+            return www.error.StartsWith("403") ? ProgressRetrieveStatus.RetrieveNotAuthenticated : ProgressRetrieveStatus.RetrieveFailed;
         }
     	if(www.isDone)
 	    {

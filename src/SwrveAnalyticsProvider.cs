@@ -146,6 +146,13 @@ public partial class SwrveAnalyticsProvider : IDisposable, IAnalyticsSolutionPro
 		SubmitEvent(AnalyticsSubmitter.StatTier.TierTwo, input);
 	}
 
+	public void SubmitEvent(AnalyticsSubmitter.StatTier tier, params string[] input)
+	{
+		if (tier != AnalyticsSubmitter.StatTier.TierOne) { return; }
+
+		SwrveComponent.SDK.NamedEvent(String.Join(".", input), new Dictionary<string, string>());
+	}
+
 	public void SubmitEvent(IAnalyticsEvent analyticsEvent)
 	{
 		// Only tier one events reach the service; every other tier is dropped here.

@@ -69,6 +69,6 @@ public class TargetWithinRadius : TargetSelector
     
     public GameObject PrimaryTarget(Facing AttackDirection)
     {
-        return Targets(AttackDirection).Min((go) => Mathf.Abs(this.center.position.x - go.transform.position.x));
+        return Targets(AttackDirection).OrderBy((go) => Mathf.Abs(this.center.position.x - go.transform.position.x)).FirstOrDefault();
     }
 }

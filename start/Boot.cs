@@ -17,5 +17,18 @@ public static class Boot
 		input.AddComponent<TapDetector>();
 		input.AddComponent<HoldDetector>();
 		Object.DontDestroyOnLoad(input);
+
+		// Analytics: the submitter keeps itself across loads and starts the session on its first frame.
+		AnalyticsSubmitter analytics = AnalyticsSubmitter.Instance;
+
+		// Facebook: the login history, and the friend tracker with its Facebook loaders.
+		GameObject facebookState = new GameObject("FacebookState");
+		facebookState.AddComponent<PlayerFacebookStateContainer>();
+		Object.DontDestroyOnLoad(facebookState);
+		GameObject friends = new GameObject("FriendTrackerProxy");
+		FriendTrackerProxy tracker = friends.AddComponent<FriendTrackerProxy>();
+		tracker.friendLoaderFactory = ScriptableObject.CreateInstance<FriendLoaderFacebookFactory>();
+		tracker.avatarLoaderFactory = ScriptableObject.CreateInstance<FriendAvatarLoaderFacebookFactory>();
+		Object.DontDestroyOnLoad(friends);
 	}
 }

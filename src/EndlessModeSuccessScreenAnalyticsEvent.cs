@@ -1,0 +1,4 @@
+public class EndlessModeSuccessScreenAnalyticsEvent : AnalyticsEvent
+{
+	public EndlessModeSuccessScreenAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("Endless.Success_Screen", attributes) { }
+}

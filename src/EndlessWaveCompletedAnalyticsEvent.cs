@@ -1,0 +1,4 @@
+public class EndlessWaveCompletedAnalyticsEvent : AnalyticsEvent
+{
+	public EndlessWaveCompletedAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("Endless.Wave_Completed", attributes) { }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Frontend hook for analytics events; PauseEventType names the pause events that
+/// AnalyticsSubmitter.TriggerPauseEvent sends.
+/// </summary>
+public class FrontendSendAnalyticsEvent : MonoBehaviour
+{
+	public enum PauseEventType { StartPause }
+}

@@ -1,0 +1,4 @@
+public class IAPAnalyticsEvent : AnalyticsEvent
+{
+	public IAPAnalyticsEvent(string name, params IAnalyticsEventAttribute[] attributes) : base(name, attributes) { }
+}

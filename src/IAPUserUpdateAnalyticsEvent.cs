@@ -1,0 +1,4 @@
+public class IAPUserUpdateAnalyticsEvent : UserUpdateAnalyticsEvent
+{
+	public IAPUserUpdateAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base(attributes) { }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Does nothing and never completes; stands in where no flow runs.
+/// </summary>
+public class LevelFlowStub : LevelFlow
+{
+}

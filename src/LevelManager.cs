@@ -1,0 +1,556 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Runs the game's levels: which district/tower/floor is played (and endless mode), loading its
+/// scene, running its flows in order, the level clock, pause, revives, the level's analytics, and
+/// the end-of-level events that the rest of the game listens to.
+/// </summary>
+public class LevelManager : SingletonBehaviour<LevelManager>
+{
+	public GameParameters gameParams;
+
+	public Action LevelCleared;
+	public Action LevelFail;
+	public Action LevelQuit;
+	public Action LevelExit;
+	public Action WaveCompleted;
+	public Action LevelRestarting;
+	public event Action OnSectionEnded;
+	/// <summary>District, tower and floor of the level just set.</summary>
+	public Action<int, int, int> LevelChanged;
+
+	public string MainMenuScene = "MainMenu";
+	public string MapScene = "MapScreen";
+	public float ReviveTimeBonus = 30f;
+
+	public LevelAnalytics Analytics = new LevelAnalytics();
+	public Mode CurrentGameMode = Mode.Arcade;
+	public LevelFlowFactory FlowFactory = new LevelFlowFactory();
+	public int NumRevivesApplied { get; private set; }
+	public bool IsLevelRunning { get; private set; }
+
+	private LevelTimeComponent levelTime;
+	private CurrentLevelDataContainer current;
+	private HistoricalLevelDataContainer history = new HistoricalLevelDataContainer();
+	private LevelParameters levelParameters;
+	private FlowRunner runner;
+	private Action mainMenuLoaded;
+
+	public LevelTimeComponent LevelTime
+	{
+		get
+		{
+			if (levelTime == null)
+			{
+				levelTime = gameObject.GetComponent<LevelTimeComponent>() ?? gameObject.AddComponent<LevelTimeComponent>();
+			}
+			return levelTime;
+		}
+	}
+
+	public bool PauseTimeinLevel { get { return LevelTime.PauseTimeinLevel; } }
+
+	CurrentLevelDataContainer Current
+	{
+		get
+		{
+			if (current == null)
+			{
+				current = new CurrentLevelDataContainer();
+				if (gameParams == null)
+				{
+					gameParams = current.gameParams;
+				}
+				current.gameParams = gameParams;
+			}
+			return current;
+		}
+	}
+
+	public LevelType CurrentLevelType { get { return Current.currentLevelType; } }
+	public CurrentLevelData justPlayedLevel { get { return history.justPlayedLevel; } }
+	public CurrentLevelData LatestLevel { get { return history.LatestLevel; } }
+	public CurrentLevelData LatestCompletedLevel { get { return history.LatestCompletedLevel; } }
+	public CurrentLevelData LastTowerVisitedLevel { get { return history.LastTowerVisitedLevel; } }
+	public bool WasPlayerHitThisLevel { get { return Analytics.DamageTaken > 0; } }
+
+	protected override void Awake()
+	{
+		base.Awake();
+		DontDestroyOnLoad(gameObject);
+		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
+	}
+
+	/// <summary>Zero-based indices; null when out of range or without GameParams.</summary>
+	public TowerParameters FindTowerParameters(int districtIndex, int towerIndex)
+	{
+		DistrictParameters district = FindDistrict(districtIndex);
+		if (district == null || district.TowerWithinDistrict == null)
+		{
+			return null;
+		}
+		TowerParameters[] towers = district.TowerWithinDistrict;
+		return towerIndex >= 0 && towerIndex < towers.Length ? towers[towerIndex] : null;
+	}
+
+	DistrictParameters FindDistrict(int districtIndex)
+	{
+		GameParameters game = Current.gameParams;
+		if (game == null || game.Districts == null || districtIndex < 0 || districtIndex >= game.Districts.Length)
+		{
+			return null;
+		}
+		return game.Districts[districtIndex];
+	}
+
+	public int GetLastVisitedFloorForTower(int districtIndex, int towerIndex)
+	{
+		return Current.GetLastVisitedFloorForTower(districtIndex, towerIndex);
+	}
+
+	public bool GetDistrictDisplayName(out string name, int districtIndex)
+	{
+		DistrictParameters district = FindDistrict(districtIndex);
+		name = district != null ? Localization.instance.Get("District" + (districtIndex + 1) + "Name") : string.Empty;
+		return district != null;
+	}
+
+	public bool GetTowerDisplayName(out string name, int districtIndex, int towerIndex)
+	{
+		TowerParameters tower = FindTowerParameters(districtIndex, towerIndex);
+		name = tower != null ? tower.TowerDisplayName : string.Empty;
+		return tower != null;
+	}
+
+	public string GetCurrentTowerDisplayName()
+	{
+		return Current.currentTowerParams != null ? Current.currentTowerParams.TowerDisplayName : string.Empty;
+	}
+
+	public string GetCurrentFloorDisplayName()
+	{
+		return Localization.instance.Get("Floor") + " " + (Current.currentFloorIdx + 1);
+	}
+
+	public void AssignLevelPolicy(LevelType levelType)
+	{
+		Current.currentLevelType = levelType;
+	}
+
+	/// <summary>
+	/// Sets the level to be played next without loading it (endless: the endless district).
+	/// </summary>
+	public bool SetLatestLevelData(int districtIndex, int towerIndex, int floorIndex, bool endless)
+	{
+		DistrictParameters district = endless ? Current.GetEndlessDistrict() : FindDistrict(districtIndex);
+		TowerParameters tower = null;
+		if (district != null && district.TowerWithinDistrict != null && towerIndex >= 0 && towerIndex < district.TowerWithinDistrict.Length)
+		{
+			tower = district.TowerWithinDistrict[towerIndex];
+		}
+		if (tower == null)
+		{
+			NTExtensions.LogErrorTime("No level at " + districtIndex + "/" + towerIndex + "/" + floorIndex + (endless ? " (endless)" : ""));
+			return false;
+		}
+		Current.currentLevelType = endless ? LevelType.Endless : LevelType.Normal;
+		Current.SetLatestLevelData(district, tower, floorIndex, history);
+		history.SetJustPlayedLevel(districtIndex, towerIndex, floorIndex);
+		history.LastTowerVisitedLevel.DistrictIndex = districtIndex;
+		history.LastTowerVisitedLevel.TowerIndex = towerIndex;
+		history.LastTowerVisitedLevel.FloorIndex = floorIndex;
+		history.LastTowerVisitedLevel.IsEndless = endless;
+		if (endless)
+		{
+			history.SetLatestLevelIsEndless();
+			history.SetJustPlayedLevelIsEndless();
+		}
+		else
+		{
+			Current.SetLastVisitedFloorForTower(districtIndex, towerIndex, floorIndex);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Scene of a floor: the tower's generated scene for it, else TowerName + "Floor" + number.
+	/// </summary>
+	public string GetSceneName(TowerParameters tower, int floorIndex)
+	{
+		int first = 0;
+		if (tower.FloorData != null)
+		{
+			foreach (FloorData run in tower.FloorData)
+			{
+				int inRun = floorIndex - first;
+				if (inRun >= 0 && inRun < run.NumberOfFloors && run.GeneratedFloorScenes != null && inRun < run.GeneratedFloorScenes.Count)
+				{
+					return run.GeneratedFloorScenes[inRun];
+				}
+				first += run.NumberOfFloors;
+			}
+		}
+		return tower.TowerName + "Floor" + (floorIndex + 1);
+	}
+
+	public bool LoadLevel(int districtIndex, int towerIndex, int floorIndex, bool endless)
+	{
+		if (!SetLatestLevelData(districtIndex, towerIndex, floorIndex, endless))
+		{
+			return false;
+		}
+		LeaveLevel();
+		Application.LoadLevel(GetSceneName(Current.currentTowerParams, floorIndex));
+		return true;
+	}
+
+	public bool IsLoadLevelByIndexPossible(string towerName, int floorIndex)
+	{
+		int d, t;
+		return FindTowerByName(towerName, out d, out t) && floorIndex >= 0 && floorIndex < FindTowerParameters(d, t).TotalFloorCount;
+	}
+
+	public bool LoadLevelByIndex(string towerName, int floorIndex)
+	{
+		int d, t;
+		if (!IsLoadLevelByIndexPossible(towerName, floorIndex) || !FindTowerByName(towerName, out d, out t))
+		{
+			return false;
+		}
+		return LoadLevel(d, t, floorIndex, CurrentLevelType == LevelType.Endless);
+	}
+
+	bool FindTowerByName(string towerName, out int districtIndex, out int towerIndex)
+	{
+		GameParameters game = Current.gameParams;
+		for (districtIndex = 0; game != null && districtIndex < game.Districts.Length; districtIndex++)
+		{
+			TowerParameters[] towers = game.Districts[districtIndex].TowerWithinDistrict;
+			for (towerIndex = 0; towers != null && towerIndex < towers.Length; towerIndex++)
+			{
+				if (towers[towerIndex] != null && towers[towerIndex].TowerName == towerName)
+				{
+					return true;
+				}
+			}
+		}
+		districtIndex = towerIndex = -1;
+		return false;
+	}
+
+	public void LoadLatestLevel()
+	{
+		CurrentLevelData level = history.LatestLevel;
+		LoadLevel(level.DistrictIndex, level.TowerIndex, level.FloorIndex, level.IsEndless);
+	}
+
+	public void LoadLevelJustPlayed()
+	{
+		CurrentLevelData level = history.justPlayedLevel;
+		Raise(LevelRestarting);
+		LoadLevel(level.DistrictIndex, level.TowerIndex, level.FloorIndex, level.IsEndless);
+	}
+
+	public void PromptEndlessMode()
+	{
+		LoadLevel(0, 0, 0, true);
+	}
+
+	/// <summary>The perk screen before endless mode is on the map.</summary>
+	public void PromptEndlessModePerks()
+	{
+		if (Application.loadedLevelName != MapScene)
+		{
+			LoadMapScreen();
+		}
+	}
+
+	public void RegenerateGear()
+	{
+		Raise(LevelRestarting);
+	}
+
+	public void LoadMainMenu()
+	{
+		LeaveLevel();
+		Application.LoadLevel(MainMenuScene);
+	}
+
+	/// <summary>Loads the main menu and then calls onLoaded (e.g. to show a recommended item).</summary>
+	public void LoadMainMenuForRecommendedGear(Action onLoaded)
+	{
+		mainMenuLoaded = onLoaded;
+		LoadMainMenu();
+	}
+
+	public void ReturnToCharacterScreen()
+	{
+		LoadMainMenu();
+	}
+
+	public void LoadMapScreen()
+	{
+		LeaveLevel();
+		Application.LoadLevel(MapScene);
+	}
+
+	void OnLevelWasLoaded(int level)
+	{
+		if (mainMenuLoaded != null && Application.loadedLevelName == MainMenuScene)
+		{
+			Action onLoaded = mainMenuLoaded;
+			mainMenuLoaded = null;
+			onLoaded();
+		}
+		LevelParameters parameters = (LevelParameters)FindObjectOfType(typeof(LevelParameters));
+		if (parameters != null)
+		{
+			StartLevel(parameters);
+		}
+	}
+
+	/// <summary>
+	/// Starts a loaded level: spends its stamina, resets the counters and the clock and runs its
+	/// flows; clearing the last flow clears the level.
+	/// </summary>
+	public void StartLevel(LevelParameters parameters)
+	{
+		if (StaminaBridge.Instance.ShouldTakeStaminaFromMap())
+		{
+			StaminaBridge.Instance.TakeStaminaForLevel(CurrentLevelType == LevelType.Endless);
+		}
+		levelParameters = parameters;
+		Analytics = new LevelAnalytics();
+		NumRevivesApplied = 0;
+		SpawnParameters.Reset();
+		SingletonBehaviour<ScoreManager>.Instance.ResetScore();
+		LevelTime.StartTimer(parameters.TimeLimit);
+		if (LevelTime.ActiveTimer != null)
+		{
+			LevelTime.ActiveTimer.RegisterTimeUpDel(OnTimeUp);
+		}
+		IsLevelRunning = true;
+		runner = new FlowRunner(parameters.Flows, FlowFactory);
+		runner.SetFlowCompletedDelegate(OnFlowCompleted);
+		runner.SetCompletedDelegate(LevelComplete);
+		runner.Start();
+	}
+
+	void Update()
+	{
+		if (IsLevelRunning && !LevelTime.PauseTimeinLevel)
+		{
+			runner.Update(Time.deltaTime);
+		}
+	}
+
+	void OnFlowCompleted(FlowParameters flow)
+	{
+		if (flow.IsWave())
+		{
+			Raise(WaveCompleted);
+		}
+	}
+
+	void OnTimeUp()
+	{
+		LevelFailed(true);
+	}
+
+	public void EndSection()
+	{
+		Current.levelData.SectionsCompleted++;
+		if (OnSectionEnded != null)
+		{
+			OnSectionEnded();
+		}
+	}
+
+	public int CalculateTotalEnemiesInLevel()
+	{
+		int total = 0;
+		if (levelParameters != null)
+		{
+			foreach (FlowParameters flow in levelParameters.Flows)
+			{
+				total += flow != null ? flow.GetEnemyTotal() : 0;
+			}
+		}
+		return total;
+	}
+
+	public int CalculateNumberOfWavesInLevel()
+	{
+		int waves = 0;
+		if (levelParameters != null)
+		{
+			foreach (FlowParameters flow in levelParameters.Flows)
+			{
+				waves += flow != null && flow.IsWave() ? 1 : 0;
+			}
+		}
+		return waves;
+	}
+
+	/// <summary>
+	/// The level is cleared: records and unlocks progress, then raises LevelCleared.
+	/// </summary>
+	public void LevelComplete()
+	{
+		if (!IsLevelRunning)
+		{
+			return;
+		}
+		StopLevel();
+		CurrentLevelData level = history.LatestLevel;
+		if (!level.IsEndless)
+		{
+			history.SetLatestCompletedLevel(level.DistrictIndex, level.TowerIndex, level.FloorIndex);
+			history.SetLastCompletedLevel(level.DistrictIndex, level.TowerIndex, level.FloorIndex);
+			LevelProgressionData progression = SingletonBehaviour<LevelProgressionData>.Instance;
+			LevelProgressionData.FloorCompletionData data = progression.GetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex);
+			data.Completed = true;
+			data.HighScore = Math.Max(data.HighScore, (long)SingletonBehaviour<ScoreManager>.Instance.CurrentScore);
+			progression.SetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex, data);
+			progression.Unlock(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex + 1);
+			SingletonBehaviour<SaveData>.Instance.SaveLevelProgression();
+		}
+		Raise(LevelCleared);
+	}
+
+	public void LevelFailed(bool timedOut)
+	{
+		if (!IsLevelRunning)
+		{
+			return;
+		}
+		StopLevel();
+		Raise(LevelFail);
+	}
+
+	/// <summary>The player quits the level from the pause menu.</summary>
+	public void LevelExited()
+	{
+		StopLevel();
+		Raise(LevelQuit);
+		LeaveLevel();
+	}
+
+	/// <summary>
+	/// Brings the player back after a fail: the level runs on, with more time when it has a limit.
+	/// </summary>
+	public void ApplyRevive(bool revivePlayer = true)
+	{
+		NumRevivesApplied++;
+		if (LevelTime.ActiveTimer != null && LevelTime.TimeRemaining < ReviveTimeBonus)
+		{
+			LevelTime.ActiveTimer.AddTime(ReviveTimeBonus);
+		}
+		if (revivePlayer && PlayerController.LocalPlayer != null)
+		{
+			PlayerController.LocalPlayer.Revive();
+		}
+		if (runner != null && !IsLevelRunning)
+		{
+			IsLevelRunning = true;
+			LevelTime.PauseTimeinLevel = false;
+		}
+	}
+
+	public void SetPaused(bool paused)
+	{
+		LevelTime.PauseTimeinLevel = paused;
+		Time.timeScale = paused ? 0f : 1f;
+	}
+
+	void StopLevel()
+	{
+		IsLevelRunning = false;
+		LevelTime.PauseTimeinLevel = true;
+		if (runner != null)
+		{
+			runner.ExitCleanly();
+		}
+	}
+
+	void LeaveLevel()
+	{
+		if (runner != null)
+		{
+			StopLevel();
+			runner = null;
+			levelParameters = null;
+			Raise(LevelExit);
+		}
+	}
+
+	void OnGameplayEvent(GameplayEvent e)
+	{
+		if (e.type == GameplayEvent.Type.Kill && IsLevelRunning)
+		{
+			Analytics.EnemiesKilled++;
+		}
+	}
+
+	public void OnPlayerPerformCombo(int comboId)
+	{
+		Analytics.PlayerCombosComplete++;
+		if (comboId >= 0 && comboId < Analytics.PlayerCombos.Length)
+		{
+			Analytics.PlayerCombos[comboId]++;
+		}
+	}
+
+	public void OnPlayerEvaded() { Analytics.PlayerEvades++; }
+	public void OnEnemyMissed() { Analytics.PlayerEnemiesMissed++; }
+	public void OnPlayerJumped() { Analytics.PlayerJumps++; }
+	public void OnPlayerCrouched() { Analytics.PlayerCrouches++; }
+
+	/// <summary>"district,tower,floor,endless" of the latest level, then the last floor of every tower.</summary>
+	public string LastLevelPlayedToString()
+	{
+		CurrentLevelData l = history.LatestLevel;
+		string text = l.DistrictIndex + "," + l.TowerIndex + "," + l.FloorIndex + "," + (l.IsEndless ? 1 : 0);
+		GameParameters game = Current.gameParams;
+		for (int d = 0; game != null && d < game.Districts.Length; d++)
+		{
+			for (int t = 0; t < game.Districts[d].TowerWithinDistrict.Length; t++)
+			{
+				text += "," + Current.GetLastVisitedFloorForTower(d, t);
+			}
+		}
+		return text;
+	}
+
+	public void LastLevelPlayedFromString(string text)
+	{
+		string[] v = text.Split(',');
+		if (v.Length < 4)
+		{
+			return;
+		}
+		history.SetLatestLevel(int.Parse(v[0]), int.Parse(v[1]), int.Parse(v[2]));
+		if (v[3] == "1")
+		{
+			history.SetLatestLevelIsEndless();
+		}
+		GameParameters game = Current.gameParams;
+		int i = 4;
+		for (int d = 0; game != null && d < game.Districts.Length; d++)
+		{
+			for (int t = 0; t < game.Districts[d].TowerWithinDistrict.Length && i < v.Length; t++, i++)
+			{
+				Current.SetLastVisitedFloorForTower(d, t, int.Parse(v[i]));
+			}
+		}
+	}
+
+	static void Raise(Action action)
+	{
+		if (action != null)
+		{
+			action();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the data assets that ProjectileFactory builds a ProjectileStrikeReceiver from.
+/// </summary>
+public interface ProjectileStrikeReceiverParameters
+{
+}

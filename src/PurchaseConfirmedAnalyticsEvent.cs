@@ -1,0 +1,4 @@
+public class PurchaseConfirmedAnalyticsEvent : AnalyticsEvent
+{
+	public PurchaseConfirmedAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("IAP.Purchase_Confirmed", attributes) { }
+}

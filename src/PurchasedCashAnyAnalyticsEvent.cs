@@ -1,0 +1,4 @@
+public class PurchasedCashAnyAnalyticsEvent : AnalyticsEvent
+{
+	public PurchasedCashAnyAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("Purchase.Cash_Any", attributes) { }
+}

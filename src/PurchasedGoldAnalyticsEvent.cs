@@ -1,0 +1,4 @@
+public class PurchasedGoldAnalyticsEvent : AnalyticsEvent
+{
+	public PurchasedGoldAnalyticsEvent(string name, params IAnalyticsEventAttribute[] attributes) : base("Purchase.Gold." + name, attributes) { }
+}

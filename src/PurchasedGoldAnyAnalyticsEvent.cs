@@ -1,0 +1,4 @@
+public class PurchasedGoldAnyAnalyticsEvent : AnalyticsEvent
+{
+	public PurchasedGoldAnyAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("Purchase.Gold_Any", attributes) { }
+}

@@ -1,0 +1,4 @@
+public class ReceivedAbTestsAnalyticsEvent : AnalyticsEvent
+{
+	public ReceivedAbTestsAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("AbTests.Received", attributes) { }
+}

@@ -1,0 +1,4 @@
+public class SlotMachineOpenAverageDataEvent : AnalyticsEvent
+{
+	public SlotMachineOpenAverageDataEvent(params IAnalyticsEventAttribute[] attributes) : base("SlotMachine.Open_Average_Data", attributes) { }
+}

@@ -1,0 +1,4 @@
+public class SlotMachineUsedEvent : AnalyticsEvent
+{
+	public SlotMachineUsedEvent(params IAnalyticsEventAttribute[] attributes) : base("SlotMachine.Used", attributes) { }
+}

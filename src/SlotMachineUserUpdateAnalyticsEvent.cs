@@ -1,0 +1,4 @@
+public class SlotMachineUserUpdateAnalyticsEvent : UserUpdateAnalyticsEvent
+{
+	public SlotMachineUserUpdateAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base(attributes) { }
+}

@@ -1,0 +1,4 @@
+public class TutorialSwipeActionAnalyticsEvent : AnalyticsEvent
+{
+	public TutorialSwipeActionAnalyticsEvent(params IAnalyticsEventAttribute[] attributes) : base("Tutorial.Swipe", attributes) { }
+}

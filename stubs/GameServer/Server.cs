@@ -1,0 +1,196 @@
+// Stand-in for the game's own web server (http://203.0.113.10/FightBack_server/... and .../game_server/...):
+// a local HttpListener on 127.0.0.1 that the WWW stand-in reaches when GAME_SERVER points at it. It answers
+// from what it stores in <dataDir>/gameserver.json: {"startCoin":0,"startGold":0,"players":{id:{"coin","gold","saves":{style:data}}}}.
+// Endpoints (matched on the last two path parts; fields from a url-encoded form, a JSON body or the query):
+//   Game_data_sl/md5_save.php  {playerid,data,style,channel,key=MD5hex(playerid+data+channel+playerid)} keeps the
+//                              save per player and style -> {"result":"10000"}; a wrong key is refused (10001).
+//   Game_data_sl/load_main.php {playerid,channel,style} -> {"result":"10000","data":"<save or empty>"}.
+//   count_coin/game_main.php   {playerid,channel,style,money=coin|gold,num} the coin ledger: style ADD earns num (>0);
+//                              any other style (REDUCE, OTHER_ATT, OTHER_DEF, BUY ...) spends num if the ledger holds it.
+//                              -> {"result":"10000","coin":c,"gold":g} or {"result":"10001","msg":...}. A new player's
+//                              ledger starts at startCoin/startGold.
+// Anything else answers 404.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+	public class Server
+	{
+		HttpListener listener;
+		JsonObject store;
+		readonly object gate = new object();
+		public string DataFile { get; private set; }
+
+		public void Start(int port, string dataDir)
+		{
+			Directory.CreateDirectory(dataDir);
+			DataFile = Path.Combine(dataDir, "gameserver.json");
+			store = File.Exists(DataFile) ? JsonNode.Parse(File.ReadAllText(DataFile)).AsObject() : new JsonObject();
+			if (store["players"] == null) store["players"] = new JsonObject();
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Task.Run(Loop);
+		}
+
+		public void Stop()
+		{
+			HttpListener l = listener;
+			listener = null;
+			if (l != null) l.Close();
+		}
+
+		async Task Loop()
+		{
+			HttpListener l = listener;
+			while (l != null && l.IsListening)
+			{
+				HttpListenerContext ctx;
+				try { ctx = await l.GetContextAsync(); }
+				catch (Exception) { return; }
+				try { Answer(ctx); }
+				catch (Exception e) { Reply(ctx, 500, "{\"result\":\"10001\",\"msg\":" + JsonValue.Create(e.Message).ToJsonString() + "}"); }
+			}
+		}
+
+		void Answer(HttpListenerContext ctx)
+		{
+			string[] parts = ctx.Request.Url.AbsolutePath.Trim('/').Split('/');
+			string route = parts.Length >= 2 ? parts[parts.Length - 2] + "/" + parts[parts.Length - 1] : "";
+			Dictionary<string, string> f = Fields(ctx.Request);
+			JsonObject reply;
+			lock (gate)
+			{
+				switch (route)
+				{
+					case "Game_data_sl/md5_save.php": reply = SaveGame(f); break;
+					case "Game_data_sl/load_main.php": reply = LoadGame(f); break;
+					case "count_coin/game_main.php": reply = Ledger(f); break;
+					default: Reply(ctx, 404, "{\"result\":\"404\"}"); return;
+				}
+				File.WriteAllText(DataFile, store.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+			}
+			Reply(ctx, 200, reply.ToJsonString());
+		}
+
+		JsonObject SaveGame(Dictionary<string, string> f)
+		{
+			string id = Get(f, "playerid"), data = Get(f, "data"), style = Get(f, "style"), channel = Get(f, "channel");
+			if (id == "" || style == "" || Get(f, "key") != Md5(id + data + channel + id)) return Refuse("bad request or key");
+			JsonObject saves = Player(id)["saves"].AsObject();
+			saves[style] = data;
+			return Ok();
+		}
+
+		JsonObject LoadGame(Dictionary<string, string> f)
+		{
+			string id = Get(f, "playerid"), style = Get(f, "style");
+			JsonObject players = store["players"].AsObject();
+			JsonNode saved = players[id] != null ? players[id]["saves"][style] : null;
+			JsonObject reply = Ok();
+			reply["data"] = saved != null ? saved.GetValue<string>() : "";
+			return reply;
+		}
+
+		JsonObject Ledger(Dictionary<string, string> f)
+		{
+			string id = Get(f, "playerid"), money = Get(f, "money"), style = Get(f, "style");
+			int num;
+			if (id == "" || (money != "coin" && money != "gold") || !int.TryParse(Get(f, "num"), out num) || num < 0)
+				return Refuse("bad request");
+			JsonObject p = Player(id);
+			long have = p[money].GetValue<long>();
+			if (style == "ADD")
+			{
+				if (num == 0) return Refuse("nothing to add");
+				p[money] = have + num;
+			}
+			else
+			{
+				if (have < num) return Refuse("not enough " + money);
+				p[money] = have - num;
+			}
+			JsonObject reply = Ok();
+			reply["coin"] = p["coin"].GetValue<long>();
+			reply["gold"] = p["gold"].GetValue<long>();
+			return reply;
+		}
+
+		JsonObject Player(string id)
+		{
+			JsonObject players = store["players"].AsObject();
+			if (players[id] == null)
+				players[id] = new JsonObject
+				{
+					["coin"] = store["startCoin"] != null ? store["startCoin"].GetValue<long>() : 0L,
+					["gold"] = store["startGold"] != null ? store["startGold"].GetValue<long>() : 0L,
+					["saves"] = new JsonObject(),
+				};
+			return players[id].AsObject();
+		}
+
+		static JsonObject Ok() { return new JsonObject { ["result"] = "10000" }; }
+		static JsonObject Refuse(string msg) { return new JsonObject { ["result"] = "10001", ["msg"] = msg }; }
+
+		static string Get(Dictionary<string, string> f, string name)
+		{
+			string v;
+			return f.TryGetValue(name, out v) && v != null ? v : "";
+		}
+
+		static Dictionary<string, string> Fields(HttpListenerRequest req)
+		{
+			Dictionary<string, string> f = new Dictionary<string, string>();
+			Parse(req.Url.Query.TrimStart('?'), f);
+			string body;
+			using (StreamReader r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+			if (body.TrimStart().StartsWith("{"))
+			{
+				try
+				{
+					foreach (KeyValuePair<string, JsonNode> kv in JsonNode.Parse(body).AsObject())
+						f[kv.Key] = kv.Value == null ? "" : kv.Value is JsonValue ? kv.Value.ToString() : kv.Value.ToJsonString();
+				}
+				catch (JsonException) { }
+			}
+			else Parse(body, f);
+			return f;
+		}
+
+		static void Parse(string s, Dictionary<string, string> f)
+		{
+			foreach (string pair in s.Split('&'))
+			{
+				if (pair == "") continue;
+				int eq = pair.IndexOf('=');
+				string k = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+				f[k] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
+			}
+		}
+
+		static string Md5(string s)
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (byte b in MD5.HashData(Encoding.UTF8.GetBytes(s))) sb.Append(b.ToString("x2"));
+			return sb.ToString();
+		}
+
+		static void Reply(HttpListenerContext ctx, int status, string json)
+		{
+			byte[] b = Encoding.UTF8.GetBytes(json);
+			ctx.Response.StatusCode = status;
+			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentLength64 = b.Length;
+			ctx.Response.OutputStream.Write(b, 0, b.Length);
+			ctx.Response.Close();
+		}
+	}
+}

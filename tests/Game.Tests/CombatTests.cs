@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests : HostTest
+{
+	static AttackParameters Attack(float damage, float range)
+	{
+		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
+		attack.Damage = damage;
+		attack.AttackRange = range;
+		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = range } };
+		attack.Actions2 = new List<ScheduledCombatAction>();
+		attack.DelayReactionWindow = new TimeWindow();
+		return attack;
+	}
+
+	static AttackList Attacks(params AttackParameters[] attacks)
+	{
+		AttackList list = ScriptableObject.CreateInstance<AttackList>();
+		list.Attacks = attacks;
+		return list;
+	}
+
+	static PlayerController MakePlayer(AttackParameters attack)
+	{
+		GameObject go = new GameObject("Player");
+		go.tag = "Player";
+		go.SetActive(false);
+		PlayerController player = go.AddComponent<PlayerController>();
+		player.Parameters = ScriptableObject.CreateInstance<PlayerParameters>();
+		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
+		player.Parameters.NormalState.Attacks = attack != null ? Attacks(attack) : null;
+		go.AddComponent<PlayerStrikeReceiver>();
+		go.AddComponent<EvadeController>();
+		go.SetActive(true);
+		return player;
+	}
+
+	// An enemy at x with the single-attack-run behaviour and the given attack.
+	static EnemyController MakeEnemy(float x, AttackParameters attack)
+	{
+		GameObject go = new GameObject("Enemy");
+		go.SetActive(false);
+		go.transform.position = new Vector3(x, 0f, 0f);
+		go.AddComponent<MovementController>();
+		go.AddComponent<CombatController>();
+		EnemyController enemy = go.AddComponent<EnemyController>();
+		EnemyParameters parameters = ScriptableObject.CreateInstance<EnemyParameters>();
+		parameters.NormalStateTag = ScriptableObject.CreateInstance<EnemyStateTag>();
+		EnemyState state = ScriptableObject.CreateInstance<EnemyState>();
+		state.Attacks = attack != null ? Attacks(attack) : null;
+		parameters.States = new List<EnemyParameters.TaggedEnemyState> { new EnemyParameters.TaggedEnemyState { State = parameters.NormalStateTag, Parameters = state } };
+		parameters.MaxHealth = 100f;
+		enemy.EnemyParameters = parameters;
+		go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
+		go.SetActive(true);
+		return enemy;
+	}
+
+	[Fact]
+	public void PlayerTapHitsEnemyInRangeAndTheKillIsAnnounced()
+	{
+		PlayerController player = MakePlayer(Attack(60f, 1.5f));
+		EnemyController enemy = MakeEnemy(1f, null);
+		EnemyController farEnemy = MakeEnemy(-3f, null);
+		List<GameplayEvent> events = new List<GameplayEvent>();
+		EventDistributor.Instance.RegisterDelegate(e => events.Add(e));
+		CombatHealth health = enemy.GetComponent<CombatHealth>();
+
+		player.OnTapDetected(new Vector2(Screen.width * 0.75f, 10f));
+		Host.RunSeconds(0.5f);
+		Assert.Equal(40f, health.CurrentHealth);
+		Assert.Contains(events, e => e.type == GameplayEvent.Type.Attack);
+
+		player.OnTapDetected(new Vector2(Screen.width * 0.75f, 10f));
+		player.OnTapDetected(new Vector2(Screen.width * 0.25f, 10f));
+		Host.RunSeconds(0.5f);
+		Assert.True(health.IsDead);
+		GameplayEvent kill = Assert.Single(events, e => e.type == GameplayEvent.Type.Kill);
+		Assert.Same(enemy.gameObject, ((CombatContact)kill.additionalInfo).Victim);
+		Assert.Equal(100f, farEnemy.GetComponent<CombatHealth>().CurrentHealth);
+		Assert.DoesNotContain(enemy, AICoordinator.Instance.AllEnemies);
+	}
+
+	[Fact]
+	public void CoordinatedEnemyClosesInAndHitsThePlayer()
+	{
+		PlayerController player = MakePlayer(null);
+		EnemyController enemy = MakeEnemy(5f, Attack(10f, 1.5f));
+		CombatHealth health = player.GetComponent<CombatHealth>();
+
+		Assert.True(Host.RunUntil(() => health.CurrentHealth < health.MaxHealth, 6f));
+		Assert.Equal(90f, health.CurrentHealth);
+		Assert.True(Mathf.Abs(enemy.transform.position.x) < 1.5f);
+		Assert.True(Host.RunUntil(() => !enemy.HasCombatToken, 3f));
+	}
+
+	[Fact]
+	public void EvadeInTheWindowAvoidsTheHitAndBuffsThePlayer()
+	{
+		PlayerController player = MakePlayer(null);
+		AttackParameters attack = Attack(10f, 1.5f);
+		attack.DelayReactionWindow = new TimeWindow { StartTime = 0f, StopTime = 0.3f };
+		EnemyController enemy = MakeEnemy(1f, attack);
+		CombatAttackComponent enemyAttack = enemy.GetComponent<CombatAttackComponent>();
+		Assert.True(Host.RunUntil(() => enemyAttack.IsAttacking(), 3f));
+
+		player.OnSwipeEnd(SwipeType.Up);
+		Host.RunUntil(() => !enemyAttack.IsAttacking(), 2f);
+
+		Assert.Equal(100f, player.GetComponent<CombatHealth>().CurrentHealth);
+		Assert.Equal(2f, player.GetComponent<BuffsComponent>().DamageMultiplier);
+	}
+}

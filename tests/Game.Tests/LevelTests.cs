@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests : HostTest
+{
+	static GameObject Player()
+	{
+		GameObject player = new GameObject("Player");
+		player.tag = "Player";
+		return player;
+	}
+
+	static LevelParameters Level(params FlowParameters[] flows)
+	{
+		LevelParameters level = new GameObject("Level").AddComponent<LevelParameters>();
+		level.Flows = new List<FlowParameters>(flows);
+		return level;
+	}
+
+	[Fact]
+	public void FlowsRunInOrderAndTheLastWaveKilledClearsTheLevel()
+	{
+		Player();
+		GameObject thug = new GameObject("Thug");
+		thug.tag = "Enemy";
+		thug.SetActive(false);
+		FlowToDelayParameters delay = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+		delay.DelayDuration = 1f;
+		FlowToLinearWaveParameters wave = ScriptableObject.CreateInstance<FlowToLinearWaveParameters>();
+		wave.Enemies = new List<GameObject> { thug, thug, thug };
+		wave.MaxEnemiesOnscreen = 2;
+		LevelManager levels = LevelManager.Instance;
+		int cleared = 0, waves = 0;
+		levels.LevelCleared += () => cleared++;
+		levels.WaveCompleted += () => waves++;
+
+		levels.StartLevel(Level(delay, wave));
+		Host.RunSeconds(0.5f);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+		Host.RunSeconds(1f);
+		GameObject[] spawned = GameObject.FindGameObjectsWithTag("Enemy");
+		Assert.Equal(2, spawned.Length);
+		Assert.Equal(3, levels.CalculateTotalEnemiesInLevel());
+
+		foreach (GameObject enemy in spawned) Object.Destroy(enemy);
+		Host.Frames(2);
+		GameObject[] last = GameObject.FindGameObjectsWithTag("Enemy");
+		Assert.Single(last);
+		Assert.Equal(0, cleared);
+		Object.Destroy(last[0]);
+		Host.Frames(2);
+		Assert.Equal(1, waves);
+		Assert.Equal(1, cleared);
+		Assert.False(levels.IsLevelRunning);
+	}
+
+	[Fact]
+	public void ScoreUsesTheMultiplierThatHitsRaiseAndAHitTakenResets()
+	{
+		ScoreManager score = ScoreManager.Instance;
+		score.AddScore(100);
+		for (int i = 0; i < score.HitsPerMultiplierLevel; i++)
+			EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Attack));
+		Assert.Equal(2f, score.CurrentMultiplier);
+		score.AddScore(100);
+		Assert.Equal(300f, score.CurrentScore);
+
+		EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.HitInterrupt));
+		Assert.Equal(1f, score.CurrentMultiplier);
+		Assert.Equal(0, score.CurrentTotalHitCount);
+	}
+
+	[Fact]
+	public void StaminaIsSpentWhenALevelStartsAndRefillsOverTime()
+	{
+		StaminaBridge stamina = StaminaBridge.Instance;
+		stamina.RefillSeconds = 10f;
+		FlowToDelayParameters delay = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+		delay.DelayDuration = 100f;
+
+		LevelManager.Instance.StartLevel(Level(delay));
+		Assert.Equal(stamina.MaxStamina - stamina.NormalStaminaReduction, stamina.CurrentStamina);
+		Host.RunSeconds(9f);
+		Assert.False(stamina.AtFullStamina);
+		Host.RunSeconds(1.5f);
+		Assert.True(stamina.AtFullStamina);
+	}
+
+	[Fact]
+	public void ABonusDroppedByAnEnemyPaysItsCashThroughTheScoreManager()
+	{
+		ScoreManager.Instance.KnownLootDrops.Add(new CustomisationMgr.EnemyLoot { enemyType = "Thug", dropRate = 100, cashChance = 100, baseCashAmount = 25 });
+		PickupDef_Bonus def = ScriptableObject.CreateInstance<PickupDef_Bonus>();
+		def.bonusCashPrefab = new GameObject("CashBag");
+		def.particleEffect_Cash = new CombatEffectData { EffectPrefab = new GameObject("Sparkle") };
+		IPickup bonus = def.Create();
+		GameObject enemy = new GameObject("Thug(Clone)");
+
+		bonus.PickupBy(enemy);
+		Assert.True(bonus.Discard());
+		GameObject player = Player();
+		player.AddComponent<PlayerController>();
+		Assert.False(bonus.PickupBy(player));
+		Assert.Equal(25, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
+	}
+}
