@@ -392,7 +392,7 @@ public class AICoordinator : SingletonBehaviour<AICoordinator>
 			    && enemies[IndexToAttack].CanAttack() 
 			    && (AllowRanged || !enemies[IndexToAttack].IsRangedBehaviour) 
 			    && (enemies[IndexToAttack].IsRangedBehaviour || AttackDirection == CombatToken.Any || 
-				    (AttackDirection == CombatToken.CombatLeft && enemies[IndexToAttack].CharacterFacing != Facing.Left) || 
+				    (AttackDirection == CombatToken.CombatLeft && enemies[IndexToAttack].CharacterFacing == Facing.Left) || 
 				    (AttackDirection == CombatToken.CombatRight && enemies[IndexToAttack].CharacterFacing != Facing.Left))) 
 			{
 				foundEnemy = true;

@@ -20,7 +20,12 @@ public class ChallengeMgr : SingletonBehaviour<ChallengeMgr>
 
 	const string ClaimedKey = "ChallengesClaimed";
 	private List<Challenge> active;
-	private bool listening;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		DontDestroyOnLoad(gameObject);
+	}
 
 	List<Challenge> Active
 	{
@@ -106,11 +111,7 @@ public class ChallengeMgr : SingletonBehaviour<ChallengeMgr>
 	/// <summary>A level starts: the challenges follow its gameplay events.</summary>
 	public void RequestChallengeMode()
 	{
-		if (!listening)
-		{
-			listening = true;
-			SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
-		}
+		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
 		foreach (Challenge challenge in Active)
 		{
 			if (challenge.type == ChallengeType.TimeTrial && !challenge.Completed)

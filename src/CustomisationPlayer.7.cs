@@ -27,7 +27,6 @@ public partial class CustomisationPlayer : MonoBehaviour
 	}
 
 	const string ServerSuccess = "10000";
-	TriggerableUpgrade lastTriggered;
 
 #region Load and reset
 	void Load_V13(string loadStr)
@@ -113,7 +112,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					string[] f = t[i + 3 + s].Split(new char[] { '^' }, 3);
 					if (f.Length == 3)
 					{
-						item.Upgrades[s] = MakeTimeBased(f[0], f[1], UpgradeBase.ParseUpgradeWithUID(f[2]));
+						item.Upgrades[s] = MakeTimeBased(DateTime.Parse(f[0], CultureInfo.InvariantCulture), int.Parse(f[1]), UpgradeBase.ParseUpgradeWithUID(f[2]));
 					}
 				}
 				set.ownedTattoos.Add(item);
@@ -140,7 +139,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			}
 			case "TimeBasedBuff": case "TimeBasedBuffNotSaved":
 			{
-				TimeBasedUpgrade u = MakeTimeBased(v, t[i + 2], ParseSaved(t[i], t[i + 3]));
+				TimeBasedUpgrade u = MakeTimeBased(DateTime.Parse(v, CultureInfo.InvariantCulture), int.Parse(t[i + 2]), ParseSaved(t[i], t[i + 3]));
 				if (u != null) timeBasedUpgrades.Add(u);
 				i += 4;
 				break;
@@ -199,15 +198,15 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return key.EndsWith("NotSaved") ? UpgradeBase.ParseUpgrade(str) : UpgradeBase.ParseUpgradeWithUID(str);
 	}
 
-	static TimeBasedUpgrade MakeTimeBased(string expire, string minutes, IUpgrade upgrade)
+	static TimeBasedUpgrade MakeTimeBased(DateTime expire, int minutes, IUpgrade upgrade)
 	{
 		if (!(upgrade is BaseUpgrade))
 		{
 			return null;
 		}
 		TimeBasedUpgrade u = new TimeBasedUpgrade();
-		u.expireTime = DateTime.Parse(expire, CultureInfo.InvariantCulture);
-		u.originalMinutes = int.Parse(minutes);
+		u.expireTime = expire;
+		u.originalMinutes = minutes;
 		u.upgrade = (BaseUpgrade)upgrade;
 		return u;
 	}
@@ -473,10 +472,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		}
 	}
 
-	public bool HasFoundUpgrade(CustomisationMgr.ConsumableType type)
-	{
-		return foundUpgrades.Contains(type.uniqueTag);
-	}
+	public bool HasFoundUpgrade(CustomisationMgr.ConsumableType type) { return foundUpgrades.Contains(type.uniqueTag); }
 
 	public void AcceptDailyGift(int whichGift)
 	{
@@ -500,15 +496,9 @@ public partial class CustomisationPlayer : MonoBehaviour
 		}
 	}
 
-	public FrontendPerkDiscountContainer GetPerkDiscountContainer()
-	{
-		return perkDiscountContainer;
-	}
+	public FrontendPerkDiscountContainer GetPerkDiscountContainer() { return perkDiscountContainer; }
 
-	public FrontendDiscountContainer GetDiscountContainer()
-	{
-		return boostDiscountContainer;
-	}
+	public FrontendDiscountContainer GetDiscountContainer() { return boostDiscountContainer; }
 
 	public bool HasMadeWeaponPurchase() { return weaponPurchasedSinceLastLevel; }
 
@@ -581,10 +571,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return GetOwnedAttachments(weaponTag, level).FindAll(a => a.IsEquipped());
 	}
 
-	public int GetWeaponAttachmentsOwnedCount(string weaponTag, int level)
-	{
-		return GetOwnedAttachments(weaponTag, level).Count;
-	}
+	public int GetWeaponAttachmentsOwnedCount(string weaponTag, int level) { return GetOwnedAttachments(weaponTag, level).Count; }
 
 	public string GetEquippedWeaponPattern(string weaponTag, int level)
 	{
@@ -592,15 +579,9 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return owned == null ? string.Empty : owned.equippedPattern;
 	}
 
-	public int GetInitialAmmo(string weaponTag, int level)
-	{
-		return GetWeaponStats(weaponTag, level).maxClip;
-	}
+	public int GetInitialAmmo(string weaponTag, int level) { return GetWeaponStats(weaponTag, level).maxClip; }
 
-	CustomisationMgr.WeaponStats GetOwnedWeaponStats(OwnedWeaponLevel level)
-	{
-		return GetWeaponStats(level.weaponTag, level.index);
-	}
+	CustomisationMgr.WeaponStats GetOwnedWeaponStats(OwnedWeaponLevel level) { return GetWeaponStats(level.weaponTag, level.index); }
 
 	/// <summary>Adds a weapon level with a full clip and equips it; false when already owned.</summary>
 	public bool AcceptWeaponLevel(string weaponTag, int level, string pattern, bool isPurchase)
@@ -650,8 +631,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		{
 			return false;
 		}
-		owned.attachments.Add(new OwnedWeaponAttachment(attachment, true));
-		SanityCheckAmmo();
+		owned.attachments.Add(new OwnedWeaponAttachment(attachment, false));
 		isSaveDirty = true;
 		return true;
 	}
@@ -704,7 +684,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return true;
 	}
 
-	/// <summary>Toggles whether an owned attachment is fitted.</summary>
+	/// <summary>Fits an owned attachment.</summary>
 	public bool EquipWeaponAttachment(string weaponTag, int level, string attachment)
 	{
 		OwnedWeaponAttachment owned = GetOwnedAttachments(weaponTag, level).Find(a => a.GetUniqueTag() == attachment);
@@ -712,7 +692,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		{
 			return false;
 		}
-		owned.SetEquipped(!owned.IsEquipped());
+		owned.SetEquipped(true);
 		SanityCheckAmmo();
 		isCharacterModelDirty = true;
 		isSaveDirty = true;
@@ -787,15 +767,9 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return cooldown;
 	}
 
-	public WeaponCooldown EquippedWeaponCooldown
-	{
-		get { return GetOrAddWeaponCooldown(equippedWeapon.weaponTag, equippedWeapon.level); }
-	}
+	public WeaponCooldown EquippedWeaponCooldown { get { return GetOrAddWeaponCooldown(equippedWeapon.weaponTag, equippedWeapon.level); } }
 
-	public float EquippedWeaponCooldownLeft
-	{
-		get { return HasEquippedWeapon() ? EquippedWeaponCooldown.cooldownRemaining : 0f; }
-	}
+	public float EquippedWeaponCooldownLeft { get { return HasEquippedWeapon() ? EquippedWeaponCooldown.cooldownRemaining : 0f; } }
 
 	public bool IsEquippedWeaponOnCooldown { get { return EquippedWeaponCooldownLeft > 0f; } }
 
@@ -876,8 +850,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 				CustomisationMgr.ConsumableGroup group;
 				if (customisationMgr.FindConsumableTypeAndGroup(perks[i], out ct, out group))
 				{
-					tattoo.Upgrades[i] = MakeTimeBased(DateTime.UtcNow.AddMinutes(ct.lifetimeMinutes).ToString(CultureInfo.InvariantCulture),
-						((int)ct.lifetimeMinutes).ToString(), Translate(group.effect, ct));
+					tattoo.Upgrades[i] = MakeTimeBased(DateTime.UtcNow.AddMinutes(ct.lifetimeMinutes), (int)ct.lifetimeMinutes, Translate(group.effect, ct));
 				}
 			}
 			ownedTattoos.Add(tattoo);
@@ -925,14 +898,39 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return buffs;
 	}
 
-	public string GetFrontendCharacterName() { return frontendCharacter != null ? frontendCharacter.characterName : string.Empty; }
+	/// <summary>The frontend hero's name key: the default configuration's player name.</summary>
+	public string GetFrontendCharacterName() { return characterNames.GetDefaultPlayerConfiguration().PlayerName; }
 
 	public void UpdateFrontendCharacterDatabase(string tag, GearType type) { isCharacterModelDirty = true; }
 
-	public void ConfigCharacterEquippedGears(string characterName) { isCharacterRegeneratedGearDirty = true; }
+	/// <summary>Sets the character's body parts to the worn gear's prefabs for the next assembly.</summary>
+	public void ConfigCharacterEquippedGears(string characterName)
+	{
+		if (CustomCharacterManager.Instance == null)
+		{
+			return;
+		}
+		CustomCharacterManager.Instance.ClearAllConfigFor(characterName);
+		foreach (GearType type in new[] { GearType.Clothing, GearType.Accessories, GearType.Tattoos })
+		{
+			foreach (EquippedThing worn in EquippedGear(type))
+			{
+				CustomisationMgr.GearItem gear;
+				if (customisationMgr.FindGearItem(type, worn.uniqueTag, out gear))
+				{
+					CustomCharacterManager.Instance.ConfigureElementFor(characterName, worn.bodyPart, gear.prefabName);
+				}
+			}
+		}
+		isCharacterRegeneratedGearDirty = true;
+	}
 
 	public void AssembleFrontendCharacter()
 	{
+		if (frontendCharacter == null)
+		{
+			frontendCharacter = Array.Find(FindObjectsOfType<CustomCharacterAssembler>(), c => c.characterName == GetFrontendCharacterName());
+		}
 		if (frontendCharacter != null)
 		{
 			frontendCharacter.ExternalAssembleCharacter();
@@ -940,7 +938,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 		isCharacterModelDirty = false;
 	}
 
-	void LoadSavedCustomCharacter() { AssembleFrontendCharacter(); }
+	void LoadSavedCustomCharacter()
+	{
+		ConfigCharacterEquippedGears(GetFrontendCharacterName());
+		AssembleFrontendCharacter();
+	}
 
 	/// <summary>After a vest broke during a level: the character is rebuilt once the level ends.</summary>
 	void RefreshCharacterGear()

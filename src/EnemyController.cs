@@ -11,6 +11,8 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 {
 	public EnemyParameters EnemyParameters;
 	public float DestroyDelay = 2f;
+	// The enemy's data-driven states (intro, special moves ...), run beside its AI when set.
+	public StateParameters InitialState;
 
 	public static event Action<EnemyController> EnemySpawned;
 	public static event Action<EnemyController> EnemyDestroyed;
@@ -25,6 +27,7 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 	private float m_ProneDuration;
 	private float m_ProneUntil = float.NegativeInfinity;
 	private CombatHealth m_Health;
+	private DortaRa.StateMachine m_StateMachine;
 
 	public MovementController MovementControl { get { return GetComponent<MovementController>(); } }
 	public bool HasCombatToken { get { return m_Token != AICoordinator.CombatToken.None; } }
@@ -50,6 +53,7 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 			m_Health.MaxHealth = EnemyParameters.MaxHealth;
 		}
 		m_Health.Died += OnDied;
+		gameObject.GetOrCreateComponent<CombatAttackComponent>().AttackFinished += OnAttackFinished;
 		ResetState();
 	}
 
@@ -57,7 +61,12 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 	{
 		AIBehaviourComponent behaviours = GetComponent<AIBehaviourComponent>();
 		ChangeBehaviour(behaviours != null ? behaviours.GetInitialBehaviour() : new AIBehavior_None());
-		gameObject.GetOrCreateComponent<CombatAttackComponent>().AttackFinished += OnAttackFinished;
+		if (InitialState != null)
+		{
+			EnemyControllerContext context = new EnemyControllerContext(gameObject, this);
+			m_StateMachine = new DortaRa.StateMachine(new DortaRa.StateFactory(), new DortaRa.StateProcessFactory(context), context, InitialState);
+			m_StateMachine.Start();
+		}
 		SingletonBehaviour<AICoordinator>.Instance.RegisterEnemy(this);
 		if (EnemySpawned != null)
 		{
@@ -93,6 +102,10 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 			gameObject.GetOrCreateComponent<CharacterFacing>().FaceTowards(PlayerController.LocalPlayer.transform.position.x);
 		}
 		m_Behaviour.Update(Time.deltaTime, CurrentState);
+		if (m_StateMachine != null)
+		{
+			m_StateMachine.Update(Time.deltaTime);
+		}
 	}
 
 	void LateUpdate()

@@ -851,7 +851,7 @@ public class FrontendRewardMediator : MonoBehaviour
 
 	private int GetTowerCompleteGold(int districtNumber, int towerNumber)
 	{
-		FloorRewards.TowerLookupData[] allFloorRewardDatas = customisationMgr.FloorRewardsData.AllFloorRewardDatas;
+		List<FloorRewards.TowerLookupData> allFloorRewardDatas = customisationMgr.FloorRewardsData.AllFloorRewardDatas;
 		foreach (FloorRewards.TowerLookupData towerLookupData in allFloorRewardDatas)
 		{
 			// Tower gold comes from the first entry matching both district and tower; zero with a
@@ -860,7 +860,7 @@ public class FrontendRewardMediator : MonoBehaviour
 			{
 				continue;
 			}
-			FloorRewards.FloorLookupData[] towerData = towerLookupData.TowerData;
+			List<FloorRewards.FloorLookupData> towerData = towerLookupData.TowerData;
 			foreach (FloorRewards.FloorLookupData floorLookupData in towerData)
 			{
 				if (floorLookupData.TowerNumber == towerNumber)
@@ -875,7 +875,7 @@ public class FrontendRewardMediator : MonoBehaviour
 
 	private int GetDistrictCompleteGold(int districtNumber)
 	{
-		FloorRewards.TowerLookupData[] allFloorRewardDatas = customisationMgr.FloorRewardsData.AllFloorRewardDatas;
+		List<FloorRewards.TowerLookupData> allFloorRewardDatas = customisationMgr.FloorRewardsData.AllFloorRewardDatas;
 		foreach (FloorRewards.TowerLookupData towerLookupData in allFloorRewardDatas)
 		{
 			// District gold is the first lookup entry for the district.

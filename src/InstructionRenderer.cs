@@ -1,5 +1,5 @@
 using UnityEngine;
-using InputInstruction;
+using static InputInstruction;
 
 
 /// <summary>

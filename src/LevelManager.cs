@@ -80,6 +80,13 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		base.Awake();
 		DontDestroyOnLoad(gameObject);
 		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
+		HUDNumbersBinderParameters hud = Current.gameParams != null ? Current.gameParams.HUDNumbers : null;
+		if (hud != null)
+		{
+			HUDNumbersBinder binder = new HUDNumbersBinder(hud);
+			binder.Bind(FlowFactory);
+			binder.Bind(StaminaBridge.Instance);
+		}
 	}
 
 	/// <summary>Zero-based indices; null when out of range or without GameParams.</summary>
@@ -297,6 +304,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 
 	void OnLevelWasLoaded(int level)
 	{
+		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
 		if (mainMenuLoaded != null && Application.loadedLevelName == MainMenuScene)
 		{
 			Action onLoaded = mainMenuLoaded;
@@ -425,7 +433,9 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			return;
 		}
-		StopLevel();
+		// The flows stay where they are, so a revive carries on with them.
+		IsLevelRunning = false;
+		LevelTime.PauseTimeinLevel = true;
 		Raise(LevelFail);
 	}
 
@@ -438,12 +448,13 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
 	/// <summary>
-	/// Brings the player back after a fail: the level runs on, with more time when it has a limit.
+	/// Brings the player back after a fail (or buys time): the level runs on, with ReviveTimeBonus
+	/// more seconds when it has a time limit.
 	/// </summary>
 	public void ApplyRevive(bool revivePlayer = true)
 	{
 		NumRevivesApplied++;
-		if (LevelTime.ActiveTimer != null && LevelTime.TimeRemaining < ReviveTimeBonus)
+		if (LevelTime.ActiveTimer != null)
 		{
 			LevelTime.ActiveTimer.AddTime(ReviveTimeBonus);
 		}

@@ -47,14 +47,13 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
 		return data;
 	}
 
-	/// <summary>A completed floor is unlocked as well, and so is the floor after it.</summary>
+	/// <summary>A completed floor counts as unlocked too.</summary>
 	public void SetFloorCompletionData(int city, int district, int tower, int floor, FloorCompletionData data)
 	{
 		completions[Key(city, district, tower, floor)] = data;
 		if (data.Completed)
 		{
 			Unlock(city, district, tower, floor);
-			Unlock(city, district, tower, floor + 1);
 		}
 	}
 
@@ -83,15 +82,19 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
 		return count;
 	}
 
-	/// <summary>The first unlocked floor not yet completed; false (floor 0) when none is.</summary>
+	/// <summary>
+	/// The first unlocked floor not yet completed, else the last unlocked one; false (floor 0) when
+	/// the tower has none unlocked.
+	/// </summary>
 	public bool GetNextUnlockedFloorForTower(int district, int tower, out int floorIndex)
 	{
-		for (floorIndex = 0; IsUnlock(0, district, tower, floorIndex); floorIndex++)
+		int count = GetUnlockedFloorCount(0, district, tower);
+		for (floorIndex = 0; floorIndex < count; floorIndex++)
 		{
-			if (!IsFloorCompleted(0, district, tower, floorIndex)) return true;
+			if (IsUnlock(0, district, tower, floorIndex) && !IsFloorCompleted(0, district, tower, floorIndex)) return true;
 		}
-		floorIndex = 0;
-		return false;
+		floorIndex = Math.Max(0, count - 1);
+		return count > 0;
 	}
 
 	public int GetTowerStarCount(int city, int district, int tower)

@@ -24,6 +24,11 @@ public class ObjectiveManager : SingletonBehaviour<ObjectiveManager>
 		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
 	}
 
+	void OnLevelWasLoaded(int level)
+	{
+		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
+	}
+
 	void OnGameplayEvent(GameplayEvent e)
 	{
 		currentSet.RecieveEvent(e);

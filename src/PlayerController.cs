@@ -21,6 +21,7 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 	private List<PlayerState> m_OverrideStates = new List<PlayerState>();
 	private DamageEvaluator m_DamageEvaluator = new DamageEvaluator();
 	private float m_EvadeEnd = float.NegativeInfinity;
+	private PlayerState m_EnteredState;
 
 	public float DamageTakenMultiplier { get; private set; }
 	public bool IsEvading { get { return Time.time < m_EvadeEnd; } }
@@ -57,6 +58,7 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 	void Awake()
 	{
 		DamageTakenMultiplier = 1f;
+		gameObject.GetOrCreateComponent<CombatHealth>();
 		LocalPlayer = this;
 		if (LocalPlayerAdded != null)
 		{
@@ -74,6 +76,19 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 	{
 		TapDetector.UnRegisterListener(this);
 		SwipeDetector.UnRegisterListener(this);
+	}
+
+	void Update()
+	{
+		PlayerState state = CurrentState;
+		if (state != m_EnteredState)
+		{
+			m_EnteredState = state;
+			if (state != null)
+			{
+				gameObject.GetOrCreateComponent<ActionController>().ScheduleGameObjectActions(state.EnterActions, gameObject);
+			}
+		}
 	}
 
 	void OnDestroy()
@@ -149,7 +164,7 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 	/// <summary>
 	/// Attacks towards the side with an attack of the current state that fits the height and
 	/// whether the player turns round, aimed at the nearest living enemy on that side within
-	/// MaxTargetDistance. Damage is the attack's, times the gear's and the buff's multipliers.
+	/// MaxTargetDistance (in smart-bomb mode the attack tags that enemy instead). Damage is the attack's, times the gear's and the buff's multipliers.
 	/// </summary>
 	public void Attack(Facing side, AttackHeight height)
 	{
@@ -159,6 +174,12 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 			return;
 		}
 		GameObject target = FindTarget(side);
+		WeaponSelectionMode weapon = GetComponent<WeaponSelectionMode>();
+		if (weapon != null && weapon.Active)
+		{
+			weapon.TagEnemy(target);
+			return;
+		}
 		CharacterFacing facing = gameObject.GetOrCreateComponent<CharacterFacing>();
 		AttackDirection direction = facing.CurrentFacing == side ? AttackDirection.Forward : AttackDirection.Backward;
 		AttackParameters parameters = state.AttackSelector.SelectAttack(new AttackSelectionContext(height, direction, gameObject, target)).FirstOrDefault();

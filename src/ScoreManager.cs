@@ -38,6 +38,11 @@ public class ScoreManager : SingletonBehaviour<ScoreManager>
 		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
 	}
 
+	void OnLevelWasLoaded(int level)
+	{
+		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
+	}
+
 	void OnGameplayEvent(GameplayEvent e)
 	{
 		switch (e.type)

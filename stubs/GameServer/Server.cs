@@ -1,6 +1,7 @@
 // Stand-in for the game's own web server (http://203.0.113.10/FightBack_server/... and .../game_server/...):
 // a local HttpListener on 127.0.0.1 that the WWW stand-in reaches when GAME_SERVER points at it. It answers
-// from what it stores in <dataDir>/gameserver.json: {"startCoin":0,"startGold":0,"players":{id:{"coin","gold","saves":{style:data}}}}.
+// from what it stores in <dataDir>/gameserver.json: {"startCoin":0,"startGold":0,"discounts":{sku:fraction},
+// "players":{id:{"coin","gold","saves":{style:data}}}}.
 // Endpoints (matched on the last two path parts; fields from a url-encoded form, a JSON body or the query):
 //   Game_data_sl/md5_save.php  {playerid,data,style,channel,key=MD5hex(playerid+data+channel+playerid)} keeps the
 //                              save per player and style -> {"result":"10000"}; a wrong key is refused (10001).
@@ -9,6 +10,7 @@
 //                              any other style (REDUCE, OTHER_ATT, OTHER_DEF, BUY ...) spends num if the ledger holds it.
 //                              -> {"result":"10000","coin":c,"gold":g} or {"result":"10001","msg":...}. A new player's
 //                              ledger starts at startCoin/startGold.
+//   login/item_rebate.php      the discount list: the "discounts" object as it is ({} when none).
 // Anything else answers 404.
 using System;
 using System.Collections.Generic;
@@ -74,6 +76,7 @@ namespace GameServer
 					case "Game_data_sl/md5_save.php": reply = SaveGame(f); break;
 					case "Game_data_sl/load_main.php": reply = LoadGame(f); break;
 					case "count_coin/game_main.php": reply = Ledger(f); break;
+					case "login/item_rebate.php": reply = store["discounts"] != null ? store["discounts"].DeepClone().AsObject() : new JsonObject(); break;
 					default: Reply(ctx, 404, "{\"result\":\"404\"}"); return;
 				}
 				File.WriteAllText(DataFile, store.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));

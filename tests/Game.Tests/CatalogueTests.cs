@@ -45,4 +45,25 @@ public class CatalogueTests : HostTest
 		Assert.Equal(CustomisationMgr.ConsumedEffect.Ammo, group.effect);
 		Assert.Equal("M16", ammo.weaponName);
 	}
+
+	[Fact]
+	public void StarsAndUnlocksAddUpAcrossTowersAndSurviveSaveAndLoad()
+	{
+		LevelProgressionData progress = SingletonBehaviour<LevelProgressionData>.Instance;
+		progress.SetFloorCompletionData(0, 0, 0, 0, new LevelProgressionData.FloorCompletionData(900L, 2, true, false, 40));
+		progress.SetFloorCompletionData(0, 0, 1, 0, new LevelProgressionData.FloorCompletionData(2500L, 3, true, true, 70));
+		progress.Unlock(0, 0, 0, 1);
+		SingletonBehaviour<SaveData>.Instance.SaveLevelProgression();
+		Object.DestroyImmediate(progress.gameObject);
+
+		LevelProgressionData loaded = SingletonBehaviour<LevelProgressionData>.Instance;
+		Assert.NotSame(progress, loaded);
+		for (var load = SingletonBehaviour<SaveData>.Instance.LoadLevelProgression(); load.MoveNext();) { }
+		Assert.Equal(5, loaded.GetTotalStarCount());
+		Assert.Equal(2, loaded.GetTowerStarCount(0, 0, 0));
+		Assert.True(loaded.GetFloorCompletionData(0, 0, 1, 0).BonusClaimed);
+		Assert.True(loaded.GetNextUnlockedFloorForTower(0, 0, out int next));
+		Assert.Equal(1, next);
+		Assert.False(loaded.IsFirstTwentyMinutesCompleted());
+	}
 }

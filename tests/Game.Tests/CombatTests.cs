@@ -9,6 +9,7 @@ public class CombatTests : HostTest
 		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
 		attack.Damage = damage;
 		attack.AttackRange = range;
+		attack.Direction = AttackDirection.Unknown;
 		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = range } };
 		attack.Actions2 = new List<ScheduledCombatAction>();
 		attack.DelayReactionWindow = new TimeWindow();
@@ -37,13 +38,13 @@ public class CombatTests : HostTest
 		return player;
 	}
 
-	// An enemy at x with the single-attack-run behaviour and the given attack.
+	// An enemy at x; with an attack it moves and runs the single-attack-run behaviour.
 	static EnemyController MakeEnemy(float x, AttackParameters attack)
 	{
 		GameObject go = new GameObject("Enemy");
 		go.SetActive(false);
 		go.transform.position = new Vector3(x, 0f, 0f);
-		go.AddComponent<MovementController>();
+		if (attack != null) go.AddComponent<MovementController>();
 		go.AddComponent<CombatController>();
 		EnemyController enemy = go.AddComponent<EnemyController>();
 		EnemyParameters parameters = ScriptableObject.CreateInstance<EnemyParameters>();
@@ -53,7 +54,7 @@ public class CombatTests : HostTest
 		parameters.States = new List<EnemyParameters.TaggedEnemyState> { new EnemyParameters.TaggedEnemyState { State = parameters.NormalStateTag, Parameters = state } };
 		parameters.MaxHealth = 100f;
 		enemy.EnemyParameters = parameters;
-		go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
+		if (attack != null) go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
 		go.SetActive(true);
 		return enemy;
 	}
@@ -111,5 +112,21 @@ public class CombatTests : HostTest
 
 		Assert.Equal(100f, player.GetComponent<CombatHealth>().CurrentHealth);
 		Assert.Equal(2f, player.GetComponent<BuffsComponent>().DamageMultiplier);
+	}
+
+	[Fact]
+	public void CoordinatorGivesTheSecondTokenToAnEnemyOnTheOtherSide()
+	{
+		MakePlayer(null);
+		AttackParameters slow = Attack(1f, 1.5f);
+		slow.Strikes[0].Time = 10f;
+		EnemyController leftOne = MakeEnemy(-2f, slow);
+		EnemyController rightOne = MakeEnemy(2f, slow);
+		EnemyController leftTwo = MakeEnemy(-3f, slow);
+
+		Host.RunSeconds(2.5f);
+		Assert.True(leftOne.HasCombatToken);
+		Assert.True(rightOne.HasCombatToken);
+		Assert.False(leftTwo.HasCombatToken);
 	}
 }

@@ -56,6 +56,54 @@ public class LevelTests : HostTest
 	}
 
 	[Fact]
+	public void RunningOutOfTimeFailsTheLevelAndARevivePlaysOnWithMoreTime()
+	{
+		FlowToDelayParameters delay = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+		delay.DelayDuration = 20f;
+		LevelParameters level = Level(delay);
+		level.TimeLimit = 10f;
+		LevelManager levels = LevelManager.Instance;
+		int failed = 0, cleared = 0;
+		levels.LevelFail += () => failed++;
+		levels.LevelCleared += () => cleared++;
+
+		levels.StartLevel(level);
+		Host.RunSeconds(10.5f);
+		Assert.Equal(1, failed);
+		Assert.False(levels.IsLevelRunning);
+
+		levels.ApplyRevive(false);
+		Assert.Equal(1, levels.NumRevivesApplied);
+		Assert.True(levels.LevelTime.TimeRemaining > 25f);
+		Host.RunSeconds(10.5f);
+		Assert.Equal(1, cleared);
+		Assert.Equal(1, failed);
+	}
+
+	[Fact]
+	public void LoadingAFloorLoadsItsSceneWhoseFlowsThenRun()
+	{
+		FlowToDelayParameters delay = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+		delay.DelayDuration = 100f;
+		System.Action<string> scene = name => { if (name == "Tower1_1Floor2") Level(delay); };
+		LevelManager levels = LevelManager.Instance;
+		int[] changed = null;
+		levels.LevelChanged += (d, t, f) => changed = new[] { d, t, f };
+		Host.SceneLoading += scene;
+		try
+		{
+			Assert.True(levels.LoadLevel(0, 0, 1, false));
+			Host.Frame();
+		}
+		finally { Host.SceneLoading -= scene; }
+		Assert.Equal("Tower1_1Floor2", Application.loadedLevelName);
+		Assert.True(levels.IsLevelRunning);
+		Assert.Equal(new[] { 0, 0, 1 }, changed);
+		Assert.Equal(1, levels.GetLastVisitedFloorForTower(0, 0));
+		Assert.False(levels.LoadLevel(0, 5, 0, false));
+	}
+
+	[Fact]
 	public void ScoreUsesTheMultiplierThatHitsRaiseAndAHitTakenResets()
 	{
 		ScoreManager score = ScoreManager.Instance;
@@ -87,6 +135,39 @@ public class LevelTests : HostTest
 		Assert.True(stamina.AtFullStamina);
 	}
 
+	class StrikeTarget : MonoBehaviour, StrikeReceiver
+	{
+		public int Strikes;
+		public bool WillImpact(CombatContact contact) { return true; }
+		public void ReceiveStrike(CombatContact contact) { Strikes++; }
+	}
+
+	[Fact]
+	public void AProjectileFlyingAtItsTargetStrikesOnceWithinStrikeDistance()
+	{
+		GameObject thrower = new GameObject("Thrower");
+		StrikeTarget target = new GameObject("Target").AddComponent<StrikeTarget>();
+		target.transform.position = new Vector3(10f, 0f, 0f);
+		ProjectileParameters parameters = ScriptableObject.CreateInstance<ProjectileParameters>();
+		parameters.Prefab = new GameObject("Barrel");
+		parameters.AttackParameters = ScriptableObject.CreateInstance<AttackParameters>();
+		parameters.StrikeDistance = 1f;
+		ProjectileMover_StraightLineParameters mover = ScriptableObject.CreateInstance<ProjectileMover_StraightLineParameters>();
+		mover.Speed = 10f;
+		typeof(ProjectileParameters).GetField("Mover", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(parameters, mover);
+		typeof(ProjectileParameters).GetField("StrikeReceiver", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(parameters, ScriptableObject.CreateInstance<ProjectileStrikeReceiver_NoResponseParameters>());
+
+		Projectile projectile = new ProjectileFactory().ConstructProjectile(parameters, thrower.transform, default(AnalyticsAttributes.EnemyTypeHit.EnemyType));
+		projectile.LaunchTowards(new TransformProjectileTarget(target.transform));
+		Host.RunSeconds(0.5f);
+		Assert.Equal(0, target.Strikes);
+		Host.RunSeconds(0.5f);
+		Assert.Equal(1, target.Strikes);
+		Host.RunSeconds(0.5f);
+		Assert.Equal(1, target.Strikes);
+	}
+
 	[Fact]
 	public void ABonusDroppedByAnEnemyPaysItsCashThroughTheScoreManager()
 	{
@@ -103,5 +184,18 @@ public class LevelTests : HostTest
 		player.AddComponent<PlayerController>();
 		Assert.False(bonus.PickupBy(player));
 		Assert.Equal(25, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
+	}
+
+	[Fact]
+	public void TheAntiTamperCheckFailsHereSoDemo1ShowsItsNoticeAndQuits()
+	{
+		GameObject notice = new GameObject("FakeNotice");
+		notice.SetActive(false);
+		new GameObject("Protect").AddComponent<Demo1>().text = notice;
+		Host.RunSeconds(3.2f);
+		Assert.True(notice.activeSelf);
+		Assert.False(Host.QuitRequested);
+		Host.RunSeconds(2.2f);
+		Assert.True(Host.QuitRequested);
 	}
 }

@@ -92,6 +92,20 @@ public class PlayerTests : HostTest
 	}
 
 	[Fact]
+	public void EarnedCoinsAreNotAddedWhenTheServerCannotBeReached()
+	{
+		Catalogue();
+		CustomisationPlayer player = Player();
+
+		player.AddCoinearn(50);
+		Host.RunUntil(() => !player.ifConnecting);
+
+		Assert.True(player.IFHaveErrorOnNet);
+		Assert.NotEmpty(player.NETErrorMessage);
+		Assert.Equal(0, player.GetCurrentCoins());
+	}
+
+	[Fact]
 	public void XPCrossesALevel()
 	{
 		Catalogue();
@@ -142,6 +156,7 @@ public class PlayerTests : HostTest
 		player.AttemptPurchase(300, true);
 		player.AcceptWeaponLevel("Shotgun", 0, "Red", true);
 		player.AcceptWeaponAttachment("Shotgun", 0, "Scope");
+		player.EquipWeaponAttachment("Shotgun", 0, "Scope");
 		player.EquipWeapon("Pistol", 0);
 		player.AcceptBoughtConsumable(CustomisationMgr.ConsumedEffect.Multipler_Cash, mgr.allConsumableGroups[0].consumables[0]);
 		player.AcceptBoughtConsumable(CustomisationMgr.ConsumedEffect.Multipler_XP, mgr.allConsumableGroups[1].consumables[0]);

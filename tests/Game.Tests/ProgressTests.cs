@@ -28,7 +28,14 @@ public sealed class GameServerFixture : IDisposable
 
 	public JsonNode Player(string id)
 	{
-		return JsonNode.Parse(File.ReadAllText(Server.DataFile))["players"][id];
+		try { return JsonNode.Parse(File.ReadAllText(Server.DataFile))["players"][id]; }
+		catch (Exception e) when (e is IOException || e is System.Text.Json.JsonException) { return null; }
+	}
+
+	public string Save(string id, string style)
+	{
+		JsonNode p = Player(id);
+		return p != null && p["saves"][style] != null ? (string)p["saves"][style] : null;
 	}
 
 	public void Dispose()
@@ -46,7 +53,12 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		this.server = server;
 		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-		// A fresh process: the once-per-run guards of the persistent objects start unset.
+		ResetOnceGuards();
+	}
+
+	// A fresh process: the once-per-run guards of the persistent objects start unset.
+	static void ResetOnceGuards()
+	{
 		typeof(CustomisationMgr).GetField("ifone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
@@ -122,25 +134,74 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	[Fact]
-	public void DailyGiftBecomesDueInANewPeriodAndIsClaimedOnce()
+	public void SaveCopyRoundTripsThroughTheServer()
 	{
 		MakeCatalogue();
+		CustomisationPlayer player = MakePlayer("saver");
+		Run(player, player.AddCoinEarned(75));
+		player.ForceSave();
+		player.DoSaveDate(PlayerPrefs.GetString("CustomisationState"), "GAME");
+		Assert.True(RunUntil(() => server.Save("saver", "GAME") != null));
+
+		// Another device: nothing saved locally, the server's copy is loaded.
+		Host.Reset();
+		PlayerPrefs.DeleteAll();
+		ResetOnceGuards();
+		MakeCatalogue();
+		player = MakePlayer("saver");
+		Assert.Equal(0, player.GetCurrentCoin);
+		MethodInfo netLoad = typeof(CustomisationPlayer).GetMethod("NetLoad", BindingFlags.NonPublic | BindingFlags.Instance);
+		Run(player, (IEnumerator)netLoad.Invoke(player, new object[] { "saver", 0 }));
+		Assert.Equal(75, player.GetCurrentCoin);
+	}
+
+	[Fact]
+	public void DailyGiftBecomesDueInANewPeriodAndPaysOnce()
+	{
+		CustomisationMgr catalogue = MakeCatalogue();
+		for (int i = 0; i < 3; i++)
+			catalogue.AddGiftItem("GIFT_" + i, "Cash", "", 300, "icon");
 		CustomisationPlayer player = MakePlayer("gifter");
-		// Saved yesterday: a friend was gifted, gift 1 was collectable.
+		// Saved a day ago: a friend was gifted then.
 		string yesterday = DateTime.UtcNow.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture);
-		PlayerPrefs.SetString("GiftTrackerData", "Version|1|GiftStatus|0|0|GiftStatus|1|0|GiftStatus|2|0|GiftedFriend|friend7|LastGiftSentTime|" + yesterday);
-		DailyGiftTracker tracker = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>().ConstructGiftTracker(player.gameObject);
+		PlayerPrefs.SetString("GiftTrackerData", "Version|1|GiftedFriend|friend7|LastGiftSentTime|" + yesterday);
+		DailyGiftTrackerFactory factory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
+		DailyGiftTracker tracker = factory.ConstructGiftTracker(player.gameObject);
 
 		Assert.False(tracker.HasFriendBeenGiftedToday("friend7"));
 		tracker.SendGiftToFriend("friend7");
-		Assert.True(tracker.HasFriendBeenGiftedToday("friend7"));
-
-		Assert.False(tracker.CanGiftBeCollected(1));
 		tracker.MarkGiftEligible(1);
-		Assert.True(tracker.CanGiftBeCollected(1));
+		tracker.MarkGiftEligible(2);
+		int coins = player.GetCurrentCoin;
 		tracker.StartClaimGift(1);
 		tracker.FinishClaimGift(1);
+		Assert.True(RunUntil(() => player.GetCurrentCoin == coins + 300));
 		Assert.False(tracker.CanGiftBeCollected(1));
-		Assert.Contains("GiftStatus|1|" + (int)GiftClaimStatus.Unavailable, PlayerPrefs.GetString("GiftTrackerData"));
+
+		DailyGiftTracker later = factory.ConstructGiftTracker(new GameObject("Later"));
+		Assert.True(later.HasFriendBeenGiftedToday("friend7"));
+		Assert.False(later.CanGiftBeCollected(1));
+		Assert.True(later.CanGiftBeCollected(2));
+	}
+
+	[Fact]
+	public void VestReimbursementIsPaidOnce()
+	{
+		MakeCatalogue();
+		// A version 11 save from before vests were reworked: the owned vest is paid back in gold.
+		PlayerPrefs.SetString("CustomisationState", "Version|11|Coins|0|Gold|1|Clothes|VEST_LVL_2");
+		CustomisationPlayer player = MakePlayer("refunded");
+		Assert.True(RunUntil(() => player.GetCurrentGold() == 4));
+		player.ForceSave();
+
+		Host.Reset();
+		ResetOnceGuards();
+		MakeCatalogue();
+		player = MakePlayer("refunded");
+		RunUntil(() => Time.realtimeSinceStartup > 0.5f);
+		Assert.Equal(4, player.GetCurrentGold());
+		Assert.Equal(3, (int)server.Player("refunded")["gold"]);
+		ReimbursementContainer container = player.gameObject.AddComponent<ReimbursementContainer>();
+		Assert.False(container.HasReimbursementsAvailable);
 	}
 }
