@@ -5,7 +5,7 @@ using System.Globalization;
 /// The attributes that analytics events carry. Each is named after its class (plus a suffix for the
 /// enemy, kick or swipe it counts) and holds its value as invariant text; times are sent in seconds.
 /// </summary>
-public class AnalyticsAttributes
+public partial class AnalyticsAttributes
 {
 	public interface ISessionID : IAnalyticsEventAttribute { }
 
@@ -78,9 +78,9 @@ public class AnalyticsAttributes
 
 	// Player and session
 	public class ApplicationVersion : Value { public ApplicationVersion(string v) : base(v) { } }
-	public class PlayerLevel : Value { public PlayerLevel(int v) : base(v) { } }
+	public partial class PlayerLevel : Value { public PlayerLevel(int v) : base(v) { } }
 	public class PlayerXP : Value { public PlayerXP(int v) : base(v) { } }
-	public class CampaignProgress : Value { public CampaignProgress(int district, int tower, int floor) : base(district + "-" + tower + "-" + floor) { } }
+	public partial class CampaignProgress : Value { public CampaignProgress(int district, int tower, int floor) : base(district + "-" + tower + "-" + floor) { } }
 	public class UserCampaignProgress : Value { public UserCampaignProgress(int district, int tower) : base(district + "-" + tower) { } }
 	public class FloorId : Value { public FloorId(int district, int tower, int floor, bool endless) : base("D" + district + "_T" + tower + "_F" + floor + (endless ? "_Endless" : "")) { } }
 	public class NonPayerPlayTime : Value { public NonPayerPlayTime(float seconds, bool converted) : base(converted ? "Converted" : (object)(long)seconds) { } }
@@ -129,6 +129,7 @@ public class AnalyticsAttributes
 	public class ReceiptVerifyInvalids : Value { public ReceiptVerifyInvalids(int v) : base(v) { } }
 	public class ReceiptVerifyValids : Value { public ReceiptVerifyValids(int v) : base(v) { } }
 	public class ReceiptVerifyFails : Value { public ReceiptVerifyFails(int v) : base(v) { } }
+	public class SwrveIDs : Value { public SwrveIDs(string what, string ids) : base(what, ids) { } }
 	public class ItemPurchased : Value { public ItemPurchased(string swrveID, int quantity) : base(swrveID, quantity) { } }
 	public class CurrencySpent : Value { public CurrencySpent(bool isCoins, int price) : base(isCoins ? "Cash" : "Gold", price) { } }
 

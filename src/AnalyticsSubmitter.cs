@@ -9,7 +9,7 @@ using UnityEngine;
 /// statistics (first play time, play times, conversion, gender, tutorial state) in PlayerPrefs.
 /// A session starts on the first frame and again after 5 minutes or more in the background.
 /// </summary>
-public class AnalyticsSubmitter : SingletonBehaviour<AnalyticsSubmitter>
+public partial class AnalyticsSubmitter : SingletonBehaviour<AnalyticsSubmitter>
 {
 	public enum StatTier { TierOne, TierTwo }
 

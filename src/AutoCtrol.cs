@@ -44,9 +44,11 @@ public class AutoCtrol : SingletonBehaviour<AutoCtrol>
 		}
 	}
 
+	/// <summary>Pays through Alipay: the activity answers ChannelPay with the product's order ID, as for "Purchase".</summary>
 	public void DoZhifuBao(int payType, int productIndex)
 	{
 		AndroidStaticMethod.UmengStringMethod("UmengLable", "ZhiFuBao", payType + "_" + productIndex);
+		AndroidStaticMethod.PayAliParameters(string.Empty, string.Empty, payType.ToString(), productIndex.ToString(), AndroidStaticMethod.PlayerId);
 	}
 
 	public void DoUmenPerkMethod(string perks)

@@ -31,6 +31,7 @@ public class Challenge
 	public List<string> SpecificTags = new List<string>();
 	public List<string> AllowedAttacks = new List<string>();
 	public List<string> NegateAttacks = new List<string>();
+	public List<Combo> AllowedCombos = new List<Combo>();
 
 	public Challenge(string reference, string swriveID, string descriptionKey, CustomisationMgr.ChallengeReward reward, int successesRequired, int timeLimit, ChallengeType type)
 	{

@@ -901,6 +901,7 @@ public class CustomisationMgr : MonoBehaviour
         {
             Attack,
             Defense,
+            NONE,
         }
 
         public SkillType skillType;
@@ -1194,7 +1195,9 @@ public class CustomisationMgr : MonoBehaviour
         Multiplier_Thug_Power,
         Modifier_Reload_Weapon,
 
-        Multiplier_Defense_Triggered
+        Multiplier_Defense_Triggered,
+
+        None
     }
     #endregion
 

@@ -822,7 +822,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 	}
 
 	/// <summary>Adds (or, for a vest already owned, recharges) a vest or accessory and wears it.</summary>
-	public void AcceptBoughtGear(string tag, GearType type, string partTag, int durability, int shieldProtection)
+	public bool AcceptBoughtGear(string tag, GearType type, string partTag, int durability, int shieldProtection)
 	{
 		OwnedGearItem item = OwnedGear(type).Find(g => g.uniqueTag == tag);
 		if (item == null)
@@ -833,11 +833,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 		}
 		item.charges = durability;
 		item.shieldProtection = shieldProtection;
-		EquipGear(tag, type, partTag);
+		return EquipGear(tag, type, partTag);
 	}
 
 	/// <summary>Adds a tattoo with its slots, its default perks in them (for their catalogue minutes), and wears it.</summary>
-	public void AcceptBoughtTattoo(string partTag, string tag, int maxSlots, string[] perks)
+	public bool AcceptBoughtTattoo(string partTag, string tag, int maxSlots, string[] perks)
 	{
 		if (!IsGearOwned(tag, GearType.Tattoos))
 		{
@@ -855,7 +855,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			}
 			ownedTattoos.Add(tattoo);
 		}
-		EquipGear(tag, GearType.Tattoos, partTag);
+		return EquipGear(tag, GearType.Tattoos, partTag);
 	}
 
 	/// <summary>Wears an owned item in place of whatever is on that body part.</summary>

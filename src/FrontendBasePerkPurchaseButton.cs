@@ -64,7 +64,7 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
     protected bool IfNeedGoNet()
     {
         // Ammo perks need an equipped weapon; with none, nothing is charged or applied.
-        if (this.GetGroup().effect == CustomisationMgr.ConsumableEffect.eWEAPON_AMMO && !this.player.HasEquippedWeapon())
+        if (this.GetGroup().effect == CustomisationMgr.ConsumedEffect.Ammo && !this.player.HasEquippedWeapon())
         {
             return false;
         }
@@ -156,7 +156,7 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
     /// </summary>
     protected bool DoPurchase()
     {
-        if (this.GetGroup().effect == CustomisationMgr.ConsumableEffect.eWEAPON_AMMO && !this.player.HasEquippedWeapon())
+        if (this.GetGroup().effect == CustomisationMgr.ConsumedEffect.Ammo && !this.player.HasEquippedWeapon())
         {
             return false;
         }
@@ -191,7 +191,7 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
 
                 // One-shot ammo purchases are reported under a fixed ammo ID rather than the
                 // consumable's own ID.
-                if (this.GetGroup().effect == CustomisationMgr.ConsumableEffect.eWEAPON_AMMO && this.IsOneShot)
+                if (this.GetGroup().effect == CustomisationMgr.ConsumedEffect.Ammo && this.IsOneShot)
                 {
                     AnalyticsSubmitter.Instance.SubmitAnyPurchase(AnalyticsSubmitter.PurchaseStatType.Perk_Any, "PRK_AMMO", 1, this.isCoins, num, AnalyticsAttributes.PurchaseOriginType.OriginType.Shop, false);
                 }

@@ -47,7 +47,7 @@ public class FrontendChallengeMediator : MonoBehaviour
 	{
 		// This dereferences the challenge before the null check below, so a null challenge throws
 		// here rather than reaching the logged branch.
-		string coinOrGold = challenge.reward.type == CustomisationMgr.ChallengeReward.RewardType.Coin ? "coin" : "gold";
+		string coinOrGold = challenge.reward.type == CustomisationMgr.ChallengeReward.RewardType.Cash ? "coin" : "gold";
 
 		if( challenge == null )
 		{
@@ -62,7 +62,7 @@ public class FrontendChallengeMediator : MonoBehaviour
 
 			// Reward types other than Coin and Gold pay nothing. The coroutine waits for the
 			// player's add routine to finish before checking for a network error.
-			if ( rType == CustomisationMgr.ChallengeReward.RewardType.Coin ) {
+			if ( rType == CustomisationMgr.ChallengeReward.RewardType.Cash ) {
 				yield return StartCoroutine( player.AddCoinEarned( rValue ));
 			} else if ( rType == CustomisationMgr.ChallengeReward.RewardType.Gold ) {
 				yield return StartCoroutine( player.AddGoldEarned( rValue ));
@@ -89,7 +89,7 @@ public class FrontendChallengeMediator : MonoBehaviour
 		CustomisationMgr.ChallengeReward.RewardType rType = challenge.reward.type;
 		int rValue = challenge.reward.rewardValue;
 		
-		if ( rType == CustomisationMgr.ChallengeReward.RewardType.Coin ) {
+		if ( rType == CustomisationMgr.ChallengeReward.RewardType.Cash ) {
 			player.AddCoinearn( rValue );
 		} else if ( rType == CustomisationMgr.ChallengeReward.RewardType.Gold ) {
 			player.AddGoldearn( rValue );

@@ -31,7 +31,7 @@ public class FrontendCommitToLevelButton : MonoBehaviour
     void OnClick()
     {
         CustomisationPlayer playerstate = CustomisationPlayer.GetPersistentInstance();
-        bool hasConsumableToUse = playerstate.HasTemporaryTest();
+        bool hasConsumableToUse = !string.IsNullOrEmpty(playerstate.HasTemporaryTest());
         
         if (staminaEffects != null)
         {

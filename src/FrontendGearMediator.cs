@@ -12,19 +12,17 @@ public interface IFrontendShopMediator
 
 	void UnsuppressIGM();
 
-	int GetCoinPrice();
+	bool HasDiscounts();
 
-	int GetGoldPrice();
+	void ClearDiscounts();
 
-	int GetStarPrice();
+	void ApplyDiscount(string itemReference, float goldDiscount, float coinDiscount);
 
-	int GetMoneyPrice(bool isCoins, bool isStars);
+	bool IsDiscountValid(string itemReference);
 
-	System.Collections.IEnumerator WaitWwwMessage(bool isCoins, bool isStars = false);
+	void GiftItem(string itemReference);
 
-	bool RequestPurchase(bool isCoins, bool isStars);
-
-	void OnSelectorButtonClick(string gearTag);
+	void PromptItem(string itemReference);
 }
 
 public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator

@@ -69,7 +69,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour
 					else
 						paymentMethod = Frontend.PaymentMethod.Gold;
 
-					if(group.effect == CustomisationMgr.ConsumedEffect.Ammo_InstantReload)
+					if(group.effect == CustomisationMgr.ConsumedEffect.Ammo)
 					{
 						paymentMethod = Frontend.PaymentMethod.Coins;
 					}
@@ -80,7 +80,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour
 					purchaseButton.SetInfo(paymentMethod == Frontend.PaymentMethod.Coins, perkCount);
 
 					// Reload and target-count perks cannot be bought without an equipped weapon.
-					if(group.effect == CustomisationMgr.ConsumedEffect.Ammo_InstantReload || group.effect == CustomisationMgr.ConsumedEffect.Modifier_Target_Count)
+					if(group.effect == CustomisationMgr.ConsumedEffect.Ammo || group.effect == CustomisationMgr.ConsumedEffect.Modifier_Target_Count)
 					{
 						if(!cPlayer.HasEquippedWeapon())
 						{
@@ -133,7 +133,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour
 				{
 					if(isCoinItem)
 					{
-						if(group.effect == CustomisationMgr.ConsumedEffect.Ammo_InstantReload)
+						if(group.effect == CustomisationMgr.ConsumedEffect.Ammo)
 						{
 							string weaponTag = cPlayer.GetEquippedWeaponTag();
 							int weaponLevel = cPlayer.GetEquippedWeaponLevel();
@@ -175,7 +175,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour
 					bg.gameObject.SetActive(false);
 
 				}
-				else if(group.effect == CustomisationMgr.ConsumedEffect.Ammo_InstantReload && cPlayer.GetEquippedWeaponAmmo() == maxClip)
+				else if(group.effect == CustomisationMgr.ConsumedEffect.Ammo && cPlayer.GetEquippedWeaponAmmo() == maxClip)
 				{
 					Transform textLabel = equippedButton.FindChild("Label_EQUIPPED");
 					if(textLabel != null)

@@ -39,7 +39,7 @@ public class FrontendOneShotPurchaseButton : FrontendPerkPurchaseButton
 						return 0;
 					}
 
-					if(group.effect == CustomisationMgr.ConsumedEffect.Ammo_InstantReload)
+					if(group.effect == CustomisationMgr.ConsumedEffect.Ammo)
 					{
 						string weaponTag = player.GetEquippedWeaponTag();
 						int weaponLevel = player.GetEquippedWeaponLevel();

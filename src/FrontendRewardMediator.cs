@@ -49,7 +49,8 @@ public class FrontendRewardMediator : MonoBehaviour
 		TattoosMoney = 5,
 		FloorMoney = 6,
 		FloorFailureMoney = 7,
-		ChallengesMoney = 8
+		ChallengesMoney = 8,
+		TimeBonus = 9
 	}
 
 	public enum TweenDirection

@@ -30,7 +30,7 @@ public class FrontendRewardNoisyIcon : MonoBehaviour
     /// With a variable sprite the sprite name is swapped, and the atlas too when one is given,
     /// before the tween plays.
     /// </summary>
-    public void Fire(bool isVariableSprite, string inSpriteName, UIAtlas inAtlas)
+    public void Fire(bool isVariableSprite = false, string inSpriteName = null, UIAtlas inAtlas = null)
     {
         if (isVariableSprite)
         {

@@ -127,7 +127,7 @@ public class FrontendUniversalHeroBar : MonoBehaviour
 			nextDojoMultiplier = player.GetDojoSkillsNextDefenseMultiplier();
 			fullDojoMultiplier = player.GetDojoSkillsDefenseDisplayValue();	
 		}
-		else if (skillType == CustomisationMgr.DojoSkillData.SkillType.Damage)
+		else if (skillType == CustomisationMgr.DojoSkillData.SkillType.Attack)
 		{
 			dojoMultiplier = player.GetDojoSkillsDisplayAttackMultiplier();
 			nextDojoMultiplier = player.GetDojoSkillsNextAttackMultiplier();	
@@ -165,7 +165,7 @@ public class FrontendUniversalHeroBar : MonoBehaviour
 		{
 			max = player.GetDojoSkillsMaxDefenseMultiplier();
 		}
-		else if (skillType == CustomisationMgr.DojoSkillData.SkillType.Damage)
+		else if (skillType == CustomisationMgr.DojoSkillData.SkillType.Attack)
 		{
 			max = player.GetDojoSkillsMaxAttackMultiplier();	
 		}

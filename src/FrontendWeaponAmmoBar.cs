@@ -25,7 +25,7 @@ public class FrontendWeaponAmmoBar : MonoBehaviour
 
 	void Update ()
 	{
-		int ammo = m_Mediator.GetWeaponAmmo(m_weaponName, ComponentTier.Factory);
+		int ammo = m_Mediator.GetWeaponAmmo(m_weaponName, (int)ComponentTier.Factory);
 		// -1 from the mediator is shown as a full bar.
 		if (ammo == -1)
 			ammo = MaxAmmo;

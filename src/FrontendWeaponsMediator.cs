@@ -21,6 +21,7 @@ public class FrontendWeaponsMediator : MonoBehaviour, IFrontendShopMediator {
 		Buyable,
 		Inactive,
 		InsufficientStars,
+		Unlockable,
 	};
 
 	public enum OptionsActive {

@@ -17,7 +17,7 @@ public class HUDObjectiveNotifier : TweenerNotifier
     {
         // Fires for every single-objective update, and for multi-objective ones only on
         // completion.
-        if (challenge.type != Challenge.ChallengeType.MultipleObjective || (challenge.type == Challenge.ChallengeType.MultipleObjective && challenge.Completed))
+        if (challenge.type != ChallengeType.MultipleObjective || (challenge.type == ChallengeType.MultipleObjective && challenge.Completed))
         {   // we want to skip the box to start with and move it in straight away if it's a single objective so we don't go straight from scale 0 to scale 1 without moving it in
             ToggleFirstTweener ( challenge );
         }

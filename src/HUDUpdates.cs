@@ -222,7 +222,7 @@ public class HUDUpdates : MonoBehaviour
 		SetScore(SingletonBehaviour<ScoreManager>.Instance.CurrentScore);
 		// The timer display and its polling run only in World levels; other level types show just
 		// the score.
-		if (SingletonBehaviour<LevelManager>.Instance.CurrentLevelType == LevelName.World)
+		if (SingletonBehaviour<LevelManager>.Instance.CurrentLevelType == LevelType.Normal)
 		{
 			StartCoroutine(UpdateHUD());
 			m_MainTimeDisplayModifier = TimeLbl.GetComponent<HUDTimeDisplayModifier>();

@@ -52,7 +52,7 @@ public abstract class IGMAction
 		{
 			newAction.CharacterID = characterID;
 			newAction.CopyText = copyText;
-			newAction.PlayerHasChoice = !yesNoButtons;
+			newAction.PlayerHasChoice = yesNoButtons;
 			newAction.SwrveID = swrveID;
 		}
 

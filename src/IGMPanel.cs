@@ -20,6 +20,15 @@ public class IGMPanel : MonoBehaviour
 
     public ButtonsType panelType = ButtonsType.OnlyOK;
 
+    void Awake()
+    {
+		IGMManager manager = IGMManager.GetFromInGameMessaging();
+		if (manager != null)
+		{
+			manager.InitialiseTemplate(panelType, GetComponent<UIPanel>());
+		}
+    }
+
     void OnEnable()
     {
 		IGMManager bob = IGMManager.GetFromInGameMessaging();

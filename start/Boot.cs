@@ -18,6 +18,44 @@ public static class Boot
 		input.AddComponent<HoldDetector>();
 		Object.DontDestroyOnLoad(input);
 
+		// Gameplay events and the enemies' coordinator.
+		GameObject events = new GameObject("EventDistributor");
+		events.AddComponent<EventDistributor>();
+		Object.DontDestroyOnLoad(events);
+		AICoordinator coordinator = AICoordinator.Instance;
+
+		// The catalogue, filled from its data before Awake as Unity's serialized data would be, and the map cache.
+		GameObject central = new GameObject("CustomisationCentralStandalone");
+		central.SetActive(false);
+		CustomisationMgr catalogue = central.AddComponent<CustomisationMgr>();
+		central.AddComponent<PlayMakerFSM>();
+		CustomisationLoader.Load(catalogue);
+		central.SetActive(true);
+		new GameObject("CustomisationMapData").AddComponent<CustomisationMapData>();
+
+		// The player's profile: loads its save in Awake and keeps itself across loads.
+		GameObject state = new GameObject("CustomisationPlayerState");
+		state.SetActive(false);
+		CustomisationPlayer player = state.AddComponent<CustomisationPlayer>();
+		player.characterNames = (CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer));
+		state.SetActive(true);
+
+		// Level progression and the level managers.
+		GameObject progression = new GameObject("SaveData");
+		progression.AddComponent<LevelProgressionData>();
+		progression.AddComponent<SaveData>();
+		Object.DontDestroyOnLoad(progression);
+		LevelManager levels = LevelManager.Instance;
+		ScoreManager score = ScoreManager.Instance;
+		StaminaBridge stamina = StaminaBridge.Instance;
+		ObjectiveManager objectives = ObjectiveManager.Instance;
+		ChallengeMgr challenges = ChallengeMgr.Instance;
+		GameObject achievements = new GameObject("AchievementManager");
+		achievements.SetActive(false);
+		achievements.AddComponent<AchievementManager>().factory = ScriptableObject.CreateInstance<ChallengeFactory>();
+		achievements.SetActive(true);
+		Object.DontDestroyOnLoad(achievements);
+
 		// Analytics: the submitter keeps itself across loads and starts the session on its first frame.
 		AnalyticsSubmitter analytics = AnalyticsSubmitter.Instance;
 

@@ -21,6 +21,7 @@ public static class Program
 			int ahead = (int)((Time.realtimeSinceStartup - clock.Elapsed.TotalSeconds) * 1000);
 			if (ahead > 0) Thread.Sleep(ahead);
 		}
+		Application.Quit();
 		UnityEngine.Debug.Log("Start: ran " + Time.frameCount + " frames, " + Time.realtimeSinceStartup.ToString("0.0", CultureInfo.InvariantCulture) + " s");
 		return 0;
 	}

@@ -11,6 +11,11 @@
 //                              -> {"result":"10000","coin":c,"gold":g} or {"result":"10001","msg":...}. A new player's
 //                              ledger starts at startCoin/startGold.
 //   login/item_rebate.php      the discount list: the "discounts" object as it is ({} when none).
+//   coupon/md5_coupon.php      {playerid,coupon,channel,key=MD5hex(playerid+coupon+channel+playerid)} redeems an
+//                              activation code of the "coupons" object ({code:giftItem}), each code once (moved to
+//                              "usedCoupons" {code:playerid}) -> {"result":"10000","item":giftItem}; a used code
+//                              answers 10003, an unknown code or a wrong key 10001.
+//   api/GoogleReceiptVerifier  the receipt server: every receipt answers InvalidReceipt (plain text).
 // Anything else answers 404.
 using System;
 using System.Collections.Generic;
@@ -67,6 +72,7 @@ namespace GameServer
 		{
 			string[] parts = ctx.Request.Url.AbsolutePath.Trim('/').Split('/');
 			string route = parts.Length >= 2 ? parts[parts.Length - 2] + "/" + parts[parts.Length - 1] : "";
+			if (route == "api/GoogleReceiptVerifier") { Reply(ctx, 200, "InvalidReceipt"); return; }
 			Dictionary<string, string> f = Fields(ctx.Request);
 			JsonObject reply;
 			lock (gate)
@@ -76,6 +82,7 @@ namespace GameServer
 					case "Game_data_sl/md5_save.php": reply = SaveGame(f); break;
 					case "Game_data_sl/load_main.php": reply = LoadGame(f); break;
 					case "count_coin/game_main.php": reply = Ledger(f); break;
+					case "coupon/md5_coupon.php": reply = Coupon(f); break;
 					case "login/item_rebate.php": reply = store["discounts"] != null ? store["discounts"].DeepClone().AsObject() : new JsonObject(); break;
 					default: Reply(ctx, 404, "{\"result\":\"404\"}"); return;
 				}
@@ -124,6 +131,21 @@ namespace GameServer
 			JsonObject reply = Ok();
 			reply["coin"] = p["coin"].GetValue<long>();
 			reply["gold"] = p["gold"].GetValue<long>();
+			return reply;
+		}
+
+		JsonObject Coupon(Dictionary<string, string> f)
+		{
+			string id = Get(f, "playerid"), code = Get(f, "coupon");
+			if (id == "" || Get(f, "key") != Md5(id + code + Get(f, "channel") + id)) return Refuse("bad request or key");
+			if (store["usedCoupons"] == null) store["usedCoupons"] = new JsonObject();
+			if (store["usedCoupons"][code] != null) return new JsonObject { ["result"] = "10003", ["msg"] = "used" };
+			JsonNode item = store["coupons"] != null ? store["coupons"][code] : null;
+			if (item == null) return Refuse("no such code");
+			store["coupons"].AsObject().Remove(code);
+			store["usedCoupons"][code] = id;
+			JsonObject reply = Ok();
+			reply["item"] = item.ToString();
 			return reply;
 		}
 

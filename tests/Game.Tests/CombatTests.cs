@@ -90,9 +90,12 @@ public class CombatTests : HostTest
 		PlayerController player = MakePlayer(null);
 		EnemyController enemy = MakeEnemy(5f, Attack(10f, 1.5f));
 		CombatHealth health = player.GetComponent<CombatHealth>();
+		List<GameplayEvent> events = new List<GameplayEvent>();
+		EventDistributor.Instance.RegisterDelegate(e => events.Add(e));
 
 		Assert.True(Host.RunUntil(() => health.CurrentHealth < health.MaxHealth, 6f));
 		Assert.Equal(90f, health.CurrentHealth);
+		Assert.Contains(events, e => e.type == GameplayEvent.Type.HitInterrupt);
 		Assert.True(Mathf.Abs(enemy.transform.position.x) < 1.5f);
 		Assert.True(Host.RunUntil(() => !enemy.HasCombatToken, 3f));
 	}

@@ -1,0 +1,9 @@
+namespace Frontend
+{
+	public enum PaymentMethod
+	{
+		Coins,
+		Gold,
+		Stars
+	}
+}

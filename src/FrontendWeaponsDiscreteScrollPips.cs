@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FrontendWeaponsDiscreteScrollPips : FrontendDiscreteScrollPips
+{
+	protected override void OnStart()
+	{
+		FrontendWeaponsMediator.GetFromCustomisationCentral().Register(this);
+	}
+}

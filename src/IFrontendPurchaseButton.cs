@@ -1,0 +1,4 @@
+public interface IFrontendPurchaseButton
+{
+	void SetPaymentMethod(Frontend.PaymentMethod inPaymentMethod);
+}

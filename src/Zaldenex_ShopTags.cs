@@ -1,0 +1,7 @@
+/// <summary>
+/// The shop a MelmeLix._ShopItem is listed in.
+/// </summary>
+public enum Zaldenex_ShopTags
+{
+	None
+}

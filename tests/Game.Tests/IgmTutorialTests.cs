@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class IgmTutorialTests : HostTest
+{
+	const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+	// Catalogue with a pistol and a 300-coin shotgun; the player starts with the pistol (3 rounds).
+	static CustomisationPlayer Player()
+	{
+		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
+		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
+		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
+		mgr.xpToLevelTable = new[] { 100, 250 };
+		foreach (var (tag, coins) in new[] { ("Pistol", 0), ("Shotgun", 300) })
+		{
+			mgr.allWeaponTypes.Add(new CustomisationMgr.WeaponType { uniqueTag = tag, coinPrice = coins, goldPrice = -1, stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) });
+		}
+		GameObject go = new GameObject("CustomisationPlayerState");
+		go.SetActive(false);
+		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
+		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
+		config.WeaponTag = "Pistol";
+		config.WeaponLevel = 1;
+		player.characterNames = ScriptableObject.CreateInstance<CharacterNameContainer>();
+		player.characterNames.defaultPlayerConfiguration = config;
+		go.SetActive(true);
+		Host.Frame(0.1f);
+		return player;
+	}
+
+	static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)
+	{
+		GameObject box = new GameObject(name);
+		box.AddComponent<UIPanel>();
+		box.AddComponent<IGMPanel>().panelType = type;
+		new GameObject("Label_MESSAGE").AddComponent<UILabel>().transform.parent = box.transform;
+		foreach (string b in buttons)
+		{
+			GameObject button = new GameObject("Button_" + b);
+			button.transform.parent = box.transform;
+			new GameObject("Label_" + b).AddComponent<UILabel>().transform.parent = button.transform;
+		}
+		box.SetActive(false);
+		return box;
+	}
+
+	[Fact]
+	public void OutOfAmmoMessageIsChosenByPriorityShownOnceAndSaved()
+	{
+		CustomisationPlayer player = Player();
+		for (int i = 0; i < 3; i++) player.DecrementWeaponUses("Pistol", 0);
+		typeof(CustomisationPlayer).GetMethod("AddCoin", Any).Invoke(player, new object[] { 500 });
+		typeof(IGMManager).GetField("OnlyOne", Any).SetValue(null, false);
+		IGMManager igm = new GameObject("InGameMessaging").AddComponent<IGMManager>();
+		Assert.True(IGMEventLoader.Load(igm));
+		GameObject ok = Box("OK", IGMPanel.ButtonsType.OnlyOK, "OK");
+		GameObject choice = Box("Choice", IGMPanel.ButtonsType.YesNoChoice, "YES", "NO");
+		Host.Frame(0.1f);
+
+		// Out of ammo (1) beats the affordable shotgun discount (3): an OK box with its text.
+		igm.OnFloorComplete();
+		Assert.True(ok.activeSelf);
+		Assert.False(choice.activeSelf);
+		Assert.Equal("IGM_OUT_OF_AMMO_TEXT", ok.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text);
+		ok.transform.Find("Button_OK").SendMessage("OnClick");
+		ok.SetActive(false);
+		Assert.Contains("IGMOutOfAmmo|IGMInform|ExtraID||Frequency|0|FiresOnce|True", PlayerPrefs.GetString("IGM_SaveStr"));
+
+		// Still out of ammo next floor: the fired message stays spent, the discount comes next as a Yes/No box.
+		igm.OnFloorComplete();
+		Assert.False(ok.activeSelf);
+		Assert.True(choice.activeSelf);
+	}
+
+	[Fact]
+	public void CanAffordWeaponConditionReadsThePlayersCoins()
+	{
+		CustomisationPlayer player = Player();
+		new GameObject("CustomisationCentral");
+		IGM_CanAffordWeapon condition = ScriptableObject.CreateInstance<IGM_CanAffordWeapon>();
+		condition.weaponUniqueTag = "Shotgun";
+		condition.coinsDiscount = 0.5f;
+
+		Assert.False(condition.Evaluate(null));
+		typeof(CustomisationPlayer).GetMethod("AddCoin", Any).Invoke(player, new object[] { 150 });
+		Assert.True(condition.Evaluate(null));
+	}
+
+	[Fact]
+	public void TutorialStageWaitsForTheRightSwipeAndSavesItsProgress()
+	{
+		new GameObject("Player").tag = "Player";
+		TutorialSuccessEvent swipeRight = ScriptableObject.CreateInstance<TutorialSuccessEvent>();
+		swipeRight.eventType = GameplayEvent.Type.Swipe;
+		swipeRight.swipeTypes = new List<TutorialStage.TutorialSwipeType> { TutorialStage.TutorialSwipeType.Right };
+		TutorialStage stage = ScriptableObject.CreateInstance<TutorialStage>();
+		stage.startEvent = GameplayEvent.Type.EnemyInDistance;
+		stage.successEvents = new List<TutorialSuccessEvent> { swipeRight };
+		stage.BindToLevel = string.Empty;
+		stage.TutorialAudio = new AudioClip[0];
+		stage.effectsToSpawn = new List<GameObject>();
+		GameObject go = new GameObject("TutorialManager");
+		go.SetActive(false);
+		TutorialManager tutorial = go.AddComponent<TutorialManager>();
+		tutorial.tutorialStages.Add(stage);
+		go.SetActive(true);
+		int prompt = -1;
+		tutorial.OnTutorialSwipe = which => prompt = which;
+		Application.LoadLevel("Tutorial");
+		Host.Frame(0.1f);
+
+		EventDistributor events = SingletonBehaviour<EventDistributor>.Instance;
+		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInDistance, null, 0));
+		Assert.True(tutorial.IsTutorialActiveNow);
+		Host.RunSeconds(2.5f);
+		Assert.Equal(0, prompt);
+		Assert.True(tutorial.MatchesSwipeTutorial(SwipeType.Right));
+		Assert.False(tutorial.MatchesSwipeTutorial(SwipeType.Left));
+
+		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Swipe, (int)SwipeType.Left, 0));
+		Assert.True(tutorial.IsTutorialActiveNow);
+		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Swipe, (int)SwipeType.Right, 0));
+		Assert.False(tutorial.IsTutorialActiveNow);
+		Assert.Equal(TutorialStage.Phase.Done, stage.State);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Contains("|Completed|True|Index|0", PlayerPrefs.GetString("TutorialState"));
+	}
+}
