@@ -14,6 +14,7 @@ public class IgmTutorialTests : HostTest
 		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
 		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
 		mgr.xpToLevelTable = new[] { 100, 250 };
+		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest1", partTag = "Torso", durability = 5, shieldProtection = 2 });
 		foreach (var (tag, coins) in new[] { ("Pistol", 0), ("Shotgun", 300) })
 		{
 			mgr.allWeaponTypes.Add(new CustomisationMgr.WeaponType { uniqueTag = tag, coinPrice = coins, goldPrice = -1, stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) });
@@ -24,6 +25,8 @@ public class IgmTutorialTests : HostTest
 		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
 		config.WeaponTag = "Pistol";
 		config.WeaponLevel = 1;
+		config.WeaponPattern = "Black";
+		config.Vest = "Vest1";
 		player.characterNames = ScriptableObject.CreateInstance<CharacterNameContainer>();
 		player.characterNames.defaultPlayerConfiguration = config;
 		go.SetActive(true);
@@ -34,8 +37,10 @@ public class IgmTutorialTests : HostTest
 	static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)
 	{
 		GameObject box = new GameObject(name);
+		box.SetActive(false);
 		box.AddComponent<UIPanel>();
 		box.AddComponent<IGMPanel>().panelType = type;
+		box.SetActive(true);
 		new GameObject("Label_MESSAGE").AddComponent<UILabel>().transform.parent = box.transform;
 		foreach (string b in buttons)
 		{
@@ -107,6 +112,7 @@ public class IgmTutorialTests : HostTest
 		TutorialManager tutorial = go.AddComponent<TutorialManager>();
 		tutorial.tutorialStages.Add(stage);
 		go.SetActive(true);
+		Object.DontDestroyOnLoad(go);
 		int prompt = -1;
 		tutorial.OnTutorialSwipe = which => prompt = which;
 		Application.LoadLevel("Tutorial");
