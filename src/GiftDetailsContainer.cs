@@ -141,7 +141,7 @@ public class GiftDetailsContainer
                 return Localization.instance.Get(consumableType.localisationKey + "ShortName");
             }   
         }
-        else if(giftItem.category == CustomisationMgr.GiftCategory.FlockFuel)
+        else if(giftItem.category == CustomisationMgr.GiftCategory.Cash)
         {
             // Amounts use thousands separators, e.g. 12500 shows as "12,500" in the invariant
             // culture, wrapped in a leading symbol and an NGUI "[-]" colour reset.

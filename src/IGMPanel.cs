@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Reports enable and disable to the manager. The manager uses this to know a message box is open
+/// Registers as the manager's OK or Yes/No template on Awake, and reports enable and disable to it. The manager uses this to know a message box is open
 /// and to hold chain actions back.
 /// </summary>
 public class IGMPanel : MonoBehaviour

@@ -36,6 +36,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	private LevelParameters levelParameters;
 	private FlowRunner runner;
 	private Action mainMenuLoaded;
+	private Action mapLoaded;
 
 	public LevelTimeComponent LevelTime
 	{
@@ -278,17 +279,17 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		Raise(LevelRestarting);
 	}
 
-	public void LoadMainMenu()
+	/// <summary>Loads the main menu and then calls onLoaded (e.g. to show a recommended item).</summary>
+	public void LoadMainMenu(Action onLoaded = null)
 	{
+		mainMenuLoaded = onLoaded;
 		LeaveLevel();
 		Application.LoadLevel(MainMenuScene);
 	}
 
-	/// <summary>Loads the main menu and then calls onLoaded (e.g. to show a recommended item).</summary>
 	public void LoadMainMenuForRecommendedGear(Action onLoaded)
 	{
-		mainMenuLoaded = onLoaded;
-		LoadMainMenu();
+		LoadMainMenu(onLoaded);
 	}
 
 	public void ReturnToCharacterScreen()
@@ -296,8 +297,9 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		LoadMainMenu();
 	}
 
-	public void LoadMapScreen()
+	public void LoadMapScreen(Action onLoaded = null)
 	{
+		mapLoaded = onLoaded;
 		LeaveLevel();
 		Application.LoadLevel(MapScene);
 	}
@@ -309,6 +311,12 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			Action onLoaded = mainMenuLoaded;
 			mainMenuLoaded = null;
+			onLoaded();
+		}
+		if (mapLoaded != null && Application.loadedLevelName == MapScene)
+		{
+			Action onLoaded = mapLoaded;
+			mapLoaded = null;
 			onLoaded();
 		}
 		LevelParameters parameters = (LevelParameters)FindObjectOfType(typeof(LevelParameters));

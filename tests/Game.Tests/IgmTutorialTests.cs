@@ -95,28 +95,51 @@ public class IgmTutorialTests : HostTest
 	}
 
 	[Fact]
+	public void DiscountAnswerLowersTheSuppliesPrice()
+	{
+		Player();
+		CustomisationMgr.ConsumableGroup group = new CustomisationMgr.ConsumableGroup(CustomisationMgr.ConsumedEffect.Multipler_Cash, "", "");
+		group.consumables.Add(new CustomisationMgr.ConsumableType { uniqueTag = "CASH2", coinPrice = 200, goldPrice = -1, multiplierValue = 2f, lifetimeMinutes = 30f });
+		CustomisationMgr.GetFromCustomisationCentral().allConsumableGroups.Add(group);
+		FrontendConsumablesMediator shop = new GameObject("CustomisationCentral").AddComponent<FrontendConsumablesMediator>();
+		IGMAction discount = IGMAction.Factory("IGM_CASH2", "DISCOUNT", "mentor", "IGM_CASH2_TEXT", "CASH2", "PERKS", 0.25f, 0.25f, true);
+
+		Assert.True(discount.IsValidToTrigger());
+		Assert.Equal(200, shop.GetMoneyPrice(true, 0, false));
+		discount.CompleteActionYesResponse();
+		Assert.Equal(150, shop.GetMoneyPrice(true, 0, false));
+		Assert.True(shop.DoesSuppressIGM());
+	}
+
+	[Fact]
 	public void TutorialStageWaitsForTheRightSwipeAndSavesItsProgress()
 	{
-		new GameObject("Player").tag = "Player";
 		TutorialSuccessEvent swipeRight = ScriptableObject.CreateInstance<TutorialSuccessEvent>();
 		swipeRight.eventType = GameplayEvent.Type.Swipe;
 		swipeRight.swipeTypes = new List<TutorialStage.TutorialSwipeType> { TutorialStage.TutorialSwipeType.Right };
 		TutorialStage stage = ScriptableObject.CreateInstance<TutorialStage>();
 		stage.startEvent = GameplayEvent.Type.EnemyInDistance;
 		stage.successEvents = new List<TutorialSuccessEvent> { swipeRight };
-		stage.BindToLevel = string.Empty;
+		stage.BindToLevel = "Tutorial";
 		stage.TutorialAudio = new AudioClip[0];
 		stage.effectsToSpawn = new List<GameObject>();
-		GameObject go = new GameObject("TutorialManager");
-		go.SetActive(false);
-		TutorialManager tutorial = go.AddComponent<TutorialManager>();
-		tutorial.tutorialStages.Add(stage);
-		go.SetActive(true);
-		Object.DontDestroyOnLoad(go);
 		int prompt = -1;
-		tutorial.OnTutorialSwipe = which => prompt = which;
+		TutorialManager tutorial = null;
+		// The level's objects, built as the scene loads: the player and the tutorial manager with its stage.
+		System.Action<string> scene = level =>
+		{
+			new GameObject("Player").tag = "Player";
+			GameObject go = new GameObject("TutorialManager");
+			go.SetActive(false);
+			tutorial = go.AddComponent<TutorialManager>();
+			tutorial.tutorialStages.Add(stage);
+			go.SetActive(true);
+			tutorial.OnTutorialSwipe = which => prompt = which;
+		};
+		Host.SceneLoading += scene;
 		Application.LoadLevel("Tutorial");
 		Host.Frame(0.1f);
+		Host.SceneLoading -= scene;
 
 		EventDistributor events = SingletonBehaviour<EventDistributor>.Instance;
 		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInDistance, null, 0));
