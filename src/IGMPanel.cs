@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Registers as the manager's OK or Yes/No template on Awake, and reports enable and disable to it. The manager uses this to know a message box is open
-/// and to hold chain actions back.
+/// Registers as the manager's OK or Yes/No template on Awake, and reports enable and disable to it.
+/// The manager uses this to know a message box is open and to hold chain actions back.
 /// </summary>
 public class IGMPanel : MonoBehaviour
 {

@@ -56,6 +56,13 @@ public static class Boot
 		achievements.SetActive(true);
 		Object.DontDestroyOnLoad(achievements);
 
+		// In-game messages, filled from their data before the first frame, and the tutorial.
+		GameObject igm = new GameObject("InGameMessaging");
+		IGMEventLoader.Load(igm.AddComponent<IGMManager>());
+		GameObject tutorial = new GameObject("TutorialManager");
+		tutorial.AddComponent<TutorialManager>();
+		Object.DontDestroyOnLoad(tutorial);
+
 		// Analytics: the submitter keeps itself across loads and starts the session on its first frame.
 		AnalyticsSubmitter analytics = AnalyticsSubmitter.Instance;
 

@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class CommerceTests : HostTest
+{
+	const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+	// A catalogue with the default pistol, a shotgun and a vest; a player with 500 coins and 2 gold.
+	static CustomisationPlayer Boot()
+	{
+		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
+		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
+		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
+		mgr.xpToLevelTable = new[] { 100, 250 };
+		foreach (string tag in new[] { "Pistol", "Shotgun" })
+		{
+			CustomisationMgr.WeaponType weapon = new CustomisationMgr.WeaponType { uniqueTag = tag, swrveID = tag.ToUpperInvariant(), stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) };
+			weapon.patterns.Add(new CustomisationMgr.WeaponPattern { uniqueTag = "Black" });
+			mgr.allWeaponTypes.Add(weapon);
+		}
+		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest2", swrveID = "VEST2", partTag = "Torso", durability = 5, shieldProtection = 2 });
+
+		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|500|Gold|2");
+		GameObject go = new GameObject("CustomisationPlayerState");
+		go.SetActive(false);
+		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
+		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
+		config.WeaponTag = "Pistol";
+		player.characterNames = ScriptableObject.CreateInstance<CharacterNameContainer>();
+		player.characterNames.defaultPlayerConfiguration = config;
+		go.SetActive(true);
+		Host.Frame(0.1f);
+		return player;
+	}
+
+	// Waits in real time too: the server answers on another thread.
+	static bool Wait(Func<bool> done)
+	{
+		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(20); return false; }, 8f);
+	}
+
+	[Fact]
+	public void GoldBoughtWithRealMoneyIsCreditedOnlyWhenTheStoreAnswersPaid()
+	{
+		CustomisationPlayer player = Boot();
+		new GameObject("ChannelPay").AddComponent<ChannelPay>();
+		IAPItem item = ScriptableObject.CreateInstance<IAPItem>();
+		item.Currency = IAPCurrencyType.Gold;
+		item.Units = 100;
+		item.ProductIDStrings = new IAPProductIDString { UnityUniquePayID = "Gold003" };
+		item.Prices = new[] { new RealMoneyValue { Country = NTCountry.China, Amount = 30 } };
+		GameObject button = new GameObject("BuyGold");
+		button.SetActive(false);
+		button.AddComponent<FrontendBuyGold>().itemToPurchase = item;
+		button.SetActive(true);
+		Host.Frame(0.1f);
+
+		button.SendMessage("OnClick");
+		Host.Frames(5);
+		Assert.Equal(2, player.GetCurrentGold());
+
+		AndroidJavaObject.NextPurchaseAnswersPaid = true;
+		button.SendMessage("OnClick");
+		Host.Frames(5);
+		Assert.Equal(102, player.GetCurrentGold());
+		Host.Frames(5);
+		Assert.Equal(102, player.GetCurrentGold());
+	}
+
+	[Fact]
+	public void ActivationCodeIsAcceptedOnceByTheServer()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "gameserver-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "gameserver.json"), "{\"coupons\":{\"A1B2C3D4E5\":\"2\"}}");
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer.Server server = new GameServer.Server();
+		server.Start(port, dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+		try
+		{
+			CustomisationPlayer player = Boot();
+			GameObject go = new GameObject("Activation");
+			go.SetActive(false);
+			ActivationButtonMessage activation = go.AddComponent<ActivationButtonMessage>();
+			activation.activationCode = new GameObject("Code").AddComponent<UILabel>();
+			activation.activationCode.text = "A1B2C3D4E5";
+			activation.activation_Login_Window = new GameObject("Window");
+			activation.login_W = new GameObject("Login");
+			activation.validationresult = new GameObject("Refused");
+			activation.netresult = new GameObject("NetError");
+			activation.rightresult = new GameObject("Accepted");
+			activation.activationdes = new UILabel[5];
+			for (int i = 0; i < 5; i++) activation.activationdes[i] = new GameObject("Gift" + i).AddComponent<UILabel>();
+			foreach (GameObject ui in new[] { activation.validationresult, activation.netresult, activation.rightresult }) ui.SetActive(false);
+			go.SetActive(true);
+
+			activation.ExchangeOk();
+			Assert.True(Wait(() => activation.rightresult.activeSelf || activation.validationresult.activeSelf || activation.netresult.activeSelf));
+			Assert.True(Wait(() => player.GetCurrentGold() == 6));
+			Assert.True(activation.rightresult.activeSelf);
+			Assert.Equal(8500, player.GetCurrentCoins());
+
+			activation.rightresult.SetActive(false);
+			activation.ExchangeOk();
+			Assert.True(Wait(() => activation.validationresult.activeSelf || activation.rightresult.activeSelf));
+			Assert.False(activation.rightresult.activeSelf);
+			Host.Frames(5);
+			Assert.Equal(6, player.GetCurrentGold());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", null);
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void ValuePackGrantsAndEquipsItsWeaponAndVest()
+	{
+		CustomisationPlayer player = Boot();
+		ValuePack pack = new ValuePack("", "", "", CurrencyType.Gold, "10", 0, false, new[] { "SHOTGUN", "VEST2" }, 0, 0, "VP1", "", "", "", "");
+		GameObject hero = new GameObject("Hero");
+		hero.SetActive(false);
+		FrontendCharacterWeaponEquipper equipper = hero.AddComponent<FrontendCharacterWeaponEquipper>();
+		equipper.dsoCreator = hero.AddComponent<DeviceSpecificObject>();
+		ValuePackBuyer buyer = new GameObject("ValuePackBuyer").AddComponent<ValuePackBuyer>();
+		buyer.weaponEquipper = equipper;
+
+		Assert.True(buyer.BuyValuePack(pack, 0));
+
+		Assert.True(player.IsWeaponOwned("Shotgun"));
+		Assert.True(player.IsGearOwned("Vest2", CustomisationPlayer.GearType.Clothing));
+		Assert.True(player.GetValuePackBought(0));
+		Assert.Equal(2, player.GetCurrentGold());
+	}
+}
