@@ -399,7 +399,7 @@ public class ActivationButtonMessage : MonoBehaviour
 	void AddPowerAddDamage(int num)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.getsetTimesaAddDamage+=num;
+		manager.getsetTimesaAddDamage=num; // the setter adds
 	}
 	//Start Tattoo
 	void ActiveSendTatoo(int index)

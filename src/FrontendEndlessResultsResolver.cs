@@ -241,8 +241,10 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 			NTExtensions.LogErrorTime( "Trying to award wave reached without having an endless report card - failing." );
 			return;
 		}
-		// Overwrites the tracked maximum with this run's wave even when it is lower than before.
-		SingletonBehaviour<FriendTrackerProxy>.Instance.GetLocalUser().maxEndless = reportCard.WaveReached;
+		// The player's record (its setter keeps the higher) and the tracked maximum keep the best wave.
+		player.EndlessHighestLevel = reportCard.WaveReached;
+		FriendProgressItem localUser = SingletonBehaviour<FriendTrackerProxy>.Instance.GetLocalUser();
+		localUser.maxEndless = Mathf.Max(localUser.maxEndless, reportCard.WaveReached);
 	}
 
 	void AwardRankReached()

@@ -65,6 +65,7 @@ public static class Boot
 
 		// Analytics: the submitter keeps itself across loads and starts the session on its first frame.
 		AnalyticsSubmitter analytics = AnalyticsSubmitter.Instance;
+		analytics.AddProvider(new SwrveAnalyticsProvider());
 
 		// Facebook: the login history, and the friend tracker with its Facebook loaders.
 		GameObject facebookState = new GameObject("FacebookState");

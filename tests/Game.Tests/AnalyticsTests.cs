@@ -1,60 +1,53 @@
 using System.Collections.Generic;
+using System.Reflection;
+using Swrve;
 using UnityEngine;
 using Xunit;
 
 public class AnalyticsTests : HostTest
 {
-	// Keeps what the submitter hands on, as a provider would.
-	class Recorder : IAnalyticsSolutionProvider
+	// The Swrve provider joined to the submitter as at boot; the first frame starts the session.
+	static void Boot()
 	{
-		public readonly List<IAnalyticsEvent> Events = new List<IAnalyticsEvent>(), Updates = new List<IAnalyticsEvent>();
-		public readonly List<string> Sessions = new List<string>();
-		public string Name { get { return "Recorder"; } }
-		public bool ShouldSubmitWithReceiptValidation { get { return false; } }
-		public void SubmitEvent(params string[] values) { }
-		public void SubmitEvent(AnalyticsSubmitter.StatTier tier, params string[] values) { }
-		public void SubmitEvent(IAnalyticsEvent analyticsEvent) { Events.Add(analyticsEvent); }
-		public void SubmitUserUpdateEvent(IAnalyticsEvent analyticsEvent) { Updates.Add(analyticsEvent); }
-		public void SubmitCurrencySpend(string item, string currency, int cost, int quantity) { }
-		public void SubmitCurrencyBuy(string a, string b, string c, int d, string e, double f, string g, string h) { }
-		public void SubmitCurrencyEarned(string currency, int amount) { }
-		public void OnSessionStarting() { Sessions.Add(AnalyticsSubmitter.SessionID); }
-		public void OnSessionEnding() { }
-		public string GetNamedEventJson(AnalyticsEvent analyticsEvent) { return string.Empty; }
-		public void Dispose() { }
-	}
-
-	static Recorder Boot()
-	{
-		Recorder recorder = new Recorder();
-		AnalyticsSubmitter.Instance.AddProvider(recorder);
+		SwrveSDK.NamedEvents.Clear();
+		SwrveSDK.UserUpdates.Clear();
+		AnalyticsSubmitter.Instance.AddProvider(new SwrveAnalyticsProvider());
 		Host.Frame();
-		return recorder;
 	}
 
 	[Fact]
-	public void LegalScreenAcceptClickReachesTheProvider()
+	public void LegalScreenAcceptClickReachesSwrve()
 	{
-		Recorder recorder = Boot();
+		Boot();
 		new GameObject("Accept").AddComponent<FacebookLegalScreenAccept>().SendMessage("OnClick");
 
-		IAnalyticsEvent sent = Assert.Single(recorder.Events);
-		Assert.Equal("Facebook.Legal_Response", sent.Name);
-		Dictionary<string, string> values = sent.ToDictionary();
-		Assert.Equal("True", values["FacebookAcceptedLegalText"]);
-		Assert.Equal(AnalyticsSubmitter.SessionID, values["SessionID"]);
-		Assert.Equal(LocaleManager.CurrentCountryISO, values["Territory"]);
+		KeyValuePair<string, Dictionary<string, string>> sent = Assert.Single(SwrveSDK.NamedEvents);
+		Assert.Equal("Facebook.Legal_Response", sent.Key);
+		Assert.Equal("True", sent.Value["FacebookAcceptedLegalText"]);
+		Assert.Equal(AnalyticsSubmitter.SessionID, sent.Value["SessionID"]);
 	}
 
 	[Fact]
-	public void GoldBoughtConvertsThePlayerForGood()
+	public void GoldPurchaseReachesSwrveAndConvertsThePlayerForGood()
 	{
-		Recorder recorder = Boot();
-		AnalyticsSubmitter.Instance.SubmitGoldBought(4.99f);
-		AnalyticsSubmitter.Instance.SubmitGoldBought(1f);
+		CatalogueTests.BootCatalogue();
+		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		GameObject state = new GameObject("CustomisationPlayerState");
+		state.SetActive(false);
+		state.AddComponent<CustomisationPlayer>().characterNames = (CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer));
+		state.SetActive(true);
+		Boot();
+		IAPItem item = ScriptableObject.CreateInstance<IAPItem>();
+		item.Currency = IAPCurrencyType.Gold;
+		item.Units = 100;
+		item.SwrveID = "Gold003";
+		item.Prices = new[] { new RealMoneyValue { Country = NTCountry.China, Amount = 30 } };
+		new PurchaseResolver().CompletePurchase(item);
 
-		Assert.Equal("5.99", recorder.Updates[1].ToDictionary()["Conversion"]);
-		Assert.Equal("Converted", recorder.Updates[1].ToDictionary()["NonPayerPlayTime"]);
+		Assert.Equal(new[] { "Purchase.Gold_Any", "Purchase.Gold.Gold003" }, SwrveSDK.NamedEvents.ConvertAll(e => e.Key));
+		Assert.Equal("100", SwrveSDK.NamedEvents[1].Value["GoldPurchased"]);
+		Assert.Equal("30", SwrveSDK.UserUpdates[^1]["Conversion"]);
+		Assert.Equal("Converted", SwrveSDK.UserUpdates[^1]["NonPayerPlayTime"]);
 		// A later run reads the conversion back from the saved stats.
 		Host.Reset();
 		AnalyticsSubmitter.ConvertedPlayer = false;
@@ -65,18 +58,18 @@ public class AnalyticsTests : HostTest
 	[Fact]
 	public void SessionStartsOnFirstFrameAndAfterFiveMinutesAway()
 	{
-		Recorder recorder = Boot();
-		Assert.Single(recorder.Sessions);
+		Boot();
+		Assert.Equal(AnalyticsSubmitter.SessionID, Assert.Single(SwrveSDK.UserUpdates)["SessionID"]);
 
 		Host.Broadcast("OnApplicationPause", true);
 		Host.Frame(60f);
 		Host.Broadcast("OnApplicationPause", false);
-		Assert.Single(recorder.Sessions);
+		Assert.Single(SwrveSDK.UserUpdates);
 
 		Host.Broadcast("OnApplicationPause", true);
 		Host.Frame(300f);
 		Host.Broadcast("OnApplicationPause", false);
-		Assert.Equal(2, recorder.Sessions.Count);
-		Assert.NotEqual(recorder.Sessions[0], recorder.Sessions[1]);
+		Assert.Equal(2, SwrveSDK.UserUpdates.Count);
+		Assert.NotEqual(SwrveSDK.UserUpdates[0]["SessionID"], SwrveSDK.UserUpdates[1]["SessionID"]);
 	}
 }

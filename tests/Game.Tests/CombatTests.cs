@@ -132,4 +132,74 @@ public class CombatTests : HostTest
 		Assert.True(rightOne.HasCombatToken);
 		Assert.False(leftTwo.HasCombatToken);
 	}
+
+	[Fact]
+	public void TwoEnemiesOnOneSideTakeTurnsAtTheTokenAndBothHitThePlayer()
+	{
+		CombatHealth health = MakePlayer(null).GetComponent<CombatHealth>();
+		EnemyController first = MakeEnemy(2f, Attack(10f, 1.5f)), second = MakeEnemy(3f, Attack(10f, 1.5f));
+
+		Assert.True(Host.RunUntil(() => first.HasCombatToken || second.HasCombatToken, 2f));
+		EnemyController other = first.HasCombatToken ? second : first;
+		Assert.False(other.HasCombatToken);
+		Assert.True(Host.RunUntil(() => other.HasCombatToken, 8f));
+		Assert.False(first.HasCombatToken && second.HasCombatToken);
+		Assert.True(Host.RunUntil(() => health.CurrentHealth == 80f, 6f));
+	}
+
+	[Fact]
+	public void AStrikeAtATargetOutOfItsReachMisses()
+	{
+		PlayerController player = MakePlayer(Attack(60f, 1.5f));
+		EnemyController enemy = MakeEnemy(1.8f, null);
+		player.OnTapDetected(new Vector2(Screen.width * 0.75f, 10f));
+		Host.RunSeconds(0.5f);
+		Assert.Equal(100f, enemy.GetComponent<CombatHealth>().CurrentHealth);
+	}
+
+	[Fact]
+	public void PunchDamageIsMultipliedByTheEvaluatorsPunchToken()
+	{
+		AttackTag punch = ScriptableObject.CreateInstance<AttackTag>(), kick = ScriptableObject.CreateInstance<AttackTag>();
+		AttackParameters attack = Attack(10f, 1.5f);
+		attack.TagsNew = new List<AttackTag> { punch };
+		PlayerController player = MakePlayer(attack);
+		player.InputCategories = ScriptableObject.CreateInstance<InputCategory>();
+		player.InputCategories.tagCategories = new[] {
+			new InputCategory.TagList { category = InputCategory.TagCategory.Punch, tags = new[] { punch } },
+			new InputCategory.TagList { category = InputCategory.TagCategory.Kick, tags = new[] { kick } } };
+		player.Initialize(new PlayerInitializationData { PunchPowerMultiplier = 3f, KickPowerMultiplier = 2f });
+		EnemyController enemy = MakeEnemy(1f, null);
+
+		player.OnTapDetected(new Vector2(Screen.width * 0.75f, 10f));
+		Host.RunSeconds(0.5f);
+		Assert.Equal(70f, enemy.GetComponent<CombatHealth>().CurrentHealth);
+	}
+
+	[Fact]
+	public void AScheduledActionRunsAtItsTimeOnlyWhenItsConditionHolds()
+	{
+		GameObject door = new GameObject("Door");
+		CharacterTag open = ScriptableObject.CreateInstance<CharacterTag>();
+		door.AddComponent<CharacterTagsComponent>().AddTag(open);
+		HasCharacterTag isOpen = ScriptableObject.CreateInstance<HasCharacterTag>();
+		DoesNotHaveCharacterTag isShut = ScriptableObject.CreateInstance<DoesNotHaveCharacterTag>();
+		isOpen.Tag = isShut.Tag = open;
+		ActionController actions = door.AddComponent<ActionController>();
+		foreach (string name in new[] { "Light", "Alarm" })
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = door.transform;
+			child.SetActive(false);
+			ActivateChildGameObject show = ScriptableObject.CreateInstance<ActivateChildGameObject>();
+			show.ChildName = name;
+			actions.ScheduleAction<GameObject>(1f, show, door, name == "Light" ? isOpen : isShut);
+		}
+
+		Host.RunSeconds(0.8f);
+		Assert.False(door.transform.Find("Light").gameObject.activeSelf);
+		Host.RunSeconds(0.4f);
+		Assert.True(door.transform.Find("Light").gameObject.activeSelf);
+		Assert.False(door.transform.Find("Alarm").gameObject.activeSelf);
+	}
 }

@@ -21,7 +21,7 @@ public class CommerceTests : HostTest
 		foreach (string tag in new[] { "Pistol", "Shotgun" })
 		{
 			CustomisationMgr.WeaponType weapon = new CustomisationMgr.WeaponType { uniqueTag = tag, swrveID = tag.ToUpperInvariant(), stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) };
-			weapon.patterns.Add(new CustomisationMgr.WeaponPattern { uniqueTag = "Black" });
+			weapon.patterns.Add(new CustomisationMgr.WeaponPattern("Black", "", "", "", "", "", 0, 0, 0, 0f, false, false, ""));
 			mgr.allWeaponTypes.Add(weapon);
 		}
 		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest2", swrveID = "VEST2", partTag = "Torso", durability = 5, shieldProtection = 2 });
@@ -48,6 +48,9 @@ public class CommerceTests : HostTest
 	[Fact]
 	public void GoldBoughtWithRealMoneyIsCreditedOnlyWhenTheStoreAnswersPaid()
 	{
+		// A fresh process: the purchaser's once-per-run guard and store integration start unset.
+		typeof(IAPPurchaser).GetField("ifonlyOne", Any).SetValue(null, false);
+		typeof(IAPPurchaser).GetField("Integration", Any).SetValue(null, null);
 		CustomisationPlayer player = Boot();
 		new GameObject("ChannelPay").AddComponent<ChannelPay>();
 		IAPItem item = ScriptableObject.CreateInstance<IAPItem>();
@@ -88,6 +91,7 @@ public class CommerceTests : HostTest
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
 		try
 		{
+			PlayerPrefs.SetString("fightbackuserid", "redeemer");
 			CustomisationPlayer player = Boot();
 			GameObject go = new GameObject("Activation");
 			go.SetActive(false);
@@ -103,12 +107,14 @@ public class CommerceTests : HostTest
 			for (int i = 0; i < 5; i++) activation.activationdes[i] = new GameObject("Gift" + i).AddComponent<UILabel>();
 			foreach (GameObject ui in new[] { activation.validationresult, activation.netresult, activation.rightresult }) ui.SetActive(false);
 			go.SetActive(true);
+			player.getsetTimesaAddDamage = 3; // the setter adds
 
 			activation.ExchangeOk();
 			Assert.True(Wait(() => activation.rightresult.activeSelf || activation.validationresult.activeSelf || activation.netresult.activeSelf));
 			Assert.True(Wait(() => player.GetCurrentGold() == 6));
 			Assert.True(activation.rightresult.activeSelf);
 			Assert.Equal(8500, player.GetCurrentCoins());
+			Assert.Equal(5, player.getsetTimesaAddDamage);
 
 			activation.rightresult.SetActive(false);
 			activation.ExchangeOk();
