@@ -56,6 +56,14 @@ public static class Boot
 		achievements.SetActive(true);
 		Object.DontDestroyOnLoad(achievements);
 
+		// The Java activity's purchase answers go to the objects holding ChannelPay.
+		GameObject pay = new GameObject("ChannelPay");
+		pay.AddComponent<ChannelPay>();
+		Object.DontDestroyOnLoad(pay);
+
+		// The menu bridge: finds itself by name in Awake and keeps itself across loads.
+		new GameObject("MenuBridge").AddComponent<FrontendMenuBridge>();
+
 		// In-game messages, filled from their data before the first frame, and the tutorial.
 		GameObject igm = new GameObject("InGameMessaging");
 		IGMEventLoader.Load(igm.AddComponent<IGMManager>());

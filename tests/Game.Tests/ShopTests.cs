@@ -94,4 +94,82 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(200, player.GetCurrentCoins());
 		Assert.Equal(200, LedgerCoins("weapons"));
 	}
+
+	[Fact]
+	public void VestIsBoughtAtTheInGameMessagesDiscountOnTheServerAndWorn()
+	{
+		CustomisationPlayer player = Boot("gear", 2000);
+		FrontendGearMediator shop = Shop<FrontendGearMediator>();
+		shop.priceDialogue = new GameObject("PriceDialogue").AddComponent<UIPanel>();
+		shop.gearPedastal = new GameObject("GearPedastal").transform;
+		// The clothing ribbon: a clipped draggable panel whose cells the populator makes from a prefab.
+		GameObject panel = new GameObject("ClothingPanel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIDraggablePanel>();
+		GameObject ribbon = new GameObject("Ribbon");
+		ribbon.transform.parent = panel.transform;
+		ribbon.AddComponent<UIInfiniteRibbon>();
+		GameObject cell = new GameObject("GearCell");
+		cell.AddComponent<FrontendGearSelectorButton>();
+		new GameObject("IMG_WEAPON").AddComponent<UISprite>().transform.parent = cell.transform;
+		new GameObject("Label_NAME").AddComponent<UILabel>().transform.parent = cell.transform;
+		new GameObject("Label_EQUIPPED").transform.parent = cell.transform;
+		FrontendGearSelectionPopulator clothes = ribbon.AddComponent<FrontendGearSelectionPopulator>();
+		clothes.mediator = shop;
+		clothes.uiPrefab = cell;
+		Host.Frame(0.1f);
+		shop.OnGearMenuActivate();
+		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Basic"));
+
+		new IGMDiscount("Vest_Kevlar", "Gears", 0f, 0.25f).CompleteActionYesResponse();
+		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Kevlar"));
+		Assert.Equal(1500, shop.reference_CoinPrice);
+		FrontendGearPurchaseButton buy = Button<FrontendGearPurchaseButton>();
+		buy.SendMessage("OnClick");
+
+		Assert.True(RunUntil(() => player.IsGearEquipped("Vest_Kevlar", CustomisationPlayer.GearType.Clothing)));
+		Assert.Equal(500, player.GetCurrentCoins());
+		Assert.Equal(500, LedgerCoins("gear"));
+		Assert.False(shop.HasDiscounts());
+	}
+
+	[Fact]
+	public void DojoSkillPartIsSpentOnTheServerThenUpgraded()
+	{
+		CustomisationPlayer player = Boot("dojo", 300);
+		FrontendDojoMediator dojo = Shop<FrontendDojoMediator>();
+		Host.Frame(0.1f);
+		Assert.Equal(200, dojo.GetMoneyPrice(CustomisationMgr.DojoSkillData.SkillType.Attack, true));
+		FrontendDojoPurchaseButton buy = Button<FrontendDojoPurchaseButton>();
+		buy.skillType = CustomisationMgr.DojoSkillData.SkillType.Attack;
+
+		buy.SendMessage("OnClick");
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == 100));
+		player.GetCurrentSkill(out int level, out int part, CustomisationMgr.DojoSkillData.SkillType.Attack);
+		Assert.Equal(1, part);
+		Assert.Equal(0.5f, dojo.GetBarProgress(CustomisationMgr.DojoSkillData.SkillType.Attack));
+		Assert.Equal(400, dojo.GetMoneyPrice(CustomisationMgr.DojoSkillData.SkillType.Attack, true));
+		Assert.Equal(100, LedgerCoins("dojo"));
+	}
+
+	[Fact]
+	public void OneShotPerkIsBoughtWithGoldOnTheServerAndItsStockShows()
+	{
+		CustomisationPlayer player = Boot("perks", 10);
+		player.StartCoroutine(player.AddGoldEarned(5));
+		Assert.True(RunUntil(() => player.GetCurrentGold() == 5));
+		five_perks stock = new GameObject("Label_Stock").AddComponent<five_perks>();
+		UILabel label = stock.gameObject.AddComponent<UILabel>();
+		stock.UGCperkItem = ugcfiveperks.doublelifves;
+		FrontendOneShotPurchaseButton buy = Button<FrontendOneShotPurchaseButton>();
+		buy.UGC_Perk_TimesJudge = stock;
+		buy.SetInfo(false, 1);
+		Host.Frame(0.1f);
+		Assert.Equal("x0", label.text);
+
+		buy.SendMessage("OnClick");
+		Assert.True(RunUntil(() => label.text == "x1"));
+		Assert.Equal(0, player.GetCurrentGold());
+		Assert.Equal(0, (int)server.Player("perks")["gold"]);
+	}
 }
