@@ -186,6 +186,99 @@ public class LevelTests : HostTest
 		Assert.Equal(25, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
 	}
 
+	static FlowToLinearWaveParameters Wave(string enemyName)
+	{
+		GameObject enemy = new GameObject(enemyName);
+		enemy.tag = "Enemy";
+		enemy.SetActive(false);
+		FlowToLinearWaveParameters wave = ScriptableObject.CreateInstance<FlowToLinearWaveParameters>();
+		wave.Enemies = new List<GameObject> { enemy };
+		wave.MaxEnemiesOnscreen = 1;
+		return wave;
+	}
+
+	static GameObject KillTheEnemyAndWaitForTheNext()
+	{
+		GameObject killed = GameObject.FindGameObjectWithTag("Enemy");
+		Object.Destroy(killed);
+		Host.RunUntil(() => GameObject.FindGameObjectWithTag("Enemy") != killed, 2f);
+		return GameObject.FindGameObjectWithTag("Enemy");
+	}
+
+	[Fact]
+	public void AnEndlessRunStartsAtThePickedWaveAndScalesEnemiesEveryNWaves()
+	{
+		CatalogueTests.BootCatalogue();
+		typeof(CustomisationPlayer).GetField("OnlyOne", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		CustomisationPlayer customisation = new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
+		customisation.GetPermanentBuffs().Add(new CustomisationPlayer.ModifierUpgrade { toWhat = CustomisationPlayer.ModifierToWhat.EndlessStart, modifier = 1 });
+		Player().AddComponent<PlayerController>();
+		HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
+		hud.enabled = false;
+		hud.NextSectionButton = new GameObject("Next");
+		hud.ScoreLabel = hud.gameObject.AddComponent<UILabel>();
+
+		FlowVendingMachinesParameters vending = ScriptableObject.CreateInstance<FlowVendingMachinesParameters>();
+		vending.DelayDuration = 0.1f;
+		FlowEndlessNextSectionParameters cutscene = ScriptableObject.CreateInstance<FlowEndlessNextSectionParameters>();
+		cutscene.TransitionCinematics = new WaveTransitionCinematicSet[0];
+		cutscene.delay = 0.1f;
+		FlowEndlessRunnerParameters endless = ScriptableObject.CreateInstance<FlowEndlessRunnerParameters>();
+		endless.easyChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+		endless.easyChain.Flows = new List<FlowParameters> { Wave("Easy1"), Wave("Easy2") };
+		endless.mediumChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+		endless.mediumChain.Flows = new List<FlowParameters> { Wave("Medium1") };
+		endless.hardChain = ScriptableObject.CreateInstance<FlowEndlessChainParameters>();
+		endless.hardChain.Flows = new List<FlowParameters> { Wave("Hard1") };
+		foreach (FlowSortedEndlessChainParameters chain in new[] { endless.easyChain, endless.mediumChain })
+		{
+			chain.VendingMachineFlowParameters = vending;
+			chain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+		}
+		endless.hardChain.VendingMachineFlowParameters = vending;
+		endless.hardChain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+		endless.scalePerWave = 2;
+		endless.healthMultiplierStep = 0.5f;
+		endless.damageMultiplierStep = 0.25f;
+		endless.EnemyScaleMonitorPrefab = new GameObject("Monitor", typeof(EndlessEnemyScaleUpMonitor));
+		endless.EnemyAnalyticsSubmitterPrefab = new GameObject("Analytics", typeof(EndlessAnalyticsSubmitter));
+		endless.FlowFinishReporterPrefab = new GameObject("Reporter", typeof(PlayMakerFSM), typeof(FlowFinishReporter));
+		EnemyScaleUpManager scale = EnemyScaleUpManager.Instance;
+
+		LevelManager.Instance.StartLevel(Level(endless));
+		Host.Frames(2);
+		Assert.StartsWith("Easy2", GameObject.FindGameObjectWithTag("Enemy").name);
+		Assert.StartsWith("Medium1", KillTheEnemyAndWaitForTheNext().name);
+		Assert.Equal(1f, scale.CurrentScaleUp.healthMultiplier);
+		Assert.StartsWith("Hard1", KillTheEnemyAndWaitForTheNext().name);
+		Assert.Equal(1.5f, scale.CurrentScaleUp.healthMultiplier);
+		Assert.Equal(1.25f, scale.CurrentScaleUp.damageMultiplier);
+		Assert.StartsWith("Hard1", KillTheEnemyAndWaitForTheNext().name);
+		Assert.Equal(1.5f, scale.CurrentScaleUp.healthMultiplier);
+	}
+
+	[Fact]
+	public void KillsCompleteAFloorsObjectiveAndOnlyCompletedOnesCountInItsReward()
+	{
+		CustomisationMgr mgr = CatalogueTests.BootCatalogue();
+		foreach (string reference in new[] { "KILL2", "HIT5" })
+			mgr.allObjectiveItemsDict[reference] = new CustomisationMgr.ChallengeItem { Reference = reference,
+				reward = new CustomisationMgr.ChallengeReward { rewardValue = reference == "KILL2" ? 300 : 100 },
+				definition = new CustomisationMgr.ChallengeDefinition { successesRequired = reference == "KILL2" ? 2 : 5, acceptTypes = reference == "KILL2" ? "Kill" : "Attack" } };
+		mgr.AddLevelObjectiveItem(0, 0, 1, new[] { "KILL2", "HIT5" });
+		ObjectiveManager objectives = ObjectiveManager.Instance;
+		List<string> progress = new List<string>();
+		objectives.OnObjectiveProgress += c => progress.Add(c.Reference);
+
+		Assert.True(LevelManager.Instance.SetLatestLevelData(0, 0, 1, false));
+		foreach (GameplayEvent.Type type in new[] { GameplayEvent.Type.Kill, GameplayEvent.Type.Attack, GameplayEvent.Type.Kill, GameplayEvent.Type.Kill })
+			EventDistributor.Instance.RecieveEvent(new GameplayEvent(type));
+
+		Assert.Equal(new[] { "KILL2", "HIT5", "KILL2" }, progress);
+		Assert.True(objectives.CurrentObjectives.GetObjective(0).Completed);
+		Assert.Equal(300, objectives.GetThisLevelsRewards());
+	}
+
 	[Fact]
 	public void TheAntiTamperCheckFailsHereSoDemo1ShowsItsNoticeAndQuits()
 	{

@@ -21,9 +21,10 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	// The catalogue, a player who has earned coins through the server, and the coin failure panel.
-	static CustomisationPlayer Boot(string id, int coins)
+	static CustomisationPlayer Boot(string id, int coins, string save = null)
 	{
 		CatalogueTests.BootCatalogue();
+		if (save != null) PlayerPrefs.SetString("CustomisationState", save);
 		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		PlayerPrefs.SetString("fightbackuserid", id);
 		GameObject go = new GameObject("CustomisationPlayerState");
@@ -32,7 +33,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 		player.characterNames = (CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer));
 		go.SetActive(true);
 		Host.Frame(0.1f);
-		Earn(player, coins);
+		if (coins > 0) Earn(player, coins);
 		GameObject panel = new GameObject("CoinFailurePanel");
 		new GameObject("Popup").transform.parent = panel.transform;
 		panel.AddComponent<FrontendCoinFailurePanel>().fsm = panel.AddComponent<PlayMakerFSM>();
@@ -44,7 +45,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		int before = player.GetCurrentCoins();
 		player.StartCoroutine(player.AddCoinEarned(coins));
-		Assert.True(RunUntil(() => player.GetCurrentCoins() == before + coins));
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == before + coins), player.NETErrorMessage + " " + player.GetCurrentCoins());
 	}
 
 	// "CustomisationCentral" as the main menu holds it: the star reward memento and the shop's mediator.
@@ -136,20 +137,30 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	[Fact]
 	public void DojoSkillPartIsSpentOnTheServerThenUpgraded()
 	{
-		CustomisationPlayer player = Boot("dojo", 300);
+		// 300 coins saved on the device that the server's ledger never paid out: the spend is refused.
+		CustomisationPlayer player = Boot("dojo", 0, "Version|13|Coins|300");
 		FrontendDojoMediator dojo = Shop<FrontendDojoMediator>();
 		Host.Frame(0.1f);
 		Assert.Equal(200, dojo.GetMoneyPrice(CustomisationMgr.DojoSkillData.SkillType.Attack, true));
 		FrontendDojoPurchaseButton buy = Button<FrontendDojoPurchaseButton>();
 		buy.skillType = CustomisationMgr.DojoSkillData.SkillType.Attack;
-
 		buy.SendMessage("OnClick");
-		Assert.True(RunUntil(() => player.GetCurrentCoins() == 100));
+		Host.Frame(0.1f);
+		Assert.True(player.ifConnecting);
+		Assert.True(RunUntil(() => !player.ifConnecting));
+		Host.Frame(0.1f);
+		Assert.True(player.IFHaveErrorOnNet);
+		Assert.Equal(300, player.GetCurrentCoins());
+
+		Earn(player, 300);
+		buy.SendMessage("OnClick");
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == 400));
 		player.GetCurrentSkill(out int level, out int part, CustomisationMgr.DojoSkillData.SkillType.Attack);
 		Assert.Equal(1, part);
 		Assert.Equal(0.5f, dojo.GetBarProgress(CustomisationMgr.DojoSkillData.SkillType.Attack));
 		Assert.Equal(400, dojo.GetMoneyPrice(CustomisationMgr.DojoSkillData.SkillType.Attack, true));
 		Assert.Equal(100, LedgerCoins("dojo"));
+		Assert.Equal(0, UnityEngine.Object.FindObjectOfType<FrontendCoinFailurePanel>().fsm.Fsm.ReceivedEvents.Count);
 	}
 
 	[Fact]
@@ -158,8 +169,8 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 		CustomisationPlayer player = Boot("perks", 10);
 		player.StartCoroutine(player.AddGoldEarned(5));
 		Assert.True(RunUntil(() => player.GetCurrentGold() == 5));
-		five_perks stock = new GameObject("Label_Stock").AddComponent<five_perks>();
-		UILabel label = stock.gameObject.AddComponent<UILabel>();
+		UILabel label = new GameObject("Label_Stock").AddComponent<UILabel>();
+		five_perks stock = label.gameObject.AddComponent<five_perks>();
 		stock.UGCperkItem = ugcfiveperks.doublelifves;
 		FrontendOneShotPurchaseButton buy = Button<FrontendOneShotPurchaseButton>();
 		buy.UGC_Perk_TimesJudge = stock;
