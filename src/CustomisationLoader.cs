@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
@@ -6,9 +8,9 @@ using UnityEngine;
 
 /// <summary>
 /// Fills CustomisationMgr from the catalogue data file (Resources "Customisation/Catalogue", a JSON
-/// object): each property names one of the manager's Add* methods and holds its rows, in the order
-/// they are to be added; a row's fields are the method's parameter names (missing ones take empty
-/// or zero values). A consumable row may give its "slot" alone: the effect and weapon come from it.
+/// object): each property names one of the manager's Add* methods (or, where it has none, one of its
+/// public lists) and holds its rows, in the order they are to be added; a row's fields are the
+/// method's parameter names or the list element's fields (missing ones take empty or zero values). A consumable row may give its "slot" alone: the effect and weapon come from it.
 /// Afterwards the max weapon stats are generated and the dojo items finalised, as the Add* API asks.
 /// Call it before the manager wakes (on an inactive object), as Unity would have the data serialized.
 /// </summary>
@@ -35,14 +37,16 @@ public static class CustomisationLoader
 			foreach (JsonProperty table in doc.RootElement.EnumerateObject())
 			{
 				MethodInfo method = typeof(CustomisationMgr).GetMethod(table.Name, BindingFlags.Instance | BindingFlags.Public);
-				if (method == null)
+				FieldInfo list = typeof(CustomisationMgr).GetField(table.Name, BindingFlags.Instance | BindingFlags.Public);
+				if (method == null && list == null)
 				{
 					NTExtensions.LogErrorTime("The customisation catalogue names no CustomisationMgr method " + table.Name);
 					continue;
 				}
 				foreach (JsonElement row in table.Value.EnumerateArray())
 				{
-					method.Invoke(mgr, Arguments(method, row));
+					if (method != null) method.Invoke(mgr, Arguments(method, row));
+					else ((IList)list.GetValue(mgr)).Add(Convert(row, list.FieldType.GetGenericArguments()[0]));
 				}
 			}
 		}
@@ -86,6 +90,8 @@ public static class CustomisationLoader
 		if (type == typeof(bool)) return e.GetBoolean();
 		if (type.IsEnum) return Enum.Parse(type, e.GetString(), true);
 		if (type.IsPrimitive) return System.Convert.ChangeType(e.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type, Convert(e, type.GetGenericArguments()[0].MakeArrayType()));
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();

@@ -83,6 +83,12 @@ public static class Boot
 		FriendTrackerProxy tracker = friends.AddComponent<FriendTrackerProxy>();
 		tracker.friendLoaderFactory = ScriptableObject.CreateInstance<FriendLoaderFacebookFactory>();
 		tracker.avatarLoaderFactory = ScriptableObject.CreateInstance<FriendAvatarLoaderFacebookFactory>();
+		tracker.authenticatorFactory = Resources.Load<ProgressAuthenticatorAmazonFactory>("Cloud/ProgressAuthenticator");
+		tracker.progressLoaderFactory = Resources.Load<ProgressLoaderAmazonFactory>("Cloud/ProgressLoader");
+		tracker.progressSaverFactory = Resources.Load<ProgressSaverAmazonFactory>("Cloud/ProgressSaver");
+		tracker.weeklyProgressSaverFactory = Resources.Load<ProgressSaverWeeklyAmazonFactory>("Cloud/WeeklyProgressSaver");
+		tracker.giftClaimSaverFactory = Resources.Load<GiftClaimRequestSaverAmazonFactory>("Cloud/GiftClaimSaver");
+		tracker.giftTrackerFactory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
 		Object.DontDestroyOnLoad(friends);
 	}
 }

@@ -16,9 +16,21 @@
 //                              "usedCoupons" {code:playerid}) -> {"result":"10000","item":giftItem}; a used code
 //                              answers 10003, an unknown code or a wrong key 10001.
 //   api/GoogleReceiptVerifier  the receipt server: every receipt answers InvalidReceipt (plain text).
+//   cloud/...                  the cloud progress service, players keyed "provider:id" in "cloud":
+//     Authenticate             GET {providerName,providerUserId,providerToken} -> {AccessId,SecretKey,ExpiryTimeUtc}
+//                              (one session per player, an hour long). The calls below need its X-Auth-Prov/ID/AID/SKey
+//                              headers, else 403.
+//     LoadProgress             {playerId} -> {LifetimeProgress,WeeklyProgress (this and last week, weeks from Monday
+//                              2014-01-06 UTC),UtcNow} and, for one's own id, DailyGifts {Gift1..3Waiting}.
+//     SaveProgress             JSON {PlayerName,MaxDistrict,MaxTower,MaxFloor,MaxEndless}: keeps the furthest floor and
+//                              the best endless wave. SaveWeeklyProgress: {MaxEndless,EnemiesKilled,PerksUsed,UpdatedAt}
+//                              kept when it beats this week's (more waves, or as many and more kills).
+//     SendGift                 {targetPlayerId} puts the gift in the friend's first free slot of three (409 when full).
+//     ClaimGift                {slotId 1..3} takes the waiting gift once (409 when none).
 // Anything else answers 404.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography;
@@ -75,6 +87,7 @@ namespace GameServer
 			if (route == "api/GoogleReceiptVerifier") { Reply(ctx, 200, "InvalidReceipt"); return; }
 			Dictionary<string, string> f = Fields(ctx.Request);
 			JsonObject reply;
+			int status = 200;
 			lock (gate)
 			{
 				switch (route)
@@ -84,11 +97,126 @@ namespace GameServer
 					case "count_coin/game_main.php": reply = Ledger(f); break;
 					case "coupon/md5_coupon.php": reply = Coupon(f); break;
 					case "login/item_rebate.php": reply = store["discounts"] != null ? store["discounts"].DeepClone().AsObject() : new JsonObject(); break;
-					default: Reply(ctx, 404, "{\"result\":\"404\"}"); return;
+					default:
+						if (route.StartsWith("cloud/")) { reply = Cloud(route.Substring(6), f, ctx.Request.Headers, out status); break; }
+						Reply(ctx, 404, "{\"result\":\"404\"}"); return;
 				}
 				File.WriteAllText(DataFile, store.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
 			}
-			Reply(ctx, 200, reply.ToJsonString());
+			Reply(ctx, status, reply.ToJsonString());
+		}
+
+		static readonly string[] WeekKeys = { "MaxEndless", "EnemiesKilled", "PerksUsed", "UpdatedAt" };
+
+		JsonObject Cloud(string call, Dictionary<string, string> f, NameValueCollection h, out int status)
+		{
+			status = 200;
+			if (store["cloud"] == null) store["cloud"] = new JsonObject();
+			JsonObject cloud = store["cloud"].AsObject();
+			DateTime now = DateTime.UtcNow;
+			if (call == "Authenticate")
+			{
+				string user = Get(f, "providerName") + ":" + Get(f, "providerUserId");
+				if (user.StartsWith(":") || user.EndsWith(":") || Get(f, "providerToken") == "") { status = 403; return Refuse("not signed in"); }
+				JsonObject session = new JsonObject { ["AccessId"] = Guid.NewGuid().ToString("N"), ["SecretKey"] = Guid.NewGuid().ToString("N"), ["ExpiryTimeUtc"] = now.AddHours(1).ToString("o") };
+				CloudPlayer(user)["session"] = session;
+				return session.DeepClone().AsObject();
+			}
+			string me = h["X-Auth-Prov"] + ":" + h["X-Auth-ID"];
+			JsonNode s = cloud[me] != null ? cloud[me]["session"] : null;
+			if (s == null || (string)s["AccessId"] != h["X-Auth-AID"] || (string)s["SecretKey"] != h["X-Auth-SKey"]
+				|| DateTime.Parse((string)s["ExpiryTimeUtc"], null, System.Globalization.DateTimeStyles.RoundtripKind) < now) { status = 403; return Refuse("not authenticated"); }
+			JsonObject p = CloudPlayer(me), gifts = p["gifts"].AsObject();
+			long week = (long)(now - new DateTime(2014, 1, 6, 0, 0, 0, DateTimeKind.Utc)).TotalDays / 7;
+			switch (call)
+			{
+				case "LoadProgress":
+				{
+					string id = Get(f, "playerId");
+					JsonObject q = cloud[id] != null ? CloudPlayer(id) : new JsonObject(), weekly = new JsonObject();
+					Roll(q, week);
+					foreach (string k in WeekKeys)
+					{
+						weekly[k] = WeekValue(q["weekly"], k);
+						weekly["Last" + k] = WeekValue(q["lastWeekly"], k);
+					}
+					JsonObject reply = new JsonObject { ["LifetimeProgress"] = q["life"] != null ? q["life"].DeepClone() : new JsonObject(), ["WeeklyProgress"] = weekly, ["UtcNow"] = now.ToString("o") };
+					if (id == me) reply["DailyGifts"] = new JsonObject { ["Gift1Waiting"] = gifts["1"] != null, ["Gift2Waiting"] = gifts["2"] != null, ["Gift3Waiting"] = gifts["3"] != null };
+					return reply;
+				}
+				case "SaveProgress":
+				{
+					JsonObject life = p["life"] != null ? p["life"].AsObject() : new JsonObject();
+					if (Floor(k => Get(f, k)) > Floor(k => (string)life[k]))
+						foreach (string k in new[] { "MaxDistrict", "MaxTower", "MaxFloor" }) life[k] = Num(Get(f, k)).ToString();
+					life["MaxEndless"] = Math.Max(Num(Get(f, "MaxEndless")), Num((string)life["MaxEndless"])).ToString();
+					life["PlayerName"] = Get(f, "PlayerName");
+					p["life"] = life;
+					return Ok();
+				}
+				case "SaveWeeklyProgress":
+				{
+					Roll(p, week);
+					JsonNode w = p["weekly"];
+					long wave = Num(Get(f, "MaxEndless")), best = w != null ? Num((string)w["MaxEndless"]) : -1;
+					if (wave > best || (wave == best && Num(Get(f, "EnemiesKilled")) > Num((string)w["EnemiesKilled"])))
+					{
+						JsonObject entry = new JsonObject { ["Week"] = week };
+						foreach (string k in WeekKeys) entry[k] = Get(f, k);
+						p["weekly"] = entry;
+					}
+					return Ok();
+				}
+				case "SendGift":
+				{
+					string target = Get(f, "targetPlayerId");
+					if (!target.Contains(":")) target = h["X-Auth-Prov"] + ":" + target;
+					if (target.EndsWith(":") || target == me) { status = 400; return Refuse("no such friend"); }
+					JsonObject theirs = CloudPlayer(target)["gifts"].AsObject();
+					for (int slot = 1; slot <= 3; slot++)
+						if (theirs[slot.ToString()] == null) { theirs[slot.ToString()] = me; return Ok(); }
+					status = 409;
+					return Refuse("no free gift slot");
+				}
+				case "ClaimGift":
+				{
+					string slot = Get(f, "slotId");
+					if (gifts[slot] == null) { status = 409; return Refuse("no gift waiting"); }
+					gifts.Remove(slot);
+					return Ok();
+				}
+			}
+			status = 404;
+			return Refuse("no such call");
+		}
+
+		JsonObject CloudPlayer(string id)
+		{
+			JsonObject cloud = store["cloud"].AsObject();
+			if (cloud[id] == null) cloud[id] = new JsonObject { ["gifts"] = new JsonObject() };
+			return cloud[id].AsObject();
+		}
+
+		// A new week moves this week's entry to last week's (dropped when older).
+		static void Roll(JsonObject p, long week)
+		{
+			JsonNode w = p["weekly"];
+			if (w == null || (long)w["Week"] >= week) return;
+			p["lastWeekly"] = (long)w["Week"] == week - 1 ? w.DeepClone() : null;
+			p["weekly"] = null;
+		}
+
+		static string WeekValue(JsonNode w, string k)
+		{
+			return w != null && w[k] != null ? (string)w[k] : k == "UpdatedAt" ? "0001-01-01T00:00:00" : "0";
+		}
+
+		static long Floor(Func<string, string> v) { return Num(v("MaxDistrict")) * 10000 + Num(v("MaxTower")) * 100 + Num(v("MaxFloor")); }
+
+		static long Num(string s)
+		{
+			long v;
+			return long.TryParse(s, out v) ? v : 0;
 		}
 
 		JsonObject SaveGame(Dictionary<string, string> f)

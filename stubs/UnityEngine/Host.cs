@@ -328,6 +328,9 @@ namespace UnityEngine
 			}
 			co.m_Done = true;
 			s_Coroutines.Remove(co);
+			// A coroutine waiting on this one goes on in the same frame, as in Unity.
+			foreach (Coroutine waiting in s_Coroutines.ToArray())
+				if (waiting.m_Waiting == co && !waiting.m_Done && waiting.m_Owner.gameObject.activeInHierarchy) Step(waiting);
 		}
 
 		// ---- Invoke ----

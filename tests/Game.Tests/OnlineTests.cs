@@ -1,11 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class OnlineTests : HostTest
+public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
 {
+	readonly GameServerFixture server;
+
+	public OnlineTests(GameServerFixture server)
+	{
+		this.server = server;
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
+	}
+
 	// The Facebook stand-in answers from this file, as start/ sets it.
 	static void SignInFile(string json)
 	{
@@ -72,5 +83,91 @@ public class OnlineTests : HostTest
 		Host.Frames(10);
 		Assert.Equal(new[] { false }, results);
 		Assert.False(FacebookProxy.Instance.IsLoggedIn);
+	}
+
+	const string Ann = "{\"userId\":\"2\",\"accessToken\":\"a\",\"graph\":{\"/me?fields=name\":{\"name\":\"Ann\"},"
+		+ "\"/me/friends?fields=id,name,installed\":{\"data\":[{\"id\":\"100\",\"name\":\"Me\",\"installed\":true}]},\"/100/picture\":{\"width\":50,\"height\":50}}}";
+
+	static void SignInAs(string user, FriendTrackerProxy tracker)
+	{
+		if (tracker != null) tracker.Logout();
+		SignInFile(user);
+		FB.Login("basic_info", null);
+	}
+
+	// The tracker joined with the cloud factories shipped in Resources/Cloud, as boot sets it.
+	static FriendTrackerProxy CloudTracker()
+	{
+		FriendTrackerProxy tracker = new GameObject("FriendTracker").AddComponent<FriendTrackerProxy>();
+		tracker.friendLoaderFactory = ScriptableObject.CreateInstance<FriendLoaderFacebookFactory>();
+		tracker.avatarLoaderFactory = ScriptableObject.CreateInstance<FriendAvatarLoaderFacebookFactory>();
+		tracker.authenticatorFactory = Resources.Load<ProgressAuthenticatorAmazonFactory>("Cloud/ProgressAuthenticator");
+		tracker.progressLoaderFactory = Resources.Load<ProgressLoaderAmazonFactory>("Cloud/ProgressLoader");
+		tracker.progressSaverFactory = Resources.Load<ProgressSaverAmazonFactory>("Cloud/ProgressSaver");
+		tracker.weeklyProgressSaverFactory = Resources.Load<ProgressSaverWeeklyAmazonFactory>("Cloud/WeeklyProgressSaver");
+		tracker.giftClaimSaverFactory = Resources.Load<GiftClaimRequestSaverAmazonFactory>("Cloud/GiftClaimSaver");
+		tracker.giftTrackerFactory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
+		Host.Frame();
+		return tracker;
+	}
+
+	// Frames with real time between them, so the server's answers arrive.
+	static bool RunUntil(Func<bool> done)
+	{
+		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(20); return false; }, 8f);
+	}
+
+	JsonNode Cloud(string id)
+	{
+		try { return JsonNode.Parse(File.ReadAllText(server.Server.DataFile))["cloud"]?[id]; }
+		catch (Exception e) when (e is IOException || e is System.Text.Json.JsonException) { return null; }
+	}
+
+	[Fact]
+	public void SavedProgressLoadsBackInAFriendsList()
+	{
+		SignInAs(User, null);
+		FriendTrackerProxy tracker = CloudTracker();
+		tracker.SaveProgress(0, 1, 2, 3, true);
+		tracker.SaveWeeklyEndlessProgress(12, 40, 1);
+		Assert.True(RunUntil(() => Cloud("fb:100")?["life"] != null && Cloud("fb:100")["weekly"] != null));
+
+		SignInAs(Ann, tracker);
+		tracker.StartBackgroundLoading();
+		Assert.True(RunUntil(() => tracker.FriendListCount == 1 && tracker.FriendList()[0].maxFloor == 3));
+		FriendProgressItem me = tracker.FriendList()[0];
+		Assert.Equal(new[] { 1, 2, 3, 12, 40 }, new[] { me.maxDistrict, me.maxTower, me.maxFloor, me.weeklyEndless, me.weeklyEndlessEnemiesKilled });
+	}
+
+	[Fact]
+	public void GiftSentWaitsForTheFriendAndIsClaimedOnce()
+	{
+		CatalogueTests.BootCatalogue();
+		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		PlayerPrefs.SetString("fightbackuserid", "gifted");
+		new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
+
+		SignInAs(Ann, null);
+		FriendTrackerProxy tracker = CloudTracker();
+		ProgressAuthenticatorAmazon auth = (ProgressAuthenticatorAmazon)Resources.Load<ProgressAuthenticatorAmazonFactory>("Cloud/ProgressAuthenticator").ConstructProgressAuthenticator(new GameObject("Auth"));
+		GiftSendRequestSaverAmazon send = (GiftSendRequestSaverAmazon)Resources.Load<GiftSendRequestSaverAmazonFactory>("Cloud/GiftSendSaver").ConstructProgressSaver(tracker.gameObject);
+		send.SetCurrentFriendID("fb:100");
+		send.SaveProgress(auth, new SocialUserIdentifier(new FriendProgressItem(null, "fb", "Ann")));
+		Assert.True(RunUntil(() => { auth.Updates(); return Cloud("fb:100")?["gifts"]["1"] != null; }));
+
+		SignInAs(User, tracker);
+		List<int> claimed = new List<int>();
+		tracker.OnGiftClaimSuccess += claimed.Add;
+		tracker.StartBackgroundLoading();
+		Assert.True(RunUntil(() => tracker.Gift1Available));
+		Assert.False(tracker.Gift2Available);
+		tracker.RequestGiftCollect(0);
+		Assert.True(RunUntil(() => claimed.Count > 0 && server.Player("gifted")?["coin"] != null));
+		Assert.Equal(250, (int)server.Player("gifted")["coin"]);
+
+		tracker.LoadLocalPlayerProgress();
+		Assert.True(RunUntil(() => !tracker.IsRequestingLocalPlayerProgress));
+		Assert.False(tracker.Gift1Available);
+		Assert.Equal(new[] { 0 }, claimed);
 	}
 }

@@ -45,7 +45,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		int before = player.GetCurrentCoins();
 		player.StartCoroutine(player.AddCoinEarned(coins));
-		Assert.True(RunUntil(() => player.GetCurrentCoins() == before + coins), player.NETErrorMessage + " " + player.GetCurrentCoins());
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == before + coins));
 	}
 
 	// "CustomisationCentral" as the main menu holds it: the star reward memento and the shop's mediator.
@@ -148,7 +148,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 		Host.Frame(0.1f);
 		Assert.True(player.ifConnecting);
 		Assert.True(RunUntil(() => !player.ifConnecting));
-		Host.Frame(0.1f);
+		Host.Frames(5);
 		Assert.True(player.IFHaveErrorOnNet);
 		Assert.Equal(300, player.GetCurrentCoins());
 
@@ -166,7 +166,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	[Fact]
 	public void OneShotPerkIsBoughtWithGoldOnTheServerAndItsStockShows()
 	{
-		CustomisationPlayer player = Boot("perks", 10);
+		CustomisationPlayer player = Boot("perks", 0);
 		player.StartCoroutine(player.AddGoldEarned(5));
 		Assert.True(RunUntil(() => player.GetCurrentGold() == 5));
 		UILabel label = new GameObject("Label_Stock").AddComponent<UILabel>();
