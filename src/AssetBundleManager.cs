@@ -15,13 +15,9 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager>
 
     private Coroutine downloadCoroutineHandler;
 
-    /// <summary>
-    /// The key joins URL and version with no separator, so different pairs can give the same key,
-    /// e.g. "a1" with 2 and "a" with 12.
-    /// </summary>
     private string GetKey(string url, int version)
     {
-        return url + version.ToString();
+        return url + "|" + version.ToString();
     }
 
     /// <summary>

@@ -297,30 +297,30 @@ public class unityProps
             switch ((int)powerPerk.perksPower)
             {
                 case 5:        //5 额外游戏时间;
-                    // Counts add up, so granting the same package twice doubles the uses.
-                    player.getsetTimesaAddTime += this.prpsUseTimes;
+                    // The getset setters add.
+                    player.getsetTimesaAddTime = this.prpsUseTimes;
                     break;
 
                 case 6:            //6 额外血条
-                    player.getsetTimesaAddBlood += this.prpsUseTimes;
+                    player.getsetTimesaAddBlood = this.prpsUseTimes;
                     break;
 
                 case 7:       //7 游戏一开始 武器输出加强
-                    player.getsetTimesaAddDamage += this.prpsUseTimes;
+                    player.getsetTimesaAddDamage = this.prpsUseTimes;
                     break;
 
                 case 8:        //8 额外使用武器时间
-                    player.getsetTimesaAddWeaponTime += this.prpsUseTimes;
+                    player.getsetTimesaAddWeaponTime = this.prpsUseTimes;
                     break;
                 //-------------------------------------------
                 case 9:         //9 最大体力变大
-                    player.getsetStaminaBig += this.prpsUseTimes;
+                    player.getsetStaminaBig = this.prpsUseTimes;
                     break;
                 case 10:        //10 体力消耗减少
-                    player.getsetStaminaSmall += this.prpsUseTimes;
+                    player.getsetStaminaSmall = this.prpsUseTimes;
                     break;
                 case 11:   //11 无限体力
-                    player.getsetStaminaInfinity += this.prpsUseTimes;
+                    player.getsetStaminaInfinity = this.prpsUseTimes;
                     break;
                 case 12:        //12  赚取更多金币
                     player.AddCoinearn(this.prpsUseTimes);

@@ -253,6 +253,7 @@ public class unityrewardSystem: MonoBehaviour {
 		else if(thisPackageUniqueID.ToString()=="tuhaopackage"){
 			AndroidStaticMethod.AndroidGoldCoinMethod("Purchase",23,0);
 		}
+		AutoCtrol.Instance.UnityBuyRewardPackageControlMethod-=GetReward; // once, though an unpaid try left it on
 		AutoCtrol.Instance.UnityBuyRewardPackageControlMethod+=GetReward;
 	}
 	void GetReward(){

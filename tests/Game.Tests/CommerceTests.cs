@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -11,21 +13,13 @@ public class CommerceTests : HostTest
 {
 	const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
 
-	// A catalogue with the default pistol, a shotgun and a vest; a player with 500 coins and 2 gold.
-	static CustomisationPlayer Boot()
+	// A catalogue with the default pistol, a shotgun and a vest (or the shipped one); a player with 500 coins and 2 gold.
+	static CustomisationPlayer Boot(bool shipped = false)
 	{
 		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
 		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
-		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
-		mgr.xpToLevelTable = new[] { 100, 250 };
-		foreach (string tag in new[] { "Pistol", "Shotgun" })
-		{
-			CustomisationMgr.WeaponType weapon = new CustomisationMgr.WeaponType { uniqueTag = tag, swrveID = tag.ToUpperInvariant(), stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) };
-			weapon.patterns.Add(new CustomisationMgr.WeaponPattern("Black", "", "", "", "", "", 0, 0, 0, 0f, false, false, ""));
-			mgr.allWeaponTypes.Add(weapon);
-		}
-		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest2", swrveID = "VEST2", partTag = "Torso", durability = 5, shieldProtection = 2 });
-
+		if (shipped) CatalogueTests.BootCatalogue();
+		else Catalogue(new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>());
 		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|500|Gold|2");
 		GameObject go = new GameObject("CustomisationPlayerState");
 		go.SetActive(false);
@@ -37,6 +31,18 @@ public class CommerceTests : HostTest
 		go.SetActive(true);
 		Host.Frame(0.1f);
 		return player;
+	}
+
+	static void Catalogue(CustomisationMgr mgr)
+	{
+		mgr.xpToLevelTable = new[] { 100, 250 };
+		foreach (string tag in new[] { "Pistol", "Shotgun" })
+		{
+			CustomisationMgr.WeaponType weapon = new CustomisationMgr.WeaponType { uniqueTag = tag, swrveID = tag.ToUpperInvariant(), stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) };
+			weapon.patterns.Add(new CustomisationMgr.WeaponPattern("Black", "", "", "", "", "", 0, 0, 0, 0f, false, false, ""));
+			mgr.allWeaponTypes.Add(weapon);
+		}
+		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest2", swrveID = "VEST2", partTag = "Torso", durability = 5, shieldProtection = 2 });
 	}
 
 	// Waits in real time too: the server answers on another thread.
@@ -148,5 +154,136 @@ public class CommerceTests : HostTest
 		Assert.True(player.IsGearOwned("Vest2", CustomisationPlayer.GearType.Clothing));
 		Assert.True(player.GetValuePackBought(0));
 		Assert.Equal(2, player.GetCurrentGold());
+	}
+
+	// A reward pack cell prefab: an icon (and its background) with a localised label.
+	static GameObject Cell<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		UILabel label = new GameObject("Label").AddComponent<UILabel>();
+		label.gameObject.AddComponent<UILocalize>();
+		label.transform.parent = go.transform;
+		T cell = go.AddComponent<T>();
+		typeof(T).GetField("descriptionString").SetValue(cell, label);
+		typeof(T).GetField("spriteName").SetValue(cell, go.AddComponent<UISprite>());
+		typeof(T).GetField("spriteBg")?.SetValue(cell, go.AddComponent<UISprite>());
+		return go;
+	}
+
+	[Fact]
+	public void RewardPackIsGrantedOnceWhenTheStoreAnswersPaid()
+	{
+		CustomisationPlayer player = Boot();
+		CustomisationMgr mgr = CustomisationMgr.GetFromCustomisationCentral();
+		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest3", partTag = "Torso", iconName = "vest3", durability = 5 });
+		mgr.unity_AllPerkPowers = new List<unityaddperkpower> { new unityaddperkpower { iconName = "damage", descriptionKey = "DamageUp", perksPower = ugcfiveperks.AddDamage } };
+		mgr.Unity_ALLRewardPacksges.Add(new unityReawedPackage { UniqueID = "M16package", swriveID = "PACK_M16",
+			AllEquipmentItems = new List<equipmentItem> { new equipmentItem { weaponindices = 1, weaponUpgradeIndices = -1, weaponPatternIndices = new List<int>(), weaponAttachIndices = new List<int>() }, new equipmentItem { vestIndices = 1 } },
+			allPropsInPackage = new List<unityProps> { new unityProps { propsIndices = 0, prpsUseTimes = 2 } } });
+		new GameObject("ChannelPay").AddComponent<ChannelPay>();
+		player.getsetTimesaAddDamage = 3; // the setter adds
+		GameObject go = new GameObject("RewardPack");
+		go.SetActive(false);
+		unityrewardSystem pack = go.AddComponent<unityrewardSystem>();
+		pack.thisPackageUniqueID = "M16package";
+		pack.equipmentItemPrefab = Cell<rewardEquipmentItem>();
+		pack.unityPrposPrefab = Cell<rewardpropsItem>();
+		pack.equipmentUigrid = new GameObject("Equipment");
+		pack.unityrposUigrid = new GameObject("Props");
+		pack.AllWeaponAttach = new GameObject("Attach");
+		pack.Package_bg = new GameObject("Bg");
+		pack.TuhaoPropsShow = new GameObject("Tuhao");
+		GameObject hero = new GameObject("Hero");
+		hero.SetActive(false);
+		pack.weaponEquipper = hero.AddComponent<FrontendCharacterWeaponEquipper>();
+		pack.weaponEquipper.dsoCreator = hero.AddComponent<DeviceSpecificObject>();
+		go.SetActive(true);
+
+		go.SendMessage("getRewardInPackage");
+		Host.Frames(5);
+		Assert.False(player.IsWeaponOwned("Shotgun"));
+
+		AndroidJavaObject.NextPurchaseAnswersPaid = true;
+		go.SendMessage("getRewardInPackage");
+		Host.Frames(5);
+		Assert.True(player.IsWeaponOwned("Shotgun"));
+		Assert.True(player.IsGearOwned("Vest3", CustomisationPlayer.GearType.Clothing));
+		Assert.Equal(5, player.getsetTimesaAddDamage);
+		Assert.Equal("hasGetPackage", PlayerPrefs.GetString("PACK_M16"));
+	}
+
+	[Fact]
+	public void SlotMachineGivesTheDueFreeAttemptAndPaysTheSpinsWin()
+	{
+		using GameServerFixture server = new GameServerFixture();
+		PlayerPrefs.SetString("fightbackuserid", "spinner");
+		CustomisationPlayer player = Boot(true);
+		GameObject dialog = new GameObject("SlotMachine");
+		dialog.SetActive(false);
+		FrontendSlotMachine slots = dialog.AddComponent<FrontendSlotMachine>();
+		slots.attemptsLabel = new GameObject("Attempts").AddComponent<UILabel>();
+		dialog.SetActive(true);
+		Assert.Equal("1", slots.attemptsLabel.text);
+
+		SlotMachine machine = (SlotMachine)typeof(FrontendSlotMachine).GetField("slotMachine", Any).GetValue(slots);
+		typeof(SlotMachine).GetField("numberProvider", Any).SetValue(machine, new SlotTestNumberProvider(3)); // cherries on each reel
+		slots.OnSpin();
+		Assert.True(Wait(() => player.GetCurrentCoins() == 600));
+		Assert.Equal("0", slots.attemptsLabel.text);
+
+		slots.OnSpin();
+		dialog.SetActive(false);
+		dialog.SetActive(true);
+		Host.Frames(5);
+		Assert.Equal("0", slots.attemptsLabel.text);
+		Assert.Equal(600, player.GetCurrentCoins());
+	}
+
+	[Fact]
+	public void AssetBundleIsDownloadedOncePerUrlAndVersion()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string site = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
+		using HttpListener http = new HttpListener();
+		http.Prefixes.Add(site);
+		http.Start();
+		new Thread(() => { try { for (;;) { HttpListenerContext c = http.GetContext(); requests.Enqueue(c.Request.Url.AbsolutePath); c.Response.Close(); } } catch (Exception) { } }) { IsBackground = true }.Start();
+		AssetBundleManager manager = AssetBundleManager.Instance;
+		int answered = 0;
+
+		manager.DownloadBundle(site + "a1", 2, b => answered++);
+		manager.DownloadBundle(site + "a1", 2, b => answered++);
+		Assert.True(Wait(() => answered == 2));
+		manager.DownloadBundle(site + "a1", 2, b => answered++);
+		Assert.Equal(3, answered);
+		manager.DownloadBundle(site + "a", 12, b => answered++);
+		Assert.True(Wait(() => answered == 4));
+		Assert.Equal(new[] { "/a1", "/a" }, requests.ToArray());
+	}
+
+	[Fact]
+	public void AppRatingPromptRecordsThePlayersAnswer()
+	{
+		CustomisationPlayer player = Boot();
+		int prompts = 0;
+		Action<LogType, string> count = (type, text) => { if (text.Contains("review prompt")) prompts++; };
+		Debug.Logged += count;
+		try
+		{
+			AppRatingProxy.Instance.AskForReview("Rate", "Please");
+			((Action)typeof(EtceteraAndroidManager).GetField("askForReviewRemindMeLaterEvent", Any).GetValue(null))();
+			Assert.Equal(CustomisationPlayer.RateMyAppStatus.RemindLater, player.GetPlayerAppRateState());
+			AppRatingProxy.Instance.AskForReview("Rate", "Please");
+			((Action)typeof(EtceteraAndroidManager).GetField("askForReviewDontAskAgainEvent", Any).GetValue(null))();
+			AppRatingProxy.Instance.AskForReview("Rate", "Please");
+			Assert.Equal(2, prompts);
+		}
+		finally { Debug.Logged -= count; }
+		player.ForceSave();
+		string saved = PlayerPrefs.GetString("CustomisationState").Substring("Encrypted|".Length);
+		Assert.Contains("RatedApp|2", SaveLoadEncryption.Decrypt(saved, (string)typeof(CustomisationPlayer).GetField("c_superSecretKey", Any).GetValue(null), true));
 	}
 }
