@@ -31,7 +31,6 @@ public class AnalyticsTests : HostTest
 	public void GoldPurchaseReachesSwrveAndConvertsThePlayerForGood()
 	{
 		CatalogueTests.BootCatalogue();
-		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		GameObject state = new GameObject("CustomisationPlayerState");
 		state.SetActive(false);
 		state.AddComponent<CustomisationPlayer>().characterNames = (CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer));

@@ -11,8 +11,6 @@ public class CatalogueTests : HostTest
 	/// </summary>
 	public static CustomisationMgr BootCatalogue()
 	{
-		typeof(CustomisationMgr).GetField("ifone", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-		typeof(CustomisationMapData).GetField("OnlyOne", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		GameObject central = new GameObject("CustomisationCentralStandalone");
 		central.SetActive(false);
 		CustomisationMgr mgr = central.AddComponent<CustomisationMgr>();

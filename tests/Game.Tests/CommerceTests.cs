@@ -16,8 +16,6 @@ public class CommerceTests : HostTest
 	// A catalogue with the default pistol, a shotgun and a vest (or the shipped one); a player with 500 coins and 2 gold.
 	static CustomisationPlayer Boot(bool shipped = false)
 	{
-		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
-		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
 		if (shipped) CatalogueTests.BootCatalogue();
 		else Catalogue(new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>());
 		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|500|Gold|2");
@@ -55,7 +53,6 @@ public class CommerceTests : HostTest
 	public void GoldBoughtWithRealMoneyIsCreditedOnlyWhenTheStoreAnswersPaid()
 	{
 		// A fresh process: the purchaser's once-per-run guard and store integration start unset.
-		typeof(IAPPurchaser).GetField("ifonlyOne", Any).SetValue(null, false);
 		typeof(IAPPurchaser).GetField("Integration", Any).SetValue(null, null);
 		CustomisationPlayer player = Boot();
 		new GameObject("ChannelPay").AddComponent<ChannelPay>();

@@ -9,8 +9,6 @@ public class FrontendTests : HostTest
 	// A catalogue with one permanent cash perk (200 coins or 5 gold) and an XP table, and a player with 500 coins.
 	static CustomisationPlayer Boot()
 	{
-		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
-		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
 		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
 		mgr.xpToLevelTable = new[] { 100, 250 };
 		mgr.allWeaponTypes.Add(new CustomisationMgr.WeaponType { uniqueTag = "Pistol", stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) });

@@ -29,7 +29,6 @@ public class HudTests : HostTest
 	[Fact]
 	public void APunchThenAKickInTimeScoresTheCombo()
 	{
-		typeof(CustomisationMgr).GetField("ifone", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
 		mgr.allComboDefinitions.Add(new CustomisationMgr.ComboDefinition { id = 7, follows = "0", rewardType = "Score", rewardAmount = 500, attackTags = new[] { "Punch", "Kick" }, attackFacings = new[] { "Right", "Right" } });
 		new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();

@@ -10,8 +10,6 @@ public class IgmTutorialTests : HostTest
 	// Catalogue with a pistol and a 300-coin shotgun; the player starts with the pistol (3 rounds).
 	static CustomisationPlayer Player()
 	{
-		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
-		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
 		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
 		mgr.xpToLevelTable = new[] { 100, 250 };
 		mgr.allClothingItemTypes.Add(new CustomisationMgr.GearItem { uniqueTag = "Vest1", partTag = "Torso", durability = 5, shieldProtection = 2 });
@@ -58,7 +56,6 @@ public class IgmTutorialTests : HostTest
 		CustomisationPlayer player = Player();
 		for (int i = 0; i < 3; i++) player.DecrementWeaponUses("Pistol", 0);
 		typeof(CustomisationPlayer).GetMethod("AddCoin", Any).Invoke(player, new object[] { 500 });
-		typeof(IGMManager).GetField("OnlyOne", Any).SetValue(null, false);
 		IGMManager igm = new GameObject("InGameMessaging").AddComponent<IGMManager>();
 		Assert.True(IGMEventLoader.Load(igm));
 		GameObject ok = Box("OK", IGMPanel.ButtonsType.OnlyOK, "OK");

@@ -209,7 +209,6 @@ public class LevelTests : HostTest
 	public void AnEndlessRunStartsAtThePickedWaveAndScalesEnemiesEveryNWaves()
 	{
 		CatalogueTests.BootCatalogue();
-		typeof(CustomisationPlayer).GetField("OnlyOne", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		CustomisationPlayer customisation = new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
 		customisation.GetPermanentBuffs().Add(new CustomisationPlayer.ModifierUpgrade { toWhat = CustomisationPlayer.ModifierToWhat.EndlessStart, modifier = 1 });
 		Player().AddComponent<PlayerController>();

@@ -16,7 +16,6 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		CatalogueTests.BootCatalogue();
 		PlayerPrefs.SetString("fightbackuserid", id);
-		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
 		GameObject state = new GameObject("CustomisationPlayerState");
 		state.SetActive(false);
 		CustomisationPlayer player = state.AddComponent<CustomisationPlayer>();

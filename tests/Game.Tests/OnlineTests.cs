@@ -143,7 +143,6 @@ public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
 	public void GiftSentWaitsForTheFriendAndIsClaimedOnce()
 	{
 		CatalogueTests.BootCatalogue();
-		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		PlayerPrefs.SetString("fightbackuserid", "gifted");
 		new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
 

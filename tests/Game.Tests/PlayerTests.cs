@@ -12,8 +12,6 @@ public class PlayerTests : HostTest
 	// Catalogue: a pistol (default) and a shotgun, one vest, a 30-minute cash perk and a 2-floor XP perk.
 	static CustomisationMgr Catalogue()
 	{
-		typeof(CustomisationMgr).GetField("ifone", Any).SetValue(null, false);
-		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
 		CustomisationMgr mgr = new GameObject("CustomisationCentralStandalone").AddComponent<CustomisationMgr>();
 		mgr.xpToLevelTable = new[] { 100, 250 };
 		foreach (var (tag, coins) in new[] { ("Pistol", 0), ("Shotgun", 300) })
@@ -35,7 +33,7 @@ public class PlayerTests : HostTest
 
 	static CustomisationPlayer Player()
 	{
-		typeof(CustomisationPlayer).GetField("OnlyOne", Any).SetValue(null, false);
+		ForgetFirstInstances();
 		GameObject go = new GameObject("CustomisationPlayerState");
 		go.SetActive(false);
 		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();

@@ -53,14 +53,6 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		this.server = server;
 		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-		ResetOnceGuards();
-	}
-
-	// A fresh process: the once-per-run guards of the persistent objects start unset.
-	static void ResetOnceGuards()
-	{
-		typeof(CustomisationMgr).GetField("ifone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	// Frames with real time between them, as the host runs them, so requests polled against
@@ -146,7 +138,7 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 		// Another device: nothing saved locally, the server's copy is loaded.
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
-		ResetOnceGuards();
+		ForgetFirstInstances();
 		MakeCatalogue();
 		player = MakePlayer("saver");
 		Assert.Equal(0, player.GetCurrentCoin);
@@ -195,7 +187,7 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 		player.ForceSave();
 
 		Host.Reset();
-		ResetOnceGuards();
+		ForgetFirstInstances();
 		MakeCatalogue();
 		player = MakePlayer("refunded");
 		RunUntil(() => Time.realtimeSinceStartup > 0.5f);

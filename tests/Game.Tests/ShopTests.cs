@@ -25,7 +25,6 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		CatalogueTests.BootCatalogue();
 		if (save != null) PlayerPrefs.SetString("CustomisationState", save);
-		typeof(CustomisationPlayer).GetField("OnlyOne", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		PlayerPrefs.SetString("fightbackuserid", id);
 		GameObject go = new GameObject("CustomisationPlayerState");
 		go.SetActive(false);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,15 @@ public abstract class HostTest : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", dir);
 		PlayerPrefs.Reload();
 		Host.Reset();
+		ForgetFirstInstances();
+	}
+
+	/// <summary>The game's once-per-process "first instance" flags: a fresh Host is a fresh process.</summary>
+	protected static void ForgetFirstInstances()
+	{
+		foreach ((Type type, string flag) in new[] { (typeof(CustomisationMgr), "ifone"), (typeof(CustomisationMapData), "OnlyOne"),
+			(typeof(CustomisationPlayer), "OnlyOne"), (typeof(IAPPurchaser), "ifonlyOne"), (typeof(IGMManager), "OnlyOne") })
+			type.GetField(flag, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
 	public void Dispose() { Host.Reset(); }
