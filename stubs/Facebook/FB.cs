@@ -34,7 +34,6 @@ public static class FB
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; }
 	public static string AccessToken { get; private set; }
-	public static string AppId { get; private set; }
 
 	static Dictionary<string, object> Answers()
 	{
@@ -60,7 +59,6 @@ public static class FB
 
 	public static void Init(InitDelegate onInitComplete, string appId, bool cookie, bool logging, bool status, bool xfbml, bool frictionlessRequests, HideUnityDelegate onHideUnity)
 	{
-		AppId = appId;
 		if (onInitComplete != null) onInitComplete();
 	}
 

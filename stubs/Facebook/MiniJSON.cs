@@ -80,6 +80,5 @@ namespace Facebook.MiniJSON
 	public static class Json
 	{
 		public static object Deserialize(string json) { return global::MiniJSON.Json.Deserialize(json); }
-		public static string Serialize(object obj) { return global::MiniJSON.Json.Serialize(obj); }
 	}
 }

@@ -1,36 +1,15 @@
 // Part of a plain stand-in for NGUI (Tasharen's UI library, 2.x as the game uses it), written for this build:
-// UICamera (the event statics; the host or a test sends NGUI's messages, e.g. with UICamera.Notify), UIButton,
+// UICamera (fallThrough; the host or a test sends NGUI's messages with SendMessage), UIButton,
 // UIButtonScale, UIButtonSound, UIPlaySound, UICheckbox and UISpriteAnimation.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>NGUI's event camera. Input isn't ray-cast here: the host or a test delivers OnClick/OnPress/OnHover
-/// with Notify (or SendMessage); fallThrough is where NGUI sends events that hit nothing.</summary>
+/// with SendMessage; fallThrough is where NGUI sends events that hit nothing.</summary>
 public class UICamera : MonoBehaviour
 {
-	public static UICamera current;
-	public static Camera currentCamera;
-	public static int currentTouchID = -1;
-	public static Vector2 lastTouchPosition = Vector2.zero;
 	public static GameObject fallThrough;
-	public static GameObject genericEventHandler;
-	public static GameObject hoveredObject;
-	public static GameObject selectedObject;
-
-	public bool useMouse = true;
-	public bool useTouch = true;
-	public bool useKeyboard = true;
-	public bool useController = true;
-
-	/// <summary>Sends the message to the object (if active) and to the generic event handler, as NGUI does.</summary>
-	public static void Notify(GameObject go, string funcName, object obj)
-	{
-		if (!NGUITools.GetActive(go)) return;
-		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-		if (genericEventHandler != null && genericEventHandler != go)
-			genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-	}
 }
 
 /// <summary>NGUI 2.x's button (with UIButtonColor's part): enabled while its collider is, showing the
@@ -189,8 +168,6 @@ public class UICheckbox : MonoBehaviour
 {
 	public delegate void OnStateChange(bool state);
 
-	public static UICheckbox current;
-
 	public UISprite checkSprite;
 	public bool instantTween = false;
 	public bool startsChecked = true;
@@ -242,11 +219,9 @@ public class UICheckbox : MonoBehaviour
 			if (instantTween) checkSprite.alpha = mChecked ? 1f : 0f;
 			else TweenAlpha.Begin(checkSprite.gameObject, 0.15f, mChecked ? 1f : 0f);
 		}
-		current = this;
 		if (onStateChange != null) onStateChange(mChecked);
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
-		current = null;
 	}
 }
 
@@ -264,9 +239,6 @@ public class UISpriteAnimation : MonoBehaviour
 	bool mActive = true;
 	readonly List<string> mSpriteNames = new List<string>();
 
-	public int frames { get { return mSpriteNames.Count; } }
-	public int framesPerSecond { get { return mFPS; } set { mFPS = value; } }
-	public string namePrefix { get { return mPrefix; } set { if (mPrefix != value) { mPrefix = value; RebuildSpriteList(); } } }
 	public bool loop { get { return mLoop; } set { mLoop = value; } }
 	public bool isPlaying { get { return mActive; } }
 

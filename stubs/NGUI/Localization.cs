@@ -29,7 +29,6 @@ public class Localization : MonoBehaviour
 			return mInstance;
 		}
 	}
-	public static bool isActive { get { return mInstance != null; } }
 
 	public string startingLanguage = "English";
 	public TextAsset[] languages;

@@ -8,10 +8,9 @@ using Object = UnityEngine.Object;
 
 namespace AnimationOrTween
 {
-	public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse, OnActivate, OnActivateTrue, OnActivateFalse }
 	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
-	public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
-	public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
+	public enum EnableCondition { DoNothing = 0, EnableThenPlay }
+	public enum DisableCondition { DoNotDisable = 0 }
 }
 
 public static class NGUITools
@@ -20,8 +19,7 @@ public static class NGUITools
 	static bool mLoaded;
 	static float mGlobalVolume = 1f;
 
-	/// <summary>Stand-in state: the last clip PlaySound was asked to play, and how many it was asked for.</summary>
-	public static AudioClip lastPlayedSound;
+	/// <summary>Stand-in state: how many clips PlaySound was asked to play.</summary>
 	public static int playedSoundCount;
 
 	/// <summary>Global sound volume, kept in PlayerPrefs "Sound" as NGUI does.</summary>
@@ -32,14 +30,12 @@ public static class NGUITools
 	}
 
 	public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f, 1f); }
-	public static AudioSource PlaySound(AudioClip clip, float volume) { return PlaySound(clip, volume, 1f); }
 	/// <summary>As NGUI: plays the clip once on the AudioListener's object (found, or added to the main
 	/// camera), unless the volume is (nearly) off.</summary>
 	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
 	{
 		volume *= soundVolume;
 		if (clip == null || volume <= 0.01f) return null;
-		lastPlayedSound = clip;
 		playedSoundCount++;
 		if (mListener == null)
 		{
@@ -105,7 +101,6 @@ public static class NGUITools
 	}
 
 	public static bool GetActive(GameObject go) { return go && go.activeInHierarchy; }
-	public static bool GetActive(Behaviour mb) { return mb && mb.enabled && mb.gameObject.activeInHierarchy; }
 
 	public static void SetActiveSelf(GameObject go, bool state) { go.SetActive(state); }
 
@@ -125,15 +120,6 @@ public static class NGUITools
 		for (int i = 0, imax = t.childCount; i < imax; ++i) Activate(t.GetChild(i));
 	}
 
-	public static void SetActiveChildren(GameObject go, bool state)
-	{
-		Transform t = go.transform;
-		for (int i = 0, imax = t.childCount; i < imax; ++i)
-		{
-			Transform child = t.GetChild(i);
-			if (state) Activate(child); else child.gameObject.SetActive(false);
-		}
-	}
 }
 
 /// <summary>NGUI's spring maths, used by SpringPanel.</summary>
@@ -148,7 +134,6 @@ public static class NGUIMath
 		for (int i = 0; i < ms; ++i) cumulative = Mathf.Lerp(cumulative, 1f, deltaTime);
 		return cumulative;
 	}
-	public static float SpringLerp(float from, float to, float strength, float deltaTime) { return Mathf.Lerp(from, to, SpringLerp(strength, deltaTime)); }
 	public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime) { return Vector3.Lerp(from, to, SpringLerp(strength, deltaTime)); }
 }
 
@@ -168,10 +153,7 @@ public class EventDelegate
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { Set(call); }
-	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCachedCallback = null; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; mCachedCallback = null; } }
 	public bool isValid { get { return mPlainCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
 	void Set(Callback call)
@@ -181,7 +163,6 @@ public class EventDelegate
 		if (call.Target is MonoBehaviour mb) { mTarget = mb; mMethodName = call.Method.Name; mCachedCallback = call; }
 		else mPlainCallback = call;
 	}
-	public void Set(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; mCachedCallback = null; mPlainCallback = null; }
 
 	Callback Get()
 	{
@@ -239,19 +220,6 @@ public class EventDelegate
 			}
 			++i;
 		}
-	}
-
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list != null) foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-		return false;
-	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		list.Add(new EventDelegate(callback));
 	}
 
 	public static void Add(List<EventDelegate> list, Callback callback) { Add(list, callback, false); }

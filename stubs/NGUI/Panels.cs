@@ -59,19 +59,11 @@ public class UIGrid : MonoBehaviour
 [RequireComponent(typeof(UIPanel))]
 public class UIDraggablePanel : MonoBehaviour
 {
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
-	public enum ShowCondition { Always, OnlyIfNeeded, WhenDragging }
 	public delegate void OnDragFinished();
 
-	public bool restrictWithinPanel = true;
-	public bool disableDragIfFits = false;
-	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-	public bool smoothDragStart = true;
 	public Vector3 scale = new Vector3(1f, 0f, 0f);
 	public float momentumAmount = 35f;
 	public Vector2 relativePositionOnReset = Vector2.zero;
-	public bool repositionClipping = false;
-	public ShowCondition showScrollBars = ShowCondition.OnlyIfNeeded;
 	[NonSerialized] public OnDragFinished onDragFinished;
 	[NonSerialized] public Vector3 currentMomentum = Vector3.zero;
 
@@ -112,25 +104,6 @@ public class UIDraggablePanel : MonoBehaviour
 		Bounds b = new Bounds(Vector3.zero, Vector3.zero);
 		if (any) b.SetMinMax(min, max);
 		return b;
-	}
-
-	public bool shouldMoveHorizontally
-	{
-		get
-		{
-			float size = bounds.size.x;
-			if (panel.clipping == UIDrawCall.Clipping.SoftClip) size += panel.clipSoftness.x * 2f;
-			return size > panel.clipRange.z;
-		}
-	}
-	public bool shouldMoveVertically
-	{
-		get
-		{
-			float size = bounds.size.y;
-			if (panel.clipping == UIDrawCall.Clipping.SoftClip) size += panel.clipSoftness.y * 2f;
-			return size > panel.clipRange.w;
-		}
 	}
 
 	/// <summary>The game's addition: not held, without momentum, and no spring moving it.</summary>
@@ -192,13 +165,6 @@ public class UIDraggablePanel : MonoBehaviour
 		cr.x -= relative.x; cr.y -= relative.y;
 		panel.clipRange = cr;
 		UpdateScrollbars(false);
-	}
-
-	public void MoveAbsolute(Vector3 absolute)
-	{
-		Vector3 a = transform.InverseTransformPoint(absolute);
-		Vector3 b = transform.InverseTransformPoint(Vector3.zero);
-		MoveRelative(a - b);
 	}
 
 	/// <summary>A press on the contents starts a drag; its release ends it and calls onDragFinished.</summary>
@@ -314,9 +280,6 @@ public class UICenterOnChild : MonoBehaviour
 	[NonSerialized] public SpringPanel.OnFinished onFinished;
 
 	UIDraggablePanel mDrag;
-	GameObject mCenteredObject;
-
-	public GameObject centeredObject { get { return mCenteredObject; } }
 
 	void OnEnable() { Recenter(); }
 	void OnDragFinished() { if (enabled) Recenter(); }
@@ -357,8 +320,7 @@ public class UICenterOnChild : MonoBehaviour
 			if (sqrDist < min) { min = sqrDist; closest = t; }
 		}
 
-		if (closest == null) { mCenteredObject = null; return; }
-		mCenteredObject = closest.gameObject;
+		if (closest == null) return;
 		Vector3 offset = dt.InverseTransformPoint(closest.position) - dt.InverseTransformPoint(center);
 		if (mDrag.scale.x == 0f) offset.x = 0f;
 		if (mDrag.scale.y == 0f) offset.y = 0f;

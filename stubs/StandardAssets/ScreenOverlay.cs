@@ -4,7 +4,7 @@ using UnityEngine;
 // the game sets; nothing is drawn here.
 public class ScreenOverlay : PostEffectsBase
 {
-	public enum OverlayBlendMode { Additive, ScreenBlend, Multiply, Overlay, AlphaBlend }
+	public enum OverlayBlendMode { Overlay }
 
 	public OverlayBlendMode blendMode = OverlayBlendMode.Overlay;
 	public float intensity = 1f;

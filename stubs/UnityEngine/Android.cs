@@ -25,10 +25,6 @@ namespace UnityEngine
 		internal readonly string m_ClassName;
 		readonly bool m_IsActivity;
 
-		public AndroidJavaObject(string className, params object[] args) : this(className, false)
-		{
-			Debug.Log("AndroidJavaObject.new " + className + "(" + Format(args) + ")");
-		}
 		internal AndroidJavaObject(string className, bool isActivity)
 		{
 			m_ClassName = className ?? "";
@@ -46,24 +42,16 @@ namespace UnityEngine
 			if (m_IsActivity) AndroidActivityStandIn.OnCall(methodName, args);
 			return Answer<ReturnType>(methodName);
 		}
-		public void CallStatic(string methodName, params object[] args) { Log("CallStatic", methodName, args); }
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-		{
-			Log("CallStatic", methodName, args);
-			return Answer<ReturnType>(methodName);
-		}
 		public FieldType Get<FieldType>(string fieldName)
 		{
 			Log("Get", fieldName, null);
 			return Answer<FieldType>(fieldName);
 		}
-		public void Set<FieldType>(string fieldName, FieldType val) { Log("Set", fieldName, new object[] { val }); }
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			Log("GetStatic", fieldName, null);
 			return Answer<FieldType>(fieldName);
 		}
-		public void SetStatic<FieldType>(string fieldName, FieldType val) { Log("SetStatic", fieldName, new object[] { val }); }
 
 		public void Dispose() { }
 

@@ -13,49 +13,12 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		[SerializeField] float m_Length;
-		[SerializeField] float m_FrameRate = 60f;
 		[SerializeField] WrapMode m_WrapMode = WrapMode.Default;
-		[SerializeField] bool m_Legacy = true;
-		[SerializeField] Bounds m_LocalBounds;
-		[SerializeField] List<AnimationEvent> m_Events = new List<AnimationEvent>();
 
 		public AnimationClip() { }
 
 		public float length { get { return m_Length; } set { m_Length = value < 0f ? 0f : value; } }
-		public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
 		public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-		public bool legacy { get { return m_Legacy; } set { m_Legacy = value; } }
-		public Bounds localBounds { get { return m_LocalBounds; } set { m_LocalBounds = value; } }
-		public bool humanMotion { get { return false; } }
-		public AnimationEvent[] events
-		{
-			get { return m_Events.ToArray(); }
-			set { m_Events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); }
-		}
-		public void AddEvent(AnimationEvent evt) { if (evt != null) m_Events.Add(evt); }
-		/// <summary>Curves change nothing here; setting one makes the clip at least as long as the curve.</summary>
-		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-		{
-			if (curve != null && curve.length > 0) m_Length = Math.Max(m_Length, curve[curve.length - 1].time);
-		}
-		public void ClearCurves() { }
-		public void EnsureQuaternionContinuity() { }
-		public void SampleAnimation(GameObject go, float time) { }
-	}
-
-	[Serializable]
-	public sealed class AnimationEvent
-	{
-		public AnimationEvent() { }
-		public string stringParameter { get; set; } = "";
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-		public string functionName { get; set; } = "";
-		public float time { get; set; }
-		public SendMessageOptions messageOptions { get; set; } = SendMessageOptions.RequireReceiver;
-		public AnimationState animationState { get; internal set; }
-		[Obsolete("Use stringParameter instead")] public string data { get { return stringParameter; } set { stringParameter = value; } }
 	}
 
 	public class TrackedReference
@@ -128,31 +91,14 @@ namespace UnityEngine
 			set { m_Owner?.Refresh(); if (value == m_Enabled) return; Rebase(); m_Enabled = value; }
 		}
 		public float weight { get { m_Owner?.Refresh(); return m_Weight; } set { m_Weight = value; } }
-		public WrapMode wrapMode { get { return EffectiveWrap; } set { m_Owner?.Refresh(); m_WrapMode = value; } }
 		public float time
 		{
 			get { m_Owner?.Refresh(); return RawTime; }
 			set { m_Owner?.Refresh(); m_Time = value; m_Anchor = Time.time; }
 		}
-		public float normalizedTime
-		{
-			get { float l = length; return l > 0f ? time / l : 0f; }
-			set { time = value * length; }
-		}
-		public float speed { get { return m_Speed; } set { m_Owner?.Refresh(); Rebase(); m_Speed = value; } }
-		public float normalizedSpeed
-		{
-			get { float l = length; return l > 0f ? m_Speed / l : 0f; }
-			set { speed = value * length; }
-		}
 		public float length { get { return m_Clip != null ? m_Clip.length : 0f; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
-		public AnimationClip clip { get { return m_Clip; } }
 		public string name { get { return m_Name; } set { m_Name = value; } }
-		public AnimationBlendMode blendMode { get; set; } = AnimationBlendMode.Blend;
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 	}
 
 	/// <summary>Keeps its clips (by name), the default clip and which states play. Unity plays the default
@@ -172,9 +118,6 @@ namespace UnityEngine
 		[SerializeField] List<ClipEntry> m_Animations = new List<ClipEntry>();
 		[SerializeField] internal WrapMode m_WrapMode = WrapMode.Default;
 		[SerializeField] bool m_PlayAutomatically = true;
-		[SerializeField] bool m_AnimatePhysics;
-		[SerializeField] AnimationCullingType m_CullingType = AnimationCullingType.BasedOnRenderers;
-		[SerializeField] Bounds m_UserAABB;
 
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 		readonly List<KeyValuePair<AnimationState, QueueMode>> m_Queue = new List<KeyValuePair<AnimationState, QueueMode>>();
@@ -263,14 +206,6 @@ namespace UnityEngine
 
 		// ---- settings ----
 
-		public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
-		public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
-		public WrapMode wrapMode { get { return m_WrapMode; } set { Refresh(); m_WrapMode = value; } }
-		public bool animatePhysics { get { return m_AnimatePhysics; } set { m_AnimatePhysics = value; } }
-		public AnimationCullingType cullingType { get { return m_CullingType; } set { m_CullingType = value; } }
-		public bool animateOnlyIfVisible { get { return m_CullingType == AnimationCullingType.BasedOnRenderers; } set { m_CullingType = value ? AnimationCullingType.BasedOnRenderers : AnimationCullingType.AlwaysAnimate; } }
-		public Bounds localBounds { get { return m_UserAABB; } set { m_UserAABB = value; } }
-
 		public AnimationState this[string name] { get { return State(name); } }
 
 		public bool isPlaying
@@ -305,22 +240,6 @@ namespace UnityEngine
 			m_Animations.Add(new ClipEntry { name = newName, clip = clip });
 			m_States.Add(new AnimationState(this, clip, newName));
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName, firstFrame, lastFrame, false); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame)
-		{
-			if (clip == null) { Debug.LogError("AddClip: the clip is null"); return; }
-			AnimationClip part = new AnimationClip { name = newName, wrapMode = clip.wrapMode, frameRate = clip.frameRate };
-			float rate = clip.frameRate > 0f ? clip.frameRate : 60f;
-			part.length = Math.Max(0f, Math.Min(clip.length, (lastFrame - firstFrame) / rate));
-			AddClip(part, newName);
-		}
-		public void RemoveClip(AnimationClip clip)
-		{
-			if (clip == null) return;
-			m_Animations.RemoveAll(e => e == null || e.clip == clip);
-			m_States.RemoveAll(s => s.m_Clip == clip);
-			m_Queue.RemoveAll(q => q.Key.m_Clip == clip);
-		}
 		public void RemoveClip(string clipName)
 		{
 			m_Animations.RemoveAll(e => e == null || e.name == clipName);
@@ -353,12 +272,9 @@ namespace UnityEngine
 			s.Begin(1f);
 			return true;
 		}
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
 		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
 		/// <summary>As Play: the fade is not drawn, so the others stop at once.</summary>
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 		/// <summary>Plays the state beside the others, at the target weight.</summary>
 		public void Blend(string animation, float targetWeight, float fadeLength)
 		{
@@ -366,8 +282,6 @@ namespace UnityEngine
 			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return; }
 			s.Begin(targetWeight);
 		}
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
 		{
 			AnimationState s = State(animation);
@@ -378,36 +292,14 @@ namespace UnityEngine
 			Refresh();
 			return s;
 		}
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
 
-		public void Stop()
-		{
-			EnsureAwake();
-			foreach (AnimationState s in States) s.Halt();
-			m_Queue.Clear();
-		}
 		public void Stop(string name)
 		{
 			AnimationState s = State(name);
 			if (s != null) s.Halt();
 			m_Queue.RemoveAll(q => q.Key.name == name);
 		}
-		public void Rewind()
-		{
-			EnsureAwake();
-			Refresh();
-			foreach (AnimationState s in States) s.time = 0f;
-		}
-		public void Rewind(string name)
-		{
-			AnimationState s = State(name);
-			if (s != null) s.time = 0f;
-		}
-		public void Sample() { }
-		public void SyncLayer(int layer) { }
 
 		public IEnumerator GetEnumerator()
 		{
@@ -422,18 +314,11 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		float m_Time, m_Value, m_InTangent, m_OutTangent;
-		int m_TangentMode;
 
-		public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; m_TangentMode = 0; }
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; m_TangentMode = 0;
-		}
 		public float time { get { return m_Time; } set { m_Time = value; } }
 		public float value { get { return m_Value; } set { m_Value = value; } }
 		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
 		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
-		public int tangentMode { get { return m_TangentMode; } set { m_TangentMode = value; } }
 	}
 
 	/// <summary>Keys evaluated as Unity does: a cubic Hermite curve between keys from their tangents, a step
@@ -446,63 +331,6 @@ namespace UnityEngine
 		[SerializeField] WrapMode m_PostInfinity = WrapMode.ClampForever;
 
 		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_Curve.Clone(); }
-			set
-			{
-				m_Curve = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-		public Keyframe this[int index] { get { return m_Curve[index]; } }
-		public int length { get { return m_Curve.Length; } }
-		public WrapMode preWrapMode { get { return m_PreInfinity; } set { m_PreInfinity = value; } }
-		public WrapMode postWrapMode { get { return m_PostInfinity; } set { m_PostInfinity = value; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			foreach (Keyframe k in m_Curve) if (k.time == key.time) return -1;
-			List<Keyframe> list = new List<Keyframe>(m_Curve) { key };
-			list.Sort((a, b) => a.time.CompareTo(b.time));
-			m_Curve = list.ToArray();
-			return Array.IndexOf(m_Curve, key);
-		}
-		public int MoveKey(int index, Keyframe key)
-		{
-			List<Keyframe> list = new List<Keyframe>(m_Curve);
-			list.RemoveAt(index);
-			m_Curve = list.ToArray();
-			int i = AddKey(key);
-			return i;
-		}
-		public void RemoveKey(int index)
-		{
-			List<Keyframe> list = new List<Keyframe>(m_Curve);
-			list.RemoveAt(index);
-			m_Curve = list.ToArray();
-		}
-		public void SmoothTangents(int index, float weight)
-		{
-			if (index <= 0 || index >= m_Curve.Length - 1) return;
-			Keyframe a = m_Curve[index - 1], b = m_Curve[index + 1];
-			float slope = b.time != a.time ? (b.value - a.value) / (b.time - a.time) : 0f;
-			m_Curve[index].inTangent = slope;
-			m_Curve[index].outTangent = slope;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
 
 		public float Evaluate(float time)
 		{

@@ -10,13 +10,6 @@ namespace UnityEngine
 	{
 		AssetBundle() { }
 
-		public static AssetBundle CreateFromFile(string path)
-		{
-			if (!string.IsNullOrEmpty(path) && File.Exists(path))
-				Debug.LogError("The asset bundle '" + path + "' can't be loaded: this stand-in reads no asset bundles.");
-			return null;
-		}
-
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type) { return null; }
 

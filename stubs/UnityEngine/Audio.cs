@@ -9,53 +9,10 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		[SerializeField] float m_Length;
-		[SerializeField] int m_Channels = 1;
-		[SerializeField] int m_Frequency = 44100;
-		[SerializeField] bool m_3D = true;
-		float[] m_Data;
 
 		public AudioClip() { }
 
 		public float length { get { return m_Length; } set { m_Length = value < 0f ? 0f : value; } }
-		public int samples { get { return (int)Math.Round(m_Length * m_Frequency); } }
-		public int channels { get { return m_Channels; } set { m_Channels = value; } }
-		public int frequency { get { return m_Frequency; } set { m_Frequency = value; } }
-		public bool isReadyToPlay { get { return true; } }
-		public bool is3D { get { return m_3D; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			AudioClip c = new AudioClip { name = name, m_Channels = channels, m_Frequency = frequency, m_3D = _3D };
-			c.m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-			return c;
-		}
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream, PCMReaderCallback pcmreadercallback)
-		{
-			return Create(name, lengthSamples, channels, frequency, _3D, stream);
-		}
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream, PCMReaderCallback pcmreadercallback, PCMSetPositionCallback pcmsetpositioncallback)
-		{
-			return Create(name, lengthSamples, channels, frequency, _3D, stream);
-		}
-		public delegate void PCMReaderCallback(float[] data);
-		public delegate void PCMSetPositionCallback(int position);
-
-		public bool GetData(float[] data, int offsetSamples)
-		{
-			if (data == null) return false;
-			Array.Clear(data, 0, data.Length);
-			if (m_Data != null)
-				for (int i = 0; i < data.Length && offsetSamples * m_Channels + i < m_Data.Length; i++) data[i] = m_Data[offsetSamples * m_Channels + i];
-			return true;
-		}
-		public bool SetData(float[] data, int offsetSamples)
-		{
-			if (data == null) return false;
-			int need = offsetSamples * m_Channels + data.Length;
-			if (m_Data == null || m_Data.Length < need) Array.Resize(ref m_Data, need);
-			Array.Copy(data, 0, m_Data, offsetSamples * m_Channels, data.Length);
-			return true;
-		}
 	}
 
 	/// <summary>Keeps its settings, its clip and whether it plays. Unity plays a source with playOnAwake
@@ -69,10 +26,6 @@ namespace UnityEngine
 		[SerializeField] bool m_Loop;
 		[SerializeField] bool m_Mute;
 		[SerializeField] bool m_PlayOnAwake = true;
-		[SerializeField] int m_Priority = 128;
-		[SerializeField] float m_MinDistance = 1f, m_MaxDistance = 500f, m_PanLevel = 1f, m_Pan, m_Spread, m_DopplerLevel = 1f;
-		[SerializeField] AudioRolloffMode m_RolloffMode = AudioRolloffMode.Logarithmic;
-		[SerializeField] bool m_BypassEffects, m_IgnoreListenerVolume, m_IgnoreListenerPause;
 
 		bool m_Awoken;
 		bool m_Playing;
@@ -127,42 +80,11 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public float time
-		{
-			get { EnsureAwake(); return m_Playing && !m_Paused && MainFinished ? 0f : Position; }
-			set
-			{
-				EnsureAwake();
-				float t = Math.Max(0f, value);
-				if (m_Paused) m_PausedPosition = t;
-				else if (m_Playing) m_StartReal = Now - t / Pitch;
-			}
-		}
-		public int timeSamples
-		{
-			get { return m_Clip != null ? (int)(time * m_Clip.frequency) : 0; }
-			set { if (m_Clip != null && m_Clip.frequency > 0) time = (float)value / m_Clip.frequency; }
-		}
 
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public float pitch { get { return m_Pitch; } set { float pos = Position; m_Pitch = value; if (m_Playing && !m_Paused) m_StartReal = Now - pos / Pitch; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public int priority { get { return m_Priority; } set { m_Priority = value; } }
-		public float minDistance { get { return m_MinDistance; } set { m_MinDistance = value; } }
-		public float maxDistance { get { return m_MaxDistance; } set { m_MaxDistance = value; } }
-		public float panLevel { get { return m_PanLevel; } set { m_PanLevel = value; } }
-		public float pan { get { return m_Pan; } set { m_Pan = value; } }
-		public float spread { get { return m_Spread; } set { m_Spread = value; } }
-		public float dopplerLevel { get { return m_DopplerLevel; } set { m_DopplerLevel = value; } }
-		public AudioRolloffMode rolloffMode { get { return m_RolloffMode; } set { m_RolloffMode = value; } }
-		public bool bypassEffects { get { return m_BypassEffects; } set { m_BypassEffects = value; } }
-		public bool bypassListenerEffects { get; set; }
-		public bool bypassReverbZones { get; set; }
-		public bool ignoreListenerVolume { get { return m_IgnoreListenerVolume; } set { m_IgnoreListenerVolume = value; } }
-		public bool ignoreListenerPause { get { return m_IgnoreListenerPause; } set { m_IgnoreListenerPause = value; } }
-		public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
 
 		bool CanPlay()
 		{
@@ -179,26 +101,6 @@ namespace UnityEngine
 			if (m_Paused && m_Playing) { Begin(m_PausedPosition, 0f); return; }
 			Begin(0f, 0f);
 		}
-		public void Play(ulong delay)
-		{
-			EnsureAwake();
-			if (!CanPlay() || m_Clip == null) return;
-			Begin(0f, m_Clip.frequency > 0 ? (float)delay / m_Clip.frequency : 0f);
-		}
-		public void PlayDelayed(float delay)
-		{
-			EnsureAwake();
-			if (!CanPlay() || m_Clip == null) return;
-			Begin(0f, Math.Max(0f, delay));
-		}
-		public void PlayScheduled(double time)
-		{
-			EnsureAwake();
-			if (!CanPlay() || m_Clip == null) return;
-			Begin(0f, Math.Max(0f, (float)time - (float)AudioSettings.dspTime));
-		}
-		public void SetScheduledStartTime(double time) { }
-		public void SetScheduledEndTime(double time) { }
 		public void Stop()
 		{
 			EnsureAwake();
@@ -223,46 +125,12 @@ namespace UnityEngine
 			if (clip == null || !CanPlay()) return;
 			m_OneShotsEnd = Math.Max(m_OneShotsEnd, Now + clip.length / Pitch);
 		}
-
-		/// <summary>Makes an object "One shot audio" at the position that plays the clip and is destroyed after it.</summary>
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			if (clip == null) return;
-			GameObject go = new GameObject("One shot audio");
-			go.transform.position = position;
-			AudioSource source = go.AddComponent<AudioSource>();
-			source.m_PlayOnAwake = false;
-			source.m_Clip = clip;
-			source.volume = volume;
-			source.Play();
-			Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
-		}
-
-		public void GetOutputData(float[] samples, int channel) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
-		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
 	}
-
-	public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
 
 	public sealed class AudioListener : Behaviour
 	{
 		static float s_Volume = 1f;
 		public static float volume { get { return s_Volume; } set { s_Volume = Mathf.Clamp01(value); } }
 		public static bool pause { get; set; }
-		public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-		public static void GetOutputData(float[] samples, int channel) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
-		public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) { if (samples != null) Array.Clear(samples, 0, samples.Length); }
 	}
-
-	public static class AudioSettings
-	{
-		public static double dspTime { get { return Time.realtimeSinceStartup; } }
-		public static int outputSampleRate { get; set; } = 44100;
-		public static AudioSpeakerMode speakerMode { get; set; } = AudioSpeakerMode.Stereo;
-		public static AudioSpeakerMode driverCaps { get { return AudioSpeakerMode.Stereo; } }
-		public static void SetDSPBufferSize(int bufferLength, int numBuffers) { }
-		public static void GetDSPBufferSize(out int bufferLength, out int numBuffers) { bufferLength = 1024; numBuffers = 4; }
-	}
-	public enum AudioSpeakerMode { Raw = 0, Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
 }

@@ -113,7 +113,6 @@ namespace UnityEngine
 		public static Touch MakeTouch(TouchPhase phase, Vector2 position, int fingerId = 0) { return new Touch { phase = phase, position = position, fingerId = fingerId, tapCount = 1 }; }
 		public static void SetMouse(Vector3 position, int button = -1, bool down = false) { Input.SetMouse(position, button, down); }
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
-		public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
 
 		// ---- objects, activation, messages ----
 

@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -21,29 +19,16 @@ namespace UnityEngine
 		static Touch[] s_Touches = new Touch[0];
 		static readonly bool[] s_Mouse = new bool[3], s_MouseBefore = new bool[3], s_MouseFrame = new bool[3];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysBefore = new HashSet<KeyCode>(), s_KeysFrame = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; private set; }
-		public static Vector3 acceleration { get; set; }
-		public static bool anyKey { get { return s_KeysFrame.Count > 0 || s_MouseFrame[0] || s_MouseFrame[1] || s_MouseFrame[2]; } }
-		public static bool anyKeyDown { get { foreach (KeyCode k in s_KeysFrame) if (!s_KeysBefore.Contains(k)) return true; return false; } }
 
 		public static bool GetMouseButton(int button) { return s_MouseFrame[button]; }
 		public static bool GetMouseButtonDown(int button) { return s_MouseFrame[button] && !s_MouseBefore[button]; }
 		public static bool GetMouseButtonUp(int button) { return !s_MouseFrame[button] && s_MouseBefore[button]; }
-		public static bool GetKey(KeyCode key) { return s_KeysFrame.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysFrame.Contains(key) && !s_KeysBefore.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !s_KeysFrame.Contains(key) && s_KeysBefore.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyOf(name)); }
-		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
-		public static float GetAxis(string name) { return s_Axes.TryGetValue(name, out float v) ? v : 0f; }
 		static KeyCode KeyOf(string name)
 		{
 			if (name == "escape") return KeyCode.Escape;
@@ -54,7 +39,6 @@ namespace UnityEngine
 		internal static void SetTouches(Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 		internal static void SetMouse(Vector3 position, int button, bool down) { mousePosition = position; if (button >= 0) s_Mouse[button] = down; }
 		internal static void SetKey(KeyCode key, bool down) { if (down) s_Keys.Add(key); else s_Keys.Remove(key); }
-		internal static void SetAxis(string name, float value) { s_Axes[name] = value; }
 
 		internal static void BeginFrame()
 		{
@@ -68,7 +52,7 @@ namespace UnityEngine
 		}
 		internal static void Reset()
 		{
-			s_Touches = new Touch[0]; s_Keys.Clear(); s_KeysBefore.Clear(); s_KeysFrame.Clear(); s_Axes.Clear();
+			s_Touches = new Touch[0]; s_Keys.Clear(); s_KeysBefore.Clear(); s_KeysFrame.Clear();
 			for (int i = 0; i < 3; i++) s_Mouse[i] = s_MouseBefore[i] = s_MouseFrame[i] = false;
 			mousePosition = Vector3.zero;
 		}

@@ -13,37 +13,12 @@ namespace UnityEngine
 	/// components no activation message).</summary>
 	public sealed class ParticleSystem : Component
 	{
-		public struct Particle
-		{
-			public Vector3 position { get; set; }
-			public Vector3 velocity { get; set; }
-			public float lifetime { get; set; }
-			public float startLifetime { get; set; }
-			public float size { get; set; }
-			public Vector3 axisOfRotation { get; set; }
-			public float rotation { get; set; }
-			public float angularVelocity { get; set; }
-			public Color32 color { get; set; }
-			public float randomValue { get; set; }
-			[Obsolete("randomSeed is deprecated. Use randomValue instead.")] public uint randomSeed { get; set; }
-		}
-
 		[SerializeField] float m_Duration = 5f;
 		[SerializeField] bool m_Loop = true;
 		[SerializeField] bool m_PlayOnAwake = true;
 		[SerializeField] float m_StartDelay;
 		[SerializeField] float m_PlaybackSpeed = 1f;
 		[SerializeField] float m_StartLifetime = 5f;
-		[SerializeField] float m_StartSpeed = 5f;
-		[SerializeField] float m_StartSize = 1f;
-		[SerializeField] float m_StartRotation;
-		[SerializeField] Color m_StartColor = Color.white;
-		[SerializeField] float m_GravityModifier;
-		[SerializeField] float m_EmissionRate = 10f;
-		[SerializeField] bool m_EnableEmission = true;
-		[SerializeField] int m_MaxParticles = 1000;
-		[SerializeField] ParticleSystemSimulationSpace m_SimulationSpace = ParticleSystemSimulationSpace.Local;
-		[SerializeField] uint m_RandomSeed;
 
 		enum State { Stopped, Playing, Paused }
 		State m_State = State.Stopped;
@@ -66,7 +41,6 @@ namespace UnityEngine
 		float Clock { get { return m_State == State.Paused ? m_Clock : m_Clock + (Time.time - m_Anchor) * m_PlaybackSpeed; } }
 		void Rebase() { m_Clock = Clock; m_Anchor = Time.time; }
 
-		bool Emitting(float clock) { return clock < m_EmitEnd && m_EnableEmission && m_EmissionRate > 0f; }
 		float AliveUntil
 		{
 			get
@@ -104,26 +78,6 @@ namespace UnityEngine
 			foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true)) yield return ps;
 		}
 
-		// ---- settings ----
-
-		public float duration { get { return m_Duration; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-		public float startDelay { get { return m_StartDelay; } set { m_StartDelay = value; } }
-		public float playbackSpeed { get { return m_PlaybackSpeed; } set { Rebase(); m_PlaybackSpeed = value; } }
-		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
-		public float startSpeed { get { return m_StartSpeed; } set { m_StartSpeed = value; } }
-		public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
-		public float startRotation { get { return m_StartRotation; } set { m_StartRotation = value; } }
-		public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-		public float gravityModifier { get { return m_GravityModifier; } set { m_GravityModifier = value; } }
-		public float emissionRate { get { return m_EmissionRate; } set { m_EmissionRate = value; } }
-		public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
-		public int maxParticles { get { return m_MaxParticles; } set { m_MaxParticles = value; } }
-		public ParticleSystemSimulationSpace simulationSpace { get { return m_SimulationSpace; } set { m_SimulationSpace = value; } }
-		public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; } }
-		public int safeCollisionEventSize { get { return 0; } }
-
 		// ---- state ----
 
 		public bool isPlaying { get { EnsureAwake(); return PlayingNow; } }
@@ -147,23 +101,6 @@ namespace UnityEngine
 				float shift = (m_Clock - m_EmitStart) - value;
 				m_EmitStart += shift;
 				if (!float.IsInfinity(m_EmitEnd)) m_EmitEnd += shift;
-			}
-		}
-		/// <summary>An estimate: the rate times the time emitted within a lifetime, plus those made by Emit, at
-		/// most maxParticles.</summary>
-		public int particleCount
-		{
-			get
-			{
-				EnsureAwake();
-				float now = Clock;
-				int n = now < m_EmittedDieAt ? m_Emitted : 0;
-				if (m_State != State.Stopped || now < AliveUntil)
-				{
-					float from = Math.Max(m_EmitStart, now - m_StartLifetime), to = Math.Min(now, m_EmitEnd);
-					if (to > from && m_EnableEmission) n += (int)Math.Ceiling((to - from) * m_EmissionRate);
-				}
-				return Math.Min(n, m_MaxParticles);
 			}
 		}
 
@@ -214,9 +151,6 @@ namespace UnityEngine
 				ps.m_AliveUntil = Math.Min(ps.m_AliveUntil, now);
 			}
 		}
-		/// <summary>Moves the clock on by t (from the start when restart is set) and leaves the system paused.</summary>
-		public void Simulate(float t) { Simulate(t, true, true); }
-		public void Simulate(float t, bool withChildren) { Simulate(t, withChildren, true); }
 		public void Simulate(float t, bool withChildren, bool restart)
 		{
 			foreach (ParticleSystem ps in Systems(withChildren))
@@ -248,36 +182,6 @@ namespace UnityEngine
 				if (ps.m_State == State.Paused || ps.PlayingNow || ps.Clock < ps.AliveUntil) return true;
 			}
 			return false;
-		}
-
-		public void Emit(int count)
-		{
-			EnsureAwake();
-			if (count <= 0) return;
-			float now = Clock;
-			if (now >= m_EmittedDieAt) m_Emitted = 0;
-			m_Emitted += count;
-			m_EmittedDieAt = now + m_StartLifetime;
-		}
-		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color)
-		{
-			EnsureAwake();
-			float now = Clock;
-			if (now >= m_EmittedDieAt) m_Emitted = 0;
-			m_Emitted++;
-			m_EmittedDieAt = Math.Max(m_EmittedDieAt, now + lifetime);
-		}
-		public void Emit(Particle particle) { Emit(particle.position, particle.velocity, particle.size, particle.lifetime, particle.color); }
-		public int GetParticles(Particle[] particles) { return 0; }
-		public void SetParticles(Particle[] particles, int size) { }
-		public int GetCollisionEvents(GameObject go, CollisionEvent[] collisionEvents) { return 0; }
-
-		public struct CollisionEvent
-		{
-			public Vector3 intersection { get; set; }
-			public Vector3 normal { get; set; }
-			public Vector3 velocity { get; set; }
-			public Collider collider { get; set; }
 		}
 	}
 }

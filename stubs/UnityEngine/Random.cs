@@ -9,21 +9,6 @@ namespace UnityEngine
         private static int s_Seed = Environment.TickCount;
         private static System.Random s_Rng = new System.Random(s_Seed);
 
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
-        }
-
-        public static void InitState(int seed)
-        {
-            lock (s_Lock)
-            {
-                s_Seed = seed;
-                s_Rng = new System.Random(seed);
-            }
-        }
-
         // Uniform in [0, 1], both ends inclusive, as in Unity.
         public static float value
         {
@@ -49,32 +34,6 @@ namespace UnityEngine
                     return (int)(minInclusive + s_Rng.NextInt64((long)maxExclusive - minInclusive));
                 return (int)(minInclusive - s_Rng.NextInt64((long)minInclusive - maxExclusive));
             }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * Mathf.PI * 2f;
-                float radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = value * Mathf.PI * 2f;
-                float r = Mathf.Sqrt(Mathf.Max(0f, 1f - z * z));
-                return new Vector3(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r, z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Cbrt(value); }
         }
     }
 }

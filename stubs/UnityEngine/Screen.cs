@@ -7,17 +7,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public struct Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
-	}
-
 	public sealed class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -46,15 +37,6 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeRight { get; set; }
 		public static bool showCursor { get; set; }
 		public static bool lockCursor { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
-		}
 	}
 
 	/// <summary>A plausible fixed Android phone; every value is settable (not Unity's) for the host and tests.</summary>
@@ -127,30 +109,17 @@ namespace UnityEngine
 		public static bool supportsGyroscope { get; set; }
 		public static bool supportsLocationService { get; set; }
 		public static bool supportsVibration { get; set; }
-		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
 	}
 
 	/// <summary>Movies are not played: PlayFullScreenMovie logs the request and reports it played.</summary>
 	public static class Handheld
 	{
-		static int s_IndicatorStyle = -1;
-		public static bool use32BitDisplayBuffer { get; set; } = true;
-
-		public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit); }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit); }
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit); }
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
 		{
 			Debug.Log("Handheld.PlayFullScreenMovie: " + path + " (" + controlMode + ", " + scalingMode + ")");
 			return true;
 		}
-		public static void Vibrate() { }
-		public static void SetActivityIndicatorStyle(iOSActivityIndicatorStyle style) { s_IndicatorStyle = (int)style; }
-		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { s_IndicatorStyle = (int)style; }
-		public static int GetActivityIndicatorStyle() { return s_IndicatorStyle; }
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
-		public static void ClearShaderCache() { }
 	}
 
 	/// <summary>Unity's six default levels; the game starts at level 0 unless the host sets another.</summary>
@@ -159,30 +128,7 @@ namespace UnityEngine
 		static int s_Level;
 		/// <summary>Not Unity's: back to level 0 (for Host.Reset).</summary>
 		internal static void Reset() { s_Level = 0; }
-		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static int GetQualityLevel() { return s_Level; }
-		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
-		{
-			s_Level = index < 0 ? 0 : index >= names.Length ? names.Length - 1 : index;
-		}
-		public static void IncreaseLevel() { SetQualityLevel(s_Level + 1); }
-		public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(s_Level + 1); }
-		public static void DecreaseLevel() { SetQualityLevel(s_Level - 1); }
-		public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(s_Level - 1); }
-		public static int pixelLightCount { get; set; } = 1;
-		public static float shadowDistance { get; set; } = 40f;
-		public static int shadowCascades { get; set; } = 1;
-		public static ShadowProjection shadowProjection { get; set; }
-		public static int vSyncCount { get; set; } = 1;
-		public static int antiAliasing { get; set; }
-		public static int masterTextureLimit { get; set; }
-		public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Disable;
-		public static float lodBias { get; set; } = 1f;
-		public static int maximumLODLevel { get; set; }
-		public static int particleRaycastBudget { get; set; } = 4;
-		public static bool softVegetation { get; set; }
-		public static int maxQueuedFrames { get; set; } = -1;
 	}
 
 	/// <summary>The asset-bundle cache: nothing is downloaded into it here, so it is empty unless the WWW
@@ -191,20 +137,10 @@ namespace UnityEngine
 	{
 		static readonly HashSet<string> s_Cached = new HashSet<string>();
 		static string Key(string url, int version) { return version + "|" + url; }
-		internal static void Record(string url, int version) { s_Cached.Add(Key(url, version)); }
 		internal static void Reset() { s_Cached.Clear(); }
 
-		public static bool enabled { get; set; } = true;
-		public static bool ready { get { return true; } }
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
-		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-		public static long spaceOccupied { get { return 0; } }
-		public static long spaceFree { get { return maximumAvailableDiskSpace; } }
 		public static bool CleanCache() { s_Cached.Clear(); return true; }
 		public static bool IsVersionCached(string url, int version) { return s_Cached.Contains(Key(url, version)); }
-		public static bool MarkAsUsed(string url, int version) { return IsVersionCached(url, version); }
-		public static bool Authorize(string name, string domain, long size, string signature) { return true; }
-		public static bool Authorize(string name, string domain, long size, int expiration, string signature) { return true; }
 	}
 
 	/// <summary>Not Unity's: puts the settings that this part of the stand-in keeps in statics (screen, device,
@@ -231,8 +167,6 @@ namespace UnityEngine
 		[SerializeField] byte[] m_Bytes;
 
 		public TextAsset() { }
-		/// <summary>Unity 2017's: an asset holding the text.</summary>
-		public TextAsset(string text) { m_Text = text ?? ""; }
 
 		public string text
 		{

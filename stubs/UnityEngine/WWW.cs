@@ -45,16 +45,6 @@ namespace UnityEngine
 			m_FormData.Add((e ?? Encoding.UTF8).GetBytes(value ?? ""));
 			m_Types.Add("text/plain; charset=\"" + (e ?? Encoding.UTF8).WebName + "\"");
 		}
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-		{
-			m_ContainsFiles = true;
-			m_FieldNames.Add(fieldName);
-			m_FileNames.Add(fileName ?? fieldName + ".dat");
-			m_FormData.Add(contents ?? new byte[0]);
-			m_Types.Add(mimeType ?? "application/octet-stream");
-		}
 
 		/// <summary>Unity 4: the Content-Type header the form goes out with.</summary>
 		public Hashtable headers
@@ -120,7 +110,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (byte[])null, (Hashtable)null) { }
 		public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Hashtable)null) { }
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			m_Url = url;
@@ -138,7 +127,6 @@ namespace UnityEngine
 			return new WWW(url);
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : m_Progress; } }
 		/// <summary>Null on success, else the HTTP status line ("404 Not Found") or what went wrong.</summary>
@@ -152,11 +140,6 @@ namespace UnityEngine
 				if (m_Text == null) m_Text = Decode(m_Bytes, m_ResponseHeaders);
 				return m_Text;
 			}
-		}
-		/// <summary>Upper-case header names, as Unity 4 gives them, and "STATUS" with the status line.</summary>
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return m_Done ? new Dictionary<string, string>(m_ResponseHeaders) : new Dictionary<string, string>(); }
 		}
 		/// <summary>A new blank texture on each read, as Unity makes a new one: the size read from a PNG or JPEG
 		/// header, else Unity's 8x8 "can't decode" image.</summary>
