@@ -1,5 +1,5 @@
 // Part of a plain stand-in for the Unity engine's API, written for this build: the legacy Animation
-// component, AnimationState, AnimationClip, AnimationEvent, AnimationCurve and Keyframe. Nothing is posed:
+// component, AnimationState, AnimationClip, AnimationCurve and Keyframe. Nothing is posed:
 // an Animation keeps which clips it has and which states play; a state's time runs on with Time.time while
 // it plays, and a clip that neither loops nor clamps forever stops at its end (then a queued clip starts).
 using System;

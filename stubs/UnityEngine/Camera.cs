@@ -1,6 +1,6 @@
 // Part of a plain stand-in for the Unity engine's API, written for this build: Camera (its settings and
 // real screen/viewport/world conversions from its transform, field of view or orthographic size and the
-// Screen's size; nothing is rendered) and Ray.
+// Screen's size; nothing is rendered).
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 // Part of a plain stand-in for the Unity engine's API, written for this build: Unity's enums (keys, wrap
-// and play modes, camera, texture, light, screen and movie settings, text layout, physics), with Unity's values.
+// and play modes, camera, texture, screen, device and movie settings), with Unity's values.
 namespace UnityEngine
 {
 	public enum KeyCode

@@ -1,6 +1,5 @@
 // Part of a plain stand-in for the Unity engine's API, written for this build: the immediate-mode GUI (GUI,
-// GUILayout, GUILayoutUtility, GUIStyle, GUIContent, GUISkin, GUIUtility) and the GUIElement components
-// (GUIText, GUITexture, GUILayer). Nothing is drawn and no input reaches a control: buttons return false,
+// GUILayout, GUILayoutUtility, GUIStyle, GUISkin) and the GUIText component. Nothing is drawn and no input reaches a control: buttons return false,
 // toggles, fields and sliders return the value they were given.
 using System;
 

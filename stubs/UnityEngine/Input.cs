@@ -1,5 +1,5 @@
 // Part of a plain stand-in for the Unity engine's API, written for this build: Input, whose touches, mouse
-// and keys the host sets (Host.SetTouches, SetMouse, PressKey) for the frames to come.
+// and keys the host sets (Host.SetTouches, SetMouse, SetKey) for the frames to come.
 using System.Collections.Generic;
 
 namespace UnityEngine

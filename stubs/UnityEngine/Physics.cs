@@ -1,6 +1,5 @@
-// Part of a plain stand-in for the Unity engine's API, written for this build: colliders (their settings
-// and world bounds), Rigidbody (state only: nothing is simulated), LayerMask, and Physics raycasts tested
-// against the world bounds of the enabled colliders on active objects.
+// Part of a plain stand-in for the Unity engine's API, written for this build: Collider and BoxCollider
+// (their settings and world bounds; nothing is simulated).
 using System;
 using System.Collections.Generic;
 
