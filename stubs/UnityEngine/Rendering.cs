@@ -1,5 +1,5 @@
 // Part of a plain stand-in for the Unity engine's API, written for this build: renderers, materials,
-// shaders, textures, meshes, sprites, fonts, lights, Graphics and Gizmos. Nothing is drawn: each is a
+// shaders, textures, meshes, lights, Graphics and Gizmos. Nothing is drawn: each is a
 // holder of the state that scripts set and read back.
 using System;
 using System.Collections.Generic;
