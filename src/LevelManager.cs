@@ -410,7 +410,8 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
 	/// <summary>
-	/// The level is cleared: records and unlocks progress, then raises LevelCleared.
+	/// The level is cleared: records and unlocks progress, raises LevelCleared, then shows the
+	/// floor's report card on the outro panel and hands it to the menus.
 	/// </summary>
 	public void LevelComplete()
 	{
@@ -420,19 +421,28 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		}
 		StopLevel();
 		CurrentLevelData level = history.LatestLevel;
+		FrontendReportCard card = null;
 		if (!level.IsEndless)
 		{
+			card = MakeReportCard(true, false);
 			history.SetLatestCompletedLevel(level.DistrictIndex, level.TowerIndex, level.FloorIndex);
 			history.SetLastCompletedLevel(level.DistrictIndex, level.TowerIndex, level.FloorIndex);
 			LevelProgressionData progression = SingletonBehaviour<LevelProgressionData>.Instance;
 			LevelProgressionData.FloorCompletionData data = progression.GetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex);
 			data.Completed = true;
 			data.HighScore = Math.Max(data.HighScore, (long)SingletonBehaviour<ScoreManager>.Instance.CurrentScore);
+			data.StarCount = Math.Max(data.StarCount, card.starCount);
+			data.BestTime = data.BestTime > 0 ? Math.Min(data.BestTime, LevelTime.ElapsedTime) : LevelTime.ElapsedTime;
 			progression.SetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex, data);
 			progression.Unlock(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex + 1);
 			SingletonBehaviour<SaveData>.Instance.SaveLevelProgression();
 		}
 		Raise(LevelCleared);
+		if (card != null)
+		{
+			SingletonBehaviour<ObjectiveManager>.Instance.FireOutroDisplay(card);
+			RequestMenuScreen(card);
+		}
 	}
 
 	public void LevelFailed(bool timedOut)
@@ -444,7 +454,71 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		// The flows stay where they are, so a revive carries on with them.
 		IsLevelRunning = false;
 		LevelTime.PauseTimeinLevel = true;
+		if (!history.LatestLevel.IsEndless)
+		{
+			RequestMenuScreen(MakeReportCard(false, timedOut));
+		}
 		Raise(LevelFail);
+	}
+
+	/// <summary>
+	/// The latest floor's result for the outro panel and the menus (one-based floor; a star for
+	/// each score cutoff the score is above), against the floor's record so far.
+	/// </summary>
+	FrontendReportCard MakeReportCard(bool success, bool timedOut)
+	{
+		CurrentLevelData level = history.LatestLevel;
+		LevelProgressionData.FloorCompletionData best = SingletonBehaviour<LevelProgressionData>.Instance.GetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex);
+		FrontendReportCard card = new FrontendReportCard
+		{
+			result = success ? FrontendReportCard.Result.Success : FrontendReportCard.Result.Failure,
+			district = level.DistrictIndex + 1, tower = level.TowerIndex + 1, floor = level.FloorIndex + 1,
+			score = Mathf.FloorToInt(SingletonBehaviour<ScoreManager>.Instance.CurrentScore),
+			historicBestScore = (int)best.HighScore,
+			levelTime = TimeSpan.FromSeconds(LevelTime.ElapsedFloatTime),
+			historicBestLevelTime = best.BestTime > 0 ? TimeSpan.FromSeconds(best.BestTime) : TimeSpan.MinValue,
+			isOutOfTime = timedOut,
+			isReplayPlay = best.Completed
+		};
+		CustomisationMapData map = CustomisationMapData.GetPersistentInstance();
+		CustomisationMapData.MapFloor floor = map != null ? map.GetFloorData(card.district, card.tower, card.floor) : null;
+		if (floor != null)
+		{
+			CustomisationMgr.FloorRatingData r = floor.floorData;
+			card.starCount = card.scoreStarCount = (card.score > r.lowScoreCutoff ? 1 : 0) + (card.score > r.mediumScoreCutoff ? 1 : 0) + (card.score > r.greatScoreCutoff ? 1 : 0);
+		}
+		TowerParameters tower = FindTowerParameters(level.DistrictIndex, level.TowerIndex);
+		if (success)
+		{
+			card.isNewHighScore = card.score > best.HighScore;
+			card.isNewFastestTime = best.BestTime > 0 && LevelTime.ElapsedTime < best.BestTime;
+			card.isFirstThreeStar = card.starCount == 3 && best.StarCount < 3;
+			card.isTowerComplete = tower != null && level.FloorIndex == tower.TotalFloorCount - 1;
+			card.isDistrictComplete = card.isTowerComplete && level.TowerIndex == FindDistrict(level.DistrictIndex).TowerWithinDistrict.Length - 1;
+		}
+		return card;
+	}
+
+	/// <summary>The menu shows the card when it next loads: the reward screen, or the failure (time out) screen.</summary>
+	static void RequestMenuScreen(FrontendReportCard card)
+	{
+		FrontendMenuBridge bridge = FrontendMenuBridge.GetPersistentMenuBridge();
+		if (bridge == null)
+		{
+			return;
+		}
+		if (card.result == FrontendReportCard.Result.Success)
+		{
+			bridge.RequestRewardScreen(card);
+		}
+		else if (card.isOutOfTime)
+		{
+			bridge.RequestFailureTimeoutScreen(card);
+		}
+		else
+		{
+			bridge.RequestFailureScreen(card);
+		}
 	}
 
 	/// <summary>The player quits the level from the pause menu.</summary>

@@ -73,6 +73,15 @@ public class ObjectiveManager : SingletonBehaviour<ObjectiveManager>
 		display.RefreshSubobjectives(currentSet.GetSubObjectives());
 	}
 
+	/// <summary>Shows the cleared level's results on the outro panel, when the level has one.</summary>
+	public void FireOutroDisplay(FrontendReportCard card)
+	{
+		if (outroDisplay != null)
+		{
+			outroDisplay.FirePanel(currentSet.GetSubObjectives(), currentSet.District, currentSet.Tower, currentSet.Floor, card);
+		}
+	}
+
 	public int GetThisLevelsRewards()
 	{
 		return currentSet.GetReward();

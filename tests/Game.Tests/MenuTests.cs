@@ -79,14 +79,16 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 		{
 			LevelManager levels = LevelManager.Instance;
 			Assert.True(levels.LoadLevel(0, 0, 1, false));
+			Host.Frame();
+			ScoreManager.Instance.AddScore(1000);
 			Host.RunSeconds(1.5f);
 			Assert.False(levels.IsLevelRunning);
-			FrontendMenuBridge.GetPersistentMenuBridge().RequestRewardScreen(new FrontendReportCard { result = FrontendReportCard.Result.Success, district = 1, tower = 1, floor = 2, score = 1600, starCount = 2, scoreStarCount = 2 });
 			levels.LoadMainMenu();
 			Host.Frames(3);
 		}
 		finally { Host.SceneLoading -= scenes; }
-		Assert.Equal(2, mediator.GetReportCard().floor);
+		FrontendReportCard card = mediator.GetReportCard();
+		Assert.Equal((FrontendReportCard.Result.Success, 2, 1000, 2), (card.result, card.floor, card.score, card.scoreStarCount));
 
 		CustomisationMapData.MapFloor floor = CustomisationMapData.GetPersistentInstance().GetFloorData(1, 1, 2);
 		int total = floor.floorBounty + floor.starBounty[2];
