@@ -1,29 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Runtime lifetime built from PickupLifetimeDef_Died_DataDriven for a pickup's owner; follows whoever holds
-/// the pickup.
+/// Runtime lifetime built from PickupLifetimeDef_Died_DataDriven.
 /// </summary>
-public class PickupLifetime_Died_DataDriven : IPickupLifetime
+public class PickupLifetime_Died_DataDriven : PickupLifetime
 {
-	private PickupLifetimeDef_Died_DataDriven def;
-	private GameObject owner;
-	private GameObject holder;
-
-	public PickupLifetime_Died_DataDriven(PickupLifetimeDef_Died_DataDriven def, GameObject owner)
+	public PickupLifetime_Died_DataDriven(PickupLifetimeDef_Died_DataDriven def, GameObject owner) : base(owner)
 	{
-		this.def = def;
-		this.owner = owner;
-		holder = owner;
-	}
-
-	public void Reset(GameObject holder)
-	{
-		this.holder = holder;
-	}
-
-	public void TearDown()
-	{
-		holder = null;
 	}
 }

@@ -17,16 +17,7 @@ public class FrontendTests : HostTest
 		mgr.allConsumableGroups.Add(group);
 
 		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|500|Gold|2");
-		GameObject go = new GameObject("CustomisationPlayerState");
-		go.SetActive(false);
-		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
-		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
-		config.WeaponTag = "Pistol";
-		player.characterNames = ScriptableObject.CreateInstance<CharacterNameContainer>();
-		player.characterNames.defaultPlayerConfiguration = config;
-		go.SetActive(true);
-		Host.Frame(0.1f);
-		return player;
+		return NewPlayer(Loadout("Pistol"));
 	}
 
 	[Fact]

@@ -17,19 +17,7 @@ public class IgmTutorialTests : HostTest
 		{
 			mgr.allWeaponTypes.Add(new CustomisationMgr.WeaponType { uniqueTag = tag, coinPrice = coins, goldPrice = -1, stats = new CustomisationMgr.WeaponStats(10, 1, 5, 3) });
 		}
-		GameObject go = new GameObject("CustomisationPlayerState");
-		go.SetActive(false);
-		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
-		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
-		config.WeaponTag = "Pistol";
-		config.WeaponLevel = 1;
-		config.WeaponPattern = "Black";
-		config.Vest = "Vest1";
-		player.characterNames = ScriptableObject.CreateInstance<CharacterNameContainer>();
-		player.characterNames.defaultPlayerConfiguration = config;
-		go.SetActive(true);
-		Host.Frame(0.1f);
-		return player;
+		return NewPlayer(Loadout("Pistol", 1, "Black", "Vest1"));
 	}
 
 	static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)

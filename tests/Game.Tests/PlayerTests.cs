@@ -34,19 +34,7 @@ public class PlayerTests : HostTest
 	static CustomisationPlayer Player()
 	{
 		ForgetFirstInstances();
-		GameObject go = new GameObject("CustomisationPlayerState");
-		go.SetActive(false);
-		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
-		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
-		config.WeaponTag = "Pistol";
-		config.WeaponLevel = 1;
-		config.WeaponPattern = "Black";
-		config.Vest = "Vest1";
-		player.characterNames = ScriptableObject.CreateInstance<CharacterNameContainer>();
-		player.characterNames.defaultPlayerConfiguration = config;
-		go.SetActive(true);
-		Host.Frame(0.1f);
-		return player;
+		return NewPlayer(Loadout("Pistol", 1, "Black", "Vest1"));
 	}
 
 	static string SaveText(CustomisationPlayer player)

@@ -26,12 +26,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 		CatalogueTests.BootCatalogue();
 		if (save != null) PlayerPrefs.SetString("CustomisationState", save);
 		PlayerPrefs.SetString("fightbackuserid", id);
-		GameObject go = new GameObject("CustomisationPlayerState");
-		go.SetActive(false);
-		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
-		player.characterNames = (CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer));
-		go.SetActive(true);
-		Host.Frame(0.1f);
+		CustomisationPlayer player = NewPlayer((CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer)));
 		if (coins > 0) Earn(player, coins);
 		GameObject panel = new GameObject("CoinFailurePanel");
 		new GameObject("Popup").transform.parent = panel.transform;

@@ -26,5 +26,29 @@ public abstract class HostTest : IDisposable
 			type.GetField(flag, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
+	/// <summary>The player's profile on "CustomisationPlayerState", woken with the given default loadout.</summary>
+	protected static CustomisationPlayer NewPlayer(CharacterNameContainer names)
+	{
+		GameObject go = new GameObject("CustomisationPlayerState");
+		go.SetActive(false);
+		CustomisationPlayer player = go.AddComponent<CustomisationPlayer>();
+		player.characterNames = names;
+		go.SetActive(true);
+		Host.Frame(0.1f);
+		return player;
+	}
+
+	protected static CharacterNameContainer Loadout(string weapon, int weaponLevel = 0, string pattern = null, string vest = null)
+	{
+		DefaultPlayerConfiguration config = ScriptableObject.CreateInstance<DefaultPlayerConfiguration>();
+		config.WeaponTag = weapon;
+		config.WeaponLevel = weaponLevel;
+		config.WeaponPattern = pattern;
+		config.Vest = vest;
+		CharacterNameContainer names = ScriptableObject.CreateInstance<CharacterNameContainer>();
+		names.defaultPlayerConfiguration = config;
+		return names;
+	}
+
 	public void Dispose() { Host.Reset(); }
 }
