@@ -13,6 +13,7 @@ public abstract class HostTest : IDisposable
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", dir);
+		Environment.SetEnvironmentVariable("UNITY_DATA_DIR", dir);
 		PlayerPrefs.Reload();
 		Host.Reset();
 		ForgetFirstInstances();
