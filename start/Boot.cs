@@ -13,7 +13,18 @@ public static class Boot
 		GameObject input = new GameObject("Input");
 		input.AddComponent<NTInput>();
 		input.AddComponent<InputFacade>();
-		input.AddComponent<SwipeDetector>().Swipes = new SwipeSetting[0];
+		// The swipe directions as the detector's object sets them: 45 degrees each, counterclockwise from
+		// screen right; any other angle is Right.
+		input.AddComponent<SwipeDetector>().Swipes = new[]
+		{
+			new SwipeSetting { SwipeType = SwipeType.UpRight, MinimumAngle = 22.5f, MaximumAngle = 67.5f },
+			new SwipeSetting { SwipeType = SwipeType.Up, MinimumAngle = 67.5f, MaximumAngle = 112.5f },
+			new SwipeSetting { SwipeType = SwipeType.UpLeft, MinimumAngle = 112.5f, MaximumAngle = 157.5f },
+			new SwipeSetting { SwipeType = SwipeType.Left, MinimumAngle = 157.5f, MaximumAngle = 202.5f },
+			new SwipeSetting { SwipeType = SwipeType.DownLeft, MinimumAngle = 202.5f, MaximumAngle = 247.5f },
+			new SwipeSetting { SwipeType = SwipeType.Down, MinimumAngle = 247.5f, MaximumAngle = 292.5f },
+			new SwipeSetting { SwipeType = SwipeType.DownRight, MinimumAngle = 292.5f, MaximumAngle = 337.5f },
+		};
 		input.AddComponent<TapDetector>();
 		input.AddComponent<HoldDetector>();
 		Object.DontDestroyOnLoad(input);
