@@ -202,4 +202,21 @@ public class CombatTests : HostTest
 		Assert.True(door.transform.Find("Light").gameObject.activeSelf);
 		Assert.False(door.transform.Find("Alarm").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void AKillInPlayCompletesTheFirstKillAchievementAndItIsSaved()
+	{
+		Boot.CreateBootObjects();
+		PlayerController player = MakePlayer(Attack(120f, 1.5f));
+		EnemyController enemy = MakeEnemy(1f, null);
+		player.OnTapDetected(new Vector2(Screen.width * 0.75f, 10f));
+		Host.RunSeconds(0.5f);
+		Assert.True(enemy.GetComponent<CombatHealth>().IsDead);
+
+		Host.Broadcast("OnApplicationPause", true);
+		string saved = PlayerPrefs.GetString("AchievementState");
+		Assert.Contains("|Achievement|ACH_KILL_1|SuccessesLeft|0", saved);
+		Assert.Contains("|Achievement|ACH_KILL_100|SuccessesLeft|99", saved);
+		Assert.Contains("|Achievement|ACH_PURCHASE_1|SuccessesLeft|1", saved);
+	}
 }

@@ -110,22 +110,6 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	[Fact]
-	public void AchievementCompletesFromEventsAndIsSaved()
-	{
-		CustomisationMgr catalogue = MakeCatalogue();
-		catalogue.AddAchievementItem("Killer", "ACH_KILL_3", "ACH_KILL_3_DESC", true, 0, "", 3, 0, "Kill", "", "", "", "", 0, 500, 0, "", 0);
-		AchievementManager achievements = new GameObject("AchievementManager").AddComponent<AchievementManager>();
-		achievements.factory = ScriptableObject.CreateInstance<ChallengeFactory>();
-		Host.Frame();
-
-		for (int i = 0; i < 3; i++)
-			EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
-		EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
-		Host.Broadcast("OnApplicationPause", true);
-		Assert.EndsWith("|Achievement|ACH_KILL_3|SuccessesLeft|0", PlayerPrefs.GetString("AchievementState"));
-	}
-
-	[Fact]
 	public void SaveCopyRoundTripsThroughTheServer()
 	{
 		MakeCatalogue();
