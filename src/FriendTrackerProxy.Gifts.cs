@@ -2,17 +2,20 @@ using System;
 
 /// <summary>
 /// The daily gifts part of FriendTrackerProxy: the gifts waiting on the server mark the tracker's gifts
-/// collectable, and a collect posts the claim.
+/// collectable, and a collect posts the claim. A gift sent to a friend posts the send; once the server
+/// accepts it the friend is recorded, and is not gifted again in the same period.
 /// </summary>
 public partial class FriendTrackerProxy
 {
 	public GiftClaimRequestSaverAmazonFactory giftClaimSaverFactory;
+	public GiftSendRequestSaverAmazonFactory giftSendSaverFactory;
 	public DailyGiftTrackerFactory giftTrackerFactory;
 
 	public event Action<int> OnGiftClaimSuccess;
 	public event Action<int> OnGiftClaimFail;
 
 	GiftClaimRequestSaverAmazon giftClaimSaver;
+	GiftSendRequestSaverAmazon giftSendSaver;
 	DailyGiftTracker giftTracker;
 
 	public bool Gift1Available { get { return giftTracker != null && giftTracker.CanGiftBeCollected(0); } }
@@ -26,6 +29,25 @@ public partial class FriendTrackerProxy
 	{
 		if (giftClaimSaverFactory != null) giftClaimSaver = giftClaimSaverFactory.ConstructProgressSaver(gameObject);
 		if (giftTrackerFactory != null) giftTracker = giftTrackerFactory.ConstructGiftTracker(gameObject);
+		if (giftSendSaverFactory != null)
+		{
+			giftSendSaver = (GiftSendRequestSaverAmazon)giftSendSaverFactory.ConstructProgressSaver(gameObject);
+			giftSendSaver.OnGiftSent = friendID => { if (giftTracker != null) giftTracker.SendGiftToFriend(friendID); };
+		}
+	}
+
+	/// <summary>
+	/// Sends a gift to a friend (their id with its network, e.g. "fb:2"); false, and nothing posted, when
+	/// signed out or the friend has had a gift this period.
+	/// </summary>
+	public bool SendGift(string friendID)
+	{
+		if (giftSendSaver == null || giftTracker == null || !FacebookProxy.Instance.IsLoggedIn) return false;
+		giftTracker.SanityCheckGiftedList();
+		if (giftTracker.HasFriendBeenGiftedToday(friendID)) return false;
+		giftSendSaver.SetCurrentFriendID(friendID);
+		giftSendSaver.SaveProgress(authenticator, LocalPlayer);
+		return true;
 	}
 
 	partial void RefreshGifts(FriendProgressItem local)

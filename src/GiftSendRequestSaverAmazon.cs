@@ -5,6 +5,11 @@ public class GiftSendRequestSaverAmazon : ProgressSaver
     private string friendID;
 
     /// <summary>
+    /// Told the friend's id once the server has accepted the gift.
+    /// </summary>
+    public System.Action<string> OnGiftSent;
+
+    /// <summary>
     /// Must be called before SaveProgress, because the friend id is captured when the poster is
     /// built.
     /// </summary>
@@ -18,5 +23,13 @@ public class GiftSendRequestSaverAmazon : ProgressSaver
         CurrentAuthenticator = authenticator;
         saver = new PostGiftSendRequestToAmazonUsingURL(playerStoreURL, friendID);
         saver.SendProgress(authenticator, localPlayer);
+    }
+
+    protected override void SaveSucceeded()
+    {
+        if (OnGiftSent != null)
+        {
+            OnGiftSent(friendID);
+        }
     }
 }

@@ -30,6 +30,7 @@ public class ProgressSaver : MonoBehaviour, ProgressSaverInterface
                 case ProgressSaveStatus.SaveSucceeded:
                 {
                     saver = null;
+                    SaveSucceeded();
                     break;
                 }
                 case ProgressSaveStatus.SaveFailed:
@@ -56,6 +57,13 @@ public class ProgressSaver : MonoBehaviour, ProgressSaverInterface
                     break;
             }
         }
+    }
+
+    /// <summary>
+    /// Called once the server has accepted the post; subclasses that must know override it.
+    /// </summary>
+    protected virtual void SaveSucceeded()
+    {
     }
 
     /// <summary>

@@ -99,6 +99,7 @@ public static class Boot
 		tracker.progressSaverFactory = Resources.Load<ProgressSaverAmazonFactory>("Cloud/ProgressSaver");
 		tracker.weeklyProgressSaverFactory = Resources.Load<ProgressSaverWeeklyAmazonFactory>("Cloud/WeeklyProgressSaver");
 		tracker.giftClaimSaverFactory = Resources.Load<GiftClaimRequestSaverAmazonFactory>("Cloud/GiftClaimSaver");
+		tracker.giftSendSaverFactory = Resources.Load<GiftSendRequestSaverAmazonFactory>("Cloud/GiftSendSaver");
 		tracker.giftTrackerFactory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
 		Object.DontDestroyOnLoad(friends);
 	}

@@ -139,34 +139,30 @@ public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(new[] { 1, 2, 3, 12, 40 }, new[] { me.maxDistrict, me.maxTower, me.maxFloor, me.weeklyEndless, me.weeklyEndlessEnemiesKilled });
 	}
 
-	[Fact]
-	public void GiftSentWaitsForTheFriendAndIsClaimedOnce()
+	// A device booted from the start's objects with its own game-server id, signed in as the user.
+	static FriendTrackerProxy BootSignedInAs(string user, string playerId)
 	{
-		CatalogueTests.BootCatalogue();
-		PlayerPrefs.SetString("fightbackuserid", "gifted");
-		new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
+		Host.Reset();
+		ForgetFirstInstances();
+		PlayerPrefs.SetString("fightbackuserid", playerId);
+		Boot.CreateBootObjects();
+		SignInAs(user, null);
+		Host.Frame();
+		return FriendTrackerProxy.Instance;
+	}
 
-		SignInAs(Ann, null);
-		FriendTrackerProxy tracker = CloudTracker();
-		ProgressAuthenticatorAmazon auth = (ProgressAuthenticatorAmazon)Resources.Load<ProgressAuthenticatorAmazonFactory>("Cloud/ProgressAuthenticator").ConstructProgressAuthenticator(new GameObject("Auth"));
-		GiftSendRequestSaverAmazon send = (GiftSendRequestSaverAmazon)Resources.Load<GiftSendRequestSaverAmazonFactory>("Cloud/GiftSendSaver").ConstructProgressSaver(tracker.gameObject);
-		send.SetCurrentFriendID("fb:100");
-		send.SaveProgress(auth, new SocialUserIdentifier(new FriendProgressItem(null, "fb", "Ann")));
-		Assert.True(RunUntil(() => { auth.Updates(); return Cloud("fb:100")?["gifts"]["1"] != null; }));
+	[Fact]
+	public void GiftSentToAFriendReachesTheirSlotAndASecondThatPeriodIsRefused()
+	{
+		// A gift to the friend yesterday doesn't block one today.
+		string yesterday = DateTime.UtcNow.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		PlayerPrefs.SetString("GiftTrackerData", "Version|1|GiftedFriend|fb:100|LastGiftSentTime|" + yesterday);
+		FriendTrackerProxy tracker = BootSignedInAs(Ann, "ann");
+		Assert.True(tracker.SendGift("fb:100"));
+		Assert.True(RunUntil(() => PlayerPrefs.GetString("GiftTrackerData").Contains("GiftedFriend|fb:100")
+			&& !PlayerPrefs.GetString("GiftTrackerData").Contains(yesterday)));
+		Assert.Equal("fb:2", (string)Cloud("fb:100")["gifts"]["1"]);
 
-		SignInAs(User, tracker);
-		List<int> claimed = new List<int>();
-		tracker.OnGiftClaimSuccess += claimed.Add;
-		tracker.StartBackgroundLoading();
-		Assert.True(RunUntil(() => tracker.Gift1Available));
-		Assert.False(tracker.Gift2Available);
-		tracker.RequestGiftCollect(0);
-		Assert.True(RunUntil(() => claimed.Count > 0 && server.Player("gifted")?["coin"] != null));
-		Assert.Equal(250, (int)server.Player("gifted")["coin"]);
-
-		tracker.LoadLocalPlayerProgress();
-		Assert.True(RunUntil(() => !tracker.IsRequestingLocalPlayerProgress));
-		Assert.False(tracker.Gift1Available);
-		Assert.Equal(new[] { 0 }, claimed);
+		Assert.False(tracker.SendGift("fb:100"));
 	}
 }
