@@ -151,6 +151,11 @@ public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
 		return FriendTrackerProxy.Instance;
 	}
 
+	static string Sender(string id)
+	{
+		return "{\"userId\":\"" + id + "\",\"accessToken\":\"t" + id + "\"}";
+	}
+
 	[Fact]
 	public void GiftSentToAFriendReachesTheirSlotAndASecondThatPeriodIsRefused()
 	{
@@ -164,5 +169,31 @@ public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal("fb:2", (string)Cloud("fb:100")["gifts"]["1"]);
 
 		Assert.False(tracker.SendGift("fb:100"));
+	}
+
+	[Fact]
+	public void EachOfTheThreeGiftsIsClaimedOnceAndPays()
+	{
+		foreach (string friend in new[] { "2", "3", "4" })
+		{
+			PlayerPrefs.DeleteAll();
+			Assert.True(BootSignedInAs(Sender(friend), "sender" + friend).SendGift("fb:100"));
+			Assert.True(RunUntil(() => PlayerPrefs.GetString("GiftTrackerData").Contains("GiftedFriend|fb:100")));
+		}
+
+		PlayerPrefs.DeleteAll();
+		FriendTrackerProxy tracker = BootSignedInAs(User, "gifted");
+		List<int> claimed = new List<int>();
+		tracker.OnGiftClaimSuccess += claimed.Add;
+		tracker.StartBackgroundLoading();
+		Assert.True(RunUntil(() => tracker.Gift1Available && tracker.Gift2Available && tracker.Gift3Available));
+		for (int i = 0; i < 3; i++)
+			tracker.RequestGiftCollect(i);
+		Assert.True(RunUntil(() => claimed.Count == 3 && (int?)server.Player("gifted")?["coin"] == 750 && (int?)server.Player("gifted")?["gold"] == 2));
+
+		tracker.LoadLocalPlayerProgress();
+		Assert.True(RunUntil(() => !tracker.IsRequestingLocalPlayerProgress));
+		Assert.False(tracker.Gift1Available || tracker.Gift2Available || tracker.Gift3Available);
+		Assert.Equal(new[] { 0, 1, 2 }, claimed);
 	}
 }

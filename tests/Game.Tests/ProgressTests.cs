@@ -132,35 +132,6 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	[Fact]
-	public void DailyGiftBecomesDueInANewPeriodAndPaysOnce()
-	{
-		CustomisationMgr catalogue = MakeCatalogue();
-		for (int i = 0; i < 3; i++)
-			catalogue.AddGiftItem("GIFT_" + i, "Cash", "", 300, "icon");
-		CustomisationPlayer player = MakePlayer("gifter");
-		// Saved a day ago: a friend was gifted then.
-		string yesterday = DateTime.UtcNow.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture);
-		PlayerPrefs.SetString("GiftTrackerData", "Version|1|GiftedFriend|friend7|LastGiftSentTime|" + yesterday);
-		DailyGiftTrackerFactory factory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
-		DailyGiftTracker tracker = factory.ConstructGiftTracker(player.gameObject);
-
-		Assert.False(tracker.HasFriendBeenGiftedToday("friend7"));
-		tracker.SendGiftToFriend("friend7");
-		tracker.MarkGiftEligible(1);
-		tracker.MarkGiftEligible(2);
-		int coins = player.GetCurrentCoin;
-		tracker.StartClaimGift(1);
-		tracker.FinishClaimGift(1);
-		Assert.True(RunUntil(() => player.GetCurrentCoin == coins + 300));
-		Assert.False(tracker.CanGiftBeCollected(1));
-
-		DailyGiftTracker later = factory.ConstructGiftTracker(new GameObject("Later"));
-		Assert.True(later.HasFriendBeenGiftedToday("friend7"));
-		Assert.False(later.CanGiftBeCollected(1));
-		Assert.True(later.CanGiftBeCollected(2));
-	}
-
-	[Fact]
 	public void VestReimbursementIsPaidOnce()
 	{
 		MakeCatalogue();
