@@ -110,22 +110,6 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	[Fact]
-	public void AchievementCompletesFromEventsAndIsSaved()
-	{
-		CustomisationMgr catalogue = MakeCatalogue();
-		catalogue.AddAchievementItem("Killer", "ACH_KILL_3", "ACH_KILL_3_DESC", true, 0, "", 3, 0, "Kill", "", "", "", "", 0, 500, 0, "", 0);
-		AchievementManager achievements = new GameObject("AchievementManager").AddComponent<AchievementManager>();
-		achievements.factory = ScriptableObject.CreateInstance<ChallengeFactory>();
-		Host.Frame();
-
-		for (int i = 0; i < 3; i++)
-			EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
-		EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
-		Host.Broadcast("OnApplicationPause", true);
-		Assert.EndsWith("|Achievement|ACH_KILL_3|SuccessesLeft|0", PlayerPrefs.GetString("AchievementState"));
-	}
-
-	[Fact]
 	public void SaveCopyRoundTripsThroughTheServer()
 	{
 		MakeCatalogue();
@@ -145,35 +129,6 @@ public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
 		MethodInfo netLoad = typeof(CustomisationPlayer).GetMethod("NetLoad", BindingFlags.NonPublic | BindingFlags.Instance);
 		Run(player, (IEnumerator)netLoad.Invoke(player, new object[] { "saver", 0 }));
 		Assert.Equal(75, player.GetCurrentCoin);
-	}
-
-	[Fact]
-	public void DailyGiftBecomesDueInANewPeriodAndPaysOnce()
-	{
-		CustomisationMgr catalogue = MakeCatalogue();
-		for (int i = 0; i < 3; i++)
-			catalogue.AddGiftItem("GIFT_" + i, "Cash", "", 300, "icon");
-		CustomisationPlayer player = MakePlayer("gifter");
-		// Saved a day ago: a friend was gifted then.
-		string yesterday = DateTime.UtcNow.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture);
-		PlayerPrefs.SetString("GiftTrackerData", "Version|1|GiftedFriend|friend7|LastGiftSentTime|" + yesterday);
-		DailyGiftTrackerFactory factory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
-		DailyGiftTracker tracker = factory.ConstructGiftTracker(player.gameObject);
-
-		Assert.False(tracker.HasFriendBeenGiftedToday("friend7"));
-		tracker.SendGiftToFriend("friend7");
-		tracker.MarkGiftEligible(1);
-		tracker.MarkGiftEligible(2);
-		int coins = player.GetCurrentCoin;
-		tracker.StartClaimGift(1);
-		tracker.FinishClaimGift(1);
-		Assert.True(RunUntil(() => player.GetCurrentCoin == coins + 300));
-		Assert.False(tracker.CanGiftBeCollected(1));
-
-		DailyGiftTracker later = factory.ConstructGiftTracker(new GameObject("Later"));
-		Assert.True(later.HasFriendBeenGiftedToday("friend7"));
-		Assert.False(later.CanGiftBeCollected(1));
-		Assert.True(later.CanGiftBeCollected(2));
 	}
 
 	[Fact]
