@@ -327,7 +327,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
 	/// <summary>
-	/// Starts a loaded level: spends its stamina, resets the counters and the clock and runs its
+	/// Starts a loaded level: spends its stamina, resets the counters and the clock, starts the tutorial checks and runs its
 	/// flows; clearing the last flow clears the level.
 	/// </summary>
 	public void StartLevel(LevelParameters parameters)
@@ -347,6 +347,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			LevelTime.ActiveTimer.RegisterTimeUpDel(OnTimeUp);
 		}
 		IsLevelRunning = true;
+		SingletonBehaviour<AICoordinator>.Instance.StartTutorialMonitor();
 		runner = new FlowRunner(parameters.Flows, FlowFactory);
 		runner.SetFlowCompletedDelegate(OnFlowCompleted);
 		runner.SetCompletedDelegate(LevelComplete);

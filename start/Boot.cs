@@ -75,11 +75,14 @@ public static class Boot
 		// The menu bridge: finds itself by name in Awake and keeps itself across loads.
 		new GameObject("MenuBridge").AddComponent<FrontendMenuBridge>();
 
-		// In-game messages, filled from their data before the first frame, and the tutorial.
+		// In-game messages, filled from their data before the first frame, and the tutorial, given its stages
+		// before its Awake reads their saved progress.
 		GameObject igm = new GameObject("InGameMessaging");
 		IGMEventLoader.Load(igm.AddComponent<IGMManager>());
 		GameObject tutorial = new GameObject("TutorialManager");
-		tutorial.AddComponent<TutorialManager>();
+		tutorial.SetActive(false);
+		TutorialStageLoader.Load(tutorial.AddComponent<TutorialManager>());
+		tutorial.SetActive(true);
 		Object.DontDestroyOnLoad(tutorial);
 
 		// Analytics: the submitter keeps itself across loads and starts the session on its first frame.

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -73,7 +74,15 @@ namespace UnityEngine
 	{
 		public static ScriptableObject CreateInstance(Type type)
 		{
-			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			// A class without a parameterless constructor is made as Unity makes it: none of its own constructors runs.
+			ScriptableObject so;
+			if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				so = (ScriptableObject)Activator.CreateInstance(type, true);
+			else
+			{
+				so = (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				typeof(ScriptableObject).GetConstructor(Type.EmptyTypes).Invoke(so, null);
+			}
 			Cloner.InitSerialized(so);
 			Host.SendAwakeAndEnable(so);
 			return so;

@@ -4,7 +4,7 @@ using Xunit;
 
 public class CombatTests : HostTest
 {
-	static AttackParameters Attack(float damage, float range)
+	internal static AttackParameters Attack(float damage, float range)
 	{
 		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
 		attack.Damage = damage;
@@ -23,7 +23,7 @@ public class CombatTests : HostTest
 		return list;
 	}
 
-	static PlayerController MakePlayer(AttackParameters attack)
+	internal static PlayerController MakePlayer(AttackParameters attack)
 	{
 		GameObject go = new GameObject("Player");
 		go.tag = "Player";
@@ -39,7 +39,7 @@ public class CombatTests : HostTest
 	}
 
 	// An enemy at x; with an attack it moves and runs the single-attack-run behaviour.
-	static EnemyController MakeEnemy(float x, AttackParameters attack)
+	internal static EnemyController MakeEnemy(float x, AttackParameters attack)
 	{
 		GameObject go = new GameObject("Enemy");
 		go.SetActive(false);

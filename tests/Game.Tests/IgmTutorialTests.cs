@@ -38,6 +38,71 @@ public class IgmTutorialTests : HostTest
 		return box;
 	}
 
+	static GameObject Widget(string name, Transform parent, string key = null)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.AddComponent<UILabel>();
+		go.AddComponent<TweenAlpha>();
+		if (key != null) go.AddComponent<UILocalize>().key = key;
+		return go;
+	}
+
+	// The first floor's scene: the player, an enemy ahead, the HUD's tutorial hints (arrow and text for each of the
+	// eight directions, two tap texts) and the level's flows: the tutorial's distance check, then a long wait.
+	static HUDTutorialVisibility FirstFloor()
+	{
+		CombatTests.MakePlayer(CombatTests.Attack(10f, 3f));
+		CombatTests.MakeEnemy(2f, null);
+		GameObject hud = new GameObject("HUD");
+		hud.SetActive(false);
+		HUDTutorialVisibility hints = hud.AddComponent<HUDTutorialVisibility>();
+		hints.tutorialLabels = new List<GameObject>();
+		hints.tutorialText = new List<GameObject>();
+		foreach (HUDTutorialVisibility.Direction d in System.Enum.GetValues(typeof(HUDTutorialVisibility.Direction)))
+		{
+			hints.tutorialLabels.Add(Widget("Arrow" + d, hud.transform));
+			hints.tutorialText.Add(Widget("Text" + d, hud.transform, "Swipe" + d));
+		}
+		hints.tapText = new List<GameObject> { Widget("TapRight", hud.transform, "TapRight"), Widget("TapLeft", hud.transform, "TapLeft") };
+		hints.unityblackBoad = Widget("BlackBoard", hud.transform);
+		hints.unityshowTap = Widget("ShowTap", hud.transform);
+		hints.unityfingerObject = Widget("Finger", hud.transform);
+		hints.unityfingerObject.AddComponent<TweenPosition>();
+		hints.gunLabel = Widget("GunLabel", hud.transform);
+		hints.pickupLabel = Widget("PickupLabel", hud.transform);
+		hud.SetActive(true);
+		TutorialEventCheck_Distance near = ScriptableObject.CreateInstance<TutorialEventCheck_Distance>();
+		near.maxDistance = 3f;
+		FlowTutorialCheckParameters check = ScriptableObject.CreateInstance<FlowTutorialCheckParameters>();
+		typeof(FlowTutorialCheckParameters).GetField("EventChecker", Any).SetValue(check, near);
+		FlowToDelayParameters wait = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+		wait.DelayDuration = 100f;
+		new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { check, wait };
+		return hints;
+	}
+
+	[Fact]
+	public void TheFirstFloorsTutorialStartsWhenAnEnemyComesNear()
+	{
+		Boot.CreateBootObjects();
+		HUDTutorialVisibility hud = null;
+		System.Action<string> scene = level => { if (level == "Tower1_1Floor1") hud = FirstFloor(); };
+		Host.SceneLoading += scene;
+		try
+		{
+			Assert.True(LevelManager.Instance.LoadLevel(0, 0, 0, false));
+			Host.Frame();
+		}
+		finally { Host.SceneLoading -= scene; }
+		TutorialManager tutorial = TutorialManager.Instance;
+
+		Assert.True(Host.RunUntil(() => tutorial.IsTutorialActiveNow, 1f));
+		Host.RunSeconds(2f);
+		Assert.True(hud.tutorialLabels[(int)HUDTutorialVisibility.Direction.Right].activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+	}
+
 	[Fact]
 	public void OutOfAmmoMessageIsChosenByPriorityShownOnceAndSaved()
 	{
