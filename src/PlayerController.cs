@@ -139,17 +139,40 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 		gameObject.GetOrCreateComponent<CombatHealth>().Revive();
 	}
 
+	/// <summary>
+	/// While a tutorial stage waits for another input, a tap is reported to it as bad and does
+	/// nothing; otherwise the tap goes out as a gameplay event (the tutorial's too) and attacks.
+	/// </summary>
 	public void OnTapDetected(Vector2 screenPosition)
 	{
-		Attack(screenPosition.x < Screen.width * 0.5f ? Facing.Left : Facing.Right, AttackHeight.Mid);
+		Facing side = screenPosition.x < Screen.width * 0.5f ? Facing.Left : Facing.Right;
+		TutorialManager tutorial = SingletonBehaviour<TutorialManager>.Instance;
+		if (!tutorial.MatchesTapTutorial(side))
+		{
+			tutorial.RecieveBadTutorialTap(side);
+			return;
+		}
+		SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Tap, (int)side, 0));
+		Attack(side, AttackHeight.Mid);
 	}
 
 	public void OnSingleTapDetected(Vector2 screenPosition) { }
 	public void OnDoubleTapDetected(Vector2 screenPosition) { }
 	public void OnSwipeBegin(SwipeType type) { }
 
+	/// <summary>
+	/// As a tap: a swipe that the waiting tutorial stage doesn't want is reported to it as bad and
+	/// does nothing; otherwise it goes out as a gameplay event, then evades (up, down) or attacks.
+	/// </summary>
 	public void OnSwipeEnd(SwipeType type)
 	{
+		TutorialManager tutorial = SingletonBehaviour<TutorialManager>.Instance;
+		if (!tutorial.MatchesSwipeTutorial(type))
+		{
+			tutorial.RecieveBadTutorialSwipe(type);
+			return;
+		}
+		SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Swipe, (int)type, 0));
 		if (type == SwipeType.Up || type == SwipeType.Down)
 		{
 			Evade();

@@ -82,8 +82,15 @@ public class IgmTutorialTests : HostTest
 		return hints;
 	}
 
+	static void Touch(TouchPhase phase, float x)
+	{
+		Host.SetTouches(Host.MakeTouch(phase, new Vector2(x, 300f)));
+		Host.Frame();
+		Host.SetTouches();
+	}
+
 	[Fact]
-	public void TheFirstFloorsTutorialStartsWhenAnEnemyComesNear()
+	public void TheFirstFloorsTutorialWaitsForTheRightSwipeRefusingOtherInputAndSaves()
 	{
 		Boot.CreateBootObjects();
 		HUDTutorialVisibility hud = null;
@@ -101,6 +108,23 @@ public class IgmTutorialTests : HostTest
 		Host.RunSeconds(2f);
 		Assert.True(hud.tutorialLabels[(int)HUDTutorialVisibility.Direction.Right].activeSelf);
 		Assert.Equal(0f, Time.timeScale);
+
+		// A tap and a left swipe are refused: no attack, the stage still waits.
+		CombatAttackComponent attacks = PlayerController.LocalPlayer.gameObject.GetOrCreateComponent<CombatAttackComponent>();
+		Touch(TouchPhase.Began, 700f);
+		Touch(TouchPhase.Ended, 700f);
+		Touch(TouchPhase.Began, 600f);
+		Touch(TouchPhase.Ended, 300f);
+		Assert.True(tutorial.IsTutorialActiveNow);
+		Assert.False(attacks.IsAttacking());
+
+		Touch(TouchPhase.Began, 300f);
+		Touch(TouchPhase.Ended, 600f);
+		Assert.False(tutorial.IsTutorialActiveNow);
+		Assert.True(attacks.IsAttacking());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(hud.tutorialLabels[(int)HUDTutorialVisibility.Direction.Right].activeSelf);
+		Assert.Contains("|Stage|SwipeRight|Completed|True|Index|0", PlayerPrefs.GetString("TutorialState"));
 	}
 
 	[Fact]
