@@ -107,6 +107,7 @@ public class IgmTutorialTests : HostTest
 		Assert.True(Host.RunUntil(() => tutorial.IsTutorialActiveNow, 1f));
 		Host.RunSeconds(2f);
 		Assert.True(hud.tutorialLabels[(int)HUDTutorialVisibility.Direction.Right].activeSelf);
+		Assert.Equal("Swipe right to punch", hud.tutorialText[(int)HUDTutorialVisibility.Direction.Right].GetComponent<UILabel>().text);
 		Assert.Equal(0f, Time.timeScale);
 
 		// A tap and a left swipe are refused: no attack, the stage still waits.
@@ -143,7 +144,7 @@ public class IgmTutorialTests : HostTest
 		igm.OnFloorComplete();
 		Assert.True(ok.activeSelf);
 		Assert.False(choice.activeSelf);
-		Assert.Equal("IGM_OUT_OF_AMMO_TEXT", ok.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text);
+		Assert.Equal("You're out of ammo! Buy more before your next fight.", ok.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text);
 		ok.transform.Find("Button_OK").SendMessage("OnClick");
 		ok.SetActive(false);
 		Assert.Contains("IGMOutOfAmmo|IGMInform|ExtraID||Frequency|0|FiresOnce|True", PlayerPrefs.GetString("IGM_SaveStr"));
