@@ -197,7 +197,7 @@ public class FrontendMenuBridge : MonoBehaviour {
 				IGMManager igmManager = IGMManager.GetFromInGameMessaging();
 
 				igmManager.CompleteMainMenuActions();
-
+				transitionOnUpdate = false;
 			}
 			else
 			{

@@ -20,13 +20,14 @@ public class IgmTutorialTests : HostTest
 		return NewPlayer(Loadout("Pistol", 1, "Black", "Vest1"));
 	}
 
-	static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)
+	internal static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)
 	{
 		GameObject box = new GameObject(name);
 		box.SetActive(false);
 		box.AddComponent<UIPanel>();
 		box.AddComponent<IGMPanel>().panelType = type;
 		box.SetActive(true);
+		new GameObject("Label_TITLE").AddComponent<UILabel>().transform.parent = box.transform;
 		new GameObject("Label_MESSAGE").AddComponent<UILabel>().transform.parent = box.transform;
 		foreach (string b in buttons)
 		{

@@ -91,6 +91,36 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	[Fact]
+	public void TheShotgunDiscountShowsAfterAFloorAndLowersTheWeaponsShopsPrice()
+	{
+		PlayerPrefs.SetString("fightbackuserid", "shotgun");
+		global::Boot.CreateBootObjects();
+		Earn(CustomisationPlayer.GetPersistentInstance(), 400);
+		IgmTutorialTests.Box("OK", IGMPanel.ButtonsType.OnlyOK, "OK");
+		GameObject choice = IgmTutorialTests.Box("Choice", IGMPanel.ButtonsType.YesNoChoice, "YES", "NO");
+		Host.Frame();
+
+		IGMManager.GetFromInGameMessaging().OnFloorComplete();
+		Assert.True(choice.activeSelf);
+		Assert.Equal("Mentor", choice.transform.Find("Label_TITLE").GetComponent<UILabel>().text);
+		Assert.Equal("You can afford a shotgun! Take it now at 25% off?", choice.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text);
+
+		// Yes takes the player to the main menu, whose weapons shop then shows the shotgun at a quarter off.
+		FrontendWeaponsMediator shop = null;
+		Action<string> menu = level => { shop = Shop<FrontendWeaponsMediator>(); new GameObject("Button_JumpToWeapons"); };
+		Host.SceneLoading += menu;
+		try
+		{
+			choice.transform.Find("Button_YES").SendMessage("OnClick");
+			Host.Frames(3);
+		}
+		finally { Host.SceneLoading -= menu; }
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		shop.OnWeaponMenuActivate();
+		Assert.Equal(300, shop.reference_CoinPrice);
+	}
+
+	[Fact]
 	public void VestIsBoughtAtTheInGameMessagesDiscountOnTheServerAndWorn()
 	{
 		CustomisationPlayer player = Boot("gear", 2000);
