@@ -20,13 +20,14 @@ public class IgmTutorialTests : HostTest
 		return NewPlayer(Loadout("Pistol", 1, "Black", "Vest1"));
 	}
 
-	static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)
+	internal static GameObject Box(string name, IGMPanel.ButtonsType type, params string[] buttons)
 	{
 		GameObject box = new GameObject(name);
 		box.SetActive(false);
 		box.AddComponent<UIPanel>();
 		box.AddComponent<IGMPanel>().panelType = type;
 		box.SetActive(true);
+		new GameObject("Label_TITLE").AddComponent<UILabel>().transform.parent = box.transform;
 		new GameObject("Label_MESSAGE").AddComponent<UILabel>().transform.parent = box.transform;
 		foreach (string b in buttons)
 		{
@@ -36,6 +37,96 @@ public class IgmTutorialTests : HostTest
 		}
 		box.SetActive(false);
 		return box;
+	}
+
+	static GameObject Widget(string name, Transform parent, string key = null)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.AddComponent<UILabel>();
+		go.AddComponent<TweenAlpha>();
+		if (key != null) go.AddComponent<UILocalize>().key = key;
+		return go;
+	}
+
+	// The first floor's scene: the player, an enemy ahead, the HUD's tutorial hints (arrow and text for each of the
+	// eight directions, two tap texts) and the level's flows: the tutorial's distance check, then a long wait.
+	static HUDTutorialVisibility FirstFloor()
+	{
+		CombatTests.MakePlayer(CombatTests.Attack(10f, 3f));
+		CombatTests.MakeEnemy(2f, null);
+		GameObject hud = new GameObject("HUD");
+		hud.SetActive(false);
+		HUDTutorialVisibility hints = hud.AddComponent<HUDTutorialVisibility>();
+		hints.tutorialLabels = new List<GameObject>();
+		hints.tutorialText = new List<GameObject>();
+		foreach (HUDTutorialVisibility.Direction d in System.Enum.GetValues(typeof(HUDTutorialVisibility.Direction)))
+		{
+			hints.tutorialLabels.Add(Widget("Arrow" + d, hud.transform));
+			hints.tutorialText.Add(Widget("Text" + d, hud.transform, "Swipe" + d));
+		}
+		hints.tapText = new List<GameObject> { Widget("TapRight", hud.transform, "TapRight"), Widget("TapLeft", hud.transform, "TapLeft") };
+		hints.unityblackBoad = Widget("BlackBoard", hud.transform);
+		hints.unityshowTap = Widget("ShowTap", hud.transform);
+		hints.unityfingerObject = Widget("Finger", hud.transform);
+		hints.unityfingerObject.AddComponent<TweenPosition>();
+		hints.gunLabel = Widget("GunLabel", hud.transform);
+		hints.pickupLabel = Widget("PickupLabel", hud.transform);
+		hud.SetActive(true);
+		TutorialEventCheck_Distance near = ScriptableObject.CreateInstance<TutorialEventCheck_Distance>();
+		near.maxDistance = 3f;
+		FlowTutorialCheckParameters check = ScriptableObject.CreateInstance<FlowTutorialCheckParameters>();
+		typeof(FlowTutorialCheckParameters).GetField("EventChecker", Any).SetValue(check, near);
+		FlowToDelayParameters wait = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+		wait.DelayDuration = 100f;
+		new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { check, wait };
+		return hints;
+	}
+
+	static void Touch(TouchPhase phase, float x)
+	{
+		Host.SetTouches(Host.MakeTouch(phase, new Vector2(x, 300f)));
+		Host.Frame();
+		Host.SetTouches();
+	}
+
+	[Fact]
+	public void TheFirstFloorsTutorialWaitsForTheRightSwipeRefusingOtherInputAndSaves()
+	{
+		Boot.CreateBootObjects();
+		HUDTutorialVisibility hud = null;
+		System.Action<string> scene = level => { if (level == "Tower1_1Floor1") hud = FirstFloor(); };
+		Host.SceneLoading += scene;
+		try
+		{
+			Assert.True(LevelManager.Instance.LoadLevel(0, 0, 0, false));
+			Host.Frame();
+		}
+		finally { Host.SceneLoading -= scene; }
+		TutorialManager tutorial = TutorialManager.Instance;
+
+		Assert.True(Host.RunUntil(() => tutorial.IsTutorialActiveNow, 1f));
+		Host.RunSeconds(2f);
+		Assert.True(hud.tutorialLabels[(int)HUDTutorialVisibility.Direction.Right].activeSelf);
+		Assert.Equal("Swipe right to punch", hud.tutorialText[(int)HUDTutorialVisibility.Direction.Right].GetComponent<UILabel>().text);
+		Assert.Equal(0f, Time.timeScale);
+
+		// A tap and a left swipe are refused: no attack, the stage still waits.
+		CombatAttackComponent attacks = PlayerController.LocalPlayer.gameObject.GetOrCreateComponent<CombatAttackComponent>();
+		Touch(TouchPhase.Began, 700f);
+		Touch(TouchPhase.Ended, 700f);
+		Touch(TouchPhase.Began, 600f);
+		Touch(TouchPhase.Ended, 300f);
+		Assert.True(tutorial.IsTutorialActiveNow);
+		Assert.False(attacks.IsAttacking());
+
+		Touch(TouchPhase.Began, 300f);
+		Touch(TouchPhase.Ended, 600f);
+		Assert.False(tutorial.IsTutorialActiveNow);
+		Assert.True(attacks.IsAttacking());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(hud.tutorialLabels[(int)HUDTutorialVisibility.Direction.Right].activeSelf);
+		Assert.Contains("|Stage|SwipeRight|Completed|True|Index|0", PlayerPrefs.GetString("TutorialState"));
 	}
 
 	[Fact]
@@ -54,7 +145,7 @@ public class IgmTutorialTests : HostTest
 		igm.OnFloorComplete();
 		Assert.True(ok.activeSelf);
 		Assert.False(choice.activeSelf);
-		Assert.Equal("IGM_OUT_OF_AMMO_TEXT", ok.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text);
+		Assert.Equal("You're out of ammo! Buy more before your next fight.", ok.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text);
 		ok.transform.Find("Button_OK").SendMessage("OnClick");
 		ok.SetActive(false);
 		Assert.Contains("IGMOutOfAmmo|IGMInform|ExtraID||Frequency|0|FiresOnce|True", PlayerPrefs.GetString("IGM_SaveStr"));
@@ -94,52 +185,5 @@ public class IgmTutorialTests : HostTest
 		discount.CompleteActionYesResponse();
 		Assert.Equal(150, shop.GetMoneyPrice(true, 0, false));
 		Assert.True(shop.DoesSuppressIGM());
-	}
-
-	[Fact]
-	public void TutorialStageWaitsForTheRightSwipeAndSavesItsProgress()
-	{
-		TutorialSuccessEvent swipeRight = ScriptableObject.CreateInstance<TutorialSuccessEvent>();
-		swipeRight.eventType = GameplayEvent.Type.Swipe;
-		swipeRight.swipeTypes = new List<TutorialStage.TutorialSwipeType> { TutorialStage.TutorialSwipeType.Right };
-		TutorialStage stage = ScriptableObject.CreateInstance<TutorialStage>();
-		stage.startEvent = GameplayEvent.Type.EnemyInDistance;
-		stage.successEvents = new List<TutorialSuccessEvent> { swipeRight };
-		stage.BindToLevel = "Tutorial";
-		stage.TutorialAudio = new AudioClip[0];
-		stage.effectsToSpawn = new List<GameObject>();
-		int prompt = -1;
-		TutorialManager tutorial = null;
-		// The level's objects, built as the scene loads: the player and the tutorial manager with its stage.
-		System.Action<string> scene = level =>
-		{
-			new GameObject("Player").tag = "Player";
-			GameObject go = new GameObject("TutorialManager");
-			go.SetActive(false);
-			tutorial = go.AddComponent<TutorialManager>();
-			tutorial.tutorialStages.Add(stage);
-			go.SetActive(true);
-			tutorial.OnTutorialSwipe = which => prompt = which;
-		};
-		Host.SceneLoading += scene;
-		Application.LoadLevel("Tutorial");
-		Host.Frame(0.1f);
-		Host.SceneLoading -= scene;
-
-		EventDistributor events = SingletonBehaviour<EventDistributor>.Instance;
-		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInDistance, null, 0));
-		Assert.True(tutorial.IsTutorialActiveNow);
-		Host.RunSeconds(2.5f);
-		Assert.Equal(0, prompt);
-		Assert.True(tutorial.MatchesSwipeTutorial(SwipeType.Right));
-		Assert.False(tutorial.MatchesSwipeTutorial(SwipeType.Left));
-
-		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Swipe, (int)SwipeType.Left, 0));
-		Assert.True(tutorial.IsTutorialActiveNow);
-		events.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Swipe, (int)SwipeType.Right, 0));
-		Assert.False(tutorial.IsTutorialActiveNow);
-		Assert.Equal(TutorialStage.Phase.Done, stage.State);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.Contains("|Completed|True|Index|0", PlayerPrefs.GetString("TutorialState"));
 	}
 }
