@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Play from the start's objects: the level's player and enemies built as a scene builds them, played by touches.
+public class InPlayTests : HostTest
+{
+	public InPlayTests()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+	}
+
+	// The level's player: the game's components, its parameters and input categories from the shipped assets.
+	static PlayerController ScenePlayer()
+	{
+		GameObject go = new GameObject("Player(Clone)");
+		go.tag = "Player";
+		go.SetActive(false);
+		PlayerController player = go.AddComponent<PlayerController>();
+		player.Parameters = Resources.Load<PlayerParameters>("Parameters/Player/PlayerParameters");
+		player.InputCategories = Resources.Load<InputCategory>("Parameters/Input/InputCategory");
+		go.AddComponent<PlayerStrikeReceiver>();
+		go.AddComponent<EvadeController>();
+		go.SetActive(true);
+		return player;
+	}
+
+	static CombatHealth Enemy(float x)
+	{
+		GameObject go = new GameObject("Thug(Clone)");
+		go.SetActive(false);
+		go.transform.position = new Vector3(x, 0f, 0f);
+		EnemyController enemy = go.AddComponent<EnemyController>();
+		enemy.EnemyParameters = ScriptableObject.CreateInstance<EnemyParameters>();
+		enemy.EnemyParameters.MaxHealth = 100f;
+		go.SetActive(true);
+		return go.GetComponent<CombatHealth>();
+	}
+
+	static void Touch(TouchPhase phase, float x, float y)
+	{
+		Host.SetTouches(Host.MakeTouch(phase, new Vector2(x, y)));
+		Host.Frame();
+		Host.SetTouches();
+	}
+
+	static void Swipe(float x, float y, float dx, float dy)
+	{
+		Touch(TouchPhase.Began, x, y);
+		Touch(TouchPhase.Moved, x + dx / 2f, y + dy / 2f);
+		Touch(TouchPhase.Ended, x + dx, y + dy);
+	}
+
+	[Fact]
+	public void ASwipeUpEvadesAndADiagonalSwipeKicks()
+	{
+		PlayerController player = ScenePlayer();
+		CombatHealth enemy = Enemy(1f);
+		Host.Frame();
+
+		Swipe(480f, 200f, 0f, 220f);
+		Assert.True(player.IsEvading);
+		Host.RunSeconds(1f);
+		Assert.Equal(100f, enemy.CurrentHealth);
+
+		Swipe(400f, 200f, 160f, 160f);
+		Host.RunSeconds(0.5f);
+		Assert.Equal(80f, enemy.CurrentHealth);
+	}
+}
