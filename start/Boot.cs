@@ -67,6 +67,15 @@ public static class Boot
 		achievements.SetActive(true);
 		Object.DontDestroyOnLoad(achievements);
 
+		// Combo recognition: the player's attacks against the catalogue's combos, kept across loads.
+		GameObject combos = new GameObject("InputRecognitionManager");
+		combos.SetActive(false);
+		InputRecognitionManager recogniser = combos.AddComponent<InputRecognitionManager>();
+		recogniser.inputFactory = Resources.Load<InputAttackFactory>("Parameters/Input/InputAttackFactory");
+		recogniser.inputCategory = Resources.Load<InputCategory>("Parameters/Input/InputCategory");
+		combos.SetActive(true);
+		Object.DontDestroyOnLoad(combos);
+
 		// The Java activity's purchase answers go to the objects holding ChannelPay.
 		GameObject pay = new GameObject("ChannelPay");
 		pay.AddComponent<ChannelPay>();

@@ -68,4 +68,28 @@ public class InPlayTests : HostTest
 		Host.RunSeconds(0.5f);
 		Assert.Equal(80f, enemy.CurrentHealth);
 	}
+
+	[Fact]
+	public void TwoPunchesOnAnEnemyScoreTheDoublePunchCombo()
+	{
+		ScenePlayer();
+		CombatHealth enemy = Enemy(1f);
+		List<GameplayEvent> events = new List<GameplayEvent>();
+		EventDistributor.Instance.RegisterDelegate(e => events.Add(e));
+		Host.Frame();
+
+		for (int i = 0; i < 2; i++)
+		{
+			Touch(TouchPhase.Began, 700f, 300f);
+			Touch(TouchPhase.Ended, 700f, 300f);
+			Host.RunSeconds(0.3f);
+		}
+		Assert.Equal(80f, enemy.CurrentHealth);
+		float before = ScoreManager.Instance.CurrentScore;
+		Host.RunSeconds(1f);
+
+		GameplayEvent combo = Assert.Single(events, e => e.type == GameplayEvent.Type.Combo);
+		Assert.Equal(1, ((Combo)combo.additionalInfo).Definition.id);
+		Assert.Equal(before + 100f * ScoreManager.Instance.CurrentMultiplier, ScoreManager.Instance.CurrentScore);
+	}
 }
