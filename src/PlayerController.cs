@@ -66,6 +66,20 @@ public class PlayerController : MonoBehaviour, TapListener, SwipeListener
 		}
 	}
 
+	/// <summary>
+	/// The level's player starts with the multipliers of the profile's gear and upgrades.
+	/// </summary>
+	void Start()
+	{
+		CustomisationPlayer profile = CustomisationPlayer.GetPersistentInstance();
+		if (profile != null)
+		{
+			PlayerInitializationData data = new PlayerInitializationData();
+			profile.FillPlayerInitializationData(data);
+			Initialize(data);
+		}
+	}
+
 	void OnEnable()
 	{
 		TapDetector.RegisterListener(this);

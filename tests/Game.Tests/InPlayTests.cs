@@ -70,6 +70,23 @@ public class InPlayTests : HostTest
 	}
 
 	[Fact]
+	public void AHeldPunchPerkMultipliesTheLevelPlayersPunch()
+	{
+		CustomisationMgr.ConsumableType perk;
+		CustomisationMgr.ConsumableGroup group;
+		Assert.True(CustomisationMgr.GetFromCustomisationCentral().FindConsumableTypeAndGroup("SU_PUNCH_X1_5", out perk, out group));
+		Assert.True(CustomisationPlayer.GetPersistentInstance().AcceptBoughtConsumable(group.effect, perk));
+		ScenePlayer();
+		CombatHealth enemy = Enemy(1f);
+		Host.Frame();
+
+		Touch(TouchPhase.Began, 700f, 300f);
+		Touch(TouchPhase.Ended, 700f, 300f);
+		Host.RunSeconds(0.5f);
+		Assert.Equal(85f, enemy.CurrentHealth);
+	}
+
+	[Fact]
 	public void TwoPunchesOnAnEnemyScoreTheDoublePunchCombo()
 	{
 		ScenePlayer();
