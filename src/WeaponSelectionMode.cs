@@ -5,7 +5,9 @@ using UnityEngine;
 /// <summary>
 /// The player's smart-bomb mode: once triggered, the player's attacks tag the enemy they aim at
 /// instead of striking; when the tags run out or the time is up, every tagged enemy takes the
-/// bomb's damage once per tag and the mode expires.
+/// bomb's damage once per tag and the mode expires. A circle drawn in play triggers it with the
+/// equipped weapon (its tag count and fire power) when that has uses left and is off cooldown;
+/// firing spends one use and starts the weapon's cooldown.
 /// </summary>
 public class WeaponSelectionMode : MonoBehaviour
 {
@@ -20,7 +22,11 @@ public class WeaponSelectionMode : MonoBehaviour
 	public static event Action<TaggedEnemy> NewEnemyTagged;
 	public static event Action Expired;
 
+	public GameObject CrosshairTargetPrefab;
+
 	private SmartBombData m_Data;
+	private HyperGlyphCircleDetector m_CircleDetector;
+	private CustomisationPlayer m_Weapon;
 	private List<TaggedEnemy> m_Tagged = new List<TaggedEnemy>();
 	private float m_EndTime;
 
@@ -35,6 +41,37 @@ public class WeaponSelectionMode : MonoBehaviour
 		TagCountLeft = data.MaxTags;
 		m_EndTime = Time.time + data.Duration;
 		if (Triggered != null) Triggered(data);
+		SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.GunModeStarted));
+	}
+
+	void OnEnable()
+	{
+		m_CircleDetector = HyperGlyphCircleDetector.Instance;
+		m_CircleDetector.OnCircleGesture += OnCircleGesture;
+	}
+
+	void OnDisable()
+	{
+		if (m_CircleDetector != null)
+		{
+			m_CircleDetector.OnCircleGesture -= OnCircleGesture;
+		}
+	}
+
+	private void OnCircleGesture()
+	{
+		CustomisationPlayer profile = CustomisationPlayer.GetPersistentInstance();
+		if (Active || profile == null || !profile.CanEquippedWeaponBeUsed())
+		{
+			return;
+		}
+		CustomisationMgr.WeaponStats stats = profile.GetEquippedWeaponStats();
+		SmartBombData data = ScriptableObject.CreateInstance<SmartBombData>();
+		data.CrosshairTargetPrefab = CrosshairTargetPrefab;
+		data.MaxTags = stats.tagCount;
+		data.DamagePerTag = stats.firePower;
+		m_Weapon = profile;
+		Trigger(data);
 	}
 
 	public void TagEnemy(GameObject enemy)
@@ -74,6 +111,12 @@ public class WeaponSelectionMode : MonoBehaviour
 			if (health != null) health.TakeDamage(tagged.TagCount * m_Data.DamagePerTag);
 		}
 		m_Tagged.Clear();
+		if (m_Weapon != null)
+		{
+			m_Weapon.DecrementWeaponUses(m_Weapon.GetEquippedWeaponTag(), m_Weapon.GetEquippedWeaponLevel());
+			m_Weapon.EquippedWeaponCooldown.cooldownRemaining = m_Weapon.GetEquippedWeaponStats().cooldownSeconds;
+			m_Weapon = null;
+		}
 		if (Expired != null) Expired();
 	}
 }

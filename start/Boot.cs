@@ -27,6 +27,7 @@ public static class Boot
 		};
 		input.AddComponent<TapDetector>();
 		input.AddComponent<HoldDetector>();
+		input.AddComponent<HyperGlyphCircleDetector>().CircleGestureSet = ScriptableObject.CreateInstance<GestureSet>();
 		Object.DontDestroyOnLoad(input);
 
 		// Gameplay events and the enemies' coordinator.

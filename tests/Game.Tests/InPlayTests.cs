@@ -22,6 +22,7 @@ public class InPlayTests : HostTest
 		player.InputCategories = Resources.Load<InputCategory>("Parameters/Input/InputCategory");
 		go.AddComponent<PlayerStrikeReceiver>();
 		go.AddComponent<EvadeController>();
+		go.AddComponent<WeaponSelectionMode>();
 		go.SetActive(true);
 		return player;
 	}
@@ -84,6 +85,36 @@ public class InPlayTests : HostTest
 		Touch(TouchPhase.Ended, 700f, 300f);
 		Host.RunSeconds(0.5f);
 		Assert.Equal(85f, enemy.CurrentHealth);
+	}
+
+	[Fact]
+	public void ACircleDrawsTheEquippedWeaponWhoseShotTagsFiresSpendsAUseAndCoolsDown()
+	{
+		CustomisationPlayer profile = CustomisationPlayer.GetPersistentInstance();
+		int uses = profile.GetEquippedWeaponAmmo();
+		Assert.True(uses > 0 && !profile.IsEquippedWeaponOnCooldown);
+		WeaponSelectionMode weapon = ScenePlayer().GetComponent<WeaponSelectionMode>();
+		CombatHealth enemy = Enemy(1f);
+		UILabel tags = new GameObject("Label_Tags").AddComponent<UILabel>();
+		tags.gameObject.AddComponent<HUDWeaponTagAvailable>().TagLabel = tags;
+		List<GameplayEvent> events = new List<GameplayEvent>();
+		EventDistributor.Instance.RegisterDelegate(e => events.Add(e));
+		Host.Frame();
+
+		Touch(TouchPhase.Began, 580f, 320f);
+		for (int i = 1; i <= 16; i++)
+			Touch(i < 16 ? TouchPhase.Moved : TouchPhase.Ended, 480f + 100f * Mathf.Cos(i * Mathf.PI / 8f), 320f + 100f * Mathf.Sin(i * Mathf.PI / 8f));
+		Assert.True(weapon.Active);
+		Assert.Contains(events, e => e.type == GameplayEvent.Type.GunModeStarted);
+		Assert.Equal("*", tags.text);
+
+		Touch(TouchPhase.Began, 700f, 300f);
+		Touch(TouchPhase.Ended, 700f, 300f);
+		Host.Frame();
+		Assert.False(weapon.Active);
+		Assert.Equal(90f, enemy.CurrentHealth);
+		Assert.Equal(uses - 1, profile.GetEquippedWeaponAmmo());
+		Assert.True(profile.EquippedWeaponCooldownLeft > 29f);
 	}
 
 	[Fact]
