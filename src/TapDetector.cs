@@ -79,11 +79,12 @@ public class TapDetector : SingletonBehaviour<TapDetector>, TouchInputListener
 
 	/// <summary>
 	/// This also runs on release from any state; outside FirstTap and SecondTap it only cancels the
-	/// timers.
+	/// touch's timers, so a tap already finished by holding still gets its single-tap report.
 	/// </summary>
 	private void FinishTap()
     {
-		CancelInvoke();
+		CancelInvoke("CancelTap");
+		CancelInvoke("FinishTap");
 		if (m_TapState == TapState.FirstTap){
 			FinishFirstTap();
 		} else if (m_TapState == TapState.SecondTap){

@@ -117,6 +117,33 @@ public class InPlayTests : HostTest
 		Assert.True(profile.EquippedWeaponCooldownLeft > 29f);
 	}
 
+	class Taps : TapListener
+	{
+		public readonly List<string> Seen = new List<string>();
+		public void OnTapDetected(Vector2 p) { Seen.Add("tap"); }
+		public void OnSingleTapDetected(Vector2 p) { Seen.Add("single"); }
+		public void OnDoubleTapDetected(Vector2 p) { Seen.Add("double"); }
+	}
+
+	[Fact]
+	public void AHeldTouchIsASingleTapAndTheSwipeAfterItNoDoubleTap()
+	{
+		PlayerController player = ScenePlayer();
+		Taps taps = new Taps();
+		TapDetector.RegisterListener(taps);
+
+		Touch(TouchPhase.Began, 300f, 300f);
+		Host.RunSeconds(0.3f);
+		Touch(TouchPhase.Ended, 300f, 300f);
+		Host.RunSeconds(1f);
+		Assert.Equal(new[] { "tap", "single" }, taps.Seen);
+
+		Swipe(300f, 300f, 0f, 220f);
+		Assert.True(player.IsEvading);
+		Host.RunSeconds(1f);
+		Assert.DoesNotContain("double", taps.Seen);
+	}
+
 	[Fact]
 	public void TwoPunchesOnAnEnemyScoreTheDoublePunchCombo()
 	{
