@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// A thrower's hand: while holding a projectile it may fire; the throw releases the projectile at
 /// the target after the launch's release time, then it reloads, which fails once the ammo is gone.
-/// It moves the projectiles it threw until they are destroyed.
+/// It keeps the projectiles it threw until they are destroyed (each moves itself through its bridge).
 /// </summary>
 public class ProjectileLauncher
 {
@@ -78,10 +78,6 @@ public class ProjectileLauncher
 	public void Update(float deltaTime)
 	{
 		m_Projectiles.RemoveAll(p => p.Transform == null);
-		foreach (Projectile projectile in m_Projectiles.ToArray())
-		{
-			projectile.Update(deltaTime);
-		}
 		m_Timer -= deltaTime;
 		if (m_State == State.Throwing && m_Timer <= 0f)
 		{

@@ -145,6 +145,36 @@ public class InPlayTests : HostTest
 	}
 
 	[Fact]
+	public void AThrownKnifeFliesAtItsMoversSpeed()
+	{
+		ScenePlayer();
+		ProjectileParameters knife = ScriptableObject.CreateInstance<ProjectileParameters>();
+		knife.Prefab = new GameObject("Knife");
+		knife.AttackParameters = ScriptableObject.CreateInstance<AttackParameters>();
+		ProjectileMover_StraightLineParameters mover = ScriptableObject.CreateInstance<ProjectileMover_StraightLineParameters>();
+		mover.Speed = 4f;
+		System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		typeof(ProjectileParameters).GetField("Mover", hidden).SetValue(knife, mover);
+		typeof(ProjectileParameters).GetField("StrikeReceiver", hidden).SetValue(knife, ScriptableObject.CreateInstance<ProjectileStrikeReceiver_NoResponseParameters>());
+		AIBehaviour_RangedAttackParameters ranged = ScriptableObject.CreateInstance<AIBehaviour_RangedAttackParameters>();
+		ranged.ProjectileLauncherParameters = ScriptableObject.CreateInstance<ProjectileLauncherParameters>();
+		ranged.ProjectileLauncherParameters.Launches = new[] { new ProjectileLauncherParameters.Launch { Projectile = knife } };
+		ranged.Attacks = new[] { new AIBehaviour_RangedAttackParameters.Attack() };
+		CombatHealth thrower = Enemy(-10f);
+		thrower.gameObject.SetActive(false);
+		AIBehaviourComponent_Ranged behaviour = thrower.gameObject.AddComponent<AIBehaviourComponent_Ranged>();
+		behaviour.RangedBehaviour = ranged;
+		behaviour.NoAmmoBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
+		thrower.gameObject.SetActive(true);
+
+		Assert.True(Host.RunUntil(() => GameObject.Find("Knife(Clone)") != null, 5f));
+		Transform thrown = GameObject.Find("Knife(Clone)").transform;
+		float start = thrown.position.x;
+		Host.RunSeconds(0.5f);
+		Assert.Equal(2f, thrown.position.x - start, 1);
+	}
+
+	[Fact]
 	public void TwoPunchesOnAnEnemyScoreTheDoublePunchCombo()
 	{
 		ScenePlayer();
