@@ -86,4 +86,46 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(0, player.GetCurrentGold());
 		Assert.Equal(0, (int)server.Player("perk")["gold"]);
 	}
+
+	[Fact]
+	public void TattooSelectedInTheGearShopIsNotOwnedUntilBoughtOnce()
+	{
+		CustomisationPlayer player = Start("tattoo");
+		player.StartCoroutine(player.AddCoinEarned(500));
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == 500));
+		FailurePanel<FrontendCoinFailurePanel>("CoinFailurePanel");
+		GameObject central = new GameObject("CustomisationCentral");
+		central.AddComponent<FrontendStarRewardMediator>();
+		FrontendGearMediator shop = central.AddComponent<FrontendGearMediator>();
+		shop.priceDialogue = new GameObject("PriceDialogue").AddComponent<UIPanel>();
+		shop.gearPedastal = new GameObject("GearPedastal").transform;
+		// The tattoo ribbon: a clipped draggable panel whose cells the populator makes from a prefab.
+		GameObject panel = new GameObject("TattooPanel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIDraggablePanel>();
+		GameObject ribbon = Child(panel, "Ribbon");
+		ribbon.AddComponent<UIInfiniteRibbon>();
+		GameObject cell = new GameObject("GearCell");
+		cell.AddComponent<FrontendGearSelectorButton>();
+		Child(cell, "IMG_WEAPON").AddComponent<UISprite>();
+		Child(cell, "Label_NAME").AddComponent<UILabel>();
+		Child(cell, "Label_EQUIPPED");
+		FrontendGearSelectionPopulator tattoos = ribbon.AddComponent<FrontendGearSelectionPopulator>();
+		tattoos.mediator = shop;
+		tattoos.uiPrefab = cell;
+		tattoos.populatedGearTypes = CustomisationPlayer.GearType.Tattoos;
+		Host.Frame(0.1f);
+		shop.OnClassButtonClick(CustomisationPlayer.GearType.Tattoos);
+		shop.OnGearMenuActivate();
+		Host.Frame(0.1f);
+
+		Array.Find(ribbon.GetComponentsInChildren<FrontendGearSelectorButton>(), b => b.uniqueTag == "Tattoo_Dragon").SendMessage("OnClick");
+		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Tattoo_Dragon"));
+		Assert.False(player.IsGearOwned("Tattoo_Dragon", CustomisationPlayer.GearType.Tattoos));
+		new GameObject("Buy").AddComponent<FrontendGearPurchaseButton>().SendMessage("OnClick");
+
+		Assert.True(RunUntil(() => player.IsGearEquipped("Tattoo_Dragon", CustomisationPlayer.GearType.Tattoos)));
+		Assert.Equal(0, player.GetCurrentCoins());
+		Assert.Equal(0, (int)server.Player("tattoo")["coin"]);
+	}
 }
