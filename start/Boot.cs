@@ -44,6 +44,10 @@ public static class Boot
 		central.SetActive(true);
 		new GameObject("CustomisationMapData").AddComponent<CustomisationMapData>();
 
+		// The weapon and character builders: their parts come from asset bundles; each keeps itself across loads.
+		new GameObject("CustomWeaponManager").AddComponent<CustomWeaponManager>();
+		new GameObject("CustomCharacterManager").AddComponent<CustomCharacterManager>();
+
 		// The player's profile: loads its save in Awake and keeps itself across loads.
 		GameObject state = new GameObject("CustomisationPlayerState");
 		state.SetActive(false);

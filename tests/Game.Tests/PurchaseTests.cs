@@ -128,4 +128,24 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(0, player.GetCurrentCoins());
 		Assert.Equal(0, (int)server.Player("tattoo")["coin"]);
 	}
+
+	[Fact]
+	public void WeaponsShopOpensAndCloses()
+	{
+		Start("builder");
+		GameObject central = new GameObject("CustomisationCentral");
+		central.AddComponent<FrontendStarRewardMediator>();
+		FrontendWeaponsMediator shop = central.AddComponent<FrontendWeaponsMediator>();
+		FrontendWeaponsSelectorButton m16 = new GameObject("M16").AddComponent<FrontendWeaponsSelectorButton>();
+		m16.mediator = shop;
+		m16.SetWeaponName("M16");
+		Host.Frame(0.1f);
+		shop.OnWeaponMenuActivate();
+		m16.SendMessage("OnClick");
+		shop.UpdateCenterSelectionItem(1);
+		Host.Frame(0.1f);
+
+		shop.OnWeaponMenuDeactivate();
+		Assert.NotNull(CustomCharacterManager.Instance);
+	}
 }
