@@ -280,12 +280,15 @@ public partial class CustomisationPlayer : MonoBehaviour
 		yield return StartCoroutine(PostToServer(Ugc_WwwHosturl, form));
 	}
 
-	/// <summary>Buys an item by its swrve ID at its catalogue price times priceFactor, on the server's ledger.</summary>
+	/// <summary>
+	/// Buys an item by its swrve ID at its catalogue price times priceFactor, on the server's ledger at url
+	/// (a caller that gives no address, only the "url" placeholder, reaches the ledger at URLSwriveID).
+	/// </summary>
 	public IEnumerator GoNetToTestBuy(string url, string swrveID, string money, string channel, float priceFactor)
 	{
 		WWWForm form = LedgerForm("BUY", money, (int)(FindPrice(swrveID, money == "coin") * priceFactor));
 		form.AddField("itemid", swrveID);
-		yield return StartCoroutine(PostToServer(url, form));
+		yield return StartCoroutine(PostToServer(url.StartsWith("http") ? url : URLSwriveID, form));
 	}
 
 	WWWForm LedgerForm(string style, string money, int num)
@@ -342,6 +345,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 			items.AddRange(g.consumables.ConvertAll(a => (CustomisationMgr.ShopItem)a));
 		}
 		CustomisationMgr.ShopItem item = items.Find(s => s.swrveID == swrveID);
+		ValuePack pack = customisationMgr.allValuePacks.Find(p => p.SwrveID == swrveID);
+		if (item == null && pack != null)
+		{
+			return (pack.currencyType == CurrencyType.Cash) == isCoins ? (int)pack.PriceFloat : 0;
+		}
 		return item == null ? 0 : (isCoins ? item.coinPrice : item.goldPrice);
 	}
 

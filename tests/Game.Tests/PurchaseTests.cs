@@ -28,11 +28,12 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		return CustomisationPlayer.GetPersistentInstance();
 	}
 
-	static void EarnGold(CustomisationPlayer player, int gold)
+	// Coins or gold earned through the server's ledger.
+	static void Earn(CustomisationPlayer player, int amount, bool gold = false)
 	{
-		int before = player.GetCurrentGold();
-		player.StartCoroutine(player.AddGoldEarned(gold));
-		Assert.True(RunUntil(() => player.GetCurrentGold() == before + gold));
+		int before = gold ? player.GetCurrentGold() : player.GetCurrentCoins();
+		player.StartCoroutine(gold ? player.AddGoldEarned(amount) : player.AddCoinEarned(amount));
+		Assert.True(RunUntil(() => (gold ? player.GetCurrentGold() : player.GetCurrentCoins()) == before + amount));
 	}
 
 	static GameObject Child(GameObject parent, string name)
@@ -80,7 +81,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(0, player.GetCurrentCoins());
 		Assert.False(equipped.activeSelf);
 
-		EarnGold(player, 5);
+		Earn(player, 5, true);
 		xp.SendMessage("OnClick");
 		Assert.True(RunUntil(() => equipped.activeSelf));
 		Assert.Equal(0, player.GetCurrentGold());
@@ -91,8 +92,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 	public void TattooSelectedInTheGearShopIsNotOwnedUntilBoughtOnce()
 	{
 		CustomisationPlayer player = Start("tattoo");
-		player.StartCoroutine(player.AddCoinEarned(500));
-		Assert.True(RunUntil(() => player.GetCurrentCoins() == 500));
+		Earn(player, 500);
 		FailurePanel<FrontendCoinFailurePanel>("CoinFailurePanel");
 		GameObject central = new GameObject("CustomisationCentral");
 		central.AddComponent<FrontendStarRewardMediator>();
@@ -147,5 +147,40 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 
 		shop.OnWeaponMenuDeactivate();
 		Assert.NotNull(CustomCharacterManager.Instance);
+	}
+
+	// The hero that shows the equipped weapon, as the shop scenes hold it.
+	static FrontendCharacterWeaponEquipper Hero()
+	{
+		GameObject hero = new GameObject("Hero");
+		hero.SetActive(false);
+		FrontendCharacterWeaponEquipper equipper = hero.AddComponent<FrontendCharacterWeaponEquipper>();
+		equipper.dsoCreator = hero.AddComponent<DeviceSpecificObject>();
+		return equipper;
+	}
+
+	[Fact]
+	public void ValuePackIsChargedOnTheServerAndGrantedOnce()
+	{
+		CustomisationPlayer player = Start("valuepack");
+		Earn(player, 2500);
+		// The value pack page: the buyer holds the pack entries; the page's buy button is handed the entry shown.
+		GameObject page = new GameObject("ValuePacks");
+		page.AddComponent<ValuePackBuyer>().weaponEquipper = Hero();
+		FrontendValuePack pack = Child(page, "Pack").AddComponent<FrontendValuePack>();
+		FrontendPurchaseButton buy = new GameObject("Buy").AddComponent<FrontendPurchaseButton>();
+		buy.item = pack;
+		Host.Frame(0.1f);
+
+		buy.OnClick();
+		Assert.True(RunUntil(() => player.IsWeaponOwned("M16")));
+		Assert.True(player.IsGearEquipped("Vest_Kevlar", CustomisationPlayer.GearType.Clothing));
+		Assert.Equal(0, player.GetCurrentCoins());
+		Assert.Equal(0, (int)server.Player("valuepack")["coin"]);
+
+		Earn(player, 2500);
+		buy.OnClick();
+		Host.Frames(5);
+		Assert.Equal(2500, player.GetCurrentCoins());
 	}
 }
