@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// Fills CustomisationMgr from the catalogue data file (Resources "Customisation/Catalogue", a JSON
 /// object): each property names one of the manager's Add* methods (or, where it has none, one of its
-/// public lists) and holds its rows, in the order they are to be added; a row's fields are the
+/// public lists, made empty first where the manager leaves one null, as Unity's serializer would) and holds its rows, in the order they are to be added; a row's fields are the
 /// method's parameter names or the list element's fields (missing ones take empty or zero values). A consumable row may give its "slot" alone: the effect and weapon come from it.
 /// Afterwards the max weapon stats are generated and the dojo items finalised, as the Add* API asks.
 /// Call it before the manager wakes (on an inactive object), as Unity would have the data serialized.
@@ -46,7 +46,11 @@ public static class CustomisationLoader
 				foreach (JsonElement row in table.Value.EnumerateArray())
 				{
 					if (method != null) method.Invoke(mgr, Arguments(method, row));
-					else ((IList)list.GetValue(mgr)).Add(Convert(row, list.FieldType.GetGenericArguments()[0]));
+					else
+					{
+						if (list.GetValue(mgr) == null) list.SetValue(mgr, Activator.CreateInstance(list.FieldType));
+						((IList)list.GetValue(mgr)).Add(Convert(row, list.FieldType.GetGenericArguments()[0]));
+					}
 				}
 			}
 		}

@@ -183,4 +183,80 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Host.Frames(5);
 		Assert.Equal(2500, player.GetCurrentCoins());
 	}
+
+	// A reward pack cell prefab: an icon (and its background) with a localised label.
+	static GameObject Cell<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		UILabel label = Child(go, "Label").AddComponent<UILabel>();
+		label.gameObject.AddComponent<UILocalize>();
+		T cell = go.AddComponent<T>();
+		typeof(T).GetField("descriptionString").SetValue(cell, label);
+		typeof(T).GetField("spriteName").SetValue(cell, go.AddComponent<UISprite>());
+		typeof(T).GetField("spriteBg")?.SetValue(cell, go.AddComponent<UISprite>());
+		return go;
+	}
+
+	[Fact]
+	public void RewardPackPageOpensAndItsPackIsGrantedOnceWhenPaid()
+	{
+		CustomisationPlayer player = Start("rewardpack");
+		int damage = player.getsetTimesaAddDamage;
+		GameObject go = new GameObject("M16package");
+		go.SetActive(false);
+		unityrewardSystem page = go.AddComponent<unityrewardSystem>();
+		page.thisPackageUniqueID = "M16package";
+		page.equipmentItemPrefab = Cell<rewardEquipmentItem>();
+		page.unityPrposPrefab = Cell<rewardpropsItem>();
+		page.equipmentUigrid = new GameObject("Equipment");
+		page.unityrposUigrid = new GameObject("Props");
+		page.AllWeaponAttach = new GameObject("Attach");
+		page.Package_bg = new GameObject("Bg");
+		page.TuhaoPropsShow = new GameObject("Tuhao");
+		page.weaponEquipper = Hero();
+		page.buybutton = new GameObject("Buy");
+		page.buybutton.AddComponent<BoxCollider>();
+		GameObject owned = Child(page.buybutton, "ifown");
+		go.SetActive(true);
+		Assert.Equal(1, page.equipmentUigrid.transform.childCount);
+		Assert.False(owned.activeSelf);
+
+		go.SendMessage("getRewardInPackage");
+		Host.Frames(5);
+		Assert.False(player.IsWeaponOwned("M16"));
+
+		AndroidJavaObject.NextPurchaseAnswersPaid = true;
+		go.SendMessage("getRewardInPackage");
+		Host.Frames(5);
+		Assert.True(player.IsWeaponOwned("M16"));
+		Assert.Equal(damage + 2, player.getsetTimesaAddDamage);
+		Assert.True(owned.activeSelf);
+		Assert.False(page.buybutton.GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void FirstGoldBoughtWithRealMoneyAlsoGrantsTheFirstPurchasePack()
+	{
+		// A fresh process: the purchaser's store integration starts unset.
+		typeof(IAPPurchaser).GetField("Integration", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		CustomisationPlayer player = Start("firstpurchase");
+		IAPItem item = ScriptableObject.CreateInstance<IAPItem>();
+		item.Currency = IAPCurrencyType.Gold;
+		item.Units = 100;
+		item.ProductIDStrings = new IAPProductIDString { UnityUniquePayID = "Gold003" };
+		item.Prices = new[] { new RealMoneyValue { Country = NTCountry.China, Amount = 30 } };
+		GameObject button = new GameObject("BuyGold");
+		button.SetActive(false);
+		button.AddComponent<FrontendBuyGold>().itemToPurchase = item;
+		button.SetActive(true);
+		Host.Frame(0.1f);
+
+		AndroidJavaObject.NextPurchaseAnswersPaid = true;
+		button.SendMessage("OnClick");
+		Host.Frames(5);
+		Assert.Equal(100, player.GetCurrentGold());
+		Assert.True(player.IsGearEquipped("Vest_Kevlar", CustomisationPlayer.GearType.Clothing));
+		Assert.Equal(2, player.GetFivePerks(ugcfiveperks.doublelifves));
+		Assert.Equal("false", player.getsetmFirstPurchase);
+	}
 }
