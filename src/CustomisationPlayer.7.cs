@@ -340,6 +340,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		items.AddRange(customisationMgr.allAccessoryItemTypes.ConvertAll(a => (CustomisationMgr.ShopItem)a));
 		items.AddRange(customisationMgr.allTattooItemTypes.ConvertAll(a => (CustomisationMgr.ShopItem)a));
 		items.AddRange(customisationMgr.allAmmoItems.ConvertAll(a => (CustomisationMgr.ShopItem)a));
+		items.AddRange(customisationMgr.UnityInGameBuyItems.ConvertAll(a => (CustomisationMgr.ShopItem)a));
 		foreach (CustomisationMgr.ConsumableGroup g in customisationMgr.allConsumableGroups)
 		{
 			items.AddRange(g.consumables.ConvertAll(a => (CustomisationMgr.ShopItem)a));

@@ -259,4 +259,27 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(2, player.GetFivePerks(ugcfiveperks.doublelifves));
 		Assert.Equal("false", player.getsetmFirstPurchase);
 	}
+
+	[Fact]
+	public void InGameCurrencyPackageIsAffordableChargedOnTheServerAndGranted()
+	{
+		CustomisationPlayer player = Start("package");
+		Earn(player, 300);
+		int damage = player.getsetTimesaAddDamage;
+		// The shop's buyer with its one-off purchase effect, and a package entry whose button passes itself.
+		unityBuyPackage shop = new GameObject("ShopPackages").AddComponent<unityBuyPackage>();
+		ParticleSystem effect = new GameObject("Effect").AddComponent<ParticleSystem>();
+		foreach (string field in new[] { "m_PlayOnAwake", "m_Loop" })
+			typeof(ParticleSystem).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(effect, false);
+		shop.effect = new[] { effect };
+		GameObject entry = new GameObject("Package");
+		entry.AddComponent<MainMenuShopItem_MONO>().SwriveId = "ITEM_PR03";
+		GameObject button = Child(entry, "Button");
+		Host.Frame(0.1f);
+
+		shop.BuyPackageAddDamage(button);
+		Assert.True(RunUntil(() => player.getsetTimesaAddDamage == damage + 1));
+		Assert.Equal(0, player.GetCurrentCoins());
+		Assert.Equal(0, (int)server.Player("package")["coin"]);
+	}
 }
