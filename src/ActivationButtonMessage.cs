@@ -386,7 +386,7 @@ public class ActivationButtonMessage : MonoBehaviour
 	void AddTimesaAddWeaponTime(int num)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.getsetTimesaAddWeaponTime+=num;
+		manager.getsetTimesaAddWeaponTime=num; // the setter adds
 	}
 	//ADD 11
 	void Addperks_Invincible(int num)

@@ -159,19 +159,19 @@ public class ChannelPay : MonoBehaviour {
 			AutoCtrol.Instance.UnityBuyRewardPackageControlMethod();
 			break;
 		case"010":
-			customisationplayer.getsetTimesaAddWeaponTime += 1;
+			customisationplayer.getsetTimesaAddWeaponTime = 1; // the setter adds
 			GameObject.Find("unitycontrol").SendMessage("ReduceWeaponTime",SendMessageOptions.DontRequireReceiver);
 			break;
 		case"011":
-			customisationplayer.getsetTimesaAddDamage += 1;
+			customisationplayer.getsetTimesaAddDamage = 1; // the setter adds
 			GameObject.Find("unitycontrol").SendMessage("BecomingStronger",SendMessageOptions.DontRequireReceiver);
 			break;
 		case"012":
-			customisationplayer.getsetTimesaAddTime += 1;
+			customisationplayer.getsetTimesaAddTime = 1; // the setter adds
 			GameObject.Find("unitycontrol").SendMessage("AddTimeIfpossible",SendMessageOptions.DontRequireReceiver);
 			break;
 		case"013":
-			customisationplayer.getsetTimesaAddBlood += 1;
+			customisationplayer.getsetTimesaAddBlood = 1; // the setter adds
 			GameObject.Find("unitycontrol").SendMessage("AddHalfBlood",SendMessageOptions.DontRequireReceiver);
 			break;
 		case "014":

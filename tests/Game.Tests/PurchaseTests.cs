@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -281,5 +284,65 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.True(RunUntil(() => player.getsetTimesaAddDamage == damage + 1));
 		Assert.Equal(0, player.GetCurrentCoins());
 		Assert.Equal(0, (int)server.Player("package")["coin"]);
+	}
+
+	// A game server stand-in of its own, started from the given data file; GAME_SERVER points at it.
+	static GameServer.Server ServerFrom(string data)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "gameserver-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "gameserver.json"), data);
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer.Server other = new GameServer.Server();
+		other.Start(port, dir);
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+		return other;
+	}
+
+	[Fact]
+	public void PropsCodeAndInMatchPurchaseAddTheirChargesOnce()
+	{
+		GameServer.Server coupons = ServerFrom("{\"coupons\":{\"PROPS00004\":\"4\"}}");
+		try
+		{
+			CustomisationPlayer player = Start("props");
+			GameObject go = new GameObject("Activation");
+			go.SetActive(false);
+			ActivationButtonMessage activation = go.AddComponent<ActivationButtonMessage>();
+			activation.activationCode = new GameObject("Code").AddComponent<UILabel>();
+			activation.activationCode.text = "PROPS00004";
+			activation.activation_Login_Window = new GameObject("Window");
+			activation.login_W = new GameObject("Login");
+			activation.validationresult = new GameObject("Refused");
+			activation.netresult = new GameObject("NetError");
+			activation.rightresult = new GameObject("Accepted");
+			activation.rightresult.SetActive(false);
+			activation.activationdes = new UILabel[5];
+			for (int i = 0; i < 5; i++) activation.activationdes[i] = new GameObject("Gift" + i).AddComponent<UILabel>();
+			go.SetActive(true);
+			player.getsetTimesaAddWeaponTime = 2; // two charges already held (the setter adds)
+
+			activation.ExchangeOk();
+			Assert.True(RunUntil(() => activation.rightresult.activeSelf));
+			Assert.Equal(4, player.getsetTimesaAddWeaponTime);
+			Assert.Equal(2, player.getsetTimesaAddDamage);
+
+			// In a match: the power-up control, and a paid answer to its weapon-time purchase.
+			new GameObject("TopBarController").AddComponent<PlayMakerFSM>();
+			UnityIngameControl control = new GameObject("unitycontrol").AddComponent<UnityIngameControl>();
+			for (int i = 0; i < 4; i++) control.TestLabel.Add(new GameObject("Count" + i).AddComponent<UILabel>());
+			Host.Frame(0.1f);
+			AndroidJavaObject.NextPurchaseAnswersPaid = true;
+			AndroidStaticMethod.AndroidGoldCoinMethod("Purchase", 10);
+			Host.Frames(3);
+			Assert.Equal(5, player.getsetTimesaAddWeaponTime);
+		}
+		finally
+		{
+			coupons.Stop();
+		}
 	}
 }
