@@ -16,6 +16,11 @@
 //                              "usedCoupons" {code:playerid}) -> {"result":"10000","item":giftItem}; a used code
 //                              answers 10003, an unknown code or a wrong key 10001.
 //   api/GoogleReceiptVerifier  the receipt server: every receipt answers InvalidReceipt (plain text).
+//   title/fb_title.php         {channel} the announcements: the "announcements" array as it is ([] when none), each
+//                              entry an array of seven strings [title,content,date,id,yesNo,flag,firstPurchase].
+//   title/active_enjoy.php     {id,phonenum,playerid,channel} signs the player up for the announcement with that id
+//                              (kept in "signups" {id:{playerid:phonenum}}) -> plain text 10000; an unknown id or no
+//                              phone number answers 10001.
 //   cloud/...                  the cloud progress service, players keyed "provider:id" in "cloud":
 //     Authenticate             GET {providerName,providerUserId,providerToken} -> {AccessId,SecretKey,ExpiryTimeUtc}
 //                              (one session per player, an hour long). The calls below need its X-Auth-Prov/ID/AID/SKey
@@ -86,6 +91,17 @@ namespace GameServer
 			string route = parts.Length >= 2 ? parts[parts.Length - 2] + "/" + parts[parts.Length - 1] : "";
 			if (route == "api/GoogleReceiptVerifier") { Reply(ctx, 200, "InvalidReceipt"); return; }
 			Dictionary<string, string> f = Fields(ctx.Request);
+			if (route == "title/fb_title.php" || route == "title/active_enjoy.php")
+			{
+				string text;
+				lock (gate)
+				{
+					text = route == "title/fb_title.php" ? (store["announcements"] != null ? store["announcements"].ToJsonString() : "[]") : SignUp(f);
+					File.WriteAllText(DataFile, store.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+				}
+				Reply(ctx, 200, text);
+				return;
+			}
 			JsonObject reply;
 			int status = 200;
 			lock (gate)
@@ -275,6 +291,19 @@ namespace GameServer
 			JsonObject reply = Ok();
 			reply["item"] = item.ToString();
 			return reply;
+		}
+
+		string SignUp(Dictionary<string, string> f)
+		{
+			string id = Get(f, "id");
+			bool known = false;
+			if (store["announcements"] is JsonArray all)
+				foreach (JsonNode entry in all) known |= entry is JsonArray fields && fields.Count > 3 && (string)fields[3] == id;
+			if (!known || Get(f, "phonenum") == "") return "10001";
+			if (store["signups"] == null) store["signups"] = new JsonObject();
+			if (store["signups"][id] == null) store["signups"][id] = new JsonObject();
+			store["signups"][id][Get(f, "playerid")] = Get(f, "phonenum");
+			return "10000";
 		}
 
 		JsonObject Player(string id)
