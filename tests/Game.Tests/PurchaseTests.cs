@@ -60,7 +60,6 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		CustomisationPlayer player = Start("perk");
 		PlayMakerFSM goldFailure = FailurePanel<FrontendGoldFailurePanel>("GoldFailurePanel");
-		FailurePanel<FrontendCoinFailurePanel>("CoinFailurePanel");
 		// The one-shot perk page: a panel for each perk, its buy button and price, as the scene holds them.
 		GameObject page = new GameObject("OneShotPerks");
 		page.SetActive(false);
