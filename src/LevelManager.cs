@@ -216,35 +216,38 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	public bool IsLoadLevelByIndexPossible(string towerName, int floorIndex)
 	{
 		int d, t;
-		return FindTowerByName(towerName, out d, out t) && floorIndex >= 0 && floorIndex < FindTowerParameters(d, t).TotalFloorCount;
+		TowerParameters tower = FindTowerByName(towerName, out d, out t);
+		return tower != null && floorIndex >= 0 && floorIndex < tower.TotalFloorCount;
 	}
 
 	public bool LoadLevelByIndex(string towerName, int floorIndex)
 	{
 		int d, t;
-		if (!IsLoadLevelByIndexPossible(towerName, floorIndex) || !FindTowerByName(towerName, out d, out t))
+		if (!IsLoadLevelByIndexPossible(towerName, floorIndex) || FindTowerByName(towerName, out d, out t) == null)
 		{
 			return false;
 		}
 		return LoadLevel(d, t, floorIndex, CurrentLevelType == LevelType.Endless);
 	}
 
-	bool FindTowerByName(string towerName, out int districtIndex, out int towerIndex)
+	/// <summary>The tower among the districts, or among the endless district's towers when the level type is endless.</summary>
+	TowerParameters FindTowerByName(string towerName, out int districtIndex, out int towerIndex)
 	{
 		GameParameters game = Current.gameParams;
-		for (districtIndex = 0; game != null && districtIndex < game.Districts.Length; districtIndex++)
+		DistrictParameters[] districts = game == null ? new DistrictParameters[0] : CurrentLevelType == LevelType.Endless ? new[] { game.EndlessDistrict } : game.Districts;
+		for (districtIndex = 0; districtIndex < districts.Length; districtIndex++)
 		{
-			TowerParameters[] towers = game.Districts[districtIndex].TowerWithinDistrict;
+			TowerParameters[] towers = districts[districtIndex] != null ? districts[districtIndex].TowerWithinDistrict : null;
 			for (towerIndex = 0; towers != null && towerIndex < towers.Length; towerIndex++)
 			{
 				if (towers[towerIndex] != null && towers[towerIndex].TowerName == towerName)
 				{
-					return true;
+					return towers[towerIndex];
 				}
 			}
 		}
 		districtIndex = towerIndex = -1;
-		return false;
+		return null;
 	}
 
 	public void LoadLatestLevel()

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Runs from the start's boot objects and the shipped data: endless mode, enemy scale-up, loot,
+// objectives and challenges, tower unlocks and progress kept over a restart.
+public class LevelRunTests : HostTest
+{
+	static AttackParameters Attack(float damage)
+	{
+		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
+		attack.Damage = damage;
+		attack.AttackRange = 1.5f;
+		attack.Direction = AttackDirection.Unknown;
+		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = 1.5f } };
+		attack.Actions2 = new List<ScheduledCombatAction>();
+		attack.DelayReactionWindow = new TimeWindow();
+		return attack;
+	}
+
+	static AttackList Attacks(AttackParameters attack)
+	{
+		AttackList list = ScriptableObject.CreateInstance<AttackList>();
+		list.Attacks = new[] { attack };
+		return list;
+	}
+
+	// The floor scene's player: a 60-damage punch.
+	static PlayerController Player()
+	{
+		GameObject go = new GameObject("Player");
+		go.tag = "Player";
+		go.SetActive(false);
+		PlayerController player = go.AddComponent<PlayerController>();
+		player.Parameters = ScriptableObject.CreateInstance<PlayerParameters>();
+		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
+		player.Parameters.NormalState.Attacks = Attacks(Attack(60f));
+		go.AddComponent<PlayerStrikeReceiver>();
+		go.SetActive(true);
+		return player;
+	}
+
+	// An enemy prefab named as its loot row: 100 health; with an attack it runs in and strikes.
+	static GameObject Enemy(string name, AttackParameters attack = null)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = new Vector3(1f, 0f, 0f);
+		if (attack != null) go.AddComponent<MovementController>();
+		go.AddComponent<CombatController>();
+		EnemyController enemy = go.AddComponent<EnemyController>();
+		EnemyParameters parameters = ScriptableObject.CreateInstance<EnemyParameters>();
+		parameters.NormalStateTag = ScriptableObject.CreateInstance<EnemyStateTag>();
+		EnemyState state = ScriptableObject.CreateInstance<EnemyState>();
+		state.Attacks = attack != null ? Attacks(attack) : null;
+		parameters.States = new List<EnemyParameters.TaggedEnemyState> { new EnemyParameters.TaggedEnemyState { State = parameters.NormalStateTag, Parameters = state } };
+		parameters.MaxHealth = 100f;
+		enemy.EnemyParameters = parameters;
+		if (attack != null) go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
+		return go;
+	}
+
+	static FlowToLinearWaveParameters Wave(GameObject enemy)
+	{
+		FlowToLinearWaveParameters wave = ScriptableObject.CreateInstance<FlowToLinearWaveParameters>();
+		wave.Enemies = new List<GameObject> { enemy };
+		wave.MaxEnemiesOnscreen = 1;
+		return wave;
+	}
+
+	// The endless floor's scene: the player and one-enemy waves (easy, medium, then hard for ever), enemies
+	// half as strong again and twice as hard-hitting after every wave.
+	static Action<string> EndlessScene(AttackParameters enemyAttack = null)
+	{
+		return name =>
+		{
+			if (name != "EndlessFloor1") return;
+			Player();
+			GameObject enemy = Enemy("Thug", enemyAttack);
+			HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
+			hud.enabled = false;
+			hud.NextSectionButton = new GameObject("Next");
+			hud.ScoreLabel = hud.gameObject.AddComponent<UILabel>();
+			FlowVendingMachinesParameters vending = ScriptableObject.CreateInstance<FlowVendingMachinesParameters>();
+			vending.DelayDuration = 0.1f;
+			FlowEndlessNextSectionParameters cutscene = ScriptableObject.CreateInstance<FlowEndlessNextSectionParameters>();
+			cutscene.TransitionCinematics = new WaveTransitionCinematicSet[0];
+			cutscene.delay = 0.1f;
+			FlowEndlessRunnerParameters endless = ScriptableObject.CreateInstance<FlowEndlessRunnerParameters>();
+			endless.easyChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+			endless.mediumChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+			endless.hardChain = ScriptableObject.CreateInstance<FlowEndlessChainParameters>();
+			foreach (FlowSortedEndlessChainParameters chain in new[] { endless.easyChain, endless.mediumChain })
+			{
+				chain.Flows = new List<FlowParameters> { Wave(enemy) };
+				chain.VendingMachineFlowParameters = vending;
+				chain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+			}
+			endless.hardChain.Flows = new List<FlowParameters> { Wave(enemy) };
+			endless.hardChain.VendingMachineFlowParameters = vending;
+			endless.hardChain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+			endless.scalePerWave = 1;
+			endless.healthMultiplierStep = 0.5f;
+			endless.damageMultiplierStep = 1f;
+			endless.EnemyScaleMonitorPrefab = new GameObject("Monitor", typeof(EndlessEnemyScaleUpMonitor));
+			endless.EnemyAnalyticsSubmitterPrefab = new GameObject("Analytics", typeof(EndlessAnalyticsSubmitter));
+			endless.FlowFinishReporterPrefab = new GameObject("Reporter", typeof(PlayMakerFSM), typeof(FlowFinishReporter));
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { endless };
+		};
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick");
+		Host.Frames(3);
+	}
+
+	[Fact]
+	public void TheEndlessButtonLoadsTheEndlessFloorAndRunsItsWaves()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		GameObject button = new GameObject("Button_Endless");
+		button.AddComponent<FrontendLoadLevel>().SetLevelToLoadData("Endless", 0, LevelType.Endless);
+		Host.Frame();
+		Action<string> scene = EndlessScene();
+		Host.SceneLoading += scene;
+		try { Click(button); }
+		finally { Host.SceneLoading -= scene; }
+
+		Assert.Equal("EndlessFloor1", Application.loadedLevelName);
+		Assert.Equal(LevelType.Endless, LevelManager.Instance.CurrentLevelType);
+		Assert.True(LevelManager.Instance.IsLevelRunning);
+		Assert.True(Host.RunUntil(() => GameObject.Find("Thug(Clone)") != null, 2f));
+	}
+}
