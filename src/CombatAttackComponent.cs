@@ -27,6 +27,11 @@ public class CombatAttackComponent : MonoBehaviour
 	public void StartAttack(CombatAttack attack)
 	{
 		CancelAttack();
+		// An enemy hits as much harder as the enemy scale-up says (endless mode raises it).
+		if (GetComponent<EnemyController>() != null)
+		{
+			attack.Damage *= SingletonBehaviour<EnemyScaleUpManager>.Instance.CurrentScaleUp.damageMultiplier;
+		}
 		CurrentAttack = attack;
 		AttackParameters parameters = attack.AttackParameters;
 		m_StartTime = Time.time;

@@ -50,7 +50,7 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 		m_Health = gameObject.GetOrCreateComponent<CombatHealth>();
 		if (EnemyParameters != null)
 		{
-			m_Health.MaxHealth = EnemyParameters.MaxHealth;
+			m_Health.MaxHealth = EnemyParameters.MaxHealth * SingletonBehaviour<EnemyScaleUpManager>.Instance.CurrentScaleUp.healthMultiplier;
 		}
 		m_Health.Died += OnDied;
 		gameObject.GetOrCreateComponent<CombatAttackComponent>().AttackFinished += OnAttackFinished;

@@ -7,13 +7,13 @@ using Xunit;
 // objectives and challenges, tower unlocks and progress kept over a restart.
 public class LevelRunTests : HostTest
 {
-	static AttackParameters Attack(float damage)
+	static AttackParameters Attack(float damage, float range = 1.5f)
 	{
 		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
 		attack.Damage = damage;
-		attack.AttackRange = 1.5f;
+		attack.AttackRange = range;
 		attack.Direction = AttackDirection.Unknown;
-		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = 1.5f } };
+		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = range } };
 		attack.Actions2 = new List<ScheduledCombatAction>();
 		attack.DelayReactionWindow = new TimeWindow();
 		return attack;
@@ -26,7 +26,7 @@ public class LevelRunTests : HostTest
 		return list;
 	}
 
-	// The floor scene's player: a 60-damage punch.
+	// The floor scene's player: a 60-damage punch that reaches 10 units.
 	static PlayerController Player()
 	{
 		GameObject go = new GameObject("Player");
@@ -34,8 +34,9 @@ public class LevelRunTests : HostTest
 		go.SetActive(false);
 		PlayerController player = go.AddComponent<PlayerController>();
 		player.Parameters = ScriptableObject.CreateInstance<PlayerParameters>();
+		player.Parameters.MaxTargetDistance = 10f;
 		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
-		player.Parameters.NormalState.Attacks = Attacks(Attack(60f));
+		player.Parameters.NormalState.Attacks = Attacks(Attack(60f, 10f));
 		go.AddComponent<PlayerStrikeReceiver>();
 		go.SetActive(true);
 		return player;
@@ -116,22 +117,66 @@ public class LevelRunTests : HostTest
 		Host.Frames(3);
 	}
 
-	[Fact]
-	public void TheEndlessButtonLoadsTheEndlessFloorAndRunsItsWaves()
+	// A tap on the side of the screen where the enemy is.
+	static void TapAt(GameObject enemy)
+	{
+		float x = enemy.transform.position.x > PlayerController.LocalPlayer.transform.position.x ? Screen.width * 0.75f : Screen.width * 0.25f;
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Host.SetTouches(Host.MakeTouch(phase, new Vector2(x, 100f)));
+			Host.Frame();
+		}
+		Host.SetTouches();
+		Host.RunSeconds(0.5f);
+	}
+
+	static GameObject NextEnemy(GameObject last = null)
+	{
+		GameObject enemy = null;
+		Host.RunUntil(() => (enemy = GameObject.Find("Thug(Clone)")) != null && enemy != last, 5f);
+		return enemy;
+	}
+
+	// Boots, presses the endless tower's play button and returns once the endless floor runs.
+	static void StartEndless(AttackParameters enemyAttack = null)
 	{
 		Boot.CreateBootObjects();
 		Host.Frame();
 		GameObject button = new GameObject("Button_Endless");
 		button.AddComponent<FrontendLoadLevel>().SetLevelToLoadData("Endless", 0, LevelType.Endless);
 		Host.Frame();
-		Action<string> scene = EndlessScene();
+		Action<string> scene = EndlessScene(enemyAttack);
 		Host.SceneLoading += scene;
 		try { Click(button); }
 		finally { Host.SceneLoading -= scene; }
+	}
+
+	[Fact]
+	public void TheEndlessButtonLoadsTheEndlessFloorAndRunsItsWaves()
+	{
+		StartEndless();
 
 		Assert.Equal("EndlessFloor1", Application.loadedLevelName);
 		Assert.Equal(LevelType.Endless, LevelManager.Instance.CurrentLevelType);
 		Assert.True(LevelManager.Instance.IsLevelRunning);
-		Assert.True(Host.RunUntil(() => GameObject.Find("Thug(Clone)") != null, 2f));
+		Assert.NotNull(NextEnemy());
+	}
+
+	[Fact]
+	public void EnemiesOfALaterEndlessWaveHaveMoreHealthAndHitHarder()
+	{
+		StartEndless(Attack(10f));
+		GameObject first = NextEnemy();
+		Assert.Equal(100f, first.GetComponent<CombatHealth>().MaxHealth);
+		TapAt(first);
+		TapAt(first);
+		Assert.True(first.GetComponent<CombatHealth>().IsDead);
+
+		GameObject second = NextEnemy(first);
+		Assert.Equal(150f, second.GetComponent<CombatHealth>().MaxHealth);
+		List<float> hits = new List<float>();
+		PlayerController.LocalPlayer.GetComponent<CombatHealth>().DamageTaken += (h, damage) => hits.Add(damage);
+		Assert.True(Host.RunUntil(() => hits.Count > 0, 6f));
+		Assert.Equal(20f, hits[0]);
 	}
 }
