@@ -37,6 +37,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	private FlowRunner runner;
 	private Action mainMenuLoaded;
 	private Action mapLoaded;
+	private int wavesStarted;
 
 	public LevelTimeComponent LevelTime
 	{
@@ -81,6 +82,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		base.Awake();
 		DontDestroyOnLoad(gameObject);
 		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
+		FlowFactory.FlowConstructed += OnFlowConstructed;
 		HUDNumbersBinderParameters hud = Current.gameParams != null ? Current.gameParams.HUDNumbers : null;
 		if (hud != null)
 		{
@@ -342,6 +344,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		levelParameters = parameters;
 		Analytics = new LevelAnalytics();
 		NumRevivesApplied = 0;
+		wavesStarted = 0;
 		SpawnParameters.Reset();
 		SingletonBehaviour<ScoreManager>.Instance.ResetScore();
 		LevelTime.StartTimer(parameters.TimeLimit);
@@ -361,6 +364,14 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		if (IsLevelRunning && !LevelTime.PauseTimeinLevel)
 		{
 			runner.Update(Time.deltaTime);
+		}
+	}
+
+	void OnFlowConstructed(LevelFlow flow)
+	{
+		if (flow is LevelFlowLinearWave)
+		{
+			wavesStarted++;
 		}
 	}
 
@@ -461,6 +472,10 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			RequestMenuScreen(MakeReportCard(false, timedOut));
 		}
+		else
+		{
+			RequestEndlessScreen(FrontendEndlessReportCard.EndlessStatus.Died);
+		}
 		Raise(LevelFail);
 	}
 
@@ -524,9 +539,36 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		}
 	}
 
-	/// <summary>The player quits the level from the pause menu.</summary>
+	/// <summary>
+	/// The endless run's result for the endless results screen, handed to the menus: the wave it
+	/// reached (counting the waves its start perk skipped), the cash and bonus bags picked up and the kills.
+	/// </summary>
+	void RequestEndlessScreen(FrontendEndlessReportCard.EndlessStatus status)
+	{
+		ScoreManager score = SingletonBehaviour<ScoreManager>.Instance;
+		FrontendEndlessReportCard card = new FrontendEndlessReportCard
+		{
+			Status = status,
+			WaveReached = CustomisationPlayer.GetPersistentInstance().GetEndlessStartModifier() + wavesStarted,
+			CashCollected = score.GetTotalBonusType(PickupBonus.BonusType.Money),
+			CashBagsCount = score.GetTotalBonusTypeCount(PickupBonus.BonusType.Money),
+			EnemiesKilled = Analytics.EnemiesKilled
+		};
+		card.BonusBags.AddRange(score.GetAssignedBonusItems());
+		FrontendMenuBridge bridge = FrontendMenuBridge.GetPersistentMenuBridge();
+		if (bridge != null)
+		{
+			bridge.RequestEndlessCompleteScreen(card);
+		}
+	}
+
+	/// <summary>The player quits the level from the pause menu (an endless run still going ends as quit).</summary>
 	public void LevelExited()
 	{
+		if (IsLevelRunning && history.LatestLevel.IsEndless)
+		{
+			RequestEndlessScreen(FrontendEndlessReportCard.EndlessStatus.Quit);
+		}
 		StopLevel();
 		Raise(LevelQuit);
 		LeaveLevel();

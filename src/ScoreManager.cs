@@ -123,6 +123,7 @@ public class ScoreManager : SingletonBehaviour<ScoreManager>
 	public int GetTotalBonusType(PickupBonus.BonusType type) { return bonuses.GetTotalBonusType(type); }
 	public int GetTotalBonusTypeCount(PickupBonus.BonusType type) { return bonuses.GetBonusTypeCount(type); }
 	public void PurgeBonuses(PickupBonus.BonusType type) { bonuses.PurgeBonuses(type); }
+	public List<CustomisationMgr.ConsumableType> GetAssignedBonusItems() { return bonuses.GetAssignedBonusItems(); }
 
 	/// <summary>
 	/// Keeps a collected bonus until the results screen pays it out, and shows it on the HUD.

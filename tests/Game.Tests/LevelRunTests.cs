@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,17 +27,23 @@ public class LevelRunTests : HostTest
 		return list;
 	}
 
-	// The floor scene's player: a 60-damage punch that reaches 10 units.
+	// The floor scene's player: 20 health, a 100-damage punch that reaches 10 units, and a dead state
+	// that fails the level.
 	static PlayerController Player()
 	{
 		GameObject go = new GameObject("Player");
 		go.tag = "Player";
 		go.SetActive(false);
+		go.AddComponent<CombatHealth>().MaxHealth = 20f;
 		PlayerController player = go.AddComponent<PlayerController>();
 		player.Parameters = ScriptableObject.CreateInstance<PlayerParameters>();
 		player.Parameters.MaxTargetDistance = 10f;
 		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
-		player.Parameters.NormalState.Attacks = Attacks(Attack(60f, 10f));
+		player.Parameters.NormalState.Attacks = Attacks(Attack(100f, 10f));
+		player.Parameters.DeadState = ScriptableObject.CreateInstance<PlayerState>();
+		ScheduledGameObjectAction fail = new ScheduledGameObjectAction();
+		typeof(ScheduledGameObjectAction).GetField("Action", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fail, ScriptableObject.CreateInstance<ActionLevelFailDied>());
+		player.Parameters.DeadState.EnterActions = new[] { fail };
 		go.AddComponent<PlayerStrikeReceiver>();
 		go.SetActive(true);
 		return player;
@@ -169,7 +176,6 @@ public class LevelRunTests : HostTest
 		GameObject first = NextEnemy();
 		Assert.Equal(100f, first.GetComponent<CombatHealth>().MaxHealth);
 		TapAt(first);
-		TapAt(first);
 		Assert.True(first.GetComponent<CombatHealth>().IsDead);
 
 		GameObject second = NextEnemy(first);
@@ -178,5 +184,30 @@ public class LevelRunTests : HostTest
 		PlayerController.LocalPlayer.GetComponent<CombatHealth>().DamageTaken += (h, damage) => hits.Add(damage);
 		Assert.True(Host.RunUntil(() => hits.Count > 0, 6f));
 		Assert.Equal(20f, hits[0]);
+	}
+
+	[Fact]
+	public void AnEndlessRunThatEndsInDeathShowsItsResultsOnTheMenu()
+	{
+		StartEndless(Attack(10f));
+		GameObject home = new GameObject("Button_Home");
+		home.AddComponent<FrontendReturnToCharacterScreen>();
+		TapAt(NextEnemy());
+		Assert.True(Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 10f));
+		FrontendEndlessResultsResolver results = null;
+		Action<string> menu = name =>
+		{
+			if (name != "MainMenu") return;
+			new GameObject("Button_JumpToEndlessComplete");
+			results = new GameObject("EndlessResults").AddComponent<FrontendEndlessResultsResolver>();
+		};
+		Host.SceneLoading += menu;
+		try { Click(home); }
+		finally { Host.SceneLoading -= menu; }
+
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(2, results.reference_WaveReached);
+		FrontendEndlessReportCard card = FrontendMenuBridge.GetPersistentMenuBridge().endlessReport;
+		Assert.Equal((FrontendEndlessReportCard.EndlessStatus.Died, 1), (card.Status, card.EnemiesKilled));
 	}
 }
