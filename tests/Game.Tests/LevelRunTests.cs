@@ -69,12 +69,24 @@ public class LevelRunTests : HostTest
 		return go;
 	}
 
-	static FlowToLinearWaveParameters Wave(GameObject enemy)
+	static FlowToLinearWaveParameters Wave(GameObject enemy, int count = 1)
 	{
 		FlowToLinearWaveParameters wave = ScriptableObject.CreateInstance<FlowToLinearWaveParameters>();
-		wave.Enemies = new List<GameObject> { enemy };
-		wave.MaxEnemiesOnscreen = 1;
+		wave.Enemies = new List<GameObject>();
+		for (int i = 0; i < count; i++) wave.Enemies.Add(enemy);
+		wave.MaxEnemiesOnscreen = count;
 		return wave;
+	}
+
+	// A tower floor's scene: the player and one wave of enemies standing still.
+	static Action<string> FloorScene(string sceneName, int enemies)
+	{
+		return name =>
+		{
+			if (name != sceneName) return;
+			Player();
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(Enemy("BrokenWheel"), enemies) };
+		};
 	}
 
 	// The endless floor's scene: the player and one-enemy waves (easy, medium, then hard for ever), enemies
@@ -85,7 +97,7 @@ public class LevelRunTests : HostTest
 		{
 			if (name != "EndlessFloor1") return;
 			Player();
-			GameObject enemy = Enemy("Thug", enemyAttack);
+			GameObject enemy = Enemy("BrokenWheel", enemyAttack);
 			HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
 			hud.enabled = false;
 			hud.NextSectionButton = new GameObject("Next");
@@ -140,22 +152,37 @@ public class LevelRunTests : HostTest
 	static GameObject NextEnemy(GameObject last = null)
 	{
 		GameObject enemy = null;
-		Host.RunUntil(() => (enemy = GameObject.Find("Thug(Clone)")) != null && enemy != last, 5f);
+		Host.RunUntil(() => (enemy = GameObject.Find("BrokenWheel(Clone)")) != null && enemy != last, 5f);
 		return enemy;
 	}
 
-	// Boots, presses the endless tower's play button and returns once the endless floor runs.
+	// Presses a tower floor's play button (booted already) and returns once the floor's scene runs.
+	static void Play(string tower, int floor, LevelType type, Action<string> scene)
+	{
+		GameObject button = new GameObject("Button_Play");
+		button.AddComponent<FrontendLoadLevel>().SetLevelToLoadData(tower, floor, type);
+		Host.Frame();
+		Host.SceneLoading += scene;
+		try { Click(button); }
+		finally { Host.SceneLoading -= scene; }
+	}
+
 	static void StartEndless(AttackParameters enemyAttack = null)
 	{
 		Boot.CreateBootObjects();
 		Host.Frame();
-		GameObject button = new GameObject("Button_Endless");
-		button.AddComponent<FrontendLoadLevel>().SetLevelToLoadData("Endless", 0, LevelType.Endless);
-		Host.Frame();
-		Action<string> scene = EndlessScene(enemyAttack);
-		Host.SceneLoading += scene;
-		try { Click(button); }
-		finally { Host.SceneLoading -= scene; }
+		Play("Endless", 0, LevelType.Endless, EndlessScene(enemyAttack));
+	}
+
+	// Taps at the floor's enemies until all of them are dead.
+	static void KillAll()
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			EnemyController living = Array.Find(UnityEngine.Object.FindObjectsOfType<EnemyController>(), e => !e.GetComponent<CombatHealth>().IsDead);
+			if (living == null) return;
+			TapAt(living.gameObject);
+		}
 	}
 
 	[Fact]
@@ -209,5 +236,21 @@ public class LevelRunTests : HostTest
 		Assert.Equal(2, results.reference_WaveReached);
 		FrontendEndlessReportCard card = FrontendMenuBridge.GetPersistentMenuBridge().endlessReport;
 		Assert.Equal((FrontendEndlessReportCard.EndlessStatus.Died, 1), (card.Status, card.EnemiesKilled));
+	}
+
+	[Fact]
+	public void KillingTheFirstFloorsEnemiesCompletesItsObjectiveAndTheFirstChallenge()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Play("Tower1_1", 0, LevelType.Regular, FloorScene("Tower1_1Floor1", 5));
+		Challenge challenge = ChallengeMgr.Instance.GetChallengeByIndex(0);
+		Challenge objective = ObjectiveManager.Instance.CurrentObjectives.GetObjective(0);
+		Assert.Equal(("CH_KILL5", "OBJ_KILL3"), (challenge.Reference, objective.Reference));
+
+		KillAll();
+		Assert.True(objective.Completed);
+		Assert.True(challenge.Completed);
+		Assert.Equal(300, ObjectiveManager.Instance.GetThisLevelsRewards());
 	}
 }

@@ -259,23 +259,18 @@ public class LevelTests : HostTest
 	[Fact]
 	public void KillsCompleteAFloorsObjectiveAndOnlyCompletedOnesCountInItsReward()
 	{
-		CustomisationMgr mgr = CatalogueTests.BootCatalogue();
-		foreach (string reference in new[] { "KILL2", "HIT5" })
-			mgr.allObjectiveItemsDict[reference] = new CustomisationMgr.ChallengeItem { Reference = reference,
-				reward = new CustomisationMgr.ChallengeReward { rewardValue = reference == "KILL2" ? 300 : 100 },
-				definition = new CustomisationMgr.ChallengeDefinition { successesRequired = reference == "KILL2" ? 2 : 5, acceptTypes = reference == "KILL2" ? "Kill" : "Attack" } };
-		mgr.AddLevelObjectiveItem(0, 0, 1, new[] { "KILL2", "HIT5" });
+		CatalogueTests.BootCatalogue();
 		ObjectiveManager objectives = ObjectiveManager.Instance;
 		List<string> progress = new List<string>();
 		objectives.OnObjectiveProgress += c => progress.Add(c.Reference);
 
 		Assert.True(LevelManager.Instance.SetLatestLevelData(0, 0, 1, false));
-		foreach (GameplayEvent.Type type in new[] { GameplayEvent.Type.Kill, GameplayEvent.Type.Attack, GameplayEvent.Type.Kill, GameplayEvent.Type.Kill })
-			EventDistributor.Instance.RecieveEvent(new GameplayEvent(type));
+		EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Attack));
+		for (int i = 0; i < 6; i++) EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
 
-		Assert.Equal(new[] { "KILL2", "HIT5", "KILL2" }, progress);
+		Assert.Equal(new[] { "OBJ_HIT10", "OBJ_KILL5", "OBJ_KILL5", "OBJ_KILL5", "OBJ_KILL5", "OBJ_KILL5" }, progress);
 		Assert.True(objectives.CurrentObjectives.GetObjective(0).Completed);
-		Assert.Equal(300, objectives.GetThisLevelsRewards());
+		Assert.Equal(500, objectives.GetThisLevelsRewards());
 	}
 
 	[Fact]

@@ -151,12 +151,6 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 	public void CompletedChallengeIsClaimedAndPaidOnce()
 	{
 		CustomisationPlayer player = Boot("challenger");
-		CustomisationMgr.GetFromCustomisationCentral().allChallengeItems.Add(new CustomisationMgr.ChallengeItem
-		{
-			Reference = "KILL2",
-			reward = new CustomisationMgr.ChallengeReward { type = CustomisationMgr.ChallengeReward.RewardType.Cash, rewardValue = 250 },
-			definition = new CustomisationMgr.ChallengeDefinition { successesRequired = 2, acceptTypes = "Kill" },
-		});
 		ChallengeMgr challenges = ChallengeMgr.Instance;
 		challenges.RequestChallengeMode();
 		Challenge challenge = challenges.GetChallengeByIndex(0);
@@ -168,7 +162,7 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 		claim.mediator = mediator;
 		claim.delay = new FrontendDelayTrigger();
 		claim.collectLabel = go.AddComponent<UILabel>();
-		for (int i = 0; i < 2; i++) EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
+		for (int i = 0; i < 5; i++) EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
 		Assert.True(challenge.Completed);
 		claim.SetChallenge(challenge);
 		Host.Frame();
