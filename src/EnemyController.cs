@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// An enemy: runs its AI behaviour each frame in its current state, holds the combat token the
 /// AICoordinator gives it, picks its attacks, takes strikes (damage, interruption and reaction)
-/// and is removed a while after it dies.
+/// and is removed a while after it dies, dropping the pickup it carries.
 /// </summary>
 public class EnemyController : MonoBehaviour, StrikeReceiver
 {
@@ -13,6 +13,8 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 	public float DestroyDelay = 2f;
 	// The enemy's data-driven states (intro, special moves ...), run beside its AI when set.
 	public StateParameters InitialState;
+	// What the enemy carries: dropped when it dies (a bonus bag holds what its loot row rolls).
+	public PickupSetDef Pickup;
 
 	public static event Action<EnemyController> EnemySpawned;
 	public static event Action<EnemyController> EnemyDestroyed;
@@ -28,6 +30,7 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 	private float m_ProneUntil = float.NegativeInfinity;
 	private CombatHealth m_Health;
 	private DortaRa.StateMachine m_StateMachine;
+	private PickupSet_Runtime m_Pickup;
 
 	public MovementController MovementControl { get { return GetComponent<MovementController>(); } }
 	public bool HasCombatToken { get { return m_Token != AICoordinator.CombatToken.None; } }
@@ -67,6 +70,11 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 			m_StateMachine = new DortaRa.StateMachine(new DortaRa.StateFactory(), new DortaRa.StateProcessFactory(context), context, InitialState);
 			m_StateMachine.Start();
 		}
+		if (Pickup != null)
+		{
+			m_Pickup = Pickup.Create(gameObject);
+			m_Pickup.PickupBy(gameObject);
+		}
 		SingletonBehaviour<AICoordinator>.Instance.RegisterEnemy(this);
 		if (EnemySpawned != null)
 		{
@@ -88,6 +96,10 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 		if (m_Behaviour != null)
 		{
 			m_Behaviour.OnEnemyDestroyed();
+		}
+		if (m_Pickup != null)
+		{
+			m_Pickup.Destroy();
 		}
 	}
 
@@ -242,6 +254,12 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 		RemoveCombatToken();
 		gameObject.GetOrCreateComponent<CombatAttackComponent>().CancelAttack();
 		if (MovementControl != null) MovementControl.enabled = false;
+		// The drop goes to the player at once: a bonus pays through the score and goes with this
+		// enemy, a pickup the player keeps is no longer this enemy's.
+		if (m_Pickup != null && m_Pickup.Discard() && PlayerController.LocalPlayer != null && m_Pickup.PickupBy(PlayerController.LocalPlayer.gameObject))
+		{
+			m_Pickup = null;
+		}
 		Destroy(gameObject, DestroyDelay);
 	}
 }

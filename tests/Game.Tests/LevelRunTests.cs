@@ -78,15 +78,30 @@ public class LevelRunTests : HostTest
 		return wave;
 	}
 
-	// A tower floor's scene: the player and one wave of enemies standing still.
-	static Action<string> FloorScene(string sceneName, int enemies)
+	// A tower floor's scene: the player and one wave of enemies standing still, each carrying a bonus bag
+	// when bags is set.
+	static Action<string> FloorScene(string sceneName, int enemies, bool bags = false)
 	{
 		return name =>
 		{
 			if (name != sceneName) return;
 			Player();
-			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(Enemy("BrokenWheel"), enemies) };
+			GameObject enemy = Enemy("BrokenWheel");
+			if (bags) enemy.GetComponent<EnemyController>().Pickup = BonusBag();
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(enemy, enemies) };
 		};
+	}
+
+	// The bonus bag an enemy prefab carries: a cash bag with its sparkle, no lifetimes.
+	static PickupSetDef BonusBag()
+	{
+		PickupDef_Bonus bonus = ScriptableObject.CreateInstance<PickupDef_Bonus>();
+		bonus.bonusCashPrefab = new GameObject("CashBag");
+		bonus.particleEffect_Cash = new CombatEffectData { EffectPrefab = new GameObject("Sparkle") };
+		PickupSetDef set = ScriptableObject.CreateInstance<PickupSetDef>();
+		foreach ((string field, object value) in new (string, object)[] { ("pickupDef", bonus), ("lifetime_Discard", new PickupLifetimeObject[0]), ("lifetime_Destroy", new PickupLifetimeObject[0]) })
+			typeof(PickupSetDef).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(set, value);
+		return set;
 	}
 
 	// The endless floor's scene: the player and one-enemy waves (easy, medium, then hard for ever), enemies
@@ -252,5 +267,21 @@ public class LevelRunTests : HostTest
 		Assert.True(objective.Completed);
 		Assert.True(challenge.Completed);
 		Assert.Equal(300, ObjectiveManager.Instance.GetThisLevelsRewards());
+	}
+
+	[Fact]
+	public void AKilledEnemyDropsItsLootWhichTheScoreHoldsForTheResults()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Play("Tower1_1", 0, LevelType.Regular, FloorScene("Tower1_1Floor1", 2, true));
+		Assert.Equal(0, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
+
+		KillAll();
+		Assert.Equal(20, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
+		Assert.Equal(2, ScoreManager.Instance.GetTotalBonusTypeCount(PickupBonus.BonusType.Money));
+		Assert.NotNull(GameObject.Find("CashBag(Clone)"));
+		Host.RunSeconds(2.5f);
+		Assert.Null(GameObject.Find("CashBag(Clone)"));
 	}
 }
