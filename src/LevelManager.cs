@@ -424,8 +424,9 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
 	/// <summary>
-	/// The level is cleared: records and unlocks progress, raises LevelCleared, then shows the
-	/// floor's report card on the outro panel and hands it to the menus.
+	/// The level is cleared: records progress, unlocks the next floor and the towers its stars
+	/// open, raises LevelCleared, then shows the floor's report card on the outro panel and hands
+	/// it to the menus.
 	/// </summary>
 	public void LevelComplete()
 	{
@@ -449,6 +450,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			data.BestTime = data.BestTime > 0 ? Math.Min(data.BestTime, LevelTime.ElapsedTime) : LevelTime.ElapsedTime;
 			progression.SetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex, data);
 			progression.Unlock(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex + 1);
+			UnlockTowersByStars(progression);
 			SingletonBehaviour<SaveData>.Instance.SaveLevelProgression();
 		}
 		Raise(LevelCleared);
@@ -456,6 +458,23 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			SingletonBehaviour<ObjectiveManager>.Instance.FireOutroDisplay(card);
 			RequestMenuScreen(card);
+		}
+	}
+
+	/// <summary>Unlocks the first floor of every tower whose star requirement the player's stars now meet.</summary>
+	void UnlockTowersByStars(LevelProgressionData progression)
+	{
+		CustomisationMapData map = CustomisationMapData.GetPersistentInstance();
+		GameParameters game = Current.gameParams;
+		for (int d = 0; map != null && game != null && d < game.Districts.Length; d++)
+		{
+			for (int t = 0; t < game.Districts[d].TowerWithinDistrict.Length; t++)
+			{
+				if (progression.GetTotalStarCount() >= map.GetStarRequirementForTower(d + 1, t + 1))
+				{
+					progression.Unlock(0, d, t, 0);
+				}
+			}
 		}
 	}
 

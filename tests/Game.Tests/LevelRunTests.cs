@@ -284,4 +284,27 @@ public class LevelRunTests : HostTest
 		Host.RunSeconds(2.5f);
 		Assert.Null(GameObject.Find("CashBag(Clone)"));
 	}
+
+	// Plays a floor of three enemies to its end: 300 points.
+	static void Clear(string tower, int floor)
+	{
+		Play(tower, floor, LevelType.Regular, FloorScene(tower + "Floor" + (floor + 1), 3));
+		KillAll();
+		Assert.True(Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 5f));
+	}
+
+	[Fact]
+	public void StarsFromClearedFloorsUnlockTheNextTowerOnceTheyMeetItsRequirement()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		LevelProgressionData progress = LevelProgressionData.Instance;
+		Clear("Tower1_1", 0);
+		Assert.Equal(2, progress.GetTotalStarCount());
+		Assert.False(progress.IsUnlock(0, 0, 1, 0));
+
+		Clear("Tower1_1", 1);
+		Assert.Equal(3, progress.GetTotalStarCount());
+		Assert.True(progress.IsUnlock(0, 0, 1, 0));
+	}
 }
