@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Stores the level progression, the last level played and the intro movie flag in PlayerPrefs;
-/// holds the player's health save.
+/// Stores the level progression, the last level played and the intro movie flag in PlayerPrefs
+/// (the first two load back at boot); holds the player's health save.
 /// </summary>
 public class SaveData : SingletonBehaviour<SaveData>
 {
@@ -25,6 +25,13 @@ public class SaveData : SingletonBehaviour<SaveData>
 			}
 			return playerSaveData;
 		}
+	}
+
+	/// <summary>At boot the saved progression and last level played come back, as the profile loads its own save.</summary>
+	void Start()
+	{
+		StartCoroutine(LoadLevelProgression());
+		StartCoroutine(LoadLastLevelPlayed());
 	}
 
 	public bool IntroMoviePlayed

@@ -307,4 +307,21 @@ public class LevelRunTests : HostTest
 		Assert.Equal(3, progress.GetTotalStarCount());
 		Assert.True(progress.IsUnlock(0, 0, 1, 0));
 	}
+
+	[Fact]
+	public void StarsAndUnlocksAreBackAfterTheGameStartsAgain()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Clear("Tower1_1", 0);
+
+		Host.Reset();
+		ForgetFirstInstances();
+		PlayerPrefs.Reload();
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Assert.Equal(2, LevelProgressionData.Instance.GetTotalStarCount());
+		Assert.True(LevelProgressionData.Instance.IsUnlock(0, 0, 0, 1));
+		Assert.Equal(0, LevelManager.Instance.GetLastVisitedFloorForTower(0, 0));
+	}
 }
