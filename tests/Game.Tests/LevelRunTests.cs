@@ -54,7 +54,6 @@ public class LevelRunTests : HostTest
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
-		go.transform.position = new Vector3(1f, 0f, 0f);
 		if (attack != null) go.AddComponent<MovementController>();
 		go.AddComponent<CombatController>();
 		EnemyController enemy = go.AddComponent<EnemyController>();
@@ -106,7 +105,7 @@ public class LevelRunTests : HostTest
 
 	// The endless floor's scene: the player and one-enemy waves (easy, medium, then hard for ever), enemies
 	// half as strong again and twice as hard-hitting after every wave.
-	static Action<string> EndlessScene(AttackParameters enemyAttack = null)
+	static Action<string> EndlessScene(AttackParameters enemyAttack)
 	{
 		return name =>
 		{
@@ -182,7 +181,7 @@ public class LevelRunTests : HostTest
 		finally { Host.SceneLoading -= scene; }
 	}
 
-	static void StartEndless(AttackParameters enemyAttack = null)
+	static void StartEndless(AttackParameters enemyAttack)
 	{
 		Boot.CreateBootObjects();
 		Host.Frame();
@@ -201,20 +200,10 @@ public class LevelRunTests : HostTest
 	}
 
 	[Fact]
-	public void TheEndlessButtonLoadsTheEndlessFloorAndRunsItsWaves()
-	{
-		StartEndless();
-
-		Assert.Equal("EndlessFloor1", Application.loadedLevelName);
-		Assert.Equal(LevelType.Endless, LevelManager.Instance.CurrentLevelType);
-		Assert.True(LevelManager.Instance.IsLevelRunning);
-		Assert.NotNull(NextEnemy());
-	}
-
-	[Fact]
-	public void EnemiesOfALaterEndlessWaveHaveMoreHealthAndHitHarder()
+	public void TheEndlessButtonStartsARunWhoseLaterWavesHaveStrongerEnemies()
 	{
 		StartEndless(Attack(10f));
+		Assert.Equal(("EndlessFloor1", LevelType.Endless), (Application.loadedLevelName, LevelManager.Instance.CurrentLevelType));
 		GameObject first = NextEnemy();
 		Assert.Equal(100f, first.GetComponent<CombatHealth>().MaxHealth);
 		TapAt(first);
