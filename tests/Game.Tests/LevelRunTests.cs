@@ -243,6 +243,19 @@ public class LevelRunTests : HostTest
 	}
 
 	[Fact]
+	public void AnEndlessRunQuitFromThePauseMenuEndsAsQuit()
+	{
+		StartEndless(null);
+		GameObject exit = new GameObject("Button_Exit");
+		exit.AddComponent<FrontendExitLevel>();
+		Host.Frame();
+		Click(exit);
+
+		Assert.False(LevelManager.Instance.IsLevelRunning);
+		Assert.Equal(FrontendEndlessReportCard.EndlessStatus.Quit, FrontendMenuBridge.GetPersistentMenuBridge().endlessReport.Status);
+	}
+
+	[Fact]
 	public void KillingTheFirstFloorsEnemiesCompletesItsObjectiveAndTheFirstChallenge()
 	{
 		Boot.CreateBootObjects();
