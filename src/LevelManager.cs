@@ -37,6 +37,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	private FlowRunner runner;
 	private Action mainMenuLoaded;
 	private Action mapLoaded;
+	private int wavesStarted;
 
 	public LevelTimeComponent LevelTime
 	{
@@ -81,6 +82,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		base.Awake();
 		DontDestroyOnLoad(gameObject);
 		SingletonBehaviour<EventDistributor>.Instance.RegisterDelegate(OnGameplayEvent);
+		FlowFactory.FlowConstructed += OnFlowConstructed;
 		HUDNumbersBinderParameters hud = Current.gameParams != null ? Current.gameParams.HUDNumbers : null;
 		if (hud != null)
 		{
@@ -216,35 +218,38 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	public bool IsLoadLevelByIndexPossible(string towerName, int floorIndex)
 	{
 		int d, t;
-		return FindTowerByName(towerName, out d, out t) && floorIndex >= 0 && floorIndex < FindTowerParameters(d, t).TotalFloorCount;
+		TowerParameters tower = FindTowerByName(towerName, out d, out t);
+		return tower != null && floorIndex >= 0 && floorIndex < tower.TotalFloorCount;
 	}
 
 	public bool LoadLevelByIndex(string towerName, int floorIndex)
 	{
 		int d, t;
-		if (!IsLoadLevelByIndexPossible(towerName, floorIndex) || !FindTowerByName(towerName, out d, out t))
+		if (!IsLoadLevelByIndexPossible(towerName, floorIndex) || FindTowerByName(towerName, out d, out t) == null)
 		{
 			return false;
 		}
 		return LoadLevel(d, t, floorIndex, CurrentLevelType == LevelType.Endless);
 	}
 
-	bool FindTowerByName(string towerName, out int districtIndex, out int towerIndex)
+	/// <summary>The tower among the districts, or among the endless district's towers when the level type is endless.</summary>
+	TowerParameters FindTowerByName(string towerName, out int districtIndex, out int towerIndex)
 	{
 		GameParameters game = Current.gameParams;
-		for (districtIndex = 0; game != null && districtIndex < game.Districts.Length; districtIndex++)
+		DistrictParameters[] districts = game == null ? new DistrictParameters[0] : CurrentLevelType == LevelType.Endless ? new[] { game.EndlessDistrict } : game.Districts;
+		for (districtIndex = 0; districtIndex < districts.Length; districtIndex++)
 		{
-			TowerParameters[] towers = game.Districts[districtIndex].TowerWithinDistrict;
+			TowerParameters[] towers = districts[districtIndex] != null ? districts[districtIndex].TowerWithinDistrict : null;
 			for (towerIndex = 0; towers != null && towerIndex < towers.Length; towerIndex++)
 			{
 				if (towers[towerIndex] != null && towers[towerIndex].TowerName == towerName)
 				{
-					return true;
+					return towers[towerIndex];
 				}
 			}
 		}
 		districtIndex = towerIndex = -1;
-		return false;
+		return null;
 	}
 
 	public void LoadLatestLevel()
@@ -339,6 +344,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		levelParameters = parameters;
 		Analytics = new LevelAnalytics();
 		NumRevivesApplied = 0;
+		wavesStarted = 0;
 		SpawnParameters.Reset();
 		SingletonBehaviour<ScoreManager>.Instance.ResetScore();
 		LevelTime.StartTimer(parameters.TimeLimit);
@@ -359,6 +365,14 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		if (IsLevelRunning && !LevelTime.PauseTimeinLevel)
 		{
 			runner.Update(Time.deltaTime);
+		}
+	}
+
+	void OnFlowConstructed(LevelFlow flow)
+	{
+		if (flow is LevelFlowLinearWave)
+		{
+			wavesStarted++;
 		}
 	}
 
@@ -411,8 +425,9 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
 	/// <summary>
-	/// The level is cleared: records and unlocks progress, raises LevelCleared, then shows the
-	/// floor's report card on the outro panel and hands it to the menus.
+	/// The level is cleared: records progress, unlocks the next floor and the towers its stars
+	/// open, raises LevelCleared, then shows the floor's report card on the outro panel and hands
+	/// it to the menus.
 	/// </summary>
 	public void LevelComplete()
 	{
@@ -436,6 +451,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			data.BestTime = data.BestTime > 0 ? Math.Min(data.BestTime, LevelTime.ElapsedTime) : LevelTime.ElapsedTime;
 			progression.SetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex, data);
 			progression.Unlock(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex + 1);
+			UnlockTowersByStars(progression);
 			SingletonBehaviour<SaveData>.Instance.SaveLevelProgression();
 		}
 		Raise(LevelCleared);
@@ -443,6 +459,23 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			SingletonBehaviour<ObjectiveManager>.Instance.FireOutroDisplay(card);
 			RequestMenuScreen(card);
+		}
+	}
+
+	/// <summary>Unlocks the first floor of every tower whose star requirement the player's stars now meet.</summary>
+	void UnlockTowersByStars(LevelProgressionData progression)
+	{
+		CustomisationMapData map = CustomisationMapData.GetPersistentInstance();
+		GameParameters game = Current.gameParams;
+		for (int d = 0; map != null && game != null && d < game.Districts.Length; d++)
+		{
+			for (int t = 0; t < game.Districts[d].TowerWithinDistrict.Length; t++)
+			{
+				if (progression.GetTotalStarCount() >= map.GetStarRequirementForTower(d + 1, t + 1))
+				{
+					progression.Unlock(0, d, t, 0);
+				}
+			}
 		}
 	}
 
@@ -458,6 +491,10 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		if (!history.LatestLevel.IsEndless)
 		{
 			RequestMenuScreen(MakeReportCard(false, timedOut));
+		}
+		else
+		{
+			RequestEndlessScreen(FrontendEndlessReportCard.EndlessStatus.Died);
 		}
 		Raise(LevelFail);
 	}
@@ -522,9 +559,36 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		}
 	}
 
-	/// <summary>The player quits the level from the pause menu.</summary>
+	/// <summary>
+	/// The endless run's result for the endless results screen, handed to the menus: the wave it
+	/// reached (counting the waves its start perk skipped), the cash and bonus bags picked up and the kills.
+	/// </summary>
+	void RequestEndlessScreen(FrontendEndlessReportCard.EndlessStatus status)
+	{
+		ScoreManager score = SingletonBehaviour<ScoreManager>.Instance;
+		FrontendEndlessReportCard card = new FrontendEndlessReportCard
+		{
+			Status = status,
+			WaveReached = CustomisationPlayer.GetPersistentInstance().GetEndlessStartModifier() + wavesStarted,
+			CashCollected = score.GetTotalBonusType(PickupBonus.BonusType.Money),
+			CashBagsCount = score.GetTotalBonusTypeCount(PickupBonus.BonusType.Money),
+			EnemiesKilled = Analytics.EnemiesKilled
+		};
+		card.BonusBags.AddRange(score.GetAssignedBonusItems());
+		FrontendMenuBridge bridge = FrontendMenuBridge.GetPersistentMenuBridge();
+		if (bridge != null)
+		{
+			bridge.RequestEndlessCompleteScreen(card);
+		}
+	}
+
+	/// <summary>The player quits the level from the pause menu (an endless run still going ends as quit).</summary>
 	public void LevelExited()
 	{
+		if (IsLevelRunning && history.LatestLevel.IsEndless)
+		{
+			RequestEndlessScreen(FrontendEndlessReportCard.EndlessStatus.Quit);
+		}
 		StopLevel();
 		Raise(LevelQuit);
 		LeaveLevel();

@@ -1,0 +1,329 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Runs from the start's boot objects and the shipped data: endless mode, enemy scale-up, loot,
+// objectives and challenges, tower unlocks and progress kept over a restart.
+public class LevelRunTests : HostTest
+{
+	static AttackParameters Attack(float damage, float range = 1.5f)
+	{
+		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
+		attack.Damage = damage;
+		attack.AttackRange = range;
+		attack.Direction = AttackDirection.Unknown;
+		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = range } };
+		attack.Actions2 = new List<ScheduledCombatAction>();
+		attack.DelayReactionWindow = new TimeWindow();
+		return attack;
+	}
+
+	static AttackList Attacks(AttackParameters attack)
+	{
+		AttackList list = ScriptableObject.CreateInstance<AttackList>();
+		list.Attacks = new[] { attack };
+		return list;
+	}
+
+	// The floor scene's player: 20 health, a 100-damage punch that reaches 10 units, and a dead state
+	// that fails the level.
+	static PlayerController Player()
+	{
+		GameObject go = new GameObject("Player");
+		go.tag = "Player";
+		go.SetActive(false);
+		go.AddComponent<CombatHealth>().MaxHealth = 20f;
+		PlayerController player = go.AddComponent<PlayerController>();
+		player.Parameters = ScriptableObject.CreateInstance<PlayerParameters>();
+		player.Parameters.MaxTargetDistance = 10f;
+		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
+		player.Parameters.NormalState.Attacks = Attacks(Attack(100f, 10f));
+		player.Parameters.DeadState = ScriptableObject.CreateInstance<PlayerState>();
+		ScheduledGameObjectAction fail = new ScheduledGameObjectAction();
+		typeof(ScheduledGameObjectAction).GetField("Action", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fail, ScriptableObject.CreateInstance<ActionLevelFailDied>());
+		player.Parameters.DeadState.EnterActions = new[] { fail };
+		go.AddComponent<PlayerStrikeReceiver>();
+		go.SetActive(true);
+		return player;
+	}
+
+	// An enemy prefab named as its loot row: 100 health; with an attack it runs in and strikes.
+	static GameObject Enemy(string name, AttackParameters attack = null)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (attack != null) go.AddComponent<MovementController>();
+		go.AddComponent<CombatController>();
+		EnemyController enemy = go.AddComponent<EnemyController>();
+		EnemyParameters parameters = ScriptableObject.CreateInstance<EnemyParameters>();
+		parameters.NormalStateTag = ScriptableObject.CreateInstance<EnemyStateTag>();
+		EnemyState state = ScriptableObject.CreateInstance<EnemyState>();
+		state.Attacks = attack != null ? Attacks(attack) : null;
+		parameters.States = new List<EnemyParameters.TaggedEnemyState> { new EnemyParameters.TaggedEnemyState { State = parameters.NormalStateTag, Parameters = state } };
+		parameters.MaxHealth = 100f;
+		enemy.EnemyParameters = parameters;
+		if (attack != null) go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
+		return go;
+	}
+
+	static FlowToLinearWaveParameters Wave(GameObject enemy, int count = 1)
+	{
+		FlowToLinearWaveParameters wave = ScriptableObject.CreateInstance<FlowToLinearWaveParameters>();
+		wave.Enemies = new List<GameObject>();
+		for (int i = 0; i < count; i++) wave.Enemies.Add(enemy);
+		wave.MaxEnemiesOnscreen = count;
+		return wave;
+	}
+
+	// A tower floor's scene: the player and one wave of enemies standing still, each carrying a bonus bag
+	// when bags is set.
+	static Action<string> FloorScene(string sceneName, int enemies, bool bags = false)
+	{
+		return name =>
+		{
+			if (name != sceneName) return;
+			Player();
+			GameObject enemy = Enemy("BrokenWheel");
+			if (bags) enemy.GetComponent<EnemyController>().Pickup = BonusBag();
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(enemy, enemies) };
+		};
+	}
+
+	// The bonus bag an enemy prefab carries: a cash bag with its sparkle, no lifetimes.
+	static PickupSetDef BonusBag()
+	{
+		PickupDef_Bonus bonus = ScriptableObject.CreateInstance<PickupDef_Bonus>();
+		bonus.bonusCashPrefab = new GameObject("CashBag");
+		bonus.particleEffect_Cash = new CombatEffectData { EffectPrefab = new GameObject("Sparkle") };
+		PickupSetDef set = ScriptableObject.CreateInstance<PickupSetDef>();
+		foreach ((string field, object value) in new (string, object)[] { ("pickupDef", bonus), ("lifetime_Discard", new PickupLifetimeObject[0]), ("lifetime_Destroy", new PickupLifetimeObject[0]) })
+			typeof(PickupSetDef).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(set, value);
+		return set;
+	}
+
+	// The endless floor's scene: the player and one-enemy waves (easy, medium, then hard for ever), enemies
+	// half as strong again and twice as hard-hitting after every wave.
+	static Action<string> EndlessScene(AttackParameters enemyAttack)
+	{
+		return name =>
+		{
+			if (name != "EndlessFloor1") return;
+			Player();
+			GameObject enemy = Enemy("BrokenWheel", enemyAttack);
+			HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
+			hud.enabled = false;
+			hud.NextSectionButton = new GameObject("Next");
+			hud.ScoreLabel = hud.gameObject.AddComponent<UILabel>();
+			FlowVendingMachinesParameters vending = ScriptableObject.CreateInstance<FlowVendingMachinesParameters>();
+			vending.DelayDuration = 0.1f;
+			FlowEndlessNextSectionParameters cutscene = ScriptableObject.CreateInstance<FlowEndlessNextSectionParameters>();
+			cutscene.TransitionCinematics = new WaveTransitionCinematicSet[0];
+			cutscene.delay = 0.1f;
+			FlowEndlessRunnerParameters endless = ScriptableObject.CreateInstance<FlowEndlessRunnerParameters>();
+			endless.easyChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+			endless.mediumChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+			endless.hardChain = ScriptableObject.CreateInstance<FlowEndlessChainParameters>();
+			foreach (FlowSortedEndlessChainParameters chain in new[] { endless.easyChain, endless.mediumChain })
+			{
+				chain.Flows = new List<FlowParameters> { Wave(enemy) };
+				chain.VendingMachineFlowParameters = vending;
+				chain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+			}
+			endless.hardChain.Flows = new List<FlowParameters> { Wave(enemy) };
+			endless.hardChain.VendingMachineFlowParameters = vending;
+			endless.hardChain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+			endless.scalePerWave = 1;
+			endless.healthMultiplierStep = 0.5f;
+			endless.damageMultiplierStep = 1f;
+			endless.EnemyScaleMonitorPrefab = new GameObject("Monitor", typeof(EndlessEnemyScaleUpMonitor));
+			endless.EnemyAnalyticsSubmitterPrefab = new GameObject("Analytics", typeof(EndlessAnalyticsSubmitter));
+			endless.FlowFinishReporterPrefab = new GameObject("Reporter", typeof(PlayMakerFSM), typeof(FlowFinishReporter));
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { endless };
+		};
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick");
+		Host.Frames(3);
+	}
+
+	// A tap on the side of the screen where the enemy is.
+	static void TapAt(GameObject enemy)
+	{
+		float x = enemy.transform.position.x > PlayerController.LocalPlayer.transform.position.x ? Screen.width * 0.75f : Screen.width * 0.25f;
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Host.SetTouches(Host.MakeTouch(phase, new Vector2(x, 100f)));
+			Host.Frame();
+		}
+		Host.SetTouches();
+		Host.RunSeconds(0.5f);
+	}
+
+	static GameObject NextEnemy(GameObject last = null)
+	{
+		GameObject enemy = null;
+		Host.RunUntil(() => (enemy = GameObject.Find("BrokenWheel(Clone)")) != null && enemy != last, 5f);
+		return enemy;
+	}
+
+	// Presses a tower floor's play button (booted already) and returns once the floor's scene runs.
+	static void Play(string tower, int floor, LevelType type, Action<string> scene)
+	{
+		GameObject button = new GameObject("Button_Play");
+		button.AddComponent<FrontendLoadLevel>().SetLevelToLoadData(tower, floor, type);
+		Host.Frame();
+		Host.SceneLoading += scene;
+		try { Click(button); }
+		finally { Host.SceneLoading -= scene; }
+	}
+
+	static void StartEndless(AttackParameters enemyAttack)
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Play("Endless", 0, LevelType.Endless, EndlessScene(enemyAttack));
+	}
+
+	// Taps at the floor's enemies until all of them are dead.
+	static void KillAll()
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			EnemyController living = Array.Find(UnityEngine.Object.FindObjectsOfType<EnemyController>(), e => !e.GetComponent<CombatHealth>().IsDead);
+			if (living == null) return;
+			TapAt(living.gameObject);
+		}
+	}
+
+	[Fact]
+	public void TheEndlessButtonStartsARunWhoseLaterWavesHaveStrongerEnemies()
+	{
+		StartEndless(Attack(10f));
+		Assert.Equal(("EndlessFloor1", LevelType.Endless), (Application.loadedLevelName, LevelManager.Instance.CurrentLevelType));
+		GameObject first = NextEnemy();
+		Assert.Equal(100f, first.GetComponent<CombatHealth>().MaxHealth);
+		TapAt(first);
+		Assert.True(first.GetComponent<CombatHealth>().IsDead);
+
+		GameObject second = NextEnemy(first);
+		Assert.Equal(150f, second.GetComponent<CombatHealth>().MaxHealth);
+		List<float> hits = new List<float>();
+		PlayerController.LocalPlayer.GetComponent<CombatHealth>().DamageTaken += (h, damage) => hits.Add(damage);
+		Assert.True(Host.RunUntil(() => hits.Count > 0, 6f));
+		Assert.Equal(20f, hits[0]);
+	}
+
+	[Fact]
+	public void AnEndlessRunThatEndsInDeathShowsItsResultsOnTheMenu()
+	{
+		StartEndless(Attack(10f));
+		GameObject home = new GameObject("Button_Home");
+		home.AddComponent<FrontendReturnToCharacterScreen>();
+		TapAt(NextEnemy());
+		Assert.True(Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 10f));
+		FrontendEndlessResultsResolver results = null;
+		Action<string> menu = name =>
+		{
+			if (name != "MainMenu") return;
+			new GameObject("Button_JumpToEndlessComplete");
+			results = new GameObject("EndlessResults").AddComponent<FrontendEndlessResultsResolver>();
+		};
+		Host.SceneLoading += menu;
+		try { Click(home); }
+		finally { Host.SceneLoading -= menu; }
+
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(2, results.reference_WaveReached);
+		FrontendEndlessReportCard card = FrontendMenuBridge.GetPersistentMenuBridge().endlessReport;
+		Assert.Equal((FrontendEndlessReportCard.EndlessStatus.Died, 1), (card.Status, card.EnemiesKilled));
+	}
+
+	[Fact]
+	public void AnEndlessRunQuitFromThePauseMenuEndsAsQuit()
+	{
+		StartEndless(null);
+		GameObject exit = new GameObject("Button_Exit");
+		exit.AddComponent<FrontendExitLevel>();
+		Host.Frame();
+		Click(exit);
+
+		Assert.False(LevelManager.Instance.IsLevelRunning);
+		Assert.Equal(FrontendEndlessReportCard.EndlessStatus.Quit, FrontendMenuBridge.GetPersistentMenuBridge().endlessReport.Status);
+	}
+
+	[Fact]
+	public void KillingTheFirstFloorsEnemiesCompletesItsObjectiveAndTheFirstChallenge()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Play("Tower1_1", 0, LevelType.Regular, FloorScene("Tower1_1Floor1", 5));
+		Challenge challenge = ChallengeMgr.Instance.GetChallengeByIndex(0);
+		Challenge objective = ObjectiveManager.Instance.CurrentObjectives.GetObjective(0);
+		Assert.Equal(("CH_KILL5", "OBJ_KILL3"), (challenge.Reference, objective.Reference));
+
+		KillAll();
+		Assert.True(objective.Completed);
+		Assert.True(challenge.Completed);
+		Assert.Equal(300, ObjectiveManager.Instance.GetThisLevelsRewards());
+	}
+
+	[Fact]
+	public void AKilledEnemyDropsItsLootWhichTheScoreHoldsForTheResults()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Play("Tower1_1", 0, LevelType.Regular, FloorScene("Tower1_1Floor1", 2, true));
+		Assert.Equal(0, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
+
+		KillAll();
+		Assert.Equal(20, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
+		Assert.Equal(2, ScoreManager.Instance.GetTotalBonusTypeCount(PickupBonus.BonusType.Money));
+		Assert.NotNull(GameObject.Find("CashBag(Clone)"));
+		Host.RunSeconds(2.5f);
+		Assert.Null(GameObject.Find("CashBag(Clone)"));
+	}
+
+	// Plays a floor of three enemies to its end: 300 points.
+	static void Clear(string tower, int floor)
+	{
+		Play(tower, floor, LevelType.Regular, FloorScene(tower + "Floor" + (floor + 1), 3));
+		KillAll();
+		Assert.True(Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 5f));
+	}
+
+	[Fact]
+	public void StarsFromClearedFloorsUnlockTheNextTowerOnceTheyMeetItsRequirement()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		LevelProgressionData progress = LevelProgressionData.Instance;
+		Clear("Tower1_1", 0);
+		Assert.Equal(2, progress.GetTotalStarCount());
+		Assert.False(progress.IsUnlock(0, 0, 1, 0));
+
+		Clear("Tower1_1", 1);
+		Assert.Equal(3, progress.GetTotalStarCount());
+		Assert.True(progress.IsUnlock(0, 0, 1, 0));
+	}
+
+	[Fact]
+	public void StarsAndUnlocksAreBackAfterTheGameStartsAgain()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Clear("Tower1_1", 0);
+
+		Host.Reset();
+		ForgetFirstInstances();
+		PlayerPrefs.Reload();
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Assert.Equal(2, LevelProgressionData.Instance.GetTotalStarCount());
+		Assert.True(LevelProgressionData.Instance.IsUnlock(0, 0, 0, 1));
+		Assert.Equal(0, LevelManager.Instance.GetLastVisitedFloorForTower(0, 0));
+	}
+}
