@@ -16,7 +16,7 @@ public class CombatTests : HostTest
 		return attack;
 	}
 
-	static AttackList Attacks(params AttackParameters[] attacks)
+	internal static AttackList Attacks(params AttackParameters[] attacks)
 	{
 		AttackList list = ScriptableObject.CreateInstance<AttackList>();
 		list.Attacks = attacks;
@@ -41,9 +41,17 @@ public class CombatTests : HostTest
 	// An enemy at x; with an attack it moves and runs the single-attack-run behaviour.
 	internal static EnemyController MakeEnemy(float x, AttackParameters attack)
 	{
-		GameObject go = new GameObject("Enemy");
-		go.SetActive(false);
+		GameObject go = EnemyPrefab("Enemy", attack);
 		go.transform.position = new Vector3(x, 0f, 0f);
+		go.SetActive(true);
+		return go.GetComponent<EnemyController>();
+	}
+
+	// An enemy, not yet woken: 100 health; with an attack it moves and runs the single-attack-run behaviour.
+	internal static GameObject EnemyPrefab(string name, AttackParameters attack)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
 		if (attack != null) go.AddComponent<MovementController>();
 		go.AddComponent<CombatController>();
 		EnemyController enemy = go.AddComponent<EnemyController>();
@@ -55,8 +63,7 @@ public class CombatTests : HostTest
 		parameters.MaxHealth = 100f;
 		enemy.EnemyParameters = parameters;
 		if (attack != null) go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
-		go.SetActive(true);
-		return enemy;
+		return go;
 	}
 
 	[Fact]

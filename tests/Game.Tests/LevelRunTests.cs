@@ -8,25 +8,6 @@ using Xunit;
 // objectives and challenges, tower unlocks and progress kept over a restart.
 public class LevelRunTests : HostTest
 {
-	static AttackParameters Attack(float damage, float range = 1.5f)
-	{
-		AttackParameters attack = ScriptableObject.CreateInstance<AttackParameters>();
-		attack.Damage = damage;
-		attack.AttackRange = range;
-		attack.Direction = AttackDirection.Unknown;
-		attack.Strikes = new[] { new StrikeData { Time = 0.2f, MaxDistance = range } };
-		attack.Actions2 = new List<ScheduledCombatAction>();
-		attack.DelayReactionWindow = new TimeWindow();
-		return attack;
-	}
-
-	static AttackList Attacks(AttackParameters attack)
-	{
-		AttackList list = ScriptableObject.CreateInstance<AttackList>();
-		list.Attacks = new[] { attack };
-		return list;
-	}
-
 	// The floor scene's player: 20 health, a 100-damage punch that reaches 10 units, and a dead state
 	// that fails the level.
 	static PlayerController Player()
@@ -39,7 +20,7 @@ public class LevelRunTests : HostTest
 		player.Parameters = ScriptableObject.CreateInstance<PlayerParameters>();
 		player.Parameters.MaxTargetDistance = 10f;
 		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
-		player.Parameters.NormalState.Attacks = Attacks(Attack(100f, 10f));
+		player.Parameters.NormalState.Attacks = CombatTests.Attacks(CombatTests.Attack(100f, 10f));
 		player.Parameters.DeadState = ScriptableObject.CreateInstance<PlayerState>();
 		ScheduledGameObjectAction fail = new ScheduledGameObjectAction();
 		typeof(ScheduledGameObjectAction).GetField("Action", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fail, ScriptableObject.CreateInstance<ActionLevelFailDied>());
@@ -47,25 +28,6 @@ public class LevelRunTests : HostTest
 		go.AddComponent<PlayerStrikeReceiver>();
 		go.SetActive(true);
 		return player;
-	}
-
-	// An enemy prefab named as its loot row: 100 health; with an attack it runs in and strikes.
-	static GameObject Enemy(string name, AttackParameters attack = null)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		if (attack != null) go.AddComponent<MovementController>();
-		go.AddComponent<CombatController>();
-		EnemyController enemy = go.AddComponent<EnemyController>();
-		EnemyParameters parameters = ScriptableObject.CreateInstance<EnemyParameters>();
-		parameters.NormalStateTag = ScriptableObject.CreateInstance<EnemyStateTag>();
-		EnemyState state = ScriptableObject.CreateInstance<EnemyState>();
-		state.Attacks = attack != null ? Attacks(attack) : null;
-		parameters.States = new List<EnemyParameters.TaggedEnemyState> { new EnemyParameters.TaggedEnemyState { State = parameters.NormalStateTag, Parameters = state } };
-		parameters.MaxHealth = 100f;
-		enemy.EnemyParameters = parameters;
-		if (attack != null) go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>();
-		return go;
 	}
 
 	static FlowToLinearWaveParameters Wave(GameObject enemy, int count = 1)
@@ -85,7 +47,7 @@ public class LevelRunTests : HostTest
 		{
 			if (name != sceneName) return;
 			Player();
-			GameObject enemy = Enemy("BrokenWheel");
+			GameObject enemy = CombatTests.EnemyPrefab("BrokenWheel", null); // named as its loot row
 			if (bags) enemy.GetComponent<EnemyController>().Pickup = BonusBag();
 			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(enemy, enemies) };
 		};
@@ -103,6 +65,42 @@ public class LevelRunTests : HostTest
 		return set;
 	}
 
+	// The endless floor's HUD and its runner: the easy, medium and hard chains' waves, each chain with a short vending
+	// machine break and cutscene between waves; enemies scale up by the steps every scalePerWave waves.
+	internal static FlowEndlessRunnerParameters EndlessRunner(List<FlowParameters> easy, List<FlowParameters> medium, List<FlowParameters> hard, int scalePerWave, float healthStep, float damageStep)
+	{
+		HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
+		hud.enabled = false;
+		hud.NextSectionButton = new GameObject("Next");
+		hud.ScoreLabel = hud.gameObject.AddComponent<UILabel>();
+		FlowVendingMachinesParameters vending = ScriptableObject.CreateInstance<FlowVendingMachinesParameters>();
+		vending.DelayDuration = 0.1f;
+		FlowEndlessNextSectionParameters cutscene = ScriptableObject.CreateInstance<FlowEndlessNextSectionParameters>();
+		cutscene.TransitionCinematics = new WaveTransitionCinematicSet[0];
+		cutscene.delay = 0.1f;
+		FlowEndlessRunnerParameters endless = ScriptableObject.CreateInstance<FlowEndlessRunnerParameters>();
+		endless.easyChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+		endless.easyChain.Flows = easy;
+		endless.mediumChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
+		endless.mediumChain.Flows = medium;
+		foreach (FlowSortedEndlessChainParameters chain in new[] { endless.easyChain, endless.mediumChain })
+		{
+			chain.VendingMachineFlowParameters = vending;
+			chain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+		}
+		endless.hardChain = ScriptableObject.CreateInstance<FlowEndlessChainParameters>();
+		endless.hardChain.Flows = hard;
+		endless.hardChain.VendingMachineFlowParameters = vending;
+		endless.hardChain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
+		endless.scalePerWave = scalePerWave;
+		endless.healthMultiplierStep = healthStep;
+		endless.damageMultiplierStep = damageStep;
+		endless.EnemyScaleMonitorPrefab = new GameObject("Monitor", typeof(EndlessEnemyScaleUpMonitor));
+		endless.EnemyAnalyticsSubmitterPrefab = new GameObject("Analytics", typeof(EndlessAnalyticsSubmitter));
+		endless.FlowFinishReporterPrefab = new GameObject("Reporter", typeof(PlayMakerFSM), typeof(FlowFinishReporter));
+		return endless;
+	}
+
 	// The endless floor's scene: the player and one-enemy waves (easy, medium, then hard for ever), enemies
 	// half as strong again and twice as hard-hitting after every wave.
 	static Action<string> EndlessScene(AttackParameters enemyAttack)
@@ -111,35 +109,8 @@ public class LevelRunTests : HostTest
 		{
 			if (name != "EndlessFloor1") return;
 			Player();
-			GameObject enemy = Enemy("BrokenWheel", enemyAttack);
-			HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
-			hud.enabled = false;
-			hud.NextSectionButton = new GameObject("Next");
-			hud.ScoreLabel = hud.gameObject.AddComponent<UILabel>();
-			FlowVendingMachinesParameters vending = ScriptableObject.CreateInstance<FlowVendingMachinesParameters>();
-			vending.DelayDuration = 0.1f;
-			FlowEndlessNextSectionParameters cutscene = ScriptableObject.CreateInstance<FlowEndlessNextSectionParameters>();
-			cutscene.TransitionCinematics = new WaveTransitionCinematicSet[0];
-			cutscene.delay = 0.1f;
-			FlowEndlessRunnerParameters endless = ScriptableObject.CreateInstance<FlowEndlessRunnerParameters>();
-			endless.easyChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
-			endless.mediumChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
-			endless.hardChain = ScriptableObject.CreateInstance<FlowEndlessChainParameters>();
-			foreach (FlowSortedEndlessChainParameters chain in new[] { endless.easyChain, endless.mediumChain })
-			{
-				chain.Flows = new List<FlowParameters> { Wave(enemy) };
-				chain.VendingMachineFlowParameters = vending;
-				chain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
-			}
-			endless.hardChain.Flows = new List<FlowParameters> { Wave(enemy) };
-			endless.hardChain.VendingMachineFlowParameters = vending;
-			endless.hardChain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
-			endless.scalePerWave = 1;
-			endless.healthMultiplierStep = 0.5f;
-			endless.damageMultiplierStep = 1f;
-			endless.EnemyScaleMonitorPrefab = new GameObject("Monitor", typeof(EndlessEnemyScaleUpMonitor));
-			endless.EnemyAnalyticsSubmitterPrefab = new GameObject("Analytics", typeof(EndlessAnalyticsSubmitter));
-			endless.FlowFinishReporterPrefab = new GameObject("Reporter", typeof(PlayMakerFSM), typeof(FlowFinishReporter));
+			GameObject enemy = CombatTests.EnemyPrefab("BrokenWheel", enemyAttack);
+			FlowEndlessRunnerParameters endless = EndlessRunner(new List<FlowParameters> { Wave(enemy) }, new List<FlowParameters> { Wave(enemy) }, new List<FlowParameters> { Wave(enemy) }, 1, 0.5f, 1f);
 			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { endless };
 		};
 	}
@@ -202,7 +173,7 @@ public class LevelRunTests : HostTest
 	[Fact]
 	public void TheEndlessButtonStartsARunWhoseLaterWavesHaveStrongerEnemies()
 	{
-		StartEndless(Attack(10f));
+		StartEndless(CombatTests.Attack(10f, 1.5f));
 		Assert.Equal(("EndlessFloor1", LevelType.Endless), (Application.loadedLevelName, LevelManager.Instance.CurrentLevelType));
 		GameObject first = NextEnemy();
 		Assert.Equal(100f, first.GetComponent<CombatHealth>().MaxHealth);
@@ -220,7 +191,7 @@ public class LevelRunTests : HostTest
 	[Fact]
 	public void AnEndlessRunThatEndsInDeathShowsItsResultsOnTheMenu()
 	{
-		StartEndless(Attack(10f));
+		StartEndless(CombatTests.Attack(10f, 1.5f));
 		GameObject home = new GameObject("Button_Home");
 		home.AddComponent<FrontendReturnToCharacterScreen>();
 		TapAt(NextEnemy());

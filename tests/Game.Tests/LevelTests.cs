@@ -168,24 +168,6 @@ public class LevelTests : HostTest
 		Assert.Equal(1, target.Strikes);
 	}
 
-	[Fact]
-	public void ABonusDroppedByAnEnemyPaysItsCashThroughTheScoreManager()
-	{
-		ScoreManager.Instance.KnownLootDrops.Add(new CustomisationMgr.EnemyLoot { enemyType = "Thug", dropRate = 100, cashChance = 100, baseCashAmount = 25 });
-		PickupDef_Bonus def = ScriptableObject.CreateInstance<PickupDef_Bonus>();
-		def.bonusCashPrefab = new GameObject("CashBag");
-		def.particleEffect_Cash = new CombatEffectData { EffectPrefab = new GameObject("Sparkle") };
-		IPickup bonus = def.Create();
-		GameObject enemy = new GameObject("Thug(Clone)");
-
-		bonus.PickupBy(enemy);
-		Assert.True(bonus.Discard());
-		GameObject player = Player();
-		player.AddComponent<PlayerController>();
-		Assert.False(bonus.PickupBy(player));
-		Assert.Equal(25, ScoreManager.Instance.GetTotalBonusType(PickupBonus.BonusType.Money));
-	}
-
 	static FlowToLinearWaveParameters Wave(string enemyName)
 	{
 		GameObject enemy = new GameObject(enemyName);
@@ -212,36 +194,8 @@ public class LevelTests : HostTest
 		CustomisationPlayer customisation = new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
 		customisation.GetPermanentBuffs().Add(new CustomisationPlayer.ModifierUpgrade { toWhat = CustomisationPlayer.ModifierToWhat.EndlessStart, modifier = 1 });
 		Player().AddComponent<PlayerController>();
-		HUDUpdates hud = new GameObject("HUD").AddComponent<HUDUpdates>();
-		hud.enabled = false;
-		hud.NextSectionButton = new GameObject("Next");
-		hud.ScoreLabel = hud.gameObject.AddComponent<UILabel>();
-
-		FlowVendingMachinesParameters vending = ScriptableObject.CreateInstance<FlowVendingMachinesParameters>();
-		vending.DelayDuration = 0.1f;
-		FlowEndlessNextSectionParameters cutscene = ScriptableObject.CreateInstance<FlowEndlessNextSectionParameters>();
-		cutscene.TransitionCinematics = new WaveTransitionCinematicSet[0];
-		cutscene.delay = 0.1f;
-		FlowEndlessRunnerParameters endless = ScriptableObject.CreateInstance<FlowEndlessRunnerParameters>();
-		endless.easyChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
-		endless.easyChain.Flows = new List<FlowParameters> { Wave("Easy1"), Wave("Easy2") };
-		endless.mediumChain = ScriptableObject.CreateInstance<FlowSortedEndlessChainParameters>();
-		endless.mediumChain.Flows = new List<FlowParameters> { Wave("Medium1") };
-		endless.hardChain = ScriptableObject.CreateInstance<FlowEndlessChainParameters>();
-		endless.hardChain.Flows = new List<FlowParameters> { Wave("Hard1") };
-		foreach (FlowSortedEndlessChainParameters chain in new[] { endless.easyChain, endless.mediumChain })
-		{
-			chain.VendingMachineFlowParameters = vending;
-			chain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
-		}
-		endless.hardChain.VendingMachineFlowParameters = vending;
-		endless.hardChain.CutsceneFlows = new List<FlowEndlessNextSectionParameters> { cutscene };
-		endless.scalePerWave = 2;
-		endless.healthMultiplierStep = 0.5f;
-		endless.damageMultiplierStep = 0.25f;
-		endless.EnemyScaleMonitorPrefab = new GameObject("Monitor", typeof(EndlessEnemyScaleUpMonitor));
-		endless.EnemyAnalyticsSubmitterPrefab = new GameObject("Analytics", typeof(EndlessAnalyticsSubmitter));
-		endless.FlowFinishReporterPrefab = new GameObject("Reporter", typeof(PlayMakerFSM), typeof(FlowFinishReporter));
+		FlowEndlessRunnerParameters endless = LevelRunTests.EndlessRunner(new List<FlowParameters> { Wave("Easy1"), Wave("Easy2") },
+			new List<FlowParameters> { Wave("Medium1") }, new List<FlowParameters> { Wave("Hard1") }, 2, 0.5f, 0.25f);
 		EnemyScaleUpManager scale = EnemyScaleUpManager.Instance;
 
 		LevelManager.Instance.StartLevel(Level(endless));

@@ -1,15 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : HostTest, IClassFixture<GameServerFixture>
+public class MenuTests : ServerTest
 {
 	const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
 
-	public MenuTests(GameServerFixture server) { Environment.SetEnvironmentVariable("GAME_SERVER", server.Address); }
+	public MenuTests(GameServerFixture server) : base(server) { }
 
 	// The boot objects the menus rest on: catalogue, player (signed in as id), progression with its save, and "MenuBridge".
 	static CustomisationPlayer Boot(string id)
@@ -31,9 +30,6 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 	}
 
 	static int XP(CustomisationPlayer player) { return ((PlayerXPState)typeof(CustomisationPlayer).GetField("playerXPState", Any).GetValue(player)).GetXPRaw(); }
-
-	// Frames with real time between them, so the game server's answers arrive.
-	static bool Until(Func<bool> done) { return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(20); return false; }, 8f); }
 
 	static GameObject Labelled(string name, string labelChild)
 	{
@@ -101,7 +97,7 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(xp + 60, XP(player));
 
 		done.SendMessage("OnClick");
-		Assert.True(Until(() => player.GetCurrentCoins() != coins));
+		Assert.True(RunUntil(() => player.GetCurrentCoins() != coins));
 		Assert.Equal(coins + total, player.GetCurrentCoins());
 		Host.Frames(2);
 		LevelProgressionData saved = LevelProgressionData.Instance;
@@ -169,7 +165,7 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 		int coins = player.GetCurrentCoins();
 
 		go.SendMessage("OnClick");
-		Assert.True(Until(() => player.GetCurrentCoins() != coins));
+		Assert.True(RunUntil(() => player.GetCurrentCoins() != coins));
 		Host.Frames(2);
 		Assert.Equal(coins + 250, player.GetCurrentCoins());
 		Assert.True(challenge.Claimed);
@@ -194,7 +190,7 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 		Host.Frame();
 
 		results.AwardEverything();
-		Assert.True(Until(() => card.Collected && player.GetCurrentCoins() != coins));
+		Assert.True(RunUntil(() => card.Collected && player.GetCurrentCoins() != coins));
 		Assert.Equal(coins + 400, player.GetCurrentCoins());
 		Assert.Equal(xp + 20, XP(player));
 		Assert.Equal(30, player.EndlessHighestLevel);
@@ -206,7 +202,7 @@ public class MenuTests : HostTest, IClassFixture<GameServerFixture>
 		FrontendEndlessReportCard best = new FrontendEndlessReportCard { WaveReached = 41 };
 		results.SetReportCard(best);
 		results.AwardEverything();
-		Assert.True(Until(() => best.Collected));
+		Assert.True(RunUntil(() => best.Collected));
 		Assert.Equal(41, player.EndlessHighestLevel);
 		Assert.Equal(41, FriendTrackerProxy.Instance.GetLocalUser().maxEndless);
 	}

@@ -3,19 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json.Nodes;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
+public class OnlineTests : ServerTest
 {
-	readonly GameServerFixture server;
-
-	public OnlineTests(GameServerFixture server)
-	{
-		this.server = server;
-		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-	}
+	public OnlineTests(GameServerFixture server) : base(server) { }
 
 	// The Facebook stand-in answers from this file, as start/ sets it.
 	static void SignInFile(string json)
@@ -109,12 +102,6 @@ public class OnlineTests : HostTest, IClassFixture<GameServerFixture>
 		tracker.giftTrackerFactory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
 		Host.Frame();
 		return tracker;
-	}
-
-	// Frames with real time between them, so the server's answers arrive.
-	static bool RunUntil(Func<bool> done)
-	{
-		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(20); return false; }, 8f);
 	}
 
 	JsonNode Cloud(string id)

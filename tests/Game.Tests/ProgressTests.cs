@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text.Json.Nodes;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -15,13 +14,22 @@ public sealed class GameServerFixture : IDisposable
 	public readonly GameServer.Server Server = new GameServer.Server();
 	public readonly string Address;
 
-	public GameServerFixture()
+	public GameServerFixture() : this(null) { }
+
+	/// <summary>A server of a test's own, started from the given data file ("gameserver.json").</summary>
+	internal GameServerFixture(string data)
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Server.Start(port, Path.Combine(Path.GetTempPath(), "gameserver-" + Guid.NewGuid().ToString("N")));
+		string dir = Path.Combine(Path.GetTempPath(), "gameserver-" + Guid.NewGuid().ToString("N"));
+		if (data != null)
+		{
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "gameserver.json"), data);
+		}
+		Server.Start(port, dir);
 		Address = "http://127.0.0.1:" + port;
 		Environment.SetEnvironmentVariable("GAME_SERVER", Address);
 	}
@@ -45,22 +53,9 @@ public sealed class GameServerFixture : IDisposable
 	}
 }
 
-public class ProgressTests : HostTest, IClassFixture<GameServerFixture>
+public class ProgressTests : ServerTest
 {
-	readonly GameServerFixture server;
-
-	public ProgressTests(GameServerFixture server)
-	{
-		this.server = server;
-		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-	}
-
-	// Frames with real time between them, as the host runs them, so requests polled against
-	// Time.realtimeSinceStartup get their answer before the code's timeouts.
-	static bool RunUntil(Func<bool> done)
-	{
-		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(33); return false; }, 8f);
-	}
+	public ProgressTests(GameServerFixture server) : base(server) { }
 
 	static IEnumerator Then(IEnumerator routine, Action after)
 	{

@@ -1,27 +1,12 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // Shops and purchases from the start's objects, the shipped catalogue and the game server stand-in.
-public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
+public class PurchaseTests : ServerTest
 {
-	readonly GameServerFixture server;
-
-	public PurchaseTests(GameServerFixture server)
-	{
-		this.server = server;
-		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-	}
-
-	// Frames with real time between them, so the game server's answers arrive.
-	static bool RunUntil(Func<bool> done)
-	{
-		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(20); return false; }, 8f);
-	}
+	public PurchaseTests(GameServerFixture server) : base(server) { }
 
 	static CustomisationPlayer Start(string id)
 	{
@@ -31,14 +16,6 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		return CustomisationPlayer.GetPersistentInstance();
 	}
 
-	// Coins or gold earned through the server's ledger.
-	static void Earn(CustomisationPlayer player, int amount, bool gold = false)
-	{
-		int before = gold ? player.GetCurrentGold() : player.GetCurrentCoins();
-		player.StartCoroutine(gold ? player.AddGoldEarned(amount) : player.AddCoinEarned(amount));
-		Assert.True(RunUntil(() => (gold ? player.GetCurrentGold() : player.GetCurrentCoins()) == before + amount));
-	}
-
 	static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
@@ -46,7 +23,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		return go;
 	}
 
-	static PlayMakerFSM FailurePanel<T>(string name) where T : MonoBehaviour
+	internal static PlayMakerFSM FailurePanel<T>(string name) where T : MonoBehaviour
 	{
 		GameObject panel = new GameObject(name);
 		Child(panel, "Popup");
@@ -96,26 +73,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		CustomisationPlayer player = Start("tattoo");
 		Earn(player, 500);
 		FailurePanel<FrontendCoinFailurePanel>("CoinFailurePanel");
-		GameObject central = new GameObject("CustomisationCentral");
-		central.AddComponent<FrontendStarRewardMediator>();
-		FrontendGearMediator shop = central.AddComponent<FrontendGearMediator>();
-		shop.priceDialogue = new GameObject("PriceDialogue").AddComponent<UIPanel>();
-		shop.gearPedastal = new GameObject("GearPedastal").transform;
-		// The tattoo ribbon: a clipped draggable panel whose cells the populator makes from a prefab.
-		GameObject panel = new GameObject("TattooPanel");
-		panel.AddComponent<UIPanel>();
-		panel.AddComponent<UIDraggablePanel>();
-		GameObject ribbon = Child(panel, "Ribbon");
-		ribbon.AddComponent<UIInfiniteRibbon>();
-		GameObject cell = new GameObject("GearCell");
-		cell.AddComponent<FrontendGearSelectorButton>();
-		Child(cell, "IMG_WEAPON").AddComponent<UISprite>();
-		Child(cell, "Label_NAME").AddComponent<UILabel>();
-		Child(cell, "Label_EQUIPPED");
-		FrontendGearSelectionPopulator tattoos = ribbon.AddComponent<FrontendGearSelectionPopulator>();
-		tattoos.mediator = shop;
-		tattoos.uiPrefab = cell;
-		tattoos.populatedGearTypes = CustomisationPlayer.GearType.Tattoos;
+		FrontendGearMediator shop = ShopTests.GearShop(CustomisationPlayer.GearType.Tattoos, out GameObject ribbon);
 		Host.Frame(0.1f);
 		shop.OnClassButtonClick(CustomisationPlayer.GearType.Tattoos);
 		shop.OnGearMenuActivate();
@@ -135,9 +93,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 	public void WeaponsShopOpensAndCloses()
 	{
 		Start("builder");
-		GameObject central = new GameObject("CustomisationCentral");
-		central.AddComponent<FrontendStarRewardMediator>();
-		FrontendWeaponsMediator shop = central.AddComponent<FrontendWeaponsMediator>();
+		FrontendWeaponsMediator shop = ShopTests.Shop<FrontendWeaponsMediator>();
 		FrontendWeaponsSelectorButton m16 = new GameObject("M16").AddComponent<FrontendWeaponsSelectorButton>();
 		m16.mediator = shop;
 		m16.SetWeaponName("M16");
@@ -242,16 +198,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		// A fresh process: the purchaser's store integration starts unset.
 		typeof(IAPPurchaser).GetField("Integration", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		CustomisationPlayer player = Start("firstpurchase");
-		IAPItem item = ScriptableObject.CreateInstance<IAPItem>();
-		item.Currency = IAPCurrencyType.Gold;
-		item.Units = 100;
-		item.ProductIDStrings = new IAPProductIDString { UnityUniquePayID = "Gold003" };
-		item.Prices = new[] { new RealMoneyValue { Country = NTCountry.China, Amount = 30 } };
-		GameObject button = new GameObject("BuyGold");
-		button.SetActive(false);
-		button.AddComponent<FrontendBuyGold>().itemToPurchase = item;
-		button.SetActive(true);
-		Host.Frame(0.1f);
+		GameObject button = CommerceTests.BuyGold();
 
 		AndroidJavaObject.NextPurchaseAnswersPaid = true;
 		button.SendMessage("OnClick");
@@ -285,64 +232,28 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 		Assert.Equal(0, (int)server.Player("package")["coin"]);
 	}
 
-	// A game server stand-in of its own, started from the given data file; GAME_SERVER points at it.
-	static GameServer.Server ServerFrom(string data)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "gameserver-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "gameserver.json"), data);
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		GameServer.Server other = new GameServer.Server();
-		other.Start(port, dir);
-		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
-		return other;
-	}
-
 	[Fact]
 	public void PropsCodeAndInMatchPurchaseAddTheirChargesOnce()
 	{
-		GameServer.Server coupons = ServerFrom("{\"coupons\":{\"PROPS00004\":\"4\"}}");
-		try
-		{
-			CustomisationPlayer player = Start("props");
-			GameObject go = new GameObject("Activation");
-			go.SetActive(false);
-			ActivationButtonMessage activation = go.AddComponent<ActivationButtonMessage>();
-			activation.activationCode = new GameObject("Code").AddComponent<UILabel>();
-			activation.activationCode.text = "PROPS00004";
-			activation.activation_Login_Window = new GameObject("Window");
-			activation.login_W = new GameObject("Login");
-			activation.validationresult = new GameObject("Refused");
-			activation.netresult = new GameObject("NetError");
-			activation.rightresult = new GameObject("Accepted");
-			activation.rightresult.SetActive(false);
-			activation.activationdes = new UILabel[5];
-			for (int i = 0; i < 5; i++) activation.activationdes[i] = new GameObject("Gift" + i).AddComponent<UILabel>();
-			go.SetActive(true);
-			player.getsetTimesaAddWeaponTime = 2; // two charges already held (the setter adds)
+		using GameServerFixture coupons = new GameServerFixture("{\"coupons\":{\"PROPS00004\":\"4\"}}");
+		CustomisationPlayer player = Start("props");
+		ActivationButtonMessage activation = CommerceTests.Activation("PROPS00004");
+		player.getsetTimesaAddWeaponTime = 2; // two charges already held (the setter adds)
 
-			activation.ExchangeOk();
-			Assert.True(RunUntil(() => activation.rightresult.activeSelf));
-			Assert.Equal(4, player.getsetTimesaAddWeaponTime);
-			Assert.Equal(2, player.getsetTimesaAddDamage);
+		activation.ExchangeOk();
+		Assert.True(RunUntil(() => activation.rightresult.activeSelf));
+		Assert.Equal(4, player.getsetTimesaAddWeaponTime);
+		Assert.Equal(2, player.getsetTimesaAddDamage);
 
-			// In a match: the power-up control, and a paid answer to its weapon-time purchase.
-			new GameObject("TopBarController").AddComponent<PlayMakerFSM>();
-			UnityIngameControl control = new GameObject("unitycontrol").AddComponent<UnityIngameControl>();
-			for (int i = 0; i < 4; i++) control.TestLabel.Add(new GameObject("Count" + i).AddComponent<UILabel>());
-			Host.Frame(0.1f);
-			AndroidJavaObject.NextPurchaseAnswersPaid = true;
-			AndroidStaticMethod.AndroidGoldCoinMethod("Purchase", 10);
-			Host.Frames(3);
-			Assert.Equal(5, player.getsetTimesaAddWeaponTime);
-		}
-		finally
-		{
-			coupons.Stop();
-		}
+		// In a match: the power-up control, and a paid answer to its weapon-time purchase.
+		new GameObject("TopBarController").AddComponent<PlayMakerFSM>();
+		UnityIngameControl control = new GameObject("unitycontrol").AddComponent<UnityIngameControl>();
+		for (int i = 0; i < 4; i++) control.TestLabel.Add(new GameObject("Count" + i).AddComponent<UILabel>());
+		Host.Frame(0.1f);
+		AndroidJavaObject.NextPurchaseAnswersPaid = true;
+		AndroidStaticMethod.AndroidGoldCoinMethod("Purchase", 10);
+		Host.Frames(3);
+		Assert.Equal(5, player.getsetTimesaAddWeaponTime);
 	}
 
 	[Fact]
@@ -350,7 +261,7 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 	{
 		// MyNetCheck keeps its picture in the device's external folder; the test removes what it made there.
 		bool hadSdcard = Directory.Exists("/sdcard");
-		GameServer.Server title = ServerFrom("{\"announcements\":[[\"Spring\",\"Double_coins\",\"2024-04-01\",\"17\",\"1\",\"1\",\"0\"]]}");
+		using GameServerFixture title = new GameServerFixture("{\"announcements\":[[\"Spring\",\"Double_coins\",\"2024-04-01\",\"17\",\"1\",\"1\",\"0\"]]}");
 		try
 		{
 			Start("announce");
@@ -376,11 +287,10 @@ public class PurchaseTests : HostTest, IClassFixture<GameServerFixture>
 			link.LinkMess01();
 			link.ConfirmUrl();
 			Assert.True(RunUntil(() => link.entrycomfirmpanel.activeSelf));
-			Assert.Equal("13800000000", (string)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(title.DataFile))["signups"]["17"]["announce"]);
+			Assert.Equal("13800000000", (string)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(title.Server.DataFile))["signups"]["17"]["announce"]);
 		}
 		finally
 		{
-			title.Stop();
 			if (!hadSdcard && Directory.Exists("/sdcard")) Directory.Delete("/sdcard", true);
 		}
 	}

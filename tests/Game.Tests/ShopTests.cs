@@ -1,24 +1,11 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests : HostTest, IClassFixture<GameServerFixture>
+public class ShopTests : ServerTest
 {
-	readonly GameServerFixture server;
-
-	public ShopTests(GameServerFixture server)
-	{
-		this.server = server;
-		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-	}
-
-	// Frames with real time between them, so the game server's answers arrive.
-	static bool RunUntil(Func<bool> done)
-	{
-		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(20); return false; }, 8f);
-	}
+	public ShopTests(GameServerFixture server) : base(server) { }
 
 	// The catalogue, a player who has earned coins through the server, and the coin failure panel.
 	static CustomisationPlayer Boot(string id, int coins, string save = null)
@@ -28,26 +15,42 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 		PlayerPrefs.SetString("fightbackuserid", id);
 		CustomisationPlayer player = NewPlayer((CharacterNameContainer)Resources.Load("CharacterNames", typeof(CharacterNameContainer)));
 		if (coins > 0) Earn(player, coins);
-		GameObject panel = new GameObject("CoinFailurePanel");
-		new GameObject("Popup").transform.parent = panel.transform;
-		panel.AddComponent<FrontendCoinFailurePanel>().fsm = panel.AddComponent<PlayMakerFSM>();
+		PurchaseTests.FailurePanel<FrontendCoinFailurePanel>("CoinFailurePanel");
 		Host.Frame(0.1f);
 		return player;
 	}
 
-	static void Earn(CustomisationPlayer player, int coins)
-	{
-		int before = player.GetCurrentCoins();
-		player.StartCoroutine(player.AddCoinEarned(coins));
-		Assert.True(RunUntil(() => player.GetCurrentCoins() == before + coins));
-	}
-
 	// "CustomisationCentral" as the main menu holds it: the star reward memento and the shop's mediator.
-	static T Shop<T>() where T : MonoBehaviour
+	internal static T Shop<T>() where T : MonoBehaviour
 	{
 		GameObject central = new GameObject("CustomisationCentral");
 		central.AddComponent<FrontendStarRewardMediator>();
 		return central.AddComponent<T>();
+	}
+
+	// The gear shop with its price dialogue and pedestal, and the ribbon of one gear type: a clipped draggable panel
+	// whose cells the populator makes from a prefab.
+	internal static FrontendGearMediator GearShop(CustomisationPlayer.GearType type, out GameObject ribbon)
+	{
+		FrontendGearMediator shop = Shop<FrontendGearMediator>();
+		shop.priceDialogue = new GameObject("PriceDialogue").AddComponent<UIPanel>();
+		shop.gearPedastal = new GameObject("GearPedastal").transform;
+		GameObject panel = new GameObject(type + "Panel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIDraggablePanel>();
+		ribbon = new GameObject("Ribbon");
+		ribbon.transform.parent = panel.transform;
+		ribbon.AddComponent<UIInfiniteRibbon>();
+		GameObject cell = new GameObject("GearCell");
+		cell.AddComponent<FrontendGearSelectorButton>();
+		new GameObject("IMG_WEAPON").AddComponent<UISprite>().transform.parent = cell.transform;
+		new GameObject("Label_NAME").AddComponent<UILabel>().transform.parent = cell.transform;
+		new GameObject("Label_EQUIPPED").transform.parent = cell.transform;
+		FrontendGearSelectionPopulator populator = ribbon.AddComponent<FrontendGearSelectionPopulator>();
+		populator.mediator = shop;
+		populator.uiPrefab = cell;
+		populator.populatedGearTypes = type;
+		return shop;
 	}
 
 	static T Button<T>() where T : MonoBehaviour
@@ -124,24 +127,7 @@ public class ShopTests : HostTest, IClassFixture<GameServerFixture>
 	public void VestIsBoughtAtTheInGameMessagesDiscountOnTheServerAndWorn()
 	{
 		CustomisationPlayer player = Boot("gear", 2000);
-		FrontendGearMediator shop = Shop<FrontendGearMediator>();
-		shop.priceDialogue = new GameObject("PriceDialogue").AddComponent<UIPanel>();
-		shop.gearPedastal = new GameObject("GearPedastal").transform;
-		// The clothing ribbon: a clipped draggable panel whose cells the populator makes from a prefab.
-		GameObject panel = new GameObject("ClothingPanel");
-		panel.AddComponent<UIPanel>();
-		panel.AddComponent<UIDraggablePanel>();
-		GameObject ribbon = new GameObject("Ribbon");
-		ribbon.transform.parent = panel.transform;
-		ribbon.AddComponent<UIInfiniteRibbon>();
-		GameObject cell = new GameObject("GearCell");
-		cell.AddComponent<FrontendGearSelectorButton>();
-		new GameObject("IMG_WEAPON").AddComponent<UISprite>().transform.parent = cell.transform;
-		new GameObject("Label_NAME").AddComponent<UILabel>().transform.parent = cell.transform;
-		new GameObject("Label_EQUIPPED").transform.parent = cell.transform;
-		FrontendGearSelectionPopulator clothes = ribbon.AddComponent<FrontendGearSelectionPopulator>();
-		clothes.mediator = shop;
-		clothes.uiPrefab = cell;
+		FrontendGearMediator shop = GearShop(CustomisationPlayer.GearType.Clothing, out _);
 		Host.Frame(0.1f);
 		shop.OnGearMenuActivate();
 		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Basic"));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -51,5 +52,34 @@ public abstract class HostTest : IDisposable
 		return names;
 	}
 
+	/// <summary>
+	/// Frames with real time between them, as the host runs them, so the game server's answers arrive and
+	/// requests polled against Time.realtimeSinceStartup get their answer before the code's timeouts.
+	/// </summary>
+	protected static bool RunUntil(Func<bool> done)
+	{
+		return Host.RunUntil(() => { if (done()) return true; Thread.Sleep(33); return false; }, 8f);
+	}
+
 	public void Dispose() { Host.Reset(); }
+}
+
+/// <summary>Tests on the game server stand-in: one server for the class, and GAME_SERVER points at it in each test.</summary>
+public abstract class ServerTest : HostTest, IClassFixture<GameServerFixture>
+{
+	protected readonly GameServerFixture server;
+
+	protected ServerTest(GameServerFixture server)
+	{
+		this.server = server;
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
+	}
+
+	/// <summary>Coins or gold earned through the server's ledger.</summary>
+	protected static void Earn(CustomisationPlayer player, int amount, bool gold = false)
+	{
+		int before = gold ? player.GetCurrentGold() : player.GetCurrentCoins();
+		player.StartCoroutine(gold ? player.AddGoldEarned(amount) : player.AddCoinEarned(amount));
+		Assert.True(RunUntil(() => (gold ? player.GetCurrentGold() : player.GetCurrentCoins()) == before + amount));
+	}
 }
