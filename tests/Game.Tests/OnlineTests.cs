@@ -88,22 +88,6 @@ public class OnlineTests : ServerTest
 		FB.Login("basic_info", null);
 	}
 
-	// The tracker joined with the cloud factories shipped in Resources/Cloud, as boot sets it.
-	static FriendTrackerProxy CloudTracker()
-	{
-		FriendTrackerProxy tracker = new GameObject("FriendTracker").AddComponent<FriendTrackerProxy>();
-		tracker.friendLoaderFactory = ScriptableObject.CreateInstance<FriendLoaderFacebookFactory>();
-		tracker.avatarLoaderFactory = ScriptableObject.CreateInstance<FriendAvatarLoaderFacebookFactory>();
-		tracker.authenticatorFactory = Resources.Load<ProgressAuthenticatorAmazonFactory>("Cloud/ProgressAuthenticator");
-		tracker.progressLoaderFactory = Resources.Load<ProgressLoaderAmazonFactory>("Cloud/ProgressLoader");
-		tracker.progressSaverFactory = Resources.Load<ProgressSaverAmazonFactory>("Cloud/ProgressSaver");
-		tracker.weeklyProgressSaverFactory = Resources.Load<ProgressSaverWeeklyAmazonFactory>("Cloud/WeeklyProgressSaver");
-		tracker.giftClaimSaverFactory = Resources.Load<GiftClaimRequestSaverAmazonFactory>("Cloud/GiftClaimSaver");
-		tracker.giftTrackerFactory = ScriptableObject.CreateInstance<DailyGiftTrackerFactory>();
-		Host.Frame();
-		return tracker;
-	}
-
 	JsonNode Cloud(string id)
 	{
 		try { return JsonNode.Parse(File.ReadAllText(server.Server.DataFile))["cloud"]?[id]; }
@@ -113,8 +97,7 @@ public class OnlineTests : ServerTest
 	[Fact]
 	public void SavedProgressLoadsBackInAFriendsList()
 	{
-		SignInAs(User, null);
-		FriendTrackerProxy tracker = CloudTracker();
+		FriendTrackerProxy tracker = BootSignedInAs(User, "user");
 		tracker.SaveProgress(0, 1, 2, 3, true);
 		tracker.SaveWeeklyEndlessProgress(12, 40, 1);
 		Assert.True(RunUntil(() => Cloud("fb:100")?["life"] != null && Cloud("fb:100")["weekly"] != null));
