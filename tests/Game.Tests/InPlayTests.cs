@@ -29,14 +29,7 @@ public class InPlayTests : HostTest
 
 	static CombatHealth Enemy(float x)
 	{
-		GameObject go = new GameObject("Thug(Clone)");
-		go.SetActive(false);
-		go.transform.position = new Vector3(x, 0f, 0f);
-		EnemyController enemy = go.AddComponent<EnemyController>();
-		enemy.EnemyParameters = ScriptableObject.CreateInstance<EnemyParameters>();
-		enemy.EnemyParameters.MaxHealth = 100f;
-		go.SetActive(true);
-		return go.GetComponent<CombatHealth>();
+		return CombatTests.MakeEnemy(x, null).GetComponent<CombatHealth>();
 	}
 
 	static void Touch(TouchPhase phase, float x, float y)
