@@ -5,10 +5,52 @@ public class FrontendChallengeMediator : MonoBehaviour
 {
 	private CustomisationPlayer player;
 
+	/// <summary>
+	/// The screen's claim buttons and progress bars, each showing the current challenge of its index.
+	/// </summary>
+	public FrontendChallengeClaimButton[] claimButtons;
+	public HUDProgressBar[] progressBars;
+
     private void Start()
     {
         player = CustomisationPlayer.GetPersistentInstance();
+        SingletonBehaviour<ChallengeMgr>.Instance.OnChallengeSwap += OnChallengeSwap;
+        SingletonBehaviour<ChallengeMgr>.Instance.OnComplete += OnChallengeComplete;
     }
+
+	private void OnEnable()
+	{
+		ShowChallenges();
+	}
+
+	private void OnDestroy()
+	{
+		SingletonBehaviour<ChallengeMgr>.Instance.OnChallengeSwap -= OnChallengeSwap;
+		SingletonBehaviour<ChallengeMgr>.Instance.OnComplete -= OnChallengeComplete;
+	}
+
+	private void OnChallengeSwap( Challenge challenge, string oldReference )
+	{
+		ShowChallenges();
+	}
+
+	private void OnChallengeComplete( Challenge challenge )
+	{
+		ShowChallenges();
+	}
+
+	private void ShowChallenges()
+	{
+		for( int i = 0; i < claimButtons.Length; i++ )
+		{
+			Challenge challenge = SingletonBehaviour<ChallengeMgr>.Instance.GetChallengeByIndex( i );
+			if( challenge != null )
+			{
+				claimButtons[i].SetChallenge( challenge );
+			}
+			progressBars[i].SetChallenge( challenge );
+		}
+	}
 
 	/// <summary>
 	/// Requests that a given challenge be claimed. Returns false if the challenge is missing,

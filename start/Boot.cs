@@ -86,6 +86,13 @@ public static class Boot
 		pay.AddComponent<ChannelPay>();
 		Object.DontDestroyOnLoad(pay);
 
+		// The net check keeps itself across loads, downloads the announcements in Start and takes the Java activity's
+		// channel, exit and account-switch messages; its picture (a placeholder) is set before its Awake writes it out.
+		GameObject netCheck = new GameObject("MyNetCheck");
+		netCheck.SetActive(false);
+		netCheck.AddComponent<MyNetCheck>().fightbackpng = Resources.Load<Texture2D>("fightbackpng");
+		netCheck.SetActive(true);
+
 		// The menu bridge: finds itself by name in Awake and keeps itself across loads.
 		new GameObject("MenuBridge").AddComponent<FrontendMenuBridge>();
 

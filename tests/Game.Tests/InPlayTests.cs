@@ -12,7 +12,7 @@ public class InPlayTests : HostTest
 	}
 
 	// The level's player: the game's components, its parameters and input categories from the shipped assets.
-	static PlayerController ScenePlayer()
+	internal static PlayerController ScenePlayer()
 	{
 		GameObject go = new GameObject("Player(Clone)");
 		go.tag = "Player";

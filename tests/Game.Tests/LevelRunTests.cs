@@ -8,8 +8,7 @@ using Xunit;
 // objectives and challenges, tower unlocks and progress kept over a restart.
 public class LevelRunTests : HostTest
 {
-	// The floor scene's player: 20 health, a 100-damage punch that reaches 10 units, and a dead state
-	// that fails the level.
+	// The floor scene's player: 20 health, a 100-damage punch that reaches 10 units, and the shipped dead state.
 	static PlayerController Player()
 	{
 		GameObject go = new GameObject("Player");
@@ -21,10 +20,7 @@ public class LevelRunTests : HostTest
 		player.Parameters.MaxTargetDistance = 10f;
 		player.Parameters.NormalState = ScriptableObject.CreateInstance<PlayerState>();
 		player.Parameters.NormalState.Attacks = CombatTests.Attacks(CombatTests.Attack(100f, 10f));
-		player.Parameters.DeadState = ScriptableObject.CreateInstance<PlayerState>();
-		ScheduledGameObjectAction fail = new ScheduledGameObjectAction();
-		typeof(ScheduledGameObjectAction).GetField("Action", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fail, ScriptableObject.CreateInstance<ActionLevelFailDied>());
-		player.Parameters.DeadState.EnterActions = new[] { fail };
+		player.Parameters.DeadState = Resources.Load<PlayerParameters>("Parameters/Player/PlayerParameters").DeadState;
 		go.AddComponent<PlayerStrikeReceiver>();
 		go.SetActive(true);
 		return player;
@@ -240,6 +236,22 @@ public class LevelRunTests : HostTest
 		Assert.True(objective.Completed);
 		Assert.True(challenge.Completed);
 		Assert.Equal(300, ObjectiveManager.Instance.GetThisLevelsRewards());
+	}
+
+	[Fact]
+	public void APlayerOfTheShippedParametersWhoDiesFailsTheFloor()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		Play("Tower1_1", 0, LevelType.Regular, name =>
+		{
+			if (name != "Tower1_1Floor1") return;
+			InPlayTests.ScenePlayer();
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(CombatTests.EnemyPrefab("BrokenWheel", CombatTests.Attack(1000f, 1.5f))) };
+		});
+		Assert.True(Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 10f));
+		Assert.True(PlayerController.LocalPlayer.GetComponent<CombatHealth>().IsDead);
+		Assert.Equal(FrontendReportCard.Result.Failure, FrontendMenuBridge.GetPersistentMenuBridge().floorReport.result);
 	}
 
 	[Fact]

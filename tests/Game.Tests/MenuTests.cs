@@ -144,32 +144,46 @@ public class MenuTests : ServerTest
 	}
 
 	[Fact]
-	public void CompletedChallengeIsClaimedAndPaidOnce()
+	public void CompletedChallengeIsClaimedFromTheChallengesScreenAndPaidOnce()
 	{
-		CustomisationPlayer player = Boot("challenger");
+		PlayerPrefs.SetString("fightbackuserid", "challenger");
+		global::Boot.CreateBootObjects();
+		Host.Frame();
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
 		ChallengeMgr challenges = ChallengeMgr.Instance;
 		challenges.RequestChallengeMode();
 		Challenge challenge = challenges.GetChallengeByIndex(0);
-		FrontendChallengeMediator mediator = new GameObject("Challenges").AddComponent<FrontendChallengeMediator>();
+		for (int i = 0; i < 5; i++) EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
+		Assert.True(challenge.Completed);
+
+		// The challenges screen, shown: its mediator with the first challenge's claim button and progress bar.
+		GameObject screen = new GameObject("Challenges");
+		screen.SetActive(false);
+		FrontendChallengeMediator mediator = screen.AddComponent<FrontendChallengeMediator>();
 		GameObject go = new GameObject("Claim");
+		go.transform.parent = screen.transform;
 		go.AddComponent<UIButton>();
 		go.AddComponent<BoxCollider>();
 		FrontendChallengeClaimButton claim = go.AddComponent<FrontendChallengeClaimButton>();
 		claim.mediator = mediator;
-		claim.delay = new FrontendDelayTrigger();
 		claim.collectLabel = go.AddComponent<UILabel>();
-		for (int i = 0; i < 5; i++) EventDistributor.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Kill));
-		Assert.True(challenge.Completed);
-		claim.SetChallenge(challenge);
+		HUDProgressBar bar = new GameObject("Progress").AddComponent<HUDProgressBar>();
+		bar.transform.parent = screen.transform;
+		bar.progressLabel = bar.gameObject.AddComponent<UILabel>();
+		bar.progressBar = bar.gameObject.AddComponent<UISprite>();
+		mediator.claimButtons = new[] { claim };
+		mediator.progressBars = new[] { bar };
+		screen.SetActive(true);
 		Host.Frame();
+		Assert.Equal(("5/5", 1f), (bar.progressLabel.text, bar.progressBar.fillAmount));
 		int coins = player.GetCurrentCoins();
 
 		go.SendMessage("OnClick");
 		Assert.True(RunUntil(() => player.GetCurrentCoins() != coins));
 		Host.Frames(2);
 		Assert.Equal(coins + 250, player.GetCurrentCoins());
-		Assert.True(challenge.Claimed);
 		Assert.False(challenges.IsActiveChallenge(challenge));
+		Assert.Equal("0/" + challenges.GetChallengeByIndex(0).SuccessesRequired, bar.progressLabel.text);
 		go.SendMessage("OnClick");
 		Host.Frames(30);
 		Assert.Equal(coins + 250, player.GetCurrentCoins());

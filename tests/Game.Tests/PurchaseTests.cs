@@ -259,39 +259,27 @@ public class PurchaseTests : ServerTest
 	[Fact]
 	public void AnnouncementsAreStoredAndThePlayerSignsUpForOne()
 	{
-		// MyNetCheck keeps its picture in the device's external folder; the test removes what it made there.
-		bool hadSdcard = Directory.Exists("/sdcard");
+		// The boot's net check downloads the announcements.
 		using GameServerFixture title = new GameServerFixture("{\"announcements\":[[\"Spring\",\"Double_coins\",\"2024-04-01\",\"17\",\"1\",\"1\",\"0\"]]}");
-		try
-		{
-			Start("announce");
-			GameObject go = new GameObject("MyNetCheck");
-			go.SetActive(false);
-			go.AddComponent<MyNetCheck>().fightbackpng = new Texture2D(1, 1);
-			go.SetActive(true);
-			Assert.True(RunUntil(() => PlayerPrefs.GetString("announceMentoneid") == "17"));
-			Assert.Equal("Spring", PlayerPrefs.GetString("announceMentonetitle"));
-			Assert.Equal("Double_coins", PlayerPrefs.GetString("announceMentonecontent"));
+		Start("announce");
+		Assert.True(RunUntil(() => PlayerPrefs.GetString("announceMentoneid") == "17"));
+		Assert.Equal("Spring", PlayerPrefs.GetString("announceMentonetitle"));
+		Assert.Equal("Double_coins", PlayerPrefs.GetString("announceMentonecontent"));
 
-			// The announcement's sign-up page: a phone number and the panels it switches.
-			LinkMessage link = new GameObject("LinkMessage").AddComponent<LinkMessage>();
-			link.phoneid = new GameObject("Phone").AddComponent<UILabel>();
-			link.phoneid.text = "13800000000";
-			link.entrypanel = new GameObject("Entry");
-			link.entrycomfirmpanel = new GameObject("Confirmed");
-			link.entrycomfirmpanel.SetActive(false);
-			link.entrybackpanel = new GameObject("Failed");
-			link.ErrorLable = new[] { new GameObject("Refused"), new GameObject("NetError") };
-			link.isShowannouncementconment = new GameObject[5];
-			for (int i = 0; i < 5; i++) link.isShowannouncementconment[i] = new GameObject("Announcement" + i);
-			link.LinkMess01();
-			link.ConfirmUrl();
-			Assert.True(RunUntil(() => link.entrycomfirmpanel.activeSelf));
-			Assert.Equal("13800000000", (string)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(title.Server.DataFile))["signups"]["17"]["announce"]);
-		}
-		finally
-		{
-			if (!hadSdcard && Directory.Exists("/sdcard")) Directory.Delete("/sdcard", true);
-		}
+		// The announcement's sign-up page: a phone number and the panels it switches.
+		LinkMessage link = new GameObject("LinkMessage").AddComponent<LinkMessage>();
+		link.phoneid = new GameObject("Phone").AddComponent<UILabel>();
+		link.phoneid.text = "13800000000";
+		link.entrypanel = new GameObject("Entry");
+		link.entrycomfirmpanel = new GameObject("Confirmed");
+		link.entrycomfirmpanel.SetActive(false);
+		link.entrybackpanel = new GameObject("Failed");
+		link.ErrorLable = new[] { new GameObject("Refused"), new GameObject("NetError") };
+		link.isShowannouncementconment = new GameObject[5];
+		for (int i = 0; i < 5; i++) link.isShowannouncementconment[i] = new GameObject("Announcement" + i);
+		link.LinkMess01();
+		link.ConfirmUrl();
+		Assert.True(RunUntil(() => link.entrycomfirmpanel.activeSelf));
+		Assert.Equal("13800000000", (string)System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(title.Server.DataFile))["signups"]["17"]["announce"]);
 	}
 }
