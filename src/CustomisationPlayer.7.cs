@@ -452,6 +452,10 @@ public partial class CustomisationPlayer : MonoBehaviour
 			held.numOfLimit += limit;
 			held.originalLimit += limit;
 		}
+		else if (u is StaminaUpgrade)
+		{
+			StaminaBridge.Instance.AddStamina(((StaminaUpgrade)u).staminaPoints);
+		}
 		else
 		{
 			if (!CanItemBeBought(effect, type))

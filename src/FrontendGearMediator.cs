@@ -811,10 +811,9 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 
 	void DisplayPriceDialogueIfRequired()
 	{
-		NGUITools.SetActive(priceDialogue.gameObject, true);
-
 		bool isComingSoon = IsComingSoon();
 		bool showPriceTag = !isGearOwned && !isComingSoon;
+		NGUITools.SetActive(priceDialogue.gameObject, showPriceTag);
 
 		Transform discountTransform = priceDialogue.transform.FindChild("DISCOUNTED");
 		if (discountTransform != null)

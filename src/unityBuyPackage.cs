@@ -62,13 +62,6 @@ public class unityBuyPackage : MonoBehaviour
             return;
         if (player == null)
             player = CustomisationPlayer.GetPersistentInstance();
-        // This charges and plays the effect straight away, and then the check below can start a
-        // second, server-confirmed charge for the same click.
-        if (player.AttemptPurchase(valus.getPrices(), valus.ifcoin(), false))
-        {  //成功的话
-            if (!thiseffect.isPlaying)
-                thiseffect.Play();
-        }
         if (player.CheckIfCanPurchase(valus.getPrices(), valus.ifcoin(), false, string.Empty))
         {
             StartCoroutine(LoginTheNetTobuy(valus.getPrices(), valus.ifcoin(), valus.SwriveId));

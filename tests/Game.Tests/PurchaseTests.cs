@@ -82,11 +82,57 @@ public class PurchaseTests : ServerTest
 		Array.Find(ribbon.GetComponentsInChildren<FrontendGearSelectorButton>(), b => b.uniqueTag == "Tattoo_Dragon").SendMessage("OnClick");
 		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Tattoo_Dragon"));
 		Assert.False(player.IsGearOwned("Tattoo_Dragon", CustomisationPlayer.GearType.Tattoos));
-		new GameObject("Buy").AddComponent<FrontendGearPurchaseButton>().SendMessage("OnClick");
+		GameObject buy = Child(shop.priceDialogue.gameObject, "Buy");
+		buy.AddComponent<FrontendGearPurchaseButton>().SendMessage("OnClick");
 
 		Assert.True(RunUntil(() => player.IsGearEquipped("Tattoo_Dragon", CustomisationPlayer.GearType.Tattoos)));
 		Assert.Equal(0, player.GetCurrentCoins());
 		Assert.Equal(0, (int)server.Player("tattoo")["coin"]);
+		Assert.False(buy.activeInHierarchy);
+		Earn(player, 500);
+		buy.SendMessage("OnClick");
+		Host.Frames(5);
+		Assert.Equal(500, player.GetCurrentCoins());
+	}
+
+	// The supplies shop, and a buy button for one of its rows (0: the punch perk, 1: the stamina refill).
+	static FrontendConsumablesPurchaseButton Supply(int row, Frontend.PaymentMethod payment)
+	{
+		if (GameObject.Find("CustomisationCentral") == null) ShopTests.Shop<FrontendConsumablesMediator>();
+		FrontendConsumablesPurchaseButton buy = new GameObject("Buy").AddComponent<FrontendConsumablesPurchaseButton>();
+		buy.SetInfo(row);
+		buy.SetPaymentMethod(payment);
+		Host.Frame(0.1f);
+		return buy;
+	}
+
+	[Fact]
+	public void StaminaRefillIsChargedCoinsOnTheServerAndAddsStamina()
+	{
+		PlayerPrefs.SetInt("StaminaArcade", 3);
+		CustomisationPlayer player = Start("refill");
+		Earn(player, 400);
+
+		Supply(1, Frontend.PaymentMethod.Coins).SendMessage("OnClick");
+		Assert.True(RunUntil(() => StaminaBridge.Instance.CurrentStamina == 9));
+		Assert.Equal(0, player.GetCurrentCoins());
+		Assert.Equal(0, (int)server.Player("refill")["coin"]);
+	}
+
+	[Fact]
+	public void PunchPerkAndStaminaRefillAreNotSoldForGold()
+	{
+		PlayerPrefs.SetInt("StaminaArcade", 3);
+		Start("supplies");
+		PlayMakerFSM goldFailure = FailurePanel<FrontendGoldFailurePanel>("GoldFailurePanel");
+
+		for (int row = 0; row < 2; row++)
+		{
+			Supply(row, Frontend.PaymentMethod.Gold).SendMessage("OnClick");
+			int failures = row + 1;
+			Assert.True(RunUntil(() => goldFailure.Fsm.ReceivedEvents.Count == failures));
+		}
+		Assert.Equal(3, StaminaBridge.Instance.CurrentStamina);
 	}
 
 	[Fact]
@@ -209,27 +255,59 @@ public class PurchaseTests : ServerTest
 		Assert.Equal("false", player.getsetmFirstPurchase);
 	}
 
-	[Fact]
-	public void InGameCurrencyPackageIsAffordableChargedOnTheServerAndGranted()
+	// The shop's buyer with its one-off purchase effect, and a package entry whose button passes itself.
+	static unityBuyPackage Package(string swrveId, out GameObject button)
 	{
-		CustomisationPlayer player = Start("package");
-		Earn(player, 300);
-		int damage = player.getsetTimesaAddDamage;
-		// The shop's buyer with its one-off purchase effect, and a package entry whose button passes itself.
 		unityBuyPackage shop = new GameObject("ShopPackages").AddComponent<unityBuyPackage>();
 		ParticleSystem effect = new GameObject("Effect").AddComponent<ParticleSystem>();
 		foreach (string field in new[] { "m_PlayOnAwake", "m_Loop" })
 			typeof(ParticleSystem).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(effect, false);
 		shop.effect = new[] { effect };
 		GameObject entry = new GameObject("Package");
-		entry.AddComponent<MainMenuShopItem_MONO>().SwriveId = "ITEM_PR03";
-		GameObject button = Child(entry, "Button");
+		entry.AddComponent<MainMenuShopItem_MONO>().SwriveId = swrveId;
+		button = Child(entry, "Button");
 		Host.Frame(0.1f);
+		return shop;
+	}
+
+	[Fact]
+	public void InGameCurrencyPackageIsAffordableChargedOnTheServerAndGranted()
+	{
+		CustomisationPlayer player = Start("package");
+		Earn(player, 300);
+		int damage = player.getsetTimesaAddDamage;
+		unityBuyPackage shop = Package("ITEM_PR03", out GameObject button);
 
 		shop.BuyPackageAddDamage(button);
 		Assert.True(RunUntil(() => player.getsetTimesaAddDamage == damage + 1));
 		Assert.Equal(0, player.GetCurrentCoins());
 		Assert.Equal(0, (int)server.Player("package")["coin"]);
+	}
+
+	[Fact]
+	public void DoubleLivesPackageIsChargedOnceOnTheDeviceAndTheLedger()
+	{
+		CustomisationPlayer player = Start("lives");
+		Earn(player, 400);
+		int lives = player.GetFivePerks(ugcfiveperks.doublelifves);
+
+		Package("ITEM_CP01", out GameObject button).BuyPackageDoubleLives(button);
+		Assert.True(RunUntil(() => player.GetFivePerks(ugcfiveperks.doublelifves) == lives + 2));
+		Assert.Equal(200, player.GetCurrentCoins());
+		Assert.Equal(200, (int)server.Player("lives")["coin"]);
+	}
+
+	[Fact]
+	public void WeaponsCodeGrantsItsVestAndTattooAndShowsItsPanel()
+	{
+		using GameServerFixture coupons = new GameServerFixture("{\"coupons\":{\"WEAPON0003\":\"3\"}}");
+		CustomisationPlayer player = Start("weapons");
+		ActivationButtonMessage activation = CommerceTests.Activation("WEAPON0003");
+
+		activation.ExchangeOk();
+		Assert.True(RunUntil(() => activation.rightresult.activeSelf));
+		Assert.True(player.IsGearEquipped("Vest_Kevlar", CustomisationPlayer.GearType.Clothing));
+		Assert.True(player.IsGearEquipped("Tattoo_Skull", CustomisationPlayer.GearType.Tattoos));
 	}
 
 	[Fact]
