@@ -332,14 +332,19 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
 	/// <summary>
-	/// Starts a loaded level: spends its stamina, resets the counters and the clock, starts the tutorial checks and runs its
-	/// flows; clearing the last flow clears the level.
+	/// Starts a loaded level: spends its stamina, loads the player's perks for its level type, resets the counters and the
+	/// clock, starts the tutorial checks and runs its flows; clearing the last flow clears the level.
 	/// </summary>
 	public void StartLevel(LevelParameters parameters)
 	{
 		if (StaminaBridge.Instance.ShouldTakeStaminaFromMap())
 		{
 			StaminaBridge.Instance.TakeStaminaForLevel(CurrentLevelType == LevelType.Endless);
+		}
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		if (player != null)
+		{
+			player.DoPerksLoadout(CurrentLevelType);
 		}
 		levelParameters = parameters;
 		Analytics = new LevelAnalytics();

@@ -282,6 +282,26 @@ public class LevelRunTests : HostTest
 	}
 
 	[Fact]
+	public void ADoubleXPPerkDoublesThreeFloorsThenRunsOut()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		CustomisationMgr.ConsumableType perk;
+		CustomisationMgr.ConsumableGroup group;
+		Assert.True(CustomisationMgr.GetFromCustomisationCentral().FindConsumableTypeAndGroup("SU_XP_X2", out perk, out group));
+		Assert.True(player.AcceptBoughtConsumable(group.effect, perk));
+		List<float> multipliers = new List<float>();
+		for (int i = 0; i < 4; i++)
+		{
+			Clear("Tower1_1", 0);
+			player.AwardingFloorBonuses(out float xp, out float cash); // as the results screen does
+			multipliers.Add(xp);
+		}
+		Assert.Equal(new[] { 2f, 2f, 2f, 1f }, multipliers);
+	}
+
+	[Fact]
 	public void StarsAndUnlocksAreBackAfterTheGameStartsAgain()
 	{
 		Boot.CreateBootObjects();
