@@ -34,6 +34,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 		ClearState();
 		var set = equipmentSetContainer.GetAuthoritativeEquipmentSet();
 		DateTime timeStamp = DateTime.MinValue;
+		List<string> heldPerks = new List<string>();
+		List<ReimbursementSaveData.TattooUpgrade> heldTattooPerks = new List<ReimbursementSaveData.TattooUpgrade>();
 		string[] t = loadStr.Split('|');
 		for (int i = 0; i < t.Length; )
 		{
@@ -113,6 +115,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					if (f.Length == 3)
 					{
 						item.Upgrades[s] = MakeTimeBased(DateTime.Parse(f[0], CultureInfo.InvariantCulture), int.Parse(f[1]), UpgradeBase.ParseUpgradeWithUID(f[2]));
+						heldTattooPerks.Add(new ReimbursementSaveData.TattooUpgrade(v, f[2]));
 					}
 				}
 				set.ownedTattoos.Add(item);
@@ -123,6 +126,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			{
 				IUpgrade u = ParseSaved(t[i], v);
 				if (u != null) permanentUpgrades.Add(u);
+				heldPerks.Add(v);
 				i += 2;
 				break;
 			}
@@ -134,6 +138,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 				u.originalLimit = int.Parse(t[i + 3]);
 				u.upgrade = ParseSaved(t[i], t[i + 4]) as BaseUpgrade;
 				if (u.upgrade != null) temporaryUpgrades.Add(u);
+				heldPerks.Add(t[i + 4]);
 				i += 5;
 				break;
 			}
@@ -188,8 +193,46 @@ public partial class CustomisationPlayer : MonoBehaviour
 			customisationMgr.FindWeaponType(set.equippedWeapon.weaponTag, out set.equippedWeapon.weaponType);
 			set.equippedWeapon.weaponCooldown = GetOrAddWeaponCooldown(set.equippedWeapon.weaponTag, set.equippedWeapon.level);
 		}
+		RefundWithdrawnItems(heldPerks, heldTattooPerks);
 		upgradesUpdated = true;
 		("Loaded Player State. Saved At:" + timeStamp.ToString()).LogTime();
+	}
+
+	/// <summary>
+	/// Refunds, once each, the held perks and endless progress that the refund tables name: permanent perks are paid at
+	/// once; tattoo perks, endless perks and endless progress go to the outstanding totals, and their perks to the removal
+	/// lists, until the reimbursement screen pays them (DoReimbursement).
+	/// </summary>
+	void RefundWithdrawnItems(List<string> heldPerks, List<ReimbursementSaveData.TattooUpgrade> heldTattooPerks)
+	{
+		ReimbursementSaveData r = reimbursementSaveData;
+		if (!r.HasRecievedPermanentPerkReimbursement)
+		{
+			foreach (string tag in heldPerks.FindAll(r.NamesPermanentPerk)) r.RefundPermanentPerk(this, tag);
+			r.SetHasRecievedPermanentPerkReimbursement();
+			isSaveDirty = true;
+		}
+		if (!r.HasRecievedEndlessTattooPerkReimbursement)
+		{
+			foreach (ReimbursementSaveData.TattooUpgrade perk in heldTattooPerks.FindAll(u => r.NamesTattooPerk(u.perkID)))
+			{
+				r.RefundTattooPerk(this, perk.perkID);
+				r.tattooUpgradesToRemove.Add(perk);
+			}
+		}
+		if (!r.HasRecievedEndlessPerkReimbursement)
+		{
+			foreach (string tag in heldPerks.FindAll(r.NamesEndlessPerk))
+			{
+				r.RefundEndlessPerk(this, tag);
+				r.temporaryUpgradesToRemove.AddRange(temporaryUpgrades.FindAll(u => u.upgrade.GetUniqueTag() == tag));
+			}
+			r.foundUpgradesToRemove.AddRange(foundUpgrades.FindAll(r.NamesEndlessPerk));
+		}
+		if (!r.HasRecievedEndlessProgressReimbursement)
+		{
+			r.RefundEndlessProgress(this);
+		}
 	}
 
 	/// <summary>Current records hold the perk's tag; "…NotSaved" ones its old-style string.</summary>

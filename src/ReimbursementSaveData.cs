@@ -171,6 +171,21 @@ public class ReimbursementSaveData
 		set;
 	}
 	
+	public bool NamesPermanentPerk(string uniqueTag)
+	{
+		return permanentPerkPricesIn13.ContainsKey(uniqueTag);
+	}
+	
+	public bool NamesTattooPerk(string uniqueTag)
+	{
+		return tattooPerkPricesIn13.ContainsKey(uniqueTag);
+	}
+	
+	public bool NamesEndlessPerk(string uniqueTag)
+	{
+		return endlessPerkPricesIn13.ContainsKey(uniqueTag);
+	}
+	
 	public void RefundVest(CustomisationPlayer player, string uniqueTag)
 	{
 		// The dictionary indexer throws on an unknown tag, so the null check below only catches a
@@ -311,7 +326,10 @@ public class ReimbursementSaveData
 		foreach (string uniqueWeaponTag in uniqueWeaponTags)
 		{
 			CustomisationMgr.WeaponType weaponType;
-			cms.FindWeaponType(uniqueWeaponTag, out weaponType);
+			if (!cms.FindWeaponType(uniqueWeaponTag, out weaponType))
+			{
+				continue;
+			}
 			// One more than the upgrade count, so index 0 (the base weapon) is checked as well.
 			int numUpgrades = weaponType.upgrades.Count + 1;
 			for (int i = 0; i < numUpgrades; ++i)

@@ -146,4 +146,31 @@ public class ProgressTests : ServerTest
 		ReimbursementContainer container = player.gameObject.AddComponent<ReimbursementContainer>();
 		Assert.False(container.HasReimbursementsAvailable);
 	}
+
+	[Fact]
+	public void WithdrawnItemsInAVersion13SaveAreRefundedOnceThroughTheReimbursementScreen()
+	{
+		// A permanent perk (3 gold, paid at once), a tattoo perk (3 gold), the third level of an endless perk (2000 and
+		// 3000 coins for it and the level below) and an endless best of 45 waves with a shotgun (10 + 2 gold).
+		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|0|Gold|0|Weapon|Shotgun|0:0|0|||PermanentBuff|SU_WPN_DUR" +
+			"|Tattoo|Tattoo_Dragon|1|01/01/2030 00:00:00^60^TTO_BAG_RATE|TemporaryBuff|Waves|1|1|PRK_BAG_CONTENTS_3|EndlessHighestWave|45");
+		PlayerPrefs.SetString("fightbackuserid", "withdrawn");
+		Boot.CreateBootObjects();
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		Assert.True(RunUntil(() => player.GetCurrentGold() == 3));
+		ReimbursementContainer screen = new GameObject("Reimbursement").AddComponent<ReimbursementContainer>();
+		Assert.Equal((5000, 15), (screen.OutstandingCash, screen.OutstandingGold));
+
+		screen.AwardReimbursement();
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == 5000 && player.GetCurrentGold() == 18));
+		Assert.False(screen.HasReimbursementsAvailable);
+		player.ForceSave();
+
+		Host.Reset();
+		ForgetFirstInstances();
+		Boot.CreateBootObjects();
+		Host.RunSeconds(1f);
+		player = CustomisationPlayer.GetPersistentInstance();
+		Assert.Equal((5000, 18, 0, 0), (player.GetCurrentCoins(), player.GetCurrentGold(), player.ReimbursementOutstandingCoins, player.ReimbursementOutstandingGold));
+	}
 }
