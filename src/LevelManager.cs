@@ -341,11 +341,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			StaminaBridge.Instance.TakeStaminaForLevel(CurrentLevelType == LevelType.Endless);
 		}
-		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
-		if (player != null)
-		{
-			player.DoPerksLoadout(CurrentLevelType);
-		}
+		CustomisationPlayer.GetPersistentInstance().DoPerksLoadout(CurrentLevelType);
 		levelParameters = parameters;
 		Analytics = new LevelAnalytics();
 		NumRevivesApplied = 0;

@@ -326,10 +326,7 @@ public class ReimbursementSaveData
 		foreach (string uniqueWeaponTag in uniqueWeaponTags)
 		{
 			CustomisationMgr.WeaponType weaponType;
-			if (!cms.FindWeaponType(uniqueWeaponTag, out weaponType))
-			{
-				continue;
-			}
+			cms.FindWeaponType(uniqueWeaponTag, out weaponType);
 			// One more than the upgrade count, so index 0 (the base weapon) is checked as well.
 			int numUpgrades = weaponType.upgrades.Count + 1;
 			for (int i = 0; i < numUpgrades; ++i)

@@ -75,6 +75,7 @@ public class HudTests : HostTest
 		LevelParameters level = new GameObject("Level").AddComponent<LevelParameters>();
 		level.Flows = new List<FlowParameters> { delay };
 		level.TimeLimit = 10f;
+		Boot.CreateBootObjects();
 		LevelManager.Instance.StartLevel(level);
 
 		HUDUpdates hud = Make<HUDUpdates>("HUD");

@@ -4,6 +4,13 @@ using Xunit;
 
 public class LevelTests : HostTest
 {
+	// A level starts on the boot's objects (the player's profile loads its perks for it).
+	public LevelTests()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame(0f);
+	}
+
 	static GameObject Player()
 	{
 		GameObject player = new GameObject("Player");
@@ -190,9 +197,7 @@ public class LevelTests : HostTest
 	[Fact]
 	public void AnEndlessRunStartsAtThePickedWaveAndScalesEnemiesEveryNWaves()
 	{
-		CatalogueTests.BootCatalogue();
-		CustomisationPlayer customisation = new GameObject("CustomisationPlayerState").AddComponent<CustomisationPlayer>();
-		customisation.GetPermanentBuffs().Add(new CustomisationPlayer.ModifierUpgrade { toWhat = CustomisationPlayer.ModifierToWhat.EndlessStart, modifier = 1 });
+		CustomisationPlayer.GetPersistentInstance().GetPermanentBuffs().Add(new CustomisationPlayer.ModifierUpgrade { toWhat = CustomisationPlayer.ModifierToWhat.EndlessStart, modifier = 1 });
 		Player().AddComponent<PlayerController>();
 		FlowEndlessRunnerParameters endless = LevelRunTests.EndlessRunner(new List<FlowParameters> { Wave("Easy1"), Wave("Easy2") },
 			new List<FlowParameters> { Wave("Medium1") }, new List<FlowParameters> { Wave("Hard1") }, 2, 0.5f, 0.25f);
@@ -213,7 +218,6 @@ public class LevelTests : HostTest
 	[Fact]
 	public void KillsCompleteAFloorsObjectiveAndOnlyCompletedOnesCountInItsReward()
 	{
-		CatalogueTests.BootCatalogue();
 		ObjectiveManager objectives = ObjectiveManager.Instance;
 		List<string> progress = new List<string>();
 		objectives.OnObjectiveProgress += c => progress.Add(c.Reference);
