@@ -86,10 +86,11 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Empty body, so it leaves shouldWaitForPlayer untouched.
+	/// Clears shouldWaitForPlayer, so the award run goes on with the next bag.
 	/// </summary>
 	public void StopWaitingForPlayer()
 	{
+		shouldWaitForPlayer = false;
 	}
 
 	public void AwardEverything()

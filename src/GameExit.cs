@@ -37,7 +37,7 @@ public class GameExit : MonoBehaviour {
 	{
 		fsm.Fsm.Event("OnClick");
 	}
-	void OnDestory()
+	void OnDestroy()
 	{
 		AutoCtrol.Instance.UnityCancelQuitMethod -= new AutoCtrol.dodelegate(CancelQuit);
 	}

@@ -27,6 +27,7 @@ public class HUDStaminaFailAction : MonoBehaviour
             return;
         }
 
+        staminaFailPanel = prefabSpawner.menuBar.GetComponentInChildren<FrontendStaminaFailContainer>().staminaFailPanel;
         FrontendStaminaConditionAction staminaAction = GetComponent<FrontendStaminaConditionAction>();
 
         // Replaces any configured failure actions with one that enables the panel after 0.5

@@ -452,7 +452,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			data.BestTime = data.BestTime > 0 ? Math.Min(data.BestTime, LevelTime.ElapsedTime) : LevelTime.ElapsedTime;
 			progression.SetFloorCompletionData(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex, data);
 			progression.Unlock(0, level.DistrictIndex, level.TowerIndex, level.FloorIndex + 1);
-			UnlockTowersByStars(progression);
+			UnlockTowersByStars(progression, card);
 			SingletonBehaviour<SaveData>.Instance.SaveLevelProgression();
 		}
 		Raise(LevelCleared);
@@ -463,8 +463,11 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		}
 	}
 
-	/// <summary>Unlocks the first floor of every tower whose star requirement the player's stars now meet.</summary>
-	void UnlockTowersByStars(LevelProgressionData progression)
+	/// <summary>
+	/// Unlocks the first floor of every tower whose star requirement the player's stars now meet; a tower that
+	/// had no floor unlocked yet is the card's new tower (and a new district when it lies in another district).
+	/// </summary>
+	void UnlockTowersByStars(LevelProgressionData progression, FrontendReportCard card)
 	{
 		CustomisationMapData map = CustomisationMapData.GetPersistentInstance();
 		GameParameters game = Current.gameParams;
@@ -474,6 +477,13 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			{
 				if (progression.GetTotalStarCount() >= map.GetStarRequirementForTower(d + 1, t + 1))
 				{
+					if (progression.GetUnlockedFloorCount(0, d, t) == 0)
+					{
+						card.isNewTowerUnlocked = true;
+						card.isNewDistrictUnlocked = d != card.district - 1;
+						card.whichDistrictUnlocked = d;
+						card.whichTowerUnlocked = t;
+					}
 					progression.Unlock(0, d, t, 0);
 				}
 			}

@@ -23,8 +23,7 @@ public class WeeklyCrownsCountdown : MonoBehaviour
         TimeSpan remainingTime = SingletonBehaviour<FriendTrackerProxy>.Instance.GetTimeUntilNextReset();
         if(daysLabel != null)
         {
-            // The days label shows a stored PlayerPrefs string, not a value from remainingTime.
-            daysLabel.text = PlayerPrefs.GetString("fightbackuptodata"); 
+            daysLabel.text = remainingTime.Days.ToString(); 
             daysLabel.MarkAsChanged();
             
         }
