@@ -105,6 +105,7 @@ public class AIBehaviour_MultiAttackMaintain : AIBehaviour
 
 	public override void OnStart ()
 	{
+		AttacksLaunched = 0;
 	}
 	
 	public override void OnExit ()
@@ -197,7 +198,7 @@ public class AIBehaviour_MultiAttackMaintain : AIBehaviour
 		combatControl.RequestAttack( attack );
 		SingletonBehaviour< AICoordinator >.Instance.OnEnemyAttacking( enemyControl );
 
-		// Counted when the request is made, not when the hit lands, and never reset here.
+		// Counted when the request is made, not when the hit lands; each pass starts again at 0 in OnStart.
 		++AttacksLaunched;
 	}
 

@@ -31,6 +31,7 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 	private CombatHealth m_Health;
 	private DortaRa.StateMachine m_StateMachine;
 	private PickupSet_Runtime m_Pickup;
+	private bool m_AttackCompleted;
 
 	public MovementController MovementControl { get { return GetComponent<MovementController>(); } }
 	public bool HasCombatToken { get { return m_Token != AICoordinator.CombatToken.None; } }
@@ -114,6 +115,14 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 			gameObject.GetOrCreateComponent<CharacterFacing>().FaceTowards(PlayerController.LocalPlayer.transform.position.x);
 		}
 		m_Behaviour.Update(Time.deltaTime, CurrentState);
+		if (m_AttackCompleted)
+		{
+			m_AttackCompleted = false;
+			if (AttackCompleted != null)
+			{
+				AttackCompleted();
+			}
+		}
 		if (m_StateMachine != null)
 		{
 			m_StateMachine.Update(Time.deltaTime);
@@ -237,16 +246,15 @@ public class EnemyController : MonoBehaviour, StrikeReceiver
 		}
 	}
 
+	// The behaviour is told first; the completion (which may end a sequence's step) follows in the next
+	// Update, once an attack run has ended its attack there and given back its token.
 	private void OnAttackFinished(CombatAttack attack)
 	{
-		if (AttackCompleted != null)
-		{
-			AttackCompleted();
-		}
 		if (m_Behaviour != null && !m_Health.IsDead)
 		{
 			m_Behaviour.StopTryingToAttack();
 		}
+		m_AttackCompleted = true;
 	}
 
 	private void OnDied(CombatHealth health)

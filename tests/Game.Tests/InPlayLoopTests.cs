@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Play from the start's objects: enemies looping their behaviours, and the in-match damage boost.
+public class InPlayLoopTests : HostTest
+{
+	public InPlayLoopTests()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+	}
+
+	// An enemy as a scene builds it: its behaviour sequence, looping, from the game's behaviour components.
+	static EnemyController LoopingEnemy(float x, params BehaviourFactoryInterface[] behaviours)
+	{
+		GameObject go = CombatTests.EnemyPrefab("Enemy", null);
+		go.AddComponent<MovementController>();
+		go.GetComponent<EnemyController>().EnemyParameters.States[0].Parameters.Attacks = CombatTests.Attacks(CombatTests.Attack(1f, 1.5f));
+		go.AddComponent<AIBehaviourComponent_Sequence>().BehaviourList = behaviours;
+		go.transform.position = new Vector3(x, 0f, 0f);
+		go.SetActive(true);
+		return go.GetComponent<EnemyController>();
+	}
+
+	// Each enemy's turns at the token: the attacks it made while holding it, a turn ending when it gives it back.
+	static List<int>[] Turns(EnemyController[] enemies, float seconds)
+	{
+		List<int>[] turns = { new List<int>(), new List<int>() };
+		int[] attacks = new int[2];
+		bool[] held = new bool[2];
+		for (int i = 0; i < 2; i++)
+		{
+			int n = i;
+			enemies[i].GetComponent<CombatAttackComponent>().AttackFinished += a => attacks[n]++;
+		}
+		Host.RunUntil(() =>
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				if (held[i] && !enemies[i].HasCombatToken) { turns[i].Add(attacks[i]); attacks[i] = 0; }
+				held[i] = enemies[i].HasCombatToken;
+			}
+			return false;
+		}, seconds);
+		return turns;
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TwoEnemiesLoopingAnAttackRunKeepTakingTurns(bool multiAttack)
+	{
+		InPlayTests.ScenePlayer();
+		AIBehaviour_MultiAttackMaintainParameters maintain = ScriptableObject.CreateInstance<AIBehaviour_MultiAttackMaintainParameters>();
+		maintain.NumAttacksForRetreat = 2;
+		BehaviourFactoryInterface then = multiAttack ? maintain : ScriptableObject.CreateInstance<AIBehaviour_ToFormationParameters>();
+		EnemyController[] enemies = { LoopingEnemy(-3f, ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>(), then),
+			LoopingEnemy(-4f, ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>(), then) };
+		List<string> errors = new List<string>();
+		Debug.Logged += (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+
+		// The run makes one attack a turn, the multi-attack two.
+		foreach (List<int> turns in Turns(enemies, 40f))
+		{
+			Assert.True(turns.Count >= 6);
+			for (int i = 0; i < turns.Count; i++) Assert.Equal(multiAttack && i % 2 == 1 ? 2 : 1, turns[i]);
+		}
+		Assert.Empty(errors);
+	}
+}
