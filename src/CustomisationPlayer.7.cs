@@ -1168,8 +1168,9 @@ public partial class CustomisationPlayer : MonoBehaviour
 
 	public void FillPlayerInitializationData(PlayerInitializationData data)
 	{
-		data.KickPowerMultiplier = Multiplier(MultiplierToWhat.KickPower);
-		data.PunchPowerMultiplier = Multiplier(MultiplierToWhat.PunchPower);
+		// The in-match damage boost adds 3 while it runs (UnityIngameControl takes it off again when it ends).
+		data.KickPowerMultiplier = Multiplier(MultiplierToWhat.KickPower) + (ifunityPowerAdd ? 3f : 0f);
+		data.PunchPowerMultiplier = Multiplier(MultiplierToWhat.PunchPower) + (ifunityPowerAdd ? 3f : 0f);
 		data.DamageTakenMultiplier = IsPlayerInvincible() ? 0f : 1f / Multiplier(MultiplierToWhat.Defence);
 	}
 

@@ -1,6 +1,6 @@
 // Part of a plain stand-in for the Unity engine, written for this build. Host is not Unity's API: it is
 // the frame loop that start/ and the tests call, and the bookkeeping behind the messages Unity sends
-// (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, coroutines, Invoke, level loads).
+// (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, coroutines, Invoke, level loads).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +20,9 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 		static readonly List<ScriptableObject> s_Assets = new List<ScriptableObject>();
+		// FixedUpdate runs in steps of Unity's default fixed timestep on scaled time, before Update.
+		const float FixedStep = 0.02f;
+		static float s_FixedTime;
 		internal static string s_PendingLevel;
 		internal static AsyncOperation s_PendingLevelOperation;
 
@@ -37,13 +40,15 @@ namespace UnityEngine
 
 		// ---- the frame loop ----
 
-		/// <summary>Runs one frame of the given unscaled length: Start, Update, Invokes, coroutines, LateUpdate,
+		/// <summary>Runs one frame of the given unscaled length: Start, FixedUpdate, Update, Invokes, coroutines, LateUpdate,
 		/// end of frame, destroys and a pending level load.</summary>
 		public static void Frame(float deltaTime = 1f / 30f)
 		{
 			Time.Advance(deltaTime);
 			Input.BeginFrame();
 			foreach (MonoBehaviour b in LiveBehaviours()) if (Runs(b) && !s_Started.Contains(b)) CallStart(b);
+			for (MonoBehaviour[] fixedRun = LiveBehaviours(); s_FixedTime + FixedStep <= Time.time; s_FixedTime += FixedStep)
+				foreach (MonoBehaviour b in fixedRun) if (Runs(b)) Call(b, "FixedUpdate");
 			foreach (MonoBehaviour b in LiveBehaviours()) if (Runs(b)) Call(b, "Update");
 			RunInvokes();
 			StepCoroutines(false);
@@ -80,7 +85,7 @@ namespace UnityEngine
 			while (s_Objects.Count > 0)
 				foreach (GameObject go in s_Objects.ToArray()) if (go.m_Destroyed) s_Objects.Remove(go); else if (go.transform.m_Parent == null) DestroyNow(go); s_Awake.Clear(); s_Started.Clear(); s_DestroyQueue.Clear(); s_DelayedDestroy.Clear();
 			s_Coroutines.Clear(); s_Invokes.Clear(); s_Assets.Clear();
-			s_PendingLevel = null; s_PendingLevelOperation = null; QuitRequested = false;
+			s_PendingLevel = null; s_PendingLevelOperation = null; QuitRequested = false; s_FixedTime = 0f;
 			Time.Reset(); Input.Reset(); Application.ResetState(); StandInSettings.Reset();
 		}
 

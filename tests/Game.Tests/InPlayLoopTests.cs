@@ -68,4 +68,46 @@ public class InPlayLoopTests : HostTest
 		}
 		Assert.Empty(errors);
 	}
+
+	static void Punch()
+	{
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Host.SetTouches(Host.MakeTouch(phase, new Vector2(700f, 300f)));
+			Host.Frame();
+		}
+		Host.SetTouches();
+		Host.RunSeconds(0.5f);
+	}
+
+	[Fact]
+	public void ABoughtDamageBoostGivesFourfoldPunchesForItsTwentySecondsThenSingleAgain()
+	{
+		InPlayTests.ScenePlayer();
+		CombatHealth enemy = CombatTests.MakeEnemy(1f, null).GetComponent<CombatHealth>();
+		// The floor's HUD: the top bar, and the power-up control whose boost text counts the boost down.
+		new GameObject("TopBarController").AddComponent<PlayMakerFSM>();
+		UnityIngameControl control = new GameObject("unitycontrol").AddComponent<UnityIngameControl>();
+		for (int i = 0; i < 4; i++) control.TestLabel.Add(new GameObject("Count" + i).AddComponent<UILabel>());
+		control.PowerTextObj = new GameObject("PowerText");
+		control.PowerTextObj.SetActive(false);
+		control.PowerTextObj.AddComponent<UILabel>();
+		control.PowerTextObj.AddComponent<unityTimerCouter>().unityControl = control.gameObject;
+		control.FsminTutorial = new GameObject("Tutorial").AddComponent<PlayMakerFSM>();
+		control.UnityAddPatircularGameObject = new GameObject("BoostEffect");
+		Host.Frame();
+
+		// Bought in the match: the activity's purchase answers paid and the boost is used at once.
+		AndroidJavaObject.NextPurchaseAnswersPaid = true;
+		AndroidStaticMethod.AndroidGoldCoinMethod("Purchase", 11);
+		Host.Frames(2);
+		float start = Time.time;
+		Punch();
+		Assert.Equal(60f, enemy.CurrentHealth);
+
+		Assert.True(Host.RunUntil(() => !control.PowerTextObj.activeSelf, 25f));
+		Assert.InRange(Time.time - start, 20f, 21f);
+		Punch();
+		Assert.Equal(50f, enemy.CurrentHealth);
+	}
 }
