@@ -58,15 +58,19 @@ public class InPlayLoopTests : HostTest
 		EnemyController[] enemies = { LoopingEnemy(-3f, ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>(), then),
 			LoopingEnemy(-4f, ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>(), then) };
 		List<string> errors = new List<string>();
-		Debug.Logged += (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+		System.Action<LogType, string> record = (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+		Debug.Logged += record;
+		List<int>[] turns;
+		try { turns = Turns(enemies, 40f); }
+		finally { Debug.Logged -= record; }
 
-		// The run makes one attack a turn, the multi-attack two.
-		foreach (List<int> turns in Turns(enemies, 40f))
-		{
-			Assert.True(turns.Count >= 6);
-			for (int i = 0; i < turns.Count; i++) Assert.Equal(multiAttack && i % 2 == 1 ? 2 : 1, turns[i]);
-		}
 		Assert.Empty(errors);
+		// The run makes one attack a turn, the multi-attack two.
+		foreach (List<int> made in turns)
+		{
+			Assert.True(made.Count >= 6);
+			for (int i = 0; i < made.Count; i++) Assert.Equal(multiAttack && i % 2 == 1 ? 2 : 1, made[i]);
+		}
 	}
 
 	static void Punch()
