@@ -24,6 +24,7 @@ public class AndroidCallBack : MonoBehaviour {
 		if (PlayerPrefs.GetString("fightbackuserid") == string.Empty) {
 			AndroidStaticMethod.AndroidMethod ("UmengCount", 30);
 		}
+		StartCoroutine(WaitStartLogin());
 	}
 	
 	
@@ -43,11 +44,18 @@ public class AndroidCallBack : MonoBehaviour {
 	
 	void LoginMethod(string message)
 	{
+		AccountName = WWW.EscapeURL(message);
+		PlayerPrefs.DeleteKey("fightbackuserid");
+		PlayerPrefs.SetString("fightbackuserid", AccountName);
+		LogInSuccess01 = true;
+		StartCoroutine(CheckLoginResult());
 	}
 
 	public static void AndroidMethod(string MethodName)
 	{
-		
+		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		jo.Call(MethodName);
 	}
 
 	public void GetPackageName(string pkname)
@@ -86,9 +94,23 @@ public class AndroidCallBack : MonoBehaviour {
 	{
 	}
 	
+	// The account switch reloads the splash, which loads the switched account.
+	void OnLevelWasLoaded()
+	{
+		if (Application.loadedLevelName == "SplashScreen")
+			StartCoroutine(CheckLoginResult());
+	}
+
+	// The signed-in account's data: its profile, tutorial, level progression and last level, then the main menu.
 	IEnumerator CheckLoginResult()
 	{
 		yield return new WaitForSeconds(0);
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		yield return StartCoroutine(player.NetLoad(player.GetUserId, PlayerPrefs.GetInt("fightbackpackagename")));
+		yield return StartCoroutine(SingletonBehaviour<TutorialManager>.Instance.DoDownLoad());
+		yield return StartCoroutine(SingletonBehaviour<SaveData>.Instance.LoadLevelProgression());
+		yield return StartCoroutine(SingletonBehaviour<SaveData>.Instance.LoadLastLevelPlayed());
+		Application.LoadLevel("MainMenu");
 	}
 	
 	IEnumerator WaitStartLogin()

@@ -189,6 +189,7 @@ public partial class CustomisationPlayer : MonoBehaviour {
             string saveStr = BuildSaveString();
             string encryptStr = "Encrypted|" + SaveLoadEncryption.Encrypt(saveStr, c_superSecretKey, true);
             PlayerPrefs.SetString(CustomisationPlayerPrefKey, encryptStr);
+            DoSaveDate(encryptStr, "GAME");
 
             ("**************** Encrypted and Saving CustomisationPlayer's Data ****************").LogTime();
         }
@@ -377,7 +378,7 @@ public partial class CustomisationPlayer : MonoBehaviour {
         return toReturn.ToString();
     }
 
-    IEnumerator NetLoad(string useid, int channelid)//操作读档
+    public IEnumerator NetLoad(string useid, int channelid)//操作读档
     {
         WWWForm form = new WWWForm();
         form.AddField("playerid", useid);

@@ -1,15 +1,21 @@
+using System;
 using System.Collections;
+using System.Text;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
 /// Stores the level progression, the last level played and the intro movie flag in PlayerPrefs
-/// (the first two load back at boot); holds the player's health save.
+/// (the first two load back at boot, and are kept per account on the game server beside the profile,
+/// loaded from there after a sign-in); holds the player's health save.
 /// </summary>
 public class SaveData : SingletonBehaviour<SaveData>
 {
 	const string LevelProgressionKey = "LevelProgression";
 	const string LastLevelPlayedKey = "LastLevelPlayed";
 	const string IntroMoviePlayedKey = "IntroMoviePlayed";
+	const string savelink = "http://203.0.113.10/FightBack_server/Game_data_sl/md5_save.php";
+	const string loadlink = "http://203.0.113.10/FightBack_server/Game_data_sl/load_main.php";
 
 	static PlayerSaveData playerSaveData;
 
@@ -27,11 +33,12 @@ public class SaveData : SingletonBehaviour<SaveData>
 		}
 	}
 
-	/// <summary>At boot the saved progression and last level played come back, as the profile loads its own save.</summary>
+	/// <summary>At boot the saved progression and last level played come back, as the profile loads its own save
+	/// (the device's copies; the account's come after the sign-in).</summary>
 	void Start()
 	{
-		StartCoroutine(LoadLevelProgression());
-		StartCoroutine(LoadLastLevelPlayed());
+		LoadLevelProgression();
+		LoadLastLevelPlayed();
 	}
 
 	public bool IntroMoviePlayed
@@ -49,23 +56,50 @@ public class SaveData : SingletonBehaviour<SaveData>
 	{
 		PlayerPrefs.SetString(LevelProgressionKey, SingletonBehaviour<LevelProgressionData>.Instance.ToSaveString());
 		PlayerPrefs.Save();
+		StartCoroutine(NetSave(LevelProgressionKey, PlayerPrefs.GetString(LevelProgressionKey)));
 	}
 
 	public void SaveLastLevelPlayed()
 	{
 		PlayerPrefs.SetString(LastLevelPlayedKey, SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedToString());
 		PlayerPrefs.Save();
+		StartCoroutine(NetSave(LastLevelPlayedKey, PlayerPrefs.GetString(LastLevelPlayedKey)));
 	}
 
+	/// <summary>The device's copy, then the signed-in account's from the game server where it answers.</summary>
 	public IEnumerator LoadLastLevelPlayed()
 	{
 		SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(PlayerPrefs.GetString(LastLevelPlayedKey, string.Empty));
-		yield break;
+		return NetLoad(LastLevelPlayedKey, data => { SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(data); AndroidStaticMethod.FinshLoadLastLevel = true; });
 	}
 
 	public IEnumerator LoadLevelProgression()
 	{
 		SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(PlayerPrefs.GetString(LevelProgressionKey, string.Empty));
-		yield break;
+		return NetLoad(LevelProgressionKey, data => { SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(data); AndroidStaticMethod.FinshLoadLevel = true; });
+	}
+
+	// The account's copy under the given style, sent as the profile's NetSave sends it.
+	IEnumerator NetSave(string style, string data)
+	{
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		string id = player.GetUserId, channel = player.GetChanel;
+		string json = "{\"playerid\":\"" + id + "\",\"data\":\"" + data + "\",\"style\":\"" + style + "\",\"channel\":\"" + channel
+			+ "\",\"key\":\"" + AndroidStaticMethod.MD5Encry(id + data + channel + id) + "\"}";
+		WWW www = new WWW(savelink, Encoding.UTF8.GetBytes(json), new Hashtable());
+		yield return www;
+		if (www.error != null) Debug.Log(www.error);
+	}
+
+	IEnumerator NetLoad(string style, Action<string> apply)
+	{
+		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		WWWForm form = new WWWForm();
+		form.AddField("playerid", player.GetUserId);
+		form.AddField("channel", player.GetChanel);
+		form.AddField("style", style);
+		WWW www = new WWW(loadlink, form);
+		yield return www;
+		if (www.error == null) apply(JsonMapper.ToObject(www.text)["data"].ToString());
 	}
 }

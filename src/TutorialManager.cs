@@ -680,6 +680,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		text = text + "|WeaponModeTutorialFired|" + this.weaponModeTutorialFired;
 		PlayerPrefs.SetString(this.tutorialSaveDataKey, text);
 		PlayerPrefs.Save();
+		base.StartCoroutine(this.WaitSave(text));
 	}
 
 	private IEnumerator WaitSave(string data)
@@ -719,7 +720,7 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 	public IEnumerator DoDownLoad()
 	{
 		base.StopCoroutine("Load");
-		yield return base.StartCoroutine("Load");
+		yield return base.StartCoroutine("WaitLoad");
 		yield break;
 	}
 

@@ -93,6 +93,14 @@ public static class Boot
 		netCheck.AddComponent<MyNetCheck>().fightbackpng = Resources.Load<Texture2D>("fightbackpng");
 		netCheck.SetActive(true);
 
+		// The splash's login object: a second after it starts it signs in through the Java activity, then loads the
+		// account; it keeps itself across loads, and loads a switched account when the switch reloads the splash.
+		GameObject login = new GameObject("AndroidCallBack");
+		AndroidCallBack callBack = login.AddComponent<AndroidCallBack>();
+		callBack.leveltype = AndroidCallBack.LevelType.Splash;
+		callBack.splashclick = login.AddComponent<BoxCollider>();
+		Object.DontDestroyOnLoad(login);
+
 		// The menu bridge: finds itself by name in Awake and keeps itself across loads.
 		new GameObject("MenuBridge").AddComponent<FrontendMenuBridge>();
 

@@ -9,6 +9,10 @@
 // when the payment is not made, "PurchaseCallBack"(id as three digits, "005") when it is. Here every billing
 // call answers unpaid, on the next frame. Only a test may set AndroidJavaObject.NextPurchaseAnswersPaid, which
 // makes the next billing call (one only) answer paid instead.
+// Sign-in: the channel's login service. The game calls the activity's "Login"() (AndroidCallBack.AndroidMethod); the
+// activity answers with UnitySendMessage to the object holding AndroidCallBack: "LoginMethod"(account) when the user
+// signs in, "LoginFaileMethod"("1") when not. Here the account is the one that the CHANNEL_LOGIN_ACCOUNT setting (an
+// environment variable) names; where none is set, the login fails.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -105,14 +109,20 @@ namespace UnityEngine
 	/// object that lives across level loads (made again after Host.Reset).</summary>
 	sealed class AndroidActivityStandIn : MonoBehaviour
 	{
-		const string ReceiverType = "ChannelPay";
 		static AndroidActivityStandIn s_Instance;
 
-		struct Pending { public int Frame; public string Method; public string Message; }
+		struct Pending { public int Frame; public string Receiver; public string Method; public string Message; }
 		readonly List<Pending> m_Pending = new List<Pending>();
 
 		internal static void OnCall(string methodName, object[] args)
 		{
+			if (methodName == "Login")
+			{
+				string account = Environment.GetEnvironmentVariable("CHANNEL_LOGIN_ACCOUNT");
+				if (string.IsNullOrEmpty(account)) Post("AndroidCallBack", "LoginFaileMethod", "1");
+				else Post("AndroidCallBack", "LoginMethod", account);
+				return;
+			}
 			int idIndex;
 			if (methodName == "Purchase") idIndex = 0;
 			else if (methodName == "PayAliParameters") idIndex = 3;
@@ -121,11 +131,11 @@ namespace UnityEngine
 			bool paid = AndroidJavaObject.NextPurchaseAnswersPaid;
 			AndroidJavaObject.NextPurchaseAnswersPaid = false;
 			bool numeric = int.TryParse(raw, NumberStyles.Integer, CultureInfo.InvariantCulture, out int id);
-			if (paid) Post("PurchaseCallBack", numeric ? id.ToString("000", CultureInfo.InvariantCulture) : raw);
-			else Post("OnPurchaseFailed", numeric ? id.ToString(CultureInfo.InvariantCulture) : raw);
+			if (paid) Post("ChannelPay", "PurchaseCallBack", numeric ? id.ToString("000", CultureInfo.InvariantCulture) : raw);
+			else Post("ChannelPay", "OnPurchaseFailed", numeric ? id.ToString(CultureInfo.InvariantCulture) : raw);
 		}
 
-		static void Post(string method, string message)
+		static void Post(string receiver, string method, string message)
 		{
 			if (s_Instance == null)
 			{
@@ -134,25 +144,25 @@ namespace UnityEngine
 				DontDestroyOnLoad(go);
 				s_Instance = go.AddComponent<AndroidActivityStandIn>();
 			}
-			s_Instance.m_Pending.Add(new Pending { Frame = Time.frameCount, Method = method, Message = message });
+			s_Instance.m_Pending.Add(new Pending { Frame = Time.frameCount, Receiver = receiver, Method = method, Message = message });
 		}
 
 		void Update()
 		{
 			List<Pending> due = m_Pending.FindAll(p => p.Frame < Time.frameCount);
 			m_Pending.RemoveAll(p => p.Frame < Time.frameCount);
-			foreach (Pending p in due) UnitySendMessage(p.Method, p.Message);
+			foreach (Pending p in due) UnitySendMessage(p.Receiver, p.Method, p.Message);
 		}
 
-		/// <summary>UnitySendMessage(name of the object holding ChannelPay, method, message).</summary>
-		static void UnitySendMessage(string method, string message)
+		/// <summary>UnitySendMessage(name of the object holding the receiver type, method, message).</summary>
+		static void UnitySendMessage(string receiverType, string method, string message)
 		{
 			List<GameObject> receivers = new List<GameObject>();
 			foreach (Object o in Host.AllObjectsOfType(typeof(MonoBehaviour), false))
-				if (o.GetType().Name == ReceiverType && !receivers.Contains(((Component)o).gameObject)) receivers.Add(((Component)o).gameObject);
+				if (o.GetType().Name == receiverType && !receivers.Contains(((Component)o).gameObject)) receivers.Add(((Component)o).gameObject);
 			if (receivers.Count == 0)
 			{
-				Debug.LogWarning("UnitySendMessage: no active object holds " + ReceiverType + "; " + method + "(\"" + message + "\") is lost");
+				Debug.LogWarning("UnitySendMessage: no active object holds " + receiverType + "; " + method + "(\"" + message + "\") is lost");
 				return;
 			}
 			foreach (GameObject go in receivers)

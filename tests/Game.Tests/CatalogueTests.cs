@@ -56,7 +56,7 @@ public class CatalogueTests : HostTest
 
 		LevelProgressionData loaded = SingletonBehaviour<LevelProgressionData>.Instance;
 		Assert.NotSame(progress, loaded);
-		for (var load = SingletonBehaviour<SaveData>.Instance.LoadLevelProgression(); load.MoveNext();) { }
+		SingletonBehaviour<SaveData>.Instance.LoadLevelProgression();
 		Assert.Equal(5, loaded.GetTotalStarCount());
 		Assert.Equal(2, loaded.GetTowerStarCount(0, 0, 0));
 		Assert.True(loaded.GetFloorCompletionData(0, 0, 1, 0).BonusClaimed);

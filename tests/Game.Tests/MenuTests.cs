@@ -103,7 +103,7 @@ public class MenuTests : ServerTest
 		LevelProgressionData saved = LevelProgressionData.Instance;
 		UnityEngine.Object.DestroyImmediate(saved);
 		LevelProgressionData loaded = new GameObject("Loaded").AddComponent<LevelProgressionData>();
-		for (var load = SingletonBehaviour<SaveData>.Instance.LoadLevelProgression(); load.MoveNext();) { }
+		SingletonBehaviour<SaveData>.Instance.LoadLevelProgression();
 		Assert.True(loaded.GetFloorCompletionData(0, 0, 0, 1).BonusClaimed);
 		Assert.True(loaded.IsFloorCompleted(0, 0, 0, 1));
 		Assert.True(loaded.IsUnlock(0, 0, 0, 2));

@@ -121,8 +121,7 @@ public class ProgressTests : ServerTest
 		MakeCatalogue();
 		player = MakePlayer("saver");
 		Assert.Equal(0, player.GetCurrentCoin);
-		MethodInfo netLoad = typeof(CustomisationPlayer).GetMethod("NetLoad", BindingFlags.NonPublic | BindingFlags.Instance);
-		Run(player, (IEnumerator)netLoad.Invoke(player, new object[] { "saver", 0 }));
+		Run(player, player.NetLoad("saver", 0));
 		Assert.Equal(75, player.GetCurrentCoin);
 	}
 
