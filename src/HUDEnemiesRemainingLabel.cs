@@ -24,6 +24,11 @@ public class HUDEnemiesRemainingLabel : MonoBehaviour
 		// still counted.
 		EnemyController.EnemySpawned += RegisterEnemyCallbacks;
 		EnemyController.EnemyDestroyed += UnregisterEnemyCallbacks;
+	}
+
+	// The level's total is read in Start: the level starts after its scene's Awakes, when the load is done.
+	void Start()
+	{
 		m_Label.text = SingletonBehaviour<LevelManager>.Instance.CalculateTotalEnemiesInLevel().ToString();
 		m_Label.MarkAsChanged();
 	}
