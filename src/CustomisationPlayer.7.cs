@@ -472,7 +472,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 			else return false;
 			return true;
 		}
-		if (type.lifetimeMinutes > 0)
+		// A triggered perk's minutes are how long it lasts once triggered: it is held for its floors.
+		if (type.lifetimeMinutes > 0 && !(u is TriggerableUpgrade))
 		{
 			timeBasedUpgrades.RemoveAll(new IsTheUpgrade(u).PredicateTimeBased);
 			TimeBasedUpgrade timed = new TimeBasedUpgrade();

@@ -152,6 +152,10 @@ public class HUDInvincibilityButtonContainer : MonoBehaviour
             {
                 pSystems = null;
                 Destroy(spawnedEffect);
+                // Invincibility is over: the player takes damage again.
+                PlayerInitializationData playerInitializationData = new PlayerInitializationData();
+                cPlayer.FillPlayerInitializationData(playerInitializationData);
+                player.GetComponent<PlayerController>().SetPlayerDamageTakenMultiplier(playerInitializationData);
             }
         }
     }

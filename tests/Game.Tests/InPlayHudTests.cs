@@ -107,4 +107,34 @@ public class InPlayHudTests : HostTest
 		Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 5f);
 		Assert.Equal("3 Hits", results.m_maxHitsLbl.GetComponent<UILabel>().text);
 	}
+
+	[Fact]
+	public void TheShippedInvincibilityPerkBoughtAndTriggeredInAFloorKeepsThePlayerFromDamageForItsTimeOnce()
+	{
+		CustomisationMgr.ConsumableType perk;
+		CustomisationMgr.ConsumableGroup group;
+		Assert.True(CustomisationMgr.GetFromCustomisationCentral().FindConsumableTypeAndGroup("SU_INVINCIBLE_30S", out perk, out group));
+		Assert.True(CustomisationPlayer.GetPersistentInstance().AcceptBoughtConsumable(group.effect, perk));
+		HUDInvincibilityButtonContainer button = null;
+		Play("Endless", 0, LevelType.Endless, () =>
+		{
+			Player().gameObject.AddComponent<CombatEffects>();
+			button = new GameObject("Button_Invincibility").AddComponent<HUDInvincibilityButtonContainer>();
+			button.invincibilityEffectPrefab = new GameObject("InvincibilityEffect");
+			GameObject enemy = CombatTests.EnemyPrefab("BrokenWheel", CombatTests.Attack(10f, 1.5f));
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(enemy, 1) };
+		});
+		CombatHealth health = PlayerController.LocalPlayer.GetComponent<CombatHealth>();
+		int strikes = 0;
+		EventDistributor.Instance.RegisterDelegate(e => strikes += e.type == GameplayEvent.Type.HitInterrupt ? 1 : 0);
+		Assert.True(button.CanTriggerInvincibility);
+
+		button.SendMessage("OnClick");
+		Host.RunSeconds(29f);
+		Assert.True(strikes > 5);
+		Assert.Equal(health.MaxHealth, health.CurrentHealth);
+		Assert.True(Host.RunUntil(() => health.CurrentHealth < health.MaxHealth, 10f));
+		button.SendMessage("OnClick");
+		Assert.False(button.IsPlayerInvincible);
+	}
 }
