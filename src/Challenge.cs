@@ -135,6 +135,8 @@ public class Challenge
 			return false;
 		if (AllowedAttacks.Count > 0 && !AllowedAttacks.Contains(attack))
 			return false;
+		if (AllowedCombos.Count > 0 && !AllowedCombos.Contains(cEvent.additionalInfo as Combo))
+			return false;
 		return !NegateAttacks.Contains(attack);
 	}
 }

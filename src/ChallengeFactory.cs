@@ -21,6 +21,8 @@ public class ChallengeFactory : ScriptableObject
 		challenge.SpecificTags.AddRange(Split(def.specificTags));
 		challenge.AllowedAttacks.AddRange(Split(def.acceptAttacks));
 		challenge.NegateAttacks.AddRange(Split(def.negateAttacks));
+		foreach (string id in Split(def.acceptCombos))
+			challenge.AllowedCombos.Add(SingletonBehaviour<InputRecognitionManager>.Instance.GetComboByID(int.Parse(id)));
 		return challenge;
 	}
 

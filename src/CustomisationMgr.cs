@@ -990,6 +990,9 @@ public class CustomisationMgr : MonoBehaviour
         // Attack Accept Types
         public string acceptAttacks;
         public string negateAttacks;
+
+        // Combo Accept Types: combo ids
+        public string acceptCombos;
     }
 
     [Serializable]
@@ -2046,7 +2049,7 @@ public class CustomisationMgr : MonoBehaviour
     /// Same rules as for challenges, with points as the lowest-priority reward. Entries are keyed
     /// by Reference in Start, so each Reference must be unique.
     /// </summary>
-    public void AddObjectiveItem(string name, string reference, string descriptionLocalisationKey, bool used, int order, string category, int successesRequired, int timeLimit, string acceptTypes, string negateTypes, string specificTags, string allowedAttacks, string negateAttacks, int bonusMultiplier, int cash, int gold, string item, int points)
+    public void AddObjectiveItem(string name, string reference, string descriptionLocalisationKey, bool used, int order, string category, int successesRequired, int timeLimit, string acceptTypes, string negateTypes, string specificTags, string allowedAttacks, string negateAttacks, int bonusMultiplier, int cash, int gold, string item, int points, string acceptCombos)
     {
         ChallengeItem achievement = new ChallengeItem();
         ChallengeReward reward = new ChallengeReward();
@@ -2071,6 +2074,7 @@ public class CustomisationMgr : MonoBehaviour
         definition.specificTags = specificTags;
         definition.negateTypes = negateTypes;
         definition.negateAttacks = negateAttacks;
+        definition.acceptCombos = acceptCombos;
 
         if (bonusMultiplier != 0)
         {

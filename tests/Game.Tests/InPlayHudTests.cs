@@ -137,4 +137,87 @@ public class InPlayHudTests : HostTest
 		button.SendMessage("OnClick");
 		Assert.False(button.IsPlayerInvincible);
 	}
+
+	static UISprite Sprite(string name, Transform parent)
+	{
+		UISprite sprite = new GameObject(name).AddComponent<UISprite>();
+		sprite.spriteName = name;
+		sprite.transform.parent = parent;
+		return sprite;
+	}
+
+	// The intro objectives panel: a row (name, reward, combo guide button) for each of three objectives, and the
+	// combo renderer that draws a combo's inputs with its instruction prefab.
+	static HUDIntroObjectiveDisplay IntroPanel(out ComboRenderer renderer)
+	{
+		HUDIntroObjectiveDisplay intro = new GameObject("IntroObjectives").AddComponent<HUDIntroObjectiveDisplay>();
+		intro.objectiveDisplayPanel = new GameObject("Panel");
+		intro.objectiveCollider = new GameObject("Collider");
+		renderer = new GameObject("ComboRenderer").AddComponent<ComboRenderer>();
+		renderer.comboLabel = Label("ComboName");
+		renderer.widthReference = new GameObject("Width");
+		InstructionRenderer instruction = new GameObject("Instruction").AddComponent<InstructionRenderer>();
+		instruction.sprites = new[] { Sprite("Step", instruction.transform) };
+		instruction.stateSprites = new[] { Sprite("StateStep", instruction.transform) };
+		instruction.possibleSprites = new[] { Sprite("Tap", null), Sprite("Swipe", null) };
+		instruction.StateChangeSprites = new[] { Sprite("Up", null), Sprite("Down", null) };
+		renderer.instructionPrefab = instruction.gameObject;
+		intro.NumSubobjectives = 3;
+		intro.SubObjectiveNameLabel = new UILabel[3];
+		intro.SubObjectiveRewardLabel = new UILabel[3];
+		intro.comboDetailButtons = new HUDComboGuide[3];
+		for (int i = 0; i < 3; i++)
+		{
+			intro.SubObjectiveNameLabel[i] = Label("Name" + i);
+			intro.SubObjectiveRewardLabel[i] = Label("Reward" + i);
+			intro.comboDetailButtons[i] = new GameObject("ComboGuide" + i).AddComponent<HUDComboGuide>();
+			intro.comboDetailButtons[i].renderer = renderer;
+		}
+		return intro;
+	}
+
+	static void Touches(params Vector2[] points)
+	{
+		for (int i = 0; i < points.Length; i++)
+		{
+			Host.SetTouches(Host.MakeTouch(i == 0 ? TouchPhase.Began : i == points.Length - 1 ? TouchPhase.Ended : TouchPhase.Moved, points[i]));
+			Host.Frame();
+		}
+		Host.SetTouches();
+		Host.RunSeconds(0.3f);
+	}
+
+	[Fact]
+	public void TheComboObjectivesGuideShowsItsComboAndTheObjectiveCountsThatComboOnly()
+	{
+		HUDIntroObjectiveDisplay intro = null;
+		ComboRenderer renderer = null;
+		Play("Tower1_2", 0, LevelType.Regular, () =>
+		{
+			InPlayTests.ScenePlayer();
+			CombatTests.MakeEnemy(1f, null);
+			intro = IntroPanel(out renderer);
+			FlowToDelayParameters wait = ScriptableObject.CreateInstance<FlowToDelayParameters>();
+			wait.DelayDuration = 100f;
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { wait };
+		});
+		Assert.True(intro.IsPanelActive());
+		Assert.Equal("LAND TWO PUNCH AND HIGH KICK COMBOS", intro.SubObjectiveNameLabel[2].text);
+		Assert.False(intro.comboDetailButtons[0].gameObject.activeSelf);
+		intro.comboDetailButtons[2].SendMessage("OnClick");
+		Assert.Equal("PUNCH AND HIGH KICK", renderer.comboLabel.text);
+		Assert.Equal(new[] { "Tap", "Swipe" }, Array.ConvertAll(renderer.GetComponentsInChildren<InstructionRenderer>(), r => r.sprites[0].spriteName));
+
+		intro.DeactivatePanel();
+		Challenge objective = ObjectiveManager.Instance.CurrentObjectives.GetObjective(2);
+		Vector2 tap = new Vector2(700f, 300f);
+		Touches(tap, tap);
+		Touches(tap, tap);
+		Host.RunSeconds(1f);
+		Assert.Equal(2, objective.SuccessesLeft);
+		Touches(tap, tap);
+		Touches(new Vector2(400f, 200f), new Vector2(480f, 280f), new Vector2(560f, 360f));
+		Host.RunSeconds(1f);
+		Assert.Equal(1, objective.SuccessesLeft);
+	}
 }
