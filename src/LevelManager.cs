@@ -211,6 +211,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			return false;
 		}
 		LeaveLevel();
+		SingletonBehaviour<EnemyIntroManager>.Instance.SetEnemyIntro(districtIndex, towerIndex, floorIndex, endless);
 		Application.LoadLevel(GetSceneName(Current.currentTowerParams, floorIndex));
 		return true;
 	}

@@ -81,6 +81,11 @@ public static class Boot
 		combos.SetActive(true);
 		Object.DontDestroyOnLoad(combos);
 
+		// Enemy intros: the catalogue's intro rows, picked for each floor as it loads; kept across loads.
+		GameObject intros = new GameObject("EnemyIntroManager");
+		intros.AddComponent<EnemyIntroManager>();
+		Object.DontDestroyOnLoad(intros);
+
 		// The Java activity's purchase answers go to the objects holding ChannelPay.
 		GameObject pay = new GameObject("ChannelPay");
 		pay.AddComponent<ChannelPay>();

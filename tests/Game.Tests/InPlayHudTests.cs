@@ -220,4 +220,37 @@ public class InPlayHudTests : HostTest
 		Host.RunSeconds(1f);
 		Assert.Equal(1, objective.SuccessesLeft);
 	}
+
+	[Fact]
+	public void OnlyTheIntroFloorsFirstEnemyOfItsTypeInIntroDistanceStartsItsIntroAndIsSavedAsSeen()
+	{
+		List<string> downloads = new List<string>();
+		Action<LogType, string> logged = (type, text) => { if (text.Contains("BrokenWheel_Portrait")) downloads.Add(text); };
+		Debug.Logged += logged;
+		// The floor's scene: the player, two enemies of the type that run in, and the intro distance check.
+		Action scene = () =>
+		{
+			Player();
+			GameObject enemy = CombatTests.EnemyPrefab("BrokenWheel", CombatTests.Attack(1f, 1.5f));
+			enemy.GetComponent<EnemyController>().EnemyParameters.name = "BrokenWheel";
+			TutorialEventCheck_IntroDistance near = ScriptableObject.CreateInstance<TutorialEventCheck_IntroDistance>();
+			near.maxDistance = 3f;
+			FlowTutorialCheckParameters check = ScriptableObject.CreateInstance<FlowTutorialCheckParameters>();
+			typeof(FlowTutorialCheckParameters).GetField("EventChecker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(check, near);
+			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { check, Wave(enemy, 2) };
+		};
+		try
+		{
+			Play("Tower1_1", 1, LevelType.Regular, scene);
+			Host.RunSeconds(6f);
+			Assert.Empty(downloads);
+
+			Play("Tower1_2", 0, LevelType.Regular, scene);
+			Host.RunSeconds(6f);
+		}
+		finally { Debug.Logged -= logged; }
+		Assert.Contains("Failed to download BrokenWheel_Portrait", Assert.Single(downloads));
+		Host.Broadcast("OnApplicationPause", true);
+		Assert.Contains("|EnemySeen|BrokenWheel (EnemyParameters)", PlayerPrefs.GetString("EnemyIntroState"));
+	}
 }
