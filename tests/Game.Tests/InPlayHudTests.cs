@@ -104,7 +104,7 @@ public class InPlayHudTests : HostTest
 
 		KillAll();
 		Assert.Equal("0", left.text);
-		Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 5f);
+		Assert.True(Host.RunUntil(() => !LevelManager.Instance.IsLevelRunning, 5f));
 		Assert.Equal("3 Hits", results.m_maxHitsLbl.GetComponent<UILabel>().text);
 	}
 
