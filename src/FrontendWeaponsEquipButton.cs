@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The equip button of a weapon row: equips the row's owned weapon, playing its equip sound after
-/// equipAudioDelay.
+/// equipAudioDelay; while the attachments or patterns option shows, it fits the selected one instead.
 /// </summary>
 public class FrontendWeaponsEquipButton : MonoBehaviour
 {
@@ -11,6 +11,14 @@ public class FrontendWeaponsEquipButton : MonoBehaviour
 
 	void OnClick()
 	{
-		FrontendWeaponsMediator.GetFromCustomisationCentral().OnEquipCurrent(itemIndex, equipAudioDelay);
+		FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
+		if (mediator.GetOptionsActiveStatus() != FrontendWeaponsMediator.OptionsActive.None)
+		{
+			mediator.OnEquipCurrentCustomisation();
+		}
+		else
+		{
+			mediator.OnEquipCurrent(itemIndex, equipAudioDelay);
+		}
 	}
 }
