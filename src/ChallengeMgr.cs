@@ -80,10 +80,11 @@ public class ChallengeMgr : SingletonBehaviour<ChallengeMgr>
 				if (next != null)
 				{
 					set.Insert(i, next);
-					if (OnChallengeSwap != null)
-					{
-						OnChallengeSwap(next, oldReference);
-					}
+				}
+				// With the catalogue run out the claimed one goes with no successor (next is null).
+				if (OnChallengeSwap != null)
+				{
+					OnChallengeSwap(next, oldReference);
 				}
 			}
 		}

@@ -65,8 +65,9 @@ public class FrontendChallengeClaimButton : MonoBehaviour
 	{
 		this.myChallenge = newChallenge;
 		// Re-enables the collider and colour when a disabled button gets a completed challenge,
-		// and disables the button when its challenge is not completed. Assigning null throws here.
-		if( ! this.GetComponent<UIButton>().isEnabled && this.myChallenge.Completed )
+		// and disables the button when its challenge is not completed or its slot has none.
+		bool completed = this.myChallenge != null && this.myChallenge.Completed;
+		if( ! this.GetComponent<UIButton>().isEnabled && completed )
 		{
 			this.GetComponent<BoxCollider>().enabled = true;
 			if( this.GetComponent<UIButton>().defaultColor != Color.clear )
@@ -74,13 +75,13 @@ public class FrontendChallengeClaimButton : MonoBehaviour
 				this.GetComponent<UIButton>().UpdateColor( true, true );
 			}
 		}
-		else if( this.GetComponent<UIButton>().isEnabled && !this.myChallenge.Completed )
+		else if( this.GetComponent<UIButton>().isEnabled && !completed )
 		{
 			this.GetComponent<UIButton>().isEnabled = false;
 		}
 
 		// The label reads "Collect" for a completed challenge and "Reward" otherwise.
-		if( this.myChallenge.Completed )
+		if( completed )
 		{
 			this.collectLabel.text = Localization.instance.Get( "Collect" );
 			this.collectLabel.MarkAsChanged();

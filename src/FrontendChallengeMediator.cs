@@ -44,10 +44,7 @@ public class FrontendChallengeMediator : MonoBehaviour
 		for( int i = 0; i < claimButtons.Length; i++ )
 		{
 			Challenge challenge = SingletonBehaviour<ChallengeMgr>.Instance.GetChallengeByIndex( i );
-			if( challenge != null )
-			{
-				claimButtons[i].SetChallenge( challenge );
-			}
+			claimButtons[i].SetChallenge( challenge );
 			progressBars[i].SetChallenge( challenge );
 		}
 	}
