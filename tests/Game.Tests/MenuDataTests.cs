@@ -78,4 +78,76 @@ public class MenuDataTests : ServerTest
 		Host.Frames(30);
 		Assert.Equal((450, 7), (player.GetCurrentCoins(), player.GetCurrentGold()));
 	}
+
+	// A reward pack cell prefab: an icon (and its background) with a localised label.
+	static GameObject Cell<T>() where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		UILabel label = Child(go, "Label").AddComponent<UILabel>();
+		label.gameObject.AddComponent<UILocalize>();
+		T cell = go.AddComponent<T>();
+		typeof(T).GetField("descriptionString").SetValue(cell, label);
+		typeof(T).GetField("spriteName").SetValue(cell, go.AddComponent<UISprite>());
+		typeof(T).GetField("spriteBg")?.SetValue(cell, go.AddComponent<UISprite>());
+		return go;
+	}
+
+	// How much of a perk power the player holds, by the counter unityProps adds to.
+	static int Held(CustomisationPlayer player, ugcfiveperks power)
+	{
+		return power == ugcfiveperks.AddDamage ? player.getsetTimesaAddDamage : power == ugcfiveperks.StaminaBig ? player.getsetStaminaBig : player.GetFivePerks(power);
+	}
+
+	static bool Owned(CustomisationPlayer player, CustomisationMgr mgr, equipmentItem item)
+	{
+		return item.vestIndices > 0 ? player.IsGearOwned(mgr.allClothingItemTypes[item.vestIndices].uniqueTag, CustomisationPlayer.GearType.Clothing)
+			: item.tatooindices > 0 ? player.IsGearOwned(mgr.allTattooItemTypes[item.tatooindices].uniqueTag, CustomisationPlayer.GearType.Tattoos)
+			: player.IsWeaponOwned(mgr.allWeaponTypes[item.weaponindices].uniqueTag);
+	}
+
+	[Fact]
+	public void EachRewardPackPageOpensAndItsPaidOrderGrantsItsRowOnce()
+	{
+		CustomisationPlayer player = Start("rewardpacks");
+		CustomisationMgr mgr = CustomisationMgr.GetFromCustomisationCentral();
+		foreach ((string id, RewardPackageEnum layout) in new[] { ("chaozhiyouhui", RewardPackageEnum.OneEquipmentAndAttach),
+			("smallPackage", RewardPackageEnum.smallpackage), ("MicaiVestPackage", RewardPackageEnum.OneVestAndProps),
+			("stallonePackage", RewardPackageEnum.stallonePackage), ("staminapackage", RewardPackageEnum.StaminaPackage),
+			("jishutongguan", RewardPackageEnum.jishutongguanPackage), ("tuhaopackage", RewardPackageEnum.tuhaoPackage) })
+		{
+			// The pack's page as the scene holds it: the cell prefabs, grids, layout objects, hero and buy button.
+			GameObject go = new GameObject(id);
+			go.SetActive(false);
+			unityrewardSystem page = go.AddComponent<unityrewardSystem>();
+			page.thisPackageUniqueID = id;
+			page.equipmentItemPrefab = Cell<rewardEquipmentItem>();
+			page.unityPrposPrefab = Cell<rewardpropsItem>();
+			page.equipmentUigrid = new GameObject("Equipment");
+			page.unityrposUigrid = new GameObject("Props");
+			page.AllWeaponAttach = new GameObject("Attach");
+			page.Package_bg = new GameObject("Bg");
+			page.TuhaoPropsShow = new GameObject("Tuhao");
+			page.weaponEquipper = new GameObject("Hero").AddComponent<FrontendCharacterWeaponEquipper>();
+			page.weaponEquipper.gameObject.SetActive(false);
+			page.weaponEquipper.dsoCreator = page.weaponEquipper.gameObject.AddComponent<DeviceSpecificObject>();
+			page.buybutton = new GameObject("Buy");
+			page.buybutton.AddComponent<BoxCollider>();
+			GameObject owned = Child(page.buybutton, "ifown");
+			go.SetActive(true);
+			unityReawedPackage row = mgr.Unity_ALLRewardPacksges.Find(r => r.UniqueID == id);
+			Assert.Equal(layout, page.PackageType);
+			Assert.Equal((row.AllEquipmentItems.Count, row.allPropsInPackage.Count), (page.equipmentUigrid.transform.childCount, page.unityrposUigrid.transform.childCount));
+			int[] held = row.allPropsInPackage.Select(p => Held(player, mgr.unity_AllPerkPowers[p.propsIndices].perksPower)).ToArray();
+
+			go.SendMessage("getRewardInPackage");
+			Host.Frames(5);
+			AndroidJavaObject.NextPurchaseAnswersPaid = true;
+			go.SendMessage("getRewardInPackage");
+			Host.Frames(5);
+			Assert.All(row.AllEquipmentItems, item => Assert.True(Owned(player, mgr, item)));
+			Assert.Equal(row.allPropsInPackage.Select((p, i) => held[i] + p.prpsUseTimes), row.allPropsInPackage.Select(p => Held(player, mgr.unity_AllPerkPowers[p.propsIndices].perksPower)));
+			Assert.True(owned.activeSelf);
+			Assert.False(page.buybutton.GetComponent<BoxCollider>().enabled);
+		}
+	}
 }
