@@ -291,6 +291,12 @@ public partial class CustomisationPlayer : MonoBehaviour
 	void LoadAndEquipDefaultCustomisationSet()
 	{
 		BuildCurrentEquipmentSet();
+		// A new player (no save to load) held none of the withdrawn items: no refund is looked for.
+		reimbursementSaveData.SetHasRecievedVestReimbursement();
+		reimbursementSaveData.SetHasRecievedPermanentPerkReimbursement();
+		reimbursementSaveData.SetHasRecievedEndlessTattooPerkReimbursement();
+		reimbursementSaveData.SetHasRecievedEndlessPerkReimbursement();
+		reimbursementSaveData.SetHasRecievedEndlessProgressReimbursement();
 		isSaveDirty = true;
 	}
 

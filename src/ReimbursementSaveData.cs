@@ -356,6 +356,11 @@ public class ReimbursementSaveData
 			//Every 10 endless levels counts as another reimbursement worth 1G
 			numReimbursements += (player.EndlessHighestLevel - 20) / 10;
 		}
+		else
+		{
+			// Nothing owed: looked for once, as the vest refund records its flag; an owed refund's is set when paid.
+			SetHasRecievedEndlessProgressReimbursement();
+		}
 		
 		// Level 45 gives 10 + (45 - 20) / 10 = 12 gold; integer division drops partial tens.
 		GoldOutstanding += numReimbursements;

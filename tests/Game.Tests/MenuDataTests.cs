@@ -150,4 +150,43 @@ public class MenuDataTests : ServerTest
 			Assert.False(page.buybutton.GetComponent<BoxCollider>().enabled);
 		}
 	}
+
+	// Saves the player, then starts again from the start's objects on the same device.
+	static CustomisationPlayer Restart(CustomisationPlayer player, string id)
+	{
+		player.ForceSave();
+		Host.Reset();
+		ForgetFirstInstances();
+		player = Start(id);
+		Host.Frames(5);
+		return player;
+	}
+
+	[Fact]
+	public void NewPlayersLaterProgressIsNeverRefunded()
+	{
+		CustomisationPlayer player = Start("newplayer");
+		player.AcceptWeaponLevel("Shotgun", 0, "", true);
+		for (int i = 0; i < 3; i++) player.UpgradeDojoSkill(CustomisationMgr.DojoSkillData.SkillType.Attack, out string swrveID);
+		player.EndlessHighestLevel = 45;
+
+		player = Restart(player, "newplayer");
+		player.GetCurrentSkill(out int level, out int part, CustomisationMgr.DojoSkillData.SkillType.Attack);
+		Assert.Equal((45, 2, 0, true), (player.EndlessHighestLevel, level, part, player.IsWeaponOwned("Shotgun")));
+		Assert.Equal(0, player.ReimbursementOutstandingGold);
+	}
+
+	[Fact]
+	public void Version13SaveBelowDojoLevelTwoIsOfferedNoEndlessProgressRefundThenOrLater()
+	{
+		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|0|Gold|0|Weapon|Shotgun|0:0|0|||EndlessHighestWave|45|DojoSkills|1^2^1^1");
+		CustomisationPlayer player = Start("belowdojo");
+		Host.Frames(5);
+		Assert.Equal((45, 0), (player.EndlessHighestLevel, player.ReimbursementOutstandingGold));
+
+		player.UpgradeDojoSkill(CustomisationMgr.DojoSkillData.SkillType.Attack, out string swrveID);
+		Assert.Equal("DJAP_2_0", swrveID);
+		player = Restart(player, "belowdojo");
+		Assert.Equal(0, player.ReimbursementOutstandingGold);
+	}
 }

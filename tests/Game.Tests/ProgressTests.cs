@@ -151,9 +151,9 @@ public class ProgressTests : ServerTest
 	public void WithdrawnItemsInAVersion13SaveAreRefundedOnceThroughTheReimbursementScreen()
 	{
 		// A permanent perk (3 gold, paid at once), a tattoo perk (3 gold), the third level of an endless perk (2000 and
-		// 3000 coins for it and the level below) and an endless best of 45 waves with a shotgun (10 + 2 gold).
+		// 3000 coins for it and the level below) and an endless best of 45 waves with a shotgun and dojo attack at level 2 (10 + 2 gold).
 		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|0|Gold|0|Weapon|Shotgun|0:0|0|||PermanentBuff|SU_WPN_DUR" +
-			"|Tattoo|Tattoo_Dragon|1|01/01/2030 00:00:00^60^TTO_BAG_RATE|TemporaryBuff|Waves|1|1|PRK_BAG_CONTENTS_3|EndlessHighestWave|45");
+			"|Tattoo|Tattoo_Dragon|1|01/01/2030 00:00:00^60^TTO_BAG_RATE|TemporaryBuff|Waves|1|1|PRK_BAG_CONTENTS_3|EndlessHighestWave|45|DojoSkills|2^0^1^0");
 		PlayerPrefs.SetString("fightbackuserid", "withdrawn");
 		Boot.CreateBootObjects();
 		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
