@@ -7,21 +7,6 @@ public class MenuDataTests : ServerTest
 {
 	public MenuDataTests(GameServerFixture server) : base(server) { }
 
-	static CustomisationPlayer Start(string id)
-	{
-		PlayerPrefs.SetString("fightbackuserid", id);
-		Boot.CreateBootObjects();
-		Host.Frame(0.1f);
-		return CustomisationPlayer.GetPersistentInstance();
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	[Fact]
 	public void AllFourChallengesClaimedOneByOneLeaveTheScreenShowingOnlyWhatIsLeft()
 	{

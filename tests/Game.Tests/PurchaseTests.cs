@@ -8,21 +8,6 @@ public class PurchaseTests : ServerTest
 {
 	public PurchaseTests(GameServerFixture server) : base(server) { }
 
-	static CustomisationPlayer Start(string id)
-	{
-		PlayerPrefs.SetString("fightbackuserid", id);
-		Boot.CreateBootObjects();
-		Host.Frame(0.1f);
-		return CustomisationPlayer.GetPersistentInstance();
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	internal static PlayMakerFSM FailurePanel<T>(string name) where T : MonoBehaviour
 	{
 		GameObject panel = new GameObject(name);

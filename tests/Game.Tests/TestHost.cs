@@ -75,6 +75,22 @@ public abstract class ServerTest : HostTest, IClassFixture<GameServerFixture>
 		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
 	}
 
+	/// <summary>The start's objects, with the player's ledger account set as the sign-in sets it.</summary>
+	protected static CustomisationPlayer Start(string id)
+	{
+		PlayerPrefs.SetString("fightbackuserid", id);
+		Boot.CreateBootObjects();
+		Host.Frame(0.1f);
+		return CustomisationPlayer.GetPersistentInstance();
+	}
+
+	protected static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
 	/// <summary>Coins or gold earned through the server's ledger.</summary>
 	protected static void Earn(CustomisationPlayer player, int amount, bool gold = false)
 	{

@@ -15,13 +15,6 @@ public class WeaponsShopTests : ServerTest, IDisposable
 
 	void IDisposable.Dispose() { Debug.Logged -= Record; Dispose(); }
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static FrontendWeaponsPurchaseButton BuyButton(GameObject parent, string name, int itemIndex)
 	{
 		FrontendWeaponsPurchaseButton buy = Child(parent, name).AddComponent<FrontendWeaponsPurchaseButton>();
