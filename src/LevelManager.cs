@@ -89,6 +89,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 			HUDNumbersBinder binder = new HUDNumbersBinder(hud);
 			binder.Bind(FlowFactory);
 			binder.Bind(StaminaBridge.Instance);
+			binder.Bind(SingletonBehaviour<TutorialManager>.Instance);
 		}
 	}
 

@@ -49,6 +49,14 @@ public static class Boot
 		new GameObject("CustomWeaponManager").AddComponent<CustomWeaponManager>();
 		new GameObject("CustomCharacterManager").AddComponent<CustomCharacterManager>();
 
+		// The tutorial, given its stages before its Awake reads their saved progress; the level manager hands it
+		// the wave numbers.
+		GameObject tutorial = new GameObject("TutorialManager");
+		tutorial.SetActive(false);
+		TutorialStageLoader.Load(tutorial.AddComponent<TutorialManager>());
+		tutorial.SetActive(true);
+		Object.DontDestroyOnLoad(tutorial);
+
 		// The player's profile: loads its save in Awake and keeps itself across loads.
 		GameObject state = new GameObject("CustomisationPlayerState");
 		state.SetActive(false);
@@ -109,15 +117,9 @@ public static class Boot
 		// The menu bridge: finds itself by name in Awake and keeps itself across loads.
 		new GameObject("MenuBridge").AddComponent<FrontendMenuBridge>();
 
-		// In-game messages, filled from their data before the first frame, and the tutorial, given its stages
-		// before its Awake reads their saved progress.
+		// In-game messages, filled from their data before the first frame.
 		GameObject igm = new GameObject("InGameMessaging");
 		IGMEventLoader.Load(igm.AddComponent<IGMManager>());
-		GameObject tutorial = new GameObject("TutorialManager");
-		tutorial.SetActive(false);
-		TutorialStageLoader.Load(tutorial.AddComponent<TutorialManager>());
-		tutorial.SetActive(true);
-		Object.DontDestroyOnLoad(tutorial);
 
 		// Analytics: the submitter keeps itself across loads and starts the session on its first frame.
 		AnalyticsSubmitter analytics = AnalyticsSubmitter.Instance;

@@ -101,6 +101,7 @@ public class InPlayHudTests : HostTest
 			new GameObject("Level").AddComponent<LevelParameters>().Flows = new List<FlowParameters> { Wave(enemy, 3), ScriptableObject.CreateInstance<FlowToNextSectionParameters>() };
 		});
 		Assert.Equal(("1", "3"), (wave.text, left.text));
+		Assert.Equal(1, typeof(TutorialManager).GetField("waveNumber", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TutorialManager.Instance));
 
 		KillAll();
 		Assert.Equal("0", left.text);
