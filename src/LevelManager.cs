@@ -699,6 +699,9 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		string[] v = text.Split(',');
 		if (v.Length < 4)
 		{
+			// No record (a new player, or an account with none): nothing played, no tower visited.
+			history = new HistoricalLevelDataContainer();
+			current = null;
 			return;
 		}
 		history.SetLatestLevel(int.Parse(v[0]), int.Parse(v[1]), int.Parse(v[2]));

@@ -277,6 +277,7 @@ public class MyNetCheck : MonoBehaviour
         AndroidStaticMethod.FinshTutoriaMan = false;
         AndroidCallBack.SwitchLogInSuccess01 = true;
         AndroidStaticMethod.switchbool = true;
+        SingletonBehaviour<TutorialManager>.Instance.SwitchClear();
         titleScreenFirstShow = true;
         // Flags are reset before the load so the reloaded scene starts from a cleared state.
         Application.LoadLevel("SplashScreen");

@@ -38,7 +38,7 @@ public class SaveData : SingletonBehaviour<SaveData>
 	void Start()
 	{
 		LoadLevelProgression();
-		LoadLastLevelPlayed();
+		SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(PlayerPrefs.GetString(LastLevelPlayedKey, string.Empty));
 	}
 
 	public bool IntroMoviePlayed
@@ -66,13 +66,14 @@ public class SaveData : SingletonBehaviour<SaveData>
 		StartCoroutine(NetSave(LastLevelPlayedKey, PlayerPrefs.GetString(LastLevelPlayedKey)));
 	}
 
-	/// <summary>The device's copy, then the signed-in account's from the game server where it answers.</summary>
+	/// <summary>The signed-in account's copy from the game server where it answers (the device's is read at boot: read
+	/// again here, after a switch, its floors would be saved under the new account).</summary>
 	public IEnumerator LoadLastLevelPlayed()
 	{
-		SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(PlayerPrefs.GetString(LastLevelPlayedKey, string.Empty));
 		return NetLoad(LastLevelPlayedKey, data => { SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(data); AndroidStaticMethod.FinshLoadLastLevel = true; });
 	}
 
+	/// <summary>The device's copy, then the signed-in account's from the game server where it answers.</summary>
 	public IEnumerator LoadLevelProgression()
 	{
 		SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(PlayerPrefs.GetString(LevelProgressionKey, string.Empty));

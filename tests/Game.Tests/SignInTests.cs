@@ -50,14 +50,17 @@ public class SignInTests : ServerTest
 		player.ForceSave();
 		LevelProgressionData.Instance.SetFloorCompletionData(0, 0, 0, 0, new LevelProgressionData.FloorCompletionData(900L, 2, true, false, 40));
 		SaveData.Instance.SaveLevelProgression();
-		Assert.True(RunUntil(() => Saved("first", "GAME") != null && Saved("first", "LevelProgression") != null));
+		LevelManager.Instance.LastLevelPlayedFromString("0,0,1,0,1");
+		SaveData.Instance.SaveLastLevelPlayed();
+		TutorialStage swipe = TutorialManager.Instance.tutorialStages[0];
+		swipe.State = TutorialStage.Phase.Done;
+		TutorialManager.Instance.ForceTutorialSave();
+		Assert.True(RunUntil(() => Saved("first", "GAME") != null && Saved("first", "LevelProgression") != null && Saved("first", "LastLevelPlayed") != null && Saved("first", "TUTORIAL_MANAGE").Contains("Completed|True")));
 
 		SwitchTo("second");
-		Assert.Equal(0, player.GetCurrentCoins());
-		Assert.Equal(0, LevelProgressionData.Instance.GetTotalStarCount());
+		Assert.Equal((0, 0, TutorialStage.Phase.Inactive, -1), (player.GetCurrentCoins(), LevelProgressionData.Instance.GetTotalStarCount(), swipe.State, LevelManager.Instance.GetLastVisitedFloorForTower(0, 0)));
 
 		SwitchTo("first");
-		Assert.Equal(30, player.GetCurrentCoins());
-		Assert.Equal(2, LevelProgressionData.Instance.GetTotalStarCount());
+		Assert.Equal((30, 2, TutorialStage.Phase.Done, 1), (player.GetCurrentCoins(), LevelProgressionData.Instance.GetTotalStarCount(), swipe.State, LevelManager.Instance.GetLastVisitedFloorForTower(0, 0)));
 	}
 }
