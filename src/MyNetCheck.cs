@@ -278,6 +278,8 @@ public class MyNetCheck : MonoBehaviour
         AndroidCallBack.SwitchLogInSuccess01 = true;
         AndroidStaticMethod.switchbool = true;
         SingletonBehaviour<TutorialManager>.Instance.SwitchClear();
+        SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(string.Empty);
+        SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(string.Empty);
         titleScreenFirstShow = true;
         // Flags are reset before the load so the reloaded scene starts from a cleared state.
         Application.LoadLevel("SplashScreen");

@@ -37,7 +37,7 @@ public class SaveData : SingletonBehaviour<SaveData>
 	/// (the device's copies; the account's come after the sign-in).</summary>
 	void Start()
 	{
-		LoadLevelProgression();
+		SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(PlayerPrefs.GetString(LevelProgressionKey, string.Empty));
 		SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(PlayerPrefs.GetString(LastLevelPlayedKey, string.Empty));
 	}
 
@@ -66,17 +66,16 @@ public class SaveData : SingletonBehaviour<SaveData>
 		StartCoroutine(NetSave(LastLevelPlayedKey, PlayerPrefs.GetString(LastLevelPlayedKey)));
 	}
 
-	/// <summary>The signed-in account's copy from the game server where it answers (the device's is read at boot: read
-	/// again here, after a switch, its floors would be saved under the new account).</summary>
+	/// <summary>The signed-in account's copy from the game server (the device's is read at boot: read again here, after a
+	/// switch, it would show the previous account's).</summary>
 	public IEnumerator LoadLastLevelPlayed()
 	{
 		return NetLoad(LastLevelPlayedKey, data => { SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(data); AndroidStaticMethod.FinshLoadLastLevel = true; });
 	}
 
-	/// <summary>The device's copy, then the signed-in account's from the game server where it answers.</summary>
+	/// <summary>The signed-in account's copy from the game server, as LoadLastLevelPlayed.</summary>
 	public IEnumerator LoadLevelProgression()
 	{
-		SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(PlayerPrefs.GetString(LevelProgressionKey, string.Empty));
 		return NetLoad(LevelProgressionKey, data => { SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(data); AndroidStaticMethod.FinshLoadLevel = true; });
 	}
 
@@ -101,6 +100,8 @@ public class SaveData : SingletonBehaviour<SaveData>
 		form.AddField("style", style);
 		WWW www = new WWW(loadlink, form);
 		yield return www;
-		if (www.error == null) apply(JsonMapper.ToObject(www.text)["data"].ToString());
+		// An account with no copy keeps what shows: the device's at a first sign-in, the cleared one after a switch.
+		string data = www.error == null ? JsonMapper.ToObject(www.text)["data"].ToString() : string.Empty;
+		if (data != string.Empty) apply(data);
 	}
 }

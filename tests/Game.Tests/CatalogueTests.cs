@@ -56,7 +56,8 @@ public class CatalogueTests : HostTest
 
 		LevelProgressionData loaded = SingletonBehaviour<LevelProgressionData>.Instance;
 		Assert.NotSame(progress, loaded);
-		SingletonBehaviour<SaveData>.Instance.LoadLevelProgression();
+		new GameObject("SaveData").AddComponent<SaveData>(); // a restart: its Start reads the device's copy
+		Host.Frame();
 		Assert.Equal(5, loaded.GetTotalStarCount());
 		Assert.Equal(2, loaded.GetTowerStarCount(0, 0, 0));
 		Assert.True(loaded.GetFloorCompletionData(0, 0, 1, 0).BonusClaimed);

@@ -103,7 +103,8 @@ public class MenuTests : ServerTest
 		LevelProgressionData saved = LevelProgressionData.Instance;
 		UnityEngine.Object.DestroyImmediate(saved);
 		LevelProgressionData loaded = new GameObject("Loaded").AddComponent<LevelProgressionData>();
-		SingletonBehaviour<SaveData>.Instance.LoadLevelProgression();
+		new GameObject("SaveData").AddComponent<SaveData>(); // a restart: its Start reads the device's copy
+		Host.Frame();
 		Assert.True(loaded.GetFloorCompletionData(0, 0, 0, 1).BonusClaimed);
 		Assert.True(loaded.IsFloorCompleted(0, 0, 0, 1));
 		Assert.True(loaded.IsUnlock(0, 0, 0, 2));

@@ -43,6 +43,20 @@ public class SignInTests : ServerTest
 	}
 
 	[Fact]
+	public void FirstSignInOfAnAccountWithNoCopyKeepsTheDevicesStars()
+	{
+		Boot.CreateBootObjects();
+		Host.Frame();
+		LevelProgressionData.Instance.SetFloorCompletionData(0, 0, 0, 0, new LevelProgressionData.FloorCompletionData(900L, 2, true, false, 40));
+		SaveData.Instance.SaveLevelProgression();
+		Host.Reset();
+		ForgetFirstInstances();
+
+		SignIn("newcomer");
+		Assert.Equal(2, LevelProgressionData.Instance.GetTotalStarCount());
+	}
+
+	[Fact]
 	public void SwitchShowsTheOtherAccountsProfileAndStarsAndSwitchingBackTheFirstsAgain()
 	{
 		CustomisationPlayer player = SignIn("first");
