@@ -80,7 +80,7 @@ public class PurchaseTests : ServerTest
 		Assert.Equal(500, player.GetCurrentCoins());
 	}
 
-	// The supplies shop, and a buy button for one of its rows (0: the punch perk, 1: the stamina refill).
+	// The supplies shop, and a buy button for one of its rows (0: the punch perk, 1: the stamina refill, 2: invincibility).
 	static FrontendConsumablesPurchaseButton Supply(int row, Frontend.PaymentMethod payment)
 	{
 		if (GameObject.Find("CustomisationCentral") == null) ShopTests.Shop<FrontendConsumablesMediator>();
@@ -118,6 +118,17 @@ public class PurchaseTests : ServerTest
 			Assert.True(RunUntil(() => goldFailure.Fsm.ReceivedEvents.Count == failures));
 		}
 		Assert.Equal(3, StaminaBridge.Instance.CurrentStamina);
+	}
+
+	[Fact]
+	public void TheInvincibilityPerkIsSoldInTheSuppliesForGoldAndHeldForAnEndlessFloor()
+	{
+		CustomisationPlayer player = Start("guard");
+		Earn(player, 3, gold: true);
+		Supply(2, Frontend.PaymentMethod.Gold).SendMessage("OnClick");
+		Assert.True(RunUntil(() => player.GetCurrentGold() == 0));
+		player.DoPerksLoadout(LevelType.Endless);
+		Assert.True(player.HasTriggerableInvincibility());
 	}
 
 	[Fact]

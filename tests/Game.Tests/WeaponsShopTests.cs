@@ -97,6 +97,19 @@ public class WeaponsShopTests : ServerTest, IDisposable
 	}
 
 	[Fact]
+	public void ThePistolOwnedFromTheStartShowsInItsRowAndOnTheStand()
+	{
+		FrontendWeaponsMediator shop = Shop("stand", 0, "Pistol");
+		Assert.NotNull(Rows().GetChild(0).Find("Panel_Weapon/Pistol_FE"));
+		GameObject cell = new GameObject("AttachmentCell");
+		cell.AddComponent<FrontendWeaponsAttachmentButton>();
+		new GameObject("Grid_Attachments").AddComponent<FrontendWeaponsAttachmentsPopulator>().attachmentButtonPrefab = cell;
+		Host.Frames(2);
+		Assert.NotNull(shop.weaponPedastal.Find("Pistol_FE"));
+		Assert.Empty(thrown);
+	}
+
+	[Fact]
 	public void TheScopeBoughtAndFittedWithTheEquipButtonAddsFirePowerAndStaysFittedAfterARestart()
 	{
 		FrontendWeaponsMediator shop = Shop("fitter", 1800, "M16");
