@@ -64,19 +64,6 @@ public class MenuDataTests : ServerTest
 		Assert.Equal((450, 7), (player.GetCurrentCoins(), player.GetCurrentGold()));
 	}
 
-	// A reward pack cell prefab: an icon (and its background) with a localised label.
-	static GameObject Cell<T>() where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		UILabel label = Child(go, "Label").AddComponent<UILabel>();
-		label.gameObject.AddComponent<UILocalize>();
-		T cell = go.AddComponent<T>();
-		typeof(T).GetField("descriptionString").SetValue(cell, label);
-		typeof(T).GetField("spriteName").SetValue(cell, go.AddComponent<UISprite>());
-		typeof(T).GetField("spriteBg")?.SetValue(cell, go.AddComponent<UISprite>());
-		return go;
-	}
-
 	// How much of a perk power the player holds, by the counter unityProps adds to.
 	static int Held(CustomisationPlayer player, ugcfiveperks power)
 	{
@@ -105,8 +92,8 @@ public class MenuDataTests : ServerTest
 			go.SetActive(false);
 			unityrewardSystem page = go.AddComponent<unityrewardSystem>();
 			page.thisPackageUniqueID = id;
-			page.equipmentItemPrefab = Cell<rewardEquipmentItem>();
-			page.unityPrposPrefab = Cell<rewardpropsItem>();
+			page.equipmentItemPrefab = PurchaseTests.Cell<rewardEquipmentItem>();
+			page.unityPrposPrefab = PurchaseTests.Cell<rewardpropsItem>();
 			page.equipmentUigrid = new GameObject("Equipment");
 			page.unityrposUigrid = new GameObject("Props");
 			page.AllWeaponAttach = new GameObject("Attach");

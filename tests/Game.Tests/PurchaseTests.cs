@@ -185,7 +185,7 @@ public class PurchaseTests : ServerTest
 	}
 
 	// A reward pack cell prefab: an icon (and its background) with a localised label.
-	static GameObject Cell<T>() where T : MonoBehaviour
+	internal static GameObject Cell<T>() where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(typeof(T).Name);
 		UILabel label = Child(go, "Label").AddComponent<UILabel>();
