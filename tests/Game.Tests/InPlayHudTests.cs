@@ -64,14 +64,7 @@ public class InPlayHudTests : HostTest
 		{
 			EnemyController living = Array.Find(UnityEngine.Object.FindObjectsOfType<EnemyController>(), e => !e.GetComponent<CombatHealth>().IsDead);
 			if (living == null) return;
-			float x = living.transform.position.x > PlayerController.LocalPlayer.transform.position.x ? Screen.width * 0.75f : Screen.width * 0.25f;
-			foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
-			{
-				Host.SetTouches(Host.MakeTouch(phase, new Vector2(x, 100f)));
-				Host.Frame();
-			}
-			Host.SetTouches();
-			Host.RunSeconds(0.5f);
+			LevelRunTests.TapAt(living.gameObject);
 		}
 	}
 

@@ -118,7 +118,7 @@ public class LevelRunTests : HostTest
 	}
 
 	// A tap on the side of the screen where the enemy is.
-	static void TapAt(GameObject enemy)
+	internal static void TapAt(GameObject enemy)
 	{
 		float x = enemy.transform.position.x > PlayerController.LocalPlayer.transform.position.x ? Screen.width * 0.75f : Screen.width * 0.25f;
 		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
