@@ -94,9 +94,9 @@ public class CurrentLevelDataContainer
 	
 	/// <summary>
 	/// Out-of-range indices are ignored silently; a valid write also triggers a save of the last
-	/// level played.
+	/// level played (but for a record being restored: save false).
 	/// </summary>
-	public void SetLastVisitedFloorForTower( int districtIndex, int towerIndex, int floorIndex )
+	public void SetLastVisitedFloorForTower( int districtIndex, int towerIndex, int floorIndex, bool save = true )
 	{
 		if( districtIndex < 0 )
 		{
@@ -128,7 +128,10 @@ public class CurrentLevelDataContainer
 		
 		lastVisitedFloorForTower[districtIndex][towerIndex] = floorIndex;
 		
-		SingletonBehaviour<SaveData>.Instance.SaveLastLevelPlayed();
+		if( save )
+		{
+			SingletonBehaviour<SaveData>.Instance.SaveLastLevelPlayed();
+		}
 	}
 
 	

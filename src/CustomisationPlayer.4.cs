@@ -27,6 +27,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		equipmentContainer.GetAuthoritativeEquipmentSet().weaponCooldowns.Clear();
 		dojoSkills.Clear();
         valuePacksBought.Clear();
+        reimbursementSaveData.ForgetUnpaid();
 
 		// Stays -1 until a Version token is read, and the width of the worn-item records depends
 		// on it, so Version has to come before any AccessoryWorn, TattooWorn or ClothesWorn entry.

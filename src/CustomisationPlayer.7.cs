@@ -254,9 +254,10 @@ public partial class CustomisationPlayer : MonoBehaviour
 		return u;
 	}
 
-	/// <summary>Forgets equipment, upgrades, dojo skills and value packs.</summary>
+	/// <summary>Forgets equipment, upgrades, dojo skills, value packs and the refunds an earlier load found owed.</summary>
 	void ClearState()
 	{
+		reimbursementSaveData.ForgetUnpaid();
 		equipmentSetContainer = new CharacterDataEquipmentSetContainer();
 		temporaryUpgrades.Clear();
 		timeBasedUpgrades.Clear();

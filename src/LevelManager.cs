@@ -715,7 +715,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		{
 			for (int t = 0; t < game.Districts[d].TowerWithinDistrict.Length && i < v.Length; t++, i++)
 			{
-				Current.SetLastVisitedFloorForTower(d, t, int.Parse(v[i]));
+				Current.SetLastVisitedFloorForTower(d, t, int.Parse(v[i]), false);
 			}
 		}
 	}

@@ -29,6 +29,11 @@ public class ReimbursementSaveData
 	private Dictionary<string, PricePair> tattooPerkPricesIn13;
 	private Dictionary<string, PricePair> endlessPerkPricesIn13;
 	
+	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid).
+	private bool vestPaid;
+	private bool permanentPerkPaid;
+	private bool endlessPaid;
+	
 	public List<CustomisationPlayer.TemporaryUpgrade> temporaryUpgradesToRemove = new List<CustomisationPlayer.TemporaryUpgrade>();
 	public List<string> foundUpgradesToRemove = new List<string>();
 	public List<TattooUpgrade> tattooUpgradesToRemove = new List<TattooUpgrade>();
@@ -171,6 +176,24 @@ public class ReimbursementSaveData
 		set;
 	}
 	
+	/// <summary>
+	/// At each load of a profile copy: forgets what an earlier load found (its flags, outstanding totals and removal
+	/// lists), so the copy that stands gives the refunds owed; the flags of refunds already paid stay set.
+	/// </summary>
+	public void ForgetUnpaid()
+	{
+		HasRecievedVestReimbursement = vestPaid;
+		HasRecievedPermanentPerkReimbursement = permanentPerkPaid;
+		HasRecievedEndlessTattooPerkReimbursement = endlessPaid;
+		HasRecievedEndlessPerkReimbursement = endlessPaid;
+		HasRecievedEndlessProgressReimbursement = endlessPaid;
+		CoinsOutstanding = 0;
+		GoldOutstanding = 0;
+		temporaryUpgradesToRemove.Clear();
+		foundUpgradesToRemove.Clear();
+		tattooUpgradesToRemove.Clear();
+	}
+	
 	public bool NamesPermanentPerk(string uniqueTag)
 	{
 		return permanentPerkPricesIn13.ContainsKey(uniqueTag);
@@ -193,6 +216,7 @@ public class ReimbursementSaveData
 		PricePair vestPrice = vestPricesIn11[uniqueTag];
 		if (vestPrice != null)
 		{
+			vestPaid = true;
 			// Gold is refunded if the item had a gold price; otherwise its coin price. VEST_LVL_2
 			// returns 3 gold, VEST_LVL_1 returns 1500 coins.
 			int valueInCoins = vestPrice.goldPrice;
@@ -223,6 +247,7 @@ public class ReimbursementSaveData
 			// Permanent perks all cost 0 coins, so only gold is refunded.
 			if (valueInCoins != -1)
 			{
+				permanentPerkPaid = true;
 				player.AddGoldearn(valueInCoins);
 			}
 		}
@@ -412,6 +437,7 @@ public class ReimbursementSaveData
 	{
 		player.AddCoinearn(CoinsOutstanding);
 		player.AddGoldearn(GoldOutstanding);
+		endlessPaid = true;
 		// Totals are zeroed after paying so the same amount is never paid twice.
 		CoinsOutstanding = 0;
 		GoldOutstanding = 0;

@@ -7,7 +7,7 @@ public class SignInTests : ServerTest
 	public SignInTests(GameServerFixture server) : base(server) { }
 
 	// The start's objects, signed in by the channel's login as the account that its setting names, up to the main menu.
-	static CustomisationPlayer SignIn(string account)
+	internal static CustomisationPlayer SignIn(string account)
 	{
 		Environment.SetEnvironmentVariable("CHANNEL_LOGIN_ACCOUNT", account);
 		try
