@@ -29,6 +29,8 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 	public LevelFlowFactory FlowFactory = new LevelFlowFactory();
 	public int NumRevivesApplied { get; private set; }
 	public bool IsLevelRunning { get; private set; }
+	/// <summary>The endless chains begun this level: easy 1, medium 2, hard 3, each repeat of the hard one more.</summary>
+	public int EndlessChainsStarted { get; private set; }
 
 	private LevelTimeComponent levelTime;
 	private CurrentLevelDataContainer current;
@@ -348,6 +350,7 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		Analytics = new LevelAnalytics();
 		NumRevivesApplied = 0;
 		wavesStarted = 0;
+		EndlessChainsStarted = 0;
 		SpawnParameters.Reset();
 		SingletonBehaviour<ScoreManager>.Instance.ResetScore();
 		LevelTime.StartTimer(parameters.TimeLimit);
@@ -376,6 +379,10 @@ public class LevelManager : SingletonBehaviour<LevelManager>
 		if (flow is LevelFlowLinearWave)
 		{
 			wavesStarted++;
+		}
+		if (flow is LevelFlowEndlessChain)
+		{
+			EndlessChainsStarted++;
 		}
 	}
 

@@ -135,12 +135,49 @@ public class ScoreManager : SingletonBehaviour<ScoreManager>
 			return;
 		}
 		bonuses.AddBonus(bonus);
+		if (bonus.awardType == PickupBonus.BonusType.Custom)
+		{
+			bonuses.AssignItemPickup(PickItemBagContents());
+		}
 		SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.Pickup, pickup, bonus.awardValue));
 		if (hudUpdater != null)
 		{
 			hudUpdater.PickupCollected(GetTotalBonusType(PickupBonus.BonusType.XP), GetTotalBonusType(PickupBonus.BonusType.Money),
 				bonus.awardType == PickupBonus.BonusType.Money ? bonus.awardValue : 0, pickup);
 		}
+	}
+
+	/// <summary>
+	/// An item bag's contents: a free item drawn by its chance for the tier, which is the endless chain
+	/// running (1 easy, 2 medium, 3 hard and its repeats; a tower floor counts as tier 1).
+	/// </summary>
+	CustomisationMgr.ConsumableType PickItemBagContents()
+	{
+		int tier = SingletonBehaviour<LevelManager>.Instance.EndlessChainsStarted;
+		float roll = 0f;
+		foreach (CustomisationMgr.ConsumableGroup group in KnownFreeItems)
+		{
+			group.consumables.ForEach(item => roll += ItemBagChance(item, tier));
+		}
+		roll = UnityEngine.Random.Range(0f, roll);
+		foreach (CustomisationMgr.ConsumableGroup group in KnownFreeItems)
+		{
+			foreach (CustomisationMgr.ConsumableType item in group.consumables)
+			{
+				float chance = ItemBagChance(item, tier);
+				if (chance > 0f && roll <= chance)
+				{
+					return item;
+				}
+				roll -= chance;
+			}
+		}
+		return null;
+	}
+
+	static float ItemBagChance(CustomisationMgr.ConsumableType item, int tier)
+	{
+		return tier >= 3 ? item.itemBagChance_Tier3 : tier == 2 ? item.itemBagChance_Tier2 : item.itemBagChance_Tier1;
 	}
 
 	/// <summary>

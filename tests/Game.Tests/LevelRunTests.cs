@@ -9,7 +9,7 @@ using Xunit;
 public class LevelRunTests : HostTest
 {
 	// The floor scene's player: 20 health, a 100-damage punch that reaches 10 units, and the shipped dead state.
-	static PlayerController Player()
+	internal static PlayerController Player()
 	{
 		GameObject go = new GameObject("Player");
 		go.tag = "Player";
@@ -26,7 +26,7 @@ public class LevelRunTests : HostTest
 		return player;
 	}
 
-	static FlowToLinearWaveParameters Wave(GameObject enemy, int count = 1)
+	internal static FlowToLinearWaveParameters Wave(GameObject enemy, int count = 1)
 	{
 		FlowToLinearWaveParameters wave = ScriptableObject.CreateInstance<FlowToLinearWaveParameters>();
 		wave.Enemies = new List<GameObject>();
@@ -49,12 +49,14 @@ public class LevelRunTests : HostTest
 		};
 	}
 
-	// The bonus bag an enemy prefab carries: a cash bag with its sparkle, no lifetimes.
-	static PickupSetDef BonusBag()
+	// The bonus bag an enemy prefab carries: a cash or an item bag, each with its sparkle, no lifetimes.
+	internal static PickupSetDef BonusBag()
 	{
 		PickupDef_Bonus bonus = ScriptableObject.CreateInstance<PickupDef_Bonus>();
 		bonus.bonusCashPrefab = new GameObject("CashBag");
 		bonus.particleEffect_Cash = new CombatEffectData { EffectPrefab = new GameObject("Sparkle") };
+		bonus.bonusItemPrefab = new GameObject("ItemBag");
+		bonus.particleEffect_Item = new CombatEffectData { EffectPrefab = new GameObject("Sparkle") };
 		PickupSetDef set = ScriptableObject.CreateInstance<PickupSetDef>();
 		foreach ((string field, object value) in new (string, object)[] { ("pickupDef", bonus), ("lifetime_Discard", new PickupLifetimeObject[0]), ("lifetime_Destroy", new PickupLifetimeObject[0]) })
 			typeof(PickupSetDef).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(set, value);
@@ -111,7 +113,7 @@ public class LevelRunTests : HostTest
 		};
 	}
 
-	static void Click(GameObject button)
+	internal static void Click(GameObject button)
 	{
 		button.SendMessage("OnClick");
 		Host.Frames(3);
@@ -138,7 +140,7 @@ public class LevelRunTests : HostTest
 	}
 
 	// Presses a tower floor's play button (booted already) and returns once the floor's scene runs.
-	static void Play(string tower, int floor, LevelType type, Action<string> scene)
+	internal static void Play(string tower, int floor, LevelType type, Action<string> scene)
 	{
 		GameObject button = new GameObject("Button_Play");
 		button.AddComponent<FrontendLoadLevel>().SetLevelToLoadData(tower, floor, type);
@@ -156,7 +158,7 @@ public class LevelRunTests : HostTest
 	}
 
 	// Taps at the floor's enemies until all of them are dead.
-	static void KillAll()
+	internal static void KillAll()
 	{
 		for (int i = 0; i < 20; i++)
 		{

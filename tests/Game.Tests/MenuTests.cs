@@ -29,7 +29,7 @@ public class MenuTests : ServerTest
 		return player;
 	}
 
-	static int XP(CustomisationPlayer player) { return ((PlayerXPState)typeof(CustomisationPlayer).GetField("playerXPState", Any).GetValue(player)).GetXPRaw(); }
+	internal static int XP(CustomisationPlayer player) { return ((PlayerXPState)typeof(CustomisationPlayer).GetField("playerXPState", Any).GetValue(player)).GetXPRaw(); }
 
 	static GameObject Labelled(string name, string labelChild)
 	{
