@@ -107,7 +107,7 @@ public class PlayerXPState
 	}
 
 	/// <summary>
-	/// Compares against the XP still needed. At 120 XP in level 2 that is 130, so adding 131
+	/// Compares against the XP still needed. At 120 XP in level 2 that is 130, so adding 130
 	/// returns true.
 	/// </summary>
 	public bool WouldLevelUp(int addedXP)
@@ -123,8 +123,8 @@ public class PlayerXPState
 		int xpDiffForLevel = maxXPForLevel - minXPForLevel;
 		int currXPDiff = currentXP - minXPForLevel;
 
-		// Would the added xp take us past this levels max xp?
-		return addedXP >  (xpDiffForLevel - currXPDiff);
+		// Would the added xp take us to this levels max xp, the next level's threshold?
+		return addedXP >=  (xpDiffForLevel - currXPDiff);
 	}
 	#endregion
 

@@ -98,9 +98,9 @@ public class PlayerTests : HostTest
 		CustomisationPlayer player = Player();
 
 		Assert.Equal(1, player.GetCurrentLevel());
-		Assert.False(player.GetWouldLevelUp(50));
-		Assert.True(player.GetWouldLevelUp(150));
-		player.AddXP(120);
+		Assert.False(player.GetWouldLevelUp(99));
+		Assert.True(player.GetWouldLevelUp(100));
+		player.AddXP(100);
 
 		Assert.Equal(2, player.GetCurrentLevel());
 		Assert.True(player.GetHasJustLeveled());
