@@ -193,6 +193,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			customisationMgr.FindWeaponType(set.equippedWeapon.weaponTag, out set.equippedWeapon.weaponType);
 			set.equippedWeapon.weaponCooldown = GetOrAddWeaponCooldown(set.equippedWeapon.weaponTag, set.equippedWeapon.level);
 		}
+		reimbursementSaveData.KeepFlagsRead();
 		RefundWithdrawnItems(heldPerks, heldTattooPerks);
 		upgradesUpdated = true;
 		("Loaded Player State. Saved At:" + timeStamp.ToString()).LogTime();
@@ -287,6 +288,12 @@ public partial class CustomisationPlayer : MonoBehaviour
 		mStaminaBig = mStaminaSmall = mStaminaInfinity = 0;
 		ClearAll();
 		Save();
+	}
+
+	/// <summary>A switch to another account: the refunds paid to this one are not that account's.</summary>
+	public void ForgetReimbursements()
+	{
+		reimbursementSaveData = new ReimbursementSaveData();
 	}
 
 	void LoadAndEquipDefaultCustomisationSet()

@@ -278,6 +278,7 @@ public class MyNetCheck : MonoBehaviour
         AndroidCallBack.SwitchLogInSuccess01 = true;
         AndroidStaticMethod.switchbool = true;
         SingletonBehaviour<TutorialManager>.Instance.SwitchClear();
+        CustomisationPlayer.GetPersistentInstance().ForgetReimbursements();
         SingletonBehaviour<LevelProgressionData>.Instance.FromSaveString(string.Empty);
         SingletonBehaviour<LevelManager>.Instance.LastLevelPlayedFromString(string.Empty);
         titleScreenFirstShow = true;

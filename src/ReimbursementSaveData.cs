@@ -29,10 +29,12 @@ public class ReimbursementSaveData
 	private Dictionary<string, PricePair> tattooPerkPricesIn13;
 	private Dictionary<string, PricePair> endlessPerkPricesIn13;
 	
-	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid).
-	private bool vestPaid;
-	private bool permanentPerkPaid;
-	private bool endlessPaid;
+	// Set when a copy holds a received flag or its refund is paid: the flag then stands through every later load (ForgetUnpaid).
+	private bool vestKept;
+	private bool permanentPerkKept;
+	private bool endlessTattooPerkKept;
+	private bool endlessPerkKept;
+	private bool endlessProgressKept;
 	
 	public List<CustomisationPlayer.TemporaryUpgrade> temporaryUpgradesToRemove = new List<CustomisationPlayer.TemporaryUpgrade>();
 	public List<string> foundUpgradesToRemove = new List<string>();
@@ -178,20 +180,30 @@ public class ReimbursementSaveData
 	
 	/// <summary>
 	/// At each load of a profile copy: forgets what an earlier load found (its flags, outstanding totals and removal
-	/// lists), so the copy that stands gives the refunds owed; the flags of refunds already paid stay set.
+	/// lists), so the copy that stands gives the refunds owed; the flags a copy held or a payment set stay set.
 	/// </summary>
 	public void ForgetUnpaid()
 	{
-		HasRecievedVestReimbursement = vestPaid;
-		HasRecievedPermanentPerkReimbursement = permanentPerkPaid;
-		HasRecievedEndlessTattooPerkReimbursement = endlessPaid;
-		HasRecievedEndlessPerkReimbursement = endlessPaid;
-		HasRecievedEndlessProgressReimbursement = endlessPaid;
+		HasRecievedVestReimbursement = vestKept;
+		HasRecievedPermanentPerkReimbursement = permanentPerkKept;
+		HasRecievedEndlessTattooPerkReimbursement = endlessTattooPerkKept;
+		HasRecievedEndlessPerkReimbursement = endlessPerkKept;
+		HasRecievedEndlessProgressReimbursement = endlessProgressKept;
 		CoinsOutstanding = 0;
 		GoldOutstanding = 0;
 		temporaryUpgradesToRemove.Clear();
 		foundUpgradesToRemove.Clear();
 		tattooUpgradesToRemove.Clear();
+	}
+
+	/// <summary>Once a copy's flags are read, before its refunds are looked for: the flags it holds stand.</summary>
+	public void KeepFlagsRead()
+	{
+		vestKept = HasRecievedVestReimbursement;
+		permanentPerkKept = HasRecievedPermanentPerkReimbursement;
+		endlessTattooPerkKept = HasRecievedEndlessTattooPerkReimbursement;
+		endlessPerkKept = HasRecievedEndlessPerkReimbursement;
+		endlessProgressKept = HasRecievedEndlessProgressReimbursement;
 	}
 	
 	public bool NamesPermanentPerk(string uniqueTag)
@@ -216,7 +228,7 @@ public class ReimbursementSaveData
 		PricePair vestPrice = vestPricesIn11[uniqueTag];
 		if (vestPrice != null)
 		{
-			vestPaid = true;
+			vestKept = true;
 			// Gold is refunded if the item had a gold price; otherwise its coin price. VEST_LVL_2
 			// returns 3 gold, VEST_LVL_1 returns 1500 coins.
 			int valueInCoins = vestPrice.goldPrice;
@@ -247,7 +259,7 @@ public class ReimbursementSaveData
 			// Permanent perks all cost 0 coins, so only gold is refunded.
 			if (valueInCoins != -1)
 			{
-				permanentPerkPaid = true;
+				permanentPerkKept = true;
 				player.AddGoldearn(valueInCoins);
 			}
 		}
@@ -437,7 +449,7 @@ public class ReimbursementSaveData
 	{
 		player.AddCoinearn(CoinsOutstanding);
 		player.AddGoldearn(GoldOutstanding);
-		endlessPaid = true;
+		endlessTattooPerkKept = endlessPerkKept = endlessProgressKept = true;
 		// Totals are zeroed after paying so the same amount is never paid twice.
 		CoinsOutstanding = 0;
 		GoldOutstanding = 0;

@@ -20,7 +20,7 @@ public class SignInTests : ServerTest
 	}
 
 	// The Java activity's account switch, then the splash's load up to the main menu.
-	static void SwitchTo(string account)
+	internal static void SwitchTo(string account)
 	{
 		GameObject.Find("MyNetCheck").SendMessage("SwitchLoginMethod", account);
 		Host.Frame();

@@ -6,12 +6,14 @@ public class StartLoadsTests : ServerTest
 {
 	public StartLoadsTests(GameServerFixture server) : base(server) { }
 
+	// Endless wave 45 with a shotgun and dojo attack at level 2: 12 gold owed.
+	const string owed = "Version|13|Coins|0|Gold|0|Weapon|Shotgun|0:0|0|||EndlessHighestWave|45|DojoSkills|2^0^1^0";
+	const string copy = "{\"coin\":0,\"gold\":0,\"saves\":{\"GAME\":\"" + owed + "\"}}";
+
 	[Fact]
 	public void Version13SaveOnTheDeviceAndAsTheAccountsCopyIsOfferedItsRefundOnceAndPaidOnce()
 	{
-		// Endless wave 45 with a shotgun and dojo attack at level 2: 12 gold owed.
-		const string owed = "Version|13|Coins|0|Gold|0|Weapon|Shotgun|0:0|0|||EndlessHighestWave|45|DojoSkills|2^0^1^0";
-		using GameServerFixture own = new GameServerFixture("{\"players\":{\"owed\":{\"coin\":0,\"gold\":0,\"saves\":{\"GAME\":\"" + owed + "\"}}}}");
+		using GameServerFixture own = new GameServerFixture("{\"players\":{\"owed\":" + copy + ",\"other\":" + copy + "}}");
 		PlayerPrefs.SetString("CustomisationState", owed);
 		CustomisationPlayer player = SignInTests.SignIn("owed");
 		ReimbursementContainer screen = new GameObject("Reimbursement").AddComponent<ReimbursementContainer>();
@@ -22,11 +24,23 @@ public class StartLoadsTests : ServerTest
 		player.ForceSave();
 		Assert.True(RunUntil(() => own.Save("owed", "GAME") != owed));
 		Assert.Equal(12, (int)own.Player("owed")["gold"]);
+		// Another account's copy owing the same is offered its own 12: what this account was paid isn't that one's.
+		SignInTests.SwitchTo("other");
+		Assert.Equal(12, player.ReimbursementOutstandingGold);
 
 		Host.Reset();
 		ForgetFirstInstances();
 		player = SignInTests.SignIn("owed");
 		Assert.Equal((12, 0), (player.GetCurrentGold(), player.ReimbursementOutstandingGold));
+	}
+
+	[Fact]
+	public void RefundFlagsTheDevicesCopyHoldsStandThroughTheAccountsOlderCopy()
+	{
+		// The device's copy was saved once the endless refunds were paid; the account's copy is from before.
+		using GameServerFixture own = new GameServerFixture("{\"players\":{\"owed\":" + copy + "}}");
+		PlayerPrefs.SetString("CustomisationState", owed + "|HasRecievedEndlessTattooPerkReimbursement|True|HasRecievedEndlessPerkReimbursement|True|HasRecievedEndlessProgressReimbursement|True");
+		Assert.Equal(0, SignInTests.SignIn("owed").ReimbursementOutstandingGold);
 	}
 
 	[Fact]

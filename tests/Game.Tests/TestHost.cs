@@ -24,7 +24,7 @@ public abstract class HostTest : IDisposable
 	protected static void ForgetFirstInstances()
 	{
 		foreach ((Type type, string flag) in new[] { (typeof(CustomisationMgr), "ifone"), (typeof(CustomisationMapData), "OnlyOne"),
-			(typeof(CustomisationPlayer), "OnlyOne"), (typeof(IAPPurchaser), "ifonlyOne"), (typeof(IGMManager), "OnlyOne"), (typeof(MyNetCheck), "ifonleone") })
+			(typeof(CustomisationPlayer), "OnlyOne"), (typeof(IAPPurchaser), "ifonlyOne"), (typeof(IGMManager), "OnlyOne"), (typeof(MyNetCheck), "ifonleone"), (typeof(AndroidStaticMethod), "switchbool") })
 			type.GetField(flag, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
