@@ -193,7 +193,6 @@ public partial class CustomisationPlayer : MonoBehaviour
 			customisationMgr.FindWeaponType(set.equippedWeapon.weaponTag, out set.equippedWeapon.weaponType);
 			set.equippedWeapon.weaponCooldown = GetOrAddWeaponCooldown(set.equippedWeapon.weaponTag, set.equippedWeapon.level);
 		}
-		reimbursementSaveData.KeepFlagsRead();
 		RefundWithdrawnItems(heldPerks, heldTattooPerks);
 		upgradesUpdated = true;
 		("Loaded Player State. Saved At:" + timeStamp.ToString()).LogTime();

@@ -29,12 +29,10 @@ public class ReimbursementSaveData
 	private Dictionary<string, PricePair> tattooPerkPricesIn13;
 	private Dictionary<string, PricePair> endlessPerkPricesIn13;
 	
-	// Set when a copy holds a received flag or its refund is paid: the flag then stands through every later load (ForgetUnpaid).
-	private bool vestKept;
-	private bool permanentPerkKept;
-	private bool endlessTattooPerkKept;
-	private bool endlessPerkKept;
-	private bool endlessProgressKept;
+	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid).
+	private bool vestPaid;
+	private bool permanentPerkPaid;
+	private bool endlessPaid;
 	
 	public List<CustomisationPlayer.TemporaryUpgrade> temporaryUpgradesToRemove = new List<CustomisationPlayer.TemporaryUpgrade>();
 	public List<string> foundUpgradesToRemove = new List<string>();
@@ -180,30 +178,20 @@ public class ReimbursementSaveData
 	
 	/// <summary>
 	/// At each load of a profile copy: forgets what an earlier load found (its flags, outstanding totals and removal
-	/// lists), so the copy that stands gives the refunds owed; the flags a copy held or a payment set stay set.
+	/// lists), so the copy that stands gives the refunds owed; the flags of refunds already paid stay set.
 	/// </summary>
 	public void ForgetUnpaid()
 	{
-		HasRecievedVestReimbursement = vestKept;
-		HasRecievedPermanentPerkReimbursement = permanentPerkKept;
-		HasRecievedEndlessTattooPerkReimbursement = endlessTattooPerkKept;
-		HasRecievedEndlessPerkReimbursement = endlessPerkKept;
-		HasRecievedEndlessProgressReimbursement = endlessProgressKept;
+		HasRecievedVestReimbursement = vestPaid;
+		HasRecievedPermanentPerkReimbursement = permanentPerkPaid;
+		HasRecievedEndlessTattooPerkReimbursement = endlessPaid;
+		HasRecievedEndlessPerkReimbursement = endlessPaid;
+		HasRecievedEndlessProgressReimbursement = endlessPaid;
 		CoinsOutstanding = 0;
 		GoldOutstanding = 0;
 		temporaryUpgradesToRemove.Clear();
 		foundUpgradesToRemove.Clear();
 		tattooUpgradesToRemove.Clear();
-	}
-
-	/// <summary>Once a copy's flags are read, before its refunds are looked for: the flags it holds stand.</summary>
-	public void KeepFlagsRead()
-	{
-		vestKept = HasRecievedVestReimbursement;
-		permanentPerkKept = HasRecievedPermanentPerkReimbursement;
-		endlessTattooPerkKept = HasRecievedEndlessTattooPerkReimbursement;
-		endlessPerkKept = HasRecievedEndlessPerkReimbursement;
-		endlessProgressKept = HasRecievedEndlessProgressReimbursement;
 	}
 	
 	public bool NamesPermanentPerk(string uniqueTag)
@@ -228,7 +216,7 @@ public class ReimbursementSaveData
 		PricePair vestPrice = vestPricesIn11[uniqueTag];
 		if (vestPrice != null)
 		{
-			vestKept = true;
+			vestPaid = true;
 			// Gold is refunded if the item had a gold price; otherwise its coin price. VEST_LVL_2
 			// returns 3 gold, VEST_LVL_1 returns 1500 coins.
 			int valueInCoins = vestPrice.goldPrice;
@@ -259,7 +247,7 @@ public class ReimbursementSaveData
 			// Permanent perks all cost 0 coins, so only gold is refunded.
 			if (valueInCoins != -1)
 			{
-				permanentPerkKept = true;
+				permanentPerkPaid = true;
 				player.AddGoldearn(valueInCoins);
 			}
 		}
@@ -449,7 +437,7 @@ public class ReimbursementSaveData
 	{
 		player.AddCoinearn(CoinsOutstanding);
 		player.AddGoldearn(GoldOutstanding);
-		endlessTattooPerkKept = endlessPerkKept = endlessProgressKept = true;
+		endlessPaid = true;
 		// Totals are zeroed after paying so the same amount is never paid twice.
 		CoinsOutstanding = 0;
 		GoldOutstanding = 0;

@@ -35,12 +35,15 @@ public class StartLoadsTests : ServerTest
 	}
 
 	[Fact]
-	public void RefundFlagsTheDevicesCopyHoldsStandThroughTheAccountsOlderCopy()
+	public void AStartWithNoSignInHidesNoneOfTheAccountsRefundsAtTheNext()
 	{
-		// The device's copy was saved once the endless refunds were paid; the account's copy is from before.
+		// The device's default profile, saved by a start whose sign-in failed, marks every refund received.
 		using GameServerFixture own = new GameServerFixture("{\"players\":{\"owed\":" + copy + "}}");
-		PlayerPrefs.SetString("CustomisationState", owed + "|HasRecievedEndlessTattooPerkReimbursement|True|HasRecievedEndlessPerkReimbursement|True|HasRecievedEndlessProgressReimbursement|True");
-		Assert.Equal(0, SignInTests.SignIn("owed").ReimbursementOutstandingGold);
+		Boot.CreateBootObjects();
+		Host.RunSeconds(3f);
+		Host.Reset();
+		ForgetFirstInstances();
+		Assert.Equal(12, SignInTests.SignIn("owed").ReimbursementOutstandingGold);
 	}
 
 	[Fact]
