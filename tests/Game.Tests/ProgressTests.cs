@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text.Json.Nodes;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -36,8 +37,13 @@ public sealed class GameServerFixture : IDisposable
 
 	public JsonNode Player(string id)
 	{
-		try { return JsonNode.Parse(File.ReadAllText(Server.DataFile))["players"][id]; }
-		catch (Exception e) when (e is IOException || e is System.Text.Json.JsonException) { return null; }
+		// The server rewrites its file after each request: a read that meets it half-written reads again.
+		for (int i = 0; i < 50 && File.Exists(Server.DataFile); i++, Thread.Sleep(10))
+		{
+			try { return JsonNode.Parse(File.ReadAllText(Server.DataFile))["players"][id]; }
+			catch (Exception e) when (e is IOException || e is System.Text.Json.JsonException) { }
+		}
+		return null;
 	}
 
 	public string Save(string id, string style)
