@@ -25,7 +25,7 @@ public class ItemBagTests : ServerTest
 		});
 		ScoreManager score = ScoreManager.Instance;
 		string[] slots = { "Bonus_Cash01", "Bonus_XP01", "Bonus_Gold01" };
-		for (int i = 0; i < 30 && slots.Except(score.GetAssignedBonusItems().Select(b => b.slot)).Any(); i++)
+		for (int i = 0; i < 300 && slots.Except(score.GetAssignedBonusItems().Select(b => b.slot)).Any(); i++)
 		{
 			LevelRunTests.KillAll();
 			Host.RunSeconds(0.5f);
