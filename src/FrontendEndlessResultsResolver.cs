@@ -140,6 +140,8 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 			awardIndex++;
 		}
 
+		AwardCash();
+
 		AwardWaveReached();
 
 		AwardRankReached();
@@ -219,8 +221,7 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Not called by DoAward, so collected cash goes through this only when something else invokes
-	/// it.
+	/// Pays the cash bags collected in the run (their total on the card), once, after the bonus bags.
 	/// </summary>
 	void AwardCash()
 	{

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Issue 32, from the start's boot objects and the shipped data: an endless run's item bags hold the bonus
-// consumables their chances pick, and the endless results screen pays each bag once.
+// consumables their chances pick, and the endless results screen pays each bag, and the cash bags' total, once.
 public class ItemBagTests : ServerTest
 {
 	public ItemBagTests(GameServerFixture server) : base(server) { }
@@ -54,6 +54,8 @@ public class ItemBagTests : ServerTest
 		Assert.All(bags, b => Assert.Contains(b.slot, slots));
 		Assert.Empty(slots.Except(bags.Select(b => b.slot)));
 		int Count(string slot) => bags.Count(b => b.slot == slot);
+		int cash = card.CashCollected + 250 * Count("Bonus_Cash01");
+		Assert.True(card.CashCollected > 0);
 
 		int coins = player.GetCurrentCoins(), gold = player.GetCurrentGold(), xp = MenuTests.XP(player);
 		int Ledger(string money) => (int?)server.Player("bags")?[money] ?? 0;
@@ -67,12 +69,12 @@ public class ItemBagTests : ServerTest
 			if (results.shouldWaitForPlayer) levelUpDone.SendMessage("OnClick"); // the player is done with the level-up
 			return card.Collected;
 		}));
-		Assert.True(RunUntil(() => player.GetCurrentCoins() == coins + 250 * Count("Bonus_Cash01") && player.GetCurrentGold() == gold + 2 * Count("Bonus_Gold01")));
-		Assert.Equal((ledgerCoins + 250 * Count("Bonus_Cash01"), ledgerGold + 2 * Count("Bonus_Gold01")), (Ledger("coin"), Ledger("gold")));
+		Assert.True(RunUntil(() => player.GetCurrentCoins() == coins + cash && player.GetCurrentGold() == gold + 2 * Count("Bonus_Gold01")));
+		Assert.Equal((ledgerCoins + cash, ledgerGold + 2 * Count("Bonus_Gold01")), (Ledger("coin"), Ledger("gold")));
 		Assert.Equal(xp + 150 * Count("Bonus_XP01"), MenuTests.XP(player));
 
 		results.AwardEverything();
 		Host.RunSeconds(2f);
-		Assert.Equal((coins + 250 * Count("Bonus_Cash01"), gold + 2 * Count("Bonus_Gold01")), (player.GetCurrentCoins(), player.GetCurrentGold()));
+		Assert.Equal((coins + cash, gold + 2 * Count("Bonus_Gold01")), (player.GetCurrentCoins(), player.GetCurrentGold()));
 	}
 }
