@@ -359,6 +359,8 @@ public partial class CustomisationPlayer : MonoBehaviour
             DoAmmoChangeVersionChangeOver();
         }
 
+        KeepRefundsPaidAtOnce();
+
         // The vest refund runs once per player. Saves older than the narrow equipped-item version
         // get every owned clothing item refunded, while newer saves only record the flag and mark
         // the save dirty so the flag is written back.

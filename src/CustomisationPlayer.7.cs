@@ -114,7 +114,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					string[] f = t[i + 3 + s].Split(new char[] { '^' }, 3);
 					if (f.Length == 3)
 					{
-						item.Upgrades[s] = MakeTimeBased(DateTime.Parse(f[0], CultureInfo.InvariantCulture), int.Parse(f[1]), UpgradeBase.ParseUpgradeWithUID(f[2]));
+						item.Upgrades[s] = MakeTimeBased(DateTime.Parse(f[0], CultureInfo.InvariantCulture), int.Parse(f[1]), UpgradeBase.ParseUpgradeWithUID(f[2]) ?? Withdrawn(f[2], reimbursementSaveData.NamesTattooPerk));
 						heldTattooPerks.Add(new ReimbursementSaveData.TattooUpgrade(v, f[2]));
 					}
 				}
@@ -136,7 +136,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 				u.howLimited = (TemporaryUpgrade.LimitedBy)Enum.Parse(typeof(TemporaryUpgrade.LimitedBy), v);
 				u.numOfLimit = int.Parse(t[i + 2]);
 				u.originalLimit = int.Parse(t[i + 3]);
-				u.upgrade = ParseSaved(t[i], t[i + 4]) as BaseUpgrade;
+				u.upgrade = ParseSaved(t[i], t[i + 4]) as BaseUpgrade ?? Withdrawn(t[i + 4], reimbursementSaveData.NamesEndlessPerk);
 				if (u.upgrade != null) temporaryUpgrades.Add(u);
 				heldPerks.Add(t[i + 4]);
 				i += 5;
@@ -193,6 +193,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			customisationMgr.FindWeaponType(set.equippedWeapon.weaponTag, out set.equippedWeapon.weaponType);
 			set.equippedWeapon.weaponCooldown = GetOrAddWeaponCooldown(set.equippedWeapon.weaponTag, set.equippedWeapon.level);
 		}
+		KeepRefundsPaidAtOnce();
 		RefundWithdrawnItems(heldPerks, heldTattooPerks);
 		upgradesUpdated = true;
 		("Loaded Player State. Saved At:" + timeStamp.ToString()).LogTime();
@@ -233,6 +234,43 @@ public partial class CustomisationPlayer : MonoBehaviour
 		{
 			r.RefundEndlessProgress(this);
 		}
+	}
+
+	/// <summary>
+	/// Adds back to the wallet that the copy just read set the refunds paid at once in this run that the copy predates
+	/// (ReimbursementSaveData.RestorePaidAtOnce); the ledger heard of them when they were paid.
+	/// </summary>
+	void KeepRefundsPaidAtOnce()
+	{
+		int coins, gold;
+		reimbursementSaveData.RestorePaidAtOnce(out coins, out gold);
+		if (coins + gold > 0)
+		{
+			AddCoin(coins);
+			AddGold(gold);
+		}
+	}
+
+	/// <summary>
+	/// A withdrawn perk that a save holds, one the refund tables name though the catalogue no longer has it: held, with
+	/// no effect, until the reimbursement screen's award refunds and removes it (DoReimbursement).
+	/// </summary>
+	static BaseUpgrade Withdrawn(string tag, Predicate<string> refunded)
+	{
+		return refunded(tag) ? new WithdrawnUpgrade { uniqueID = tag } : null;
+	}
+
+	class WithdrawnUpgrade : BaseUpgrade
+	{
+		public override bool IsTheSameAs(IUpgrade rhs) { return rhs is WithdrawnUpgrade && rhs.GetUniqueTag() == uniqueID; }
+		public override bool IsUpgradeTo(IUpgrade rhs) { return false; }
+		public override string GetHudIconName() { return hudIconName; }
+		public override string GetSaveStr() { return uniqueID; }
+		public override string GetOldStyleSaveStr() { return string.Empty; }
+		public override void Load(string[] saveData) { }
+		public override bool IsDisplayedOnBuffView() { return false; }
+		public override bool IsSaved() { return true; }
+		public override string GetUniqueTag() { return uniqueID; }
 	}
 
 	/// <summary>Current records hold the perk's tag; "…NotSaved" ones its old-style string.</summary>

@@ -29,10 +29,14 @@ public class ReimbursementSaveData
 	private Dictionary<string, PricePair> tattooPerkPricesIn13;
 	private Dictionary<string, PricePair> endlessPerkPricesIn13;
 	
-	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid).
+	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid,
+	// RestorePaidAtOnce), with what the refunds paid at once came to.
 	private bool vestPaid;
 	private bool permanentPerkPaid;
 	private bool endlessPaid;
+	private int vestCoinsPaid;
+	private int vestGoldPaid;
+	private int permanentPerkGoldPaid;
 	
 	public List<CustomisationPlayer.TemporaryUpgrade> temporaryUpgradesToRemove = new List<CustomisationPlayer.TemporaryUpgrade>();
 	public List<string> foundUpgradesToRemove = new List<string>();
@@ -178,12 +182,13 @@ public class ReimbursementSaveData
 	
 	/// <summary>
 	/// At each load of a profile copy: forgets what an earlier load found (its flags, outstanding totals and removal
-	/// lists), so the copy that stands gives the refunds owed; the flags of refunds already paid stay set.
+	/// lists), so the copy that stands gives the refunds owed; the flags of the reimbursement screen's refunds already
+	/// paid stay set, those of the refunds paid at once are set again after the copy is read (RestorePaidAtOnce).
 	/// </summary>
 	public void ForgetUnpaid()
 	{
-		HasRecievedVestReimbursement = vestPaid;
-		HasRecievedPermanentPerkReimbursement = permanentPerkPaid;
+		HasRecievedVestReimbursement = false;
+		HasRecievedPermanentPerkReimbursement = false;
 		HasRecievedEndlessTattooPerkReimbursement = endlessPaid;
 		HasRecievedEndlessPerkReimbursement = endlessPaid;
 		HasRecievedEndlessProgressReimbursement = endlessPaid;
@@ -192,6 +197,19 @@ public class ReimbursementSaveData
 		temporaryUpgradesToRemove.Clear();
 		foundUpgradesToRemove.Clear();
 		tattooUpgradesToRemove.Clear();
+	}
+	
+	/// <summary>
+	/// After a copy is read: the vest and permanent perk refunds paid at once in this run stand as received. Gives the
+	/// coins and gold of those the copy predates (its flag unset), which the wallet the copy set lacks.
+	/// </summary>
+	public void RestorePaidAtOnce(out int coins, out int gold)
+	{
+		coins = vestPaid && !HasRecievedVestReimbursement ? vestCoinsPaid : 0;
+		gold = (vestPaid && !HasRecievedVestReimbursement ? vestGoldPaid : 0) +
+			(permanentPerkPaid && !HasRecievedPermanentPerkReimbursement ? permanentPerkGoldPaid : 0);
+		HasRecievedVestReimbursement |= vestPaid;
+		HasRecievedPermanentPerkReimbursement |= permanentPerkPaid;
 	}
 	
 	public bool NamesPermanentPerk(string uniqueTag)
@@ -224,11 +242,13 @@ public class ReimbursementSaveData
 			{
 				// Vest and permanent perk refunds are paid into the player at once; tattoo and
 				// endless refunds only add to the outstanding totals.
+				vestGoldPaid += valueInCoins;
 				player.AddGoldearn(valueInCoins);
 			}
 			else
 			{
 				valueInCoins = vestPrice.coinPrice;
+				vestCoinsPaid += valueInCoins;
 				player.AddCoinearn(valueInCoins);
 			}
 		}
@@ -248,6 +268,7 @@ public class ReimbursementSaveData
 			if (valueInCoins != -1)
 			{
 				permanentPerkPaid = true;
+				permanentPerkGoldPaid += valueInCoins;
 				player.AddGoldearn(valueInCoins);
 			}
 		}
