@@ -140,7 +140,11 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 			awardIndex++;
 		}
 
-		AwardCash();
+		// A run with no cash bags has no cash to pay (the ledger refuses an ADD of 0).
+		if( reportCard.CashCollected > 0 )
+		{
+			AwardCash();
+		}
 
 		AwardWaveReached();
 

@@ -207,6 +207,7 @@ public class MenuTests : ServerTest
 		results.AwardEverything();
 		Assert.True(RunUntil(() => card.Collected && player.GetCurrentCoins() != coins));
 		Assert.Equal(coins + 400, player.GetCurrentCoins());
+		Assert.False(player.IFHaveErrorOnNet); // no cash bags: no cash call for the ledger to refuse
 		Assert.Equal(xp + 20, XP(player));
 		Assert.Equal(30, player.EndlessHighestLevel);
 		Assert.Equal(30, FriendTrackerProxy.Instance.GetLocalUser().maxEndless);
