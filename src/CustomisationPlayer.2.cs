@@ -688,12 +688,13 @@ public partial class CustomisationPlayer : MonoBehaviour
 	/// Gold is granted only after the server call reports no error; on failure nothing is added and
 	/// no analytics event is sent.
 	/// </summary>
-	public IEnumerator AddGoldEarned(int gold)
+	public IEnumerator AddGoldEarned(int gold, Action credited = null)
 	{
 		yield return StartCoroutine(ConnectTheNetTOdelMoney(PlayerPrefs.GetString("fightbackuserid"),"chanel", "ADD","gold",gold));
 		if(!IFHaveErrorOnNet)
 		{
 			AddGold(gold);
+			if (credited != null) credited();
 			if(FrontendRewardMediator.GetFromCustomisationCentral().ConnectSuccess != null)
 			FrontendRewardMediator.GetFromCustomisationCentral().ConnectSuccess();
 			// The connecting flag stays set for 1.5 seconds after the success callback.
@@ -716,13 +717,13 @@ public partial class CustomisationPlayer : MonoBehaviour
 		}
 	}
 
-	public void AddGoldearn(int gold)
+	public void AddGoldearn(int gold, Action credited = null)
 	{
-		StartCoroutine(AddGoldEarned(gold));
+		StartCoroutine(AddGoldEarned(gold, credited));
 	}
-	public void AddCoinearn(int gold)
+	public void AddCoinearn(int gold, Action credited = null)
 	{
-		StartCoroutine(AddCoinEarned(gold));
+		StartCoroutine(AddCoinEarned(gold, credited));
 	}
 
 	/// <summary>
@@ -902,7 +903,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 	/// Unlike gold, the earned-cash event is submitted even when the server call failed and no
 	/// coins were added.
 	/// </summary>
-	public IEnumerator AddCoinEarned(int coin)
+	public IEnumerator AddCoinEarned(int coin, Action credited = null)
 	{
 		coin = JudgeMinors(coin);
 		yield return StartCoroutine(ConnectTheNetTOdelMoney(PlayerPrefs.GetString("fightbackuserid"),"chanel", "ADD","coin",coin));
@@ -910,6 +911,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		{
 			NotifyChallengeMode(coin);
 			AddCoin(coin);
+			if (credited != null) credited();
 		}
 			
 		DateTime currentLocalTime = DateTime.Now;

@@ -114,7 +114,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					string[] f = t[i + 3 + s].Split(new char[] { '^' }, 3);
 					if (f.Length == 3)
 					{
-						item.Upgrades[s] = MakeTimeBased(DateTime.Parse(f[0], CultureInfo.InvariantCulture), int.Parse(f[1]), UpgradeBase.ParseUpgradeWithUID(f[2]) ?? Withdrawn(f[2], reimbursementSaveData.NamesTattooPerk));
+						item.Upgrades[s] = MakeTimeBased(DateTime.Parse(f[0], CultureInfo.InvariantCulture), int.Parse(f[1]), UpgradeBase.ParseUpgradeWithUID(f[2]));
 						heldTattooPerks.Add(new ReimbursementSaveData.TattooUpgrade(v, f[2]));
 					}
 				}
@@ -136,7 +136,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 				u.howLimited = (TemporaryUpgrade.LimitedBy)Enum.Parse(typeof(TemporaryUpgrade.LimitedBy), v);
 				u.numOfLimit = int.Parse(t[i + 2]);
 				u.originalLimit = int.Parse(t[i + 3]);
-				u.upgrade = ParseSaved(t[i], t[i + 4]) as BaseUpgrade ?? Withdrawn(t[i + 4], reimbursementSaveData.NamesEndlessPerk);
+				u.upgrade = ParseSaved(t[i], t[i + 4]) as BaseUpgrade;
 				if (u.upgrade != null) temporaryUpgrades.Add(u);
 				heldPerks.Add(t[i + 4]);
 				i += 5;
@@ -182,6 +182,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 			case "HasRecievedEndlessPerkReimbursement": if (bool.Parse(v)) reimbursementSaveData.SetHasRecievedEndlessPerkReimbursement(); i += 2; break;
 			case "HasRecievedEndlessProgressReimbursement": if (bool.Parse(v)) reimbursementSaveData.SetHasRecievedEndlessProgressReimbursement(); i += 2; break;
 			case "ValuePacksBought": SetValuePacksBought(v); i += 2; break;
+			case "WithdrawnPerk": heldPerks.Add(v); i += 2; break;
+			case "WithdrawnTattooPerk": heldTattooPerks.Add(new ReimbursementSaveData.TattooUpgrade(v, t[i + 2])); i += 3; break;
 			default:
 				("No idea what the \"" + t[i] + "\" in the string load is").LogErrorTime();
 				++i;
@@ -202,7 +204,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 	/// <summary>
 	/// Refunds, once each, the held perks and endless progress that the refund tables name: permanent perks are paid at
 	/// once; tattoo perks, endless perks and endless progress go to the outstanding totals, and their perks to the removal
-	/// lists, until the reimbursement screen pays them (DoReimbursement).
+	/// lists, until the reimbursement screen pays them (DoReimbursement). Those that no longer load are held in the save
+	/// till then (the "Withdrawn…" records).
 	/// </summary>
 	void RefundWithdrawnItems(List<string> heldPerks, List<ReimbursementSaveData.TattooUpgrade> heldTattooPerks)
 	{
@@ -219,6 +222,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			{
 				r.RefundTattooPerk(this, perk.perkID);
 				r.tattooUpgradesToRemove.Add(perk);
+				if (UpgradeBase.ParseUpgradeWithUID(perk.perkID) == null) r.withdrawnTattooPerksHeld.Add(perk);
 			}
 		}
 		if (!r.HasRecievedEndlessPerkReimbursement)
@@ -227,6 +231,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			{
 				r.RefundEndlessPerk(this, tag);
 				r.temporaryUpgradesToRemove.AddRange(temporaryUpgrades.FindAll(u => u.upgrade.GetUniqueTag() == tag));
+				if (UpgradeBase.ParseUpgradeWithUID(tag) == null) r.withdrawnPerksHeld.Add(tag);
 			}
 			r.foundUpgradesToRemove.AddRange(foundUpgrades.FindAll(r.NamesEndlessPerk));
 		}
@@ -249,28 +254,6 @@ public partial class CustomisationPlayer : MonoBehaviour
 			AddCoin(coins);
 			AddGold(gold);
 		}
-	}
-
-	/// <summary>
-	/// A withdrawn perk that a save holds, one the refund tables name though the catalogue no longer has it: held, with
-	/// no effect, until the reimbursement screen's award refunds and removes it (DoReimbursement).
-	/// </summary>
-	static BaseUpgrade Withdrawn(string tag, Predicate<string> refunded)
-	{
-		return refunded(tag) ? new WithdrawnUpgrade { uniqueID = tag } : null;
-	}
-
-	class WithdrawnUpgrade : BaseUpgrade
-	{
-		public override bool IsTheSameAs(IUpgrade rhs) { return rhs is WithdrawnUpgrade && rhs.GetUniqueTag() == uniqueID; }
-		public override bool IsUpgradeTo(IUpgrade rhs) { return false; }
-		public override string GetHudIconName() { return hudIconName; }
-		public override string GetSaveStr() { return uniqueID; }
-		public override string GetOldStyleSaveStr() { return string.Empty; }
-		public override void Load(string[] saveData) { }
-		public override bool IsDisplayedOnBuffView() { return false; }
-		public override bool IsSaved() { return true; }
-		public override string GetUniqueTag() { return uniqueID; }
 	}
 
 	/// <summary>Current records hold the perk's tag; "…NotSaved" ones its old-style string.</summary>

@@ -30,7 +30,7 @@ public class ReimbursementSaveData
 	private Dictionary<string, PricePair> endlessPerkPricesIn13;
 	
 	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid,
-	// RestorePaidAtOnce), with what the refunds paid at once came to.
+	// RestorePaidAtOnce), with what of the refunds paid at once has reached the wallet.
 	private bool vestPaid;
 	private bool permanentPerkPaid;
 	private bool endlessPaid;
@@ -41,6 +41,10 @@ public class ReimbursementSaveData
 	public List<CustomisationPlayer.TemporaryUpgrade> temporaryUpgradesToRemove = new List<CustomisationPlayer.TemporaryUpgrade>();
 	public List<string> foundUpgradesToRemove = new List<string>();
 	public List<TattooUpgrade> tattooUpgradesToRemove = new List<TattooUpgrade>();
+	// Withdrawn perks owed a refund that no longer load (the catalogue lacks them): written back with the flags until
+	// the award removes them, so a later load refunds them again.
+	public List<string> withdrawnPerksHeld = new List<string>();
+	public List<TattooUpgrade> withdrawnTattooPerksHeld = new List<TattooUpgrade>();
 	
 	public class TattooUpgrade
 	{
@@ -197,11 +201,14 @@ public class ReimbursementSaveData
 		temporaryUpgradesToRemove.Clear();
 		foundUpgradesToRemove.Clear();
 		tattooUpgradesToRemove.Clear();
+		withdrawnPerksHeld.Clear();
+		withdrawnTattooPerksHeld.Clear();
 	}
 	
 	/// <summary>
 	/// After a copy is read: the vest and permanent perk refunds paid at once in this run stand as received. Gives the
-	/// coins and gold of those the copy predates (its flag unset), which the wallet the copy set lacks.
+	/// coins and gold of those the copy predates (its flag unset) that had reached the wallet, which the wallet the copy
+	/// set lacks; one still on its way to the ledger lands on that wallet.
 	/// </summary>
 	public void RestorePaidAtOnce(out int coins, out int gold)
 	{
@@ -242,14 +249,12 @@ public class ReimbursementSaveData
 			{
 				// Vest and permanent perk refunds are paid into the player at once; tattoo and
 				// endless refunds only add to the outstanding totals.
-				vestGoldPaid += valueInCoins;
-				player.AddGoldearn(valueInCoins);
+				player.AddGoldearn(valueInCoins, () => vestGoldPaid += valueInCoins);
 			}
 			else
 			{
 				valueInCoins = vestPrice.coinPrice;
-				vestCoinsPaid += valueInCoins;
-				player.AddCoinearn(valueInCoins);
+				player.AddCoinearn(valueInCoins, () => vestCoinsPaid += valueInCoins);
 			}
 		}
 		else
@@ -268,8 +273,7 @@ public class ReimbursementSaveData
 			if (valueInCoins != -1)
 			{
 				permanentPerkPaid = true;
-				permanentPerkGoldPaid += valueInCoins;
-				player.AddGoldearn(valueInCoins);
+				player.AddGoldearn(valueInCoins, () => permanentPerkGoldPaid += valueInCoins);
 			}
 		}
 		else
@@ -425,6 +429,7 @@ public class ReimbursementSaveData
 		// The lists are cleared after applying so a second call removes nothing twice.
 		temporaryUpgradesToRemove.Clear();
 		foundUpgradesToRemove.Clear();
+		withdrawnPerksHeld.Clear();
 	}
 	
 	public void ApplyTattooPerkRemove(CustomisationPlayer player)
@@ -452,6 +457,7 @@ public class ReimbursementSaveData
 			}
 		}
 		tattooUpgradesToRemove.Clear();
+		withdrawnTattooPerksHeld.Clear();
 	}
 	
 	public void ApplyOutstandingReimbursements(CustomisationPlayer player)
@@ -466,9 +472,12 @@ public class ReimbursementSaveData
 	
 	public string TranslateToSaveString()
 	{
-		// Only the received flags are saved; the outstanding coin and gold totals are not part of
-		// this string.
-		return "|" +
+		// Only the received flags and the withdrawn perks held are saved; the outstanding coin and gold totals are not
+		// part of this string.
+		string held = string.Empty;
+		foreach (string tag in withdrawnPerksHeld) held += "|WithdrawnPerk|" + tag;
+		foreach (TattooUpgrade perk in withdrawnTattooPerksHeld) held += "|WithdrawnTattooPerk|" + perk.tattooID + "|" + perk.perkID;
+		return held + "|" +
 			"HasRecievedVestReimbursement" + "|" + HasRecievedVestReimbursement + "|" +
 			"HasRecievedPermanentPerkReimbursement" + "|" + HasRecievedPermanentPerkReimbursement + "|" +
 			"HasRecievedEndlessTattooPerkReimbursement" + "|" + HasRecievedEndlessTattooPerkReimbursement + "|" +
