@@ -685,8 +685,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gold is granted only after the server call reports no error; on failure nothing is added and
-	/// no analytics event is sent.
+	/// Gold is granted only after the server call reports no error (credited then runs); on failure nothing is added
+	/// and no analytics event is sent.
 	/// </summary>
 	public IEnumerator AddGoldEarned(int gold, Action credited = null)
 	{
@@ -901,7 +901,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 
 	/// <summary>
 	/// Unlike gold, the earned-cash event is submitted even when the server call failed and no
-	/// coins were added.
+	/// coins were added (credited runs only when they were).
 	/// </summary>
 	public IEnumerator AddCoinEarned(int coin, Action credited = null)
 	{
