@@ -685,16 +685,16 @@ public partial class CustomisationPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gold is granted only after the server call reports no error (credited then runs); on failure nothing is added
-	/// and no analytics event is sent.
+	/// Gold is granted only after the server call reports no error (answered hears whether it did); on failure nothing
+	/// is added and no analytics event is sent.
 	/// </summary>
-	public IEnumerator AddGoldEarned(int gold, Action credited = null)
+	public IEnumerator AddGoldEarned(int gold, Action<bool> answered = null)
 	{
 		yield return StartCoroutine(ConnectTheNetTOdelMoney(PlayerPrefs.GetString("fightbackuserid"),"chanel", "ADD","gold",gold));
+		if (answered != null) answered(!IFHaveErrorOnNet);
 		if(!IFHaveErrorOnNet)
 		{
 			AddGold(gold);
-			if (credited != null) credited();
 			if(FrontendRewardMediator.GetFromCustomisationCentral().ConnectSuccess != null)
 			FrontendRewardMediator.GetFromCustomisationCentral().ConnectSuccess();
 			// The connecting flag stays set for 1.5 seconds after the success callback.
@@ -717,13 +717,13 @@ public partial class CustomisationPlayer : MonoBehaviour
 		}
 	}
 
-	public void AddGoldearn(int gold, Action credited = null)
+	public void AddGoldearn(int gold, Action<bool> answered = null)
 	{
-		StartCoroutine(AddGoldEarned(gold, credited));
+		StartCoroutine(AddGoldEarned(gold, answered));
 	}
-	public void AddCoinearn(int gold, Action credited = null)
+	public void AddCoinearn(int gold, Action<bool> answered = null)
 	{
-		StartCoroutine(AddCoinEarned(gold, credited));
+		StartCoroutine(AddCoinEarned(gold, answered));
 	}
 
 	/// <summary>
@@ -901,17 +901,17 @@ public partial class CustomisationPlayer : MonoBehaviour
 
 	/// <summary>
 	/// Unlike gold, the earned-cash event is submitted even when the server call failed and no
-	/// coins were added (credited runs only when they were).
+	/// coins were added (answered hears whether they were).
 	/// </summary>
-	public IEnumerator AddCoinEarned(int coin, Action credited = null)
+	public IEnumerator AddCoinEarned(int coin, Action<bool> answered = null)
 	{
 		coin = JudgeMinors(coin);
 		yield return StartCoroutine(ConnectTheNetTOdelMoney(PlayerPrefs.GetString("fightbackuserid"),"chanel", "ADD","coin",coin));
+		if (answered != null) answered(!IFHaveErrorOnNet);
 		if(!IFHaveErrorOnNet)
 		{
 			NotifyChallengeMode(coin);
 			AddCoin(coin);
-			if (credited != null) credited();
 		}
 			
 		DateTime currentLocalTime = DateTime.Now;

@@ -29,8 +29,9 @@ public class ReimbursementSaveData
 	private Dictionary<string, PricePair> tattooPerkPricesIn13;
 	private Dictionary<string, PricePair> endlessPerkPricesIn13;
 	
-	// Set when a refund is paid: its received flag then stands through every later load (ForgetUnpaid,
-	// RestorePaidAtOnce), with what of the refunds paid at once has reached the wallet.
+	// Set when a refund is paid (a vest or permanent perk one unset again if the ledger refuses it): its received flag
+	// then stands through every later load (ForgetUnpaid, RestorePaidAtOnce), with what of the refunds paid at once has
+	// reached the wallet.
 	private bool vestPaid;
 	private bool permanentPerkPaid;
 	private bool endlessPaid;
@@ -208,7 +209,7 @@ public class ReimbursementSaveData
 	/// <summary>
 	/// After a copy is read: the vest and permanent perk refunds paid at once in this run stand as received. Gives the
 	/// coins and gold of those the copy predates (its flag unset) that had reached the wallet, which the wallet the copy
-	/// set lacks; one still on its way to the ledger lands on that wallet.
+	/// set lacks; one still on its way to the ledger lands on that wallet, and one the ledger refused is the copy's to pay.
 	/// </summary>
 	public void RestorePaidAtOnce(out int coins, out int gold)
 	{
@@ -249,12 +250,12 @@ public class ReimbursementSaveData
 			{
 				// Vest and permanent perk refunds are paid into the player at once; tattoo and
 				// endless refunds only add to the outstanding totals.
-				player.AddGoldearn(valueInCoins, () => vestGoldPaid += valueInCoins);
+				player.AddGoldearn(valueInCoins, ok => { if (ok) vestGoldPaid += valueInCoins; else vestPaid = false; });
 			}
 			else
 			{
 				valueInCoins = vestPrice.coinPrice;
-				player.AddCoinearn(valueInCoins, () => vestCoinsPaid += valueInCoins);
+				player.AddCoinearn(valueInCoins, ok => { if (ok) vestCoinsPaid += valueInCoins; else vestPaid = false; });
 			}
 		}
 		else
@@ -273,7 +274,7 @@ public class ReimbursementSaveData
 			if (valueInCoins != -1)
 			{
 				permanentPerkPaid = true;
-				player.AddGoldearn(valueInCoins, () => permanentPerkGoldPaid += valueInCoins);
+				player.AddGoldearn(valueInCoins, ok => { if (ok) permanentPerkGoldPaid += valueInCoins; else permanentPerkPaid = false; });
 			}
 		}
 		else

@@ -7,6 +7,7 @@ public class StartLoadsTests : ServerTest
 	public StartLoadsTests(GameServerFixture server) : base(server) { }
 
 	// Endless wave 45 with a shotgun and dojo attack at level 2: 12 gold owed.
+	const string vests = "Version|11|Coins|100|Gold|1|Clothes|VEST_LVL_2|Clothes|VEST_LVL_1";
 	const string owed = "Version|13|Coins|0|Gold|0|Weapon|Shotgun|0:0|0|||EndlessHighestWave|45|DojoSkills|2^0^1^0";
 	const string copy = "{\"coin\":0,\"gold\":0,\"saves\":{\"GAME\":\"" + owed + "\"}}";
 
@@ -64,7 +65,6 @@ public class StartLoadsTests : ServerTest
 	public void AVestRefundPaidByTheDevicesLoadStaysInTheWalletAfterTheAccountsCopyLoads()
 	{
 		// An old install's save, on the device and as the account's copy: two vests, 1,500 coins and 3 gold back.
-		const string vests = "Version|11|Coins|100|Gold|1|Clothes|VEST_LVL_2|Clothes|VEST_LVL_1";
 		using GameServerFixture own = new GameServerFixture("{\"players\":{\"vests\":" + Account(vests) + "}}");
 		PlayerPrefs.SetString("CustomisationState", vests);
 		PlayerPrefs.SetString("fightbackuserid", "vests");
@@ -77,6 +77,23 @@ public class StartLoadsTests : ServerTest
 		player = SignInTests.SignIn("vests");
 		Host.RunSeconds(1f);
 		Assert.Equal((1600, 4, 1500, 3), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("vests")["coin"], (int)own.Player("vests")["gold"]));
+	}
+
+	[Fact]
+	public void AVestRefundTheLedgerRefusedAtTheDevicesLoadIsPaidByTheAccountsCopy()
+	{
+		// No user id is stored before the sign-in: the device's load has its refund refused.
+		using GameServerFixture own = new GameServerFixture("{\"players\":{\"unstored\":" + Account(vests) + "}}");
+		PlayerPrefs.SetString("CustomisationState", vests);
+		CustomisationPlayer player = SignInTests.SignIn("unstored");
+		Assert.True(RunUntil(() => (int)own.Player("unstored")["gold"] == 3));
+		Assert.Equal((1600, 4, 1500), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("unstored")["coin"]));
+
+		Host.Reset();
+		ForgetFirstInstances();
+		player = SignInTests.SignIn("unstored");
+		Host.RunSeconds(1f);
+		Assert.Equal((1600, 4, 1500, 3), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("unstored")["coin"], (int)own.Player("unstored")["gold"]));
 	}
 
 	[Fact]
