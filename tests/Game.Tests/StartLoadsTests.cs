@@ -61,13 +61,17 @@ public class StartLoadsTests : ServerTest
 
 	static string Account(string save) { return "{\"coin\":0,\"gold\":0,\"saves\":{\"GAME\":\"" + save + "\"}}"; }
 
-	[Fact]
-	public void AVestRefundPaidByTheDevicesLoadStaysInTheWalletAfterTheAccountsCopyLoads()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void AVestRefundFromTheDevicesLoadIsInTheWalletAndOnTheLedgerOnceAfterTheAccountsCopyLoads(bool idStored)
 	{
-		// An old install's save, on the device and as the account's copy: two vests, 1,500 coins and 3 gold back.
+		// An old install's save, on the device and as the account's copy: two vests, 1,500 coins and 3 gold back. The
+		// device's load pays it (added back after the copy sets the wallet), or with no user id stored yet has it refused
+		// by the ledger, and the copy's load pays it.
 		using GameServerFixture own = new GameServerFixture("{\"players\":{\"vests\":" + Account(vests) + "}}");
 		PlayerPrefs.SetString("CustomisationState", vests);
-		PlayerPrefs.SetString("fightbackuserid", "vests");
+		if (idStored) PlayerPrefs.SetString("fightbackuserid", "vests");
 		CustomisationPlayer player = SignInTests.SignIn("vests");
 		Assert.True(RunUntil(() => (int)own.Player("vests")["gold"] == 3));
 		Assert.Equal((1600, 4, 1500), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("vests")["coin"]));
@@ -77,23 +81,6 @@ public class StartLoadsTests : ServerTest
 		player = SignInTests.SignIn("vests");
 		Host.RunSeconds(1f);
 		Assert.Equal((1600, 4, 1500, 3), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("vests")["coin"], (int)own.Player("vests")["gold"]));
-	}
-
-	[Fact]
-	public void AVestRefundTheLedgerRefusedAtTheDevicesLoadIsPaidByTheAccountsCopy()
-	{
-		// No user id is stored before the sign-in: the device's load has its refund refused.
-		using GameServerFixture own = new GameServerFixture("{\"players\":{\"unstored\":" + Account(vests) + "}}");
-		PlayerPrefs.SetString("CustomisationState", vests);
-		CustomisationPlayer player = SignInTests.SignIn("unstored");
-		Assert.True(RunUntil(() => (int)own.Player("unstored")["gold"] == 3));
-		Assert.Equal((1600, 4, 1500), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("unstored")["coin"]));
-
-		Host.Reset();
-		ForgetFirstInstances();
-		player = SignInTests.SignIn("unstored");
-		Host.RunSeconds(1f);
-		Assert.Equal((1600, 4, 1500, 3), (player.GetCurrentCoins(), player.GetCurrentGold(), (int)own.Player("unstored")["coin"], (int)own.Player("unstored")["gold"]));
 	}
 
 	[Fact]
