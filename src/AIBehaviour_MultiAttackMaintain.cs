@@ -38,11 +38,16 @@ public class AIBehaviour_MultiAttackMaintain : AIBehaviour
 	public override void StartAttacking ()
 	{
 		// The attack is chosen only on the first call, so repeated calls keep the same attack; if
-		// SelectAttack returned null, the AttackRange read below throws.
+		// SelectAttack returned null, the attacks end.
 		if( !ShouldBeAttacking )
 		{
 			ShouldBeAttacking = true;
 			currentAttackParameters = enemyControl.SelectAttack();
+		}
+		if( currentAttackParameters == null )
+		{
+			EndAttacks();
+			return;
 		}
 		movementControl.StartMoveCloseForAttack( null, currentAttackParameters.AttackRange ); // null target to start attack.
 	}
@@ -90,6 +95,7 @@ public class AIBehaviour_MultiAttackMaintain : AIBehaviour
 	{
 		ShouldBeAttacking = false;
 		currentAttackParameters = null;
+		AttacksLaunched = 0;
 		enemyControl.RemoveCombatToken();
 		movementControl.StopMoveCloseForAttack();
 		movementControl.StartBackOff( BackoffMoveComplete );
@@ -198,7 +204,7 @@ public class AIBehaviour_MultiAttackMaintain : AIBehaviour
 		combatControl.RequestAttack( attack );
 		SingletonBehaviour< AICoordinator >.Instance.OnEnemyAttacking( enemyControl );
 
-		// Counted when the request is made, not when the hit lands; each pass starts again at 0 in OnStart.
+		// Counted when the request is made, not when the hit lands; each pass starts again at 0 in OnStart and EndAttacks.
 		++AttacksLaunched;
 	}
 
