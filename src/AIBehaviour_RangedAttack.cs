@@ -179,7 +179,7 @@ public class AIBehaviour_RangedAttack : AIBehaviour
 		// reload fails.
 		m_EnemyController.RemoveCombatToken();
 		if( m_Parameters.ExitWhenOutOfAmmo )
-			FinishedBehaviour();
+			FinishedBehaviour?.Invoke();
 	}
 	
 	private void OnFinishedProjectileAttack()
@@ -187,7 +187,7 @@ public class AIBehaviour_RangedAttack : AIBehaviour
 		if( m_Parameters.ExitWhenAttackComplete )
 		{
 			m_EnemyController.RemoveCombatToken();
-			FinishedBehaviour();
+			FinishedBehaviour?.Invoke();
 		}
         else if(m_ThrowsLeftThisAttack <= 0)
         {
