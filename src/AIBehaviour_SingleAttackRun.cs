@@ -46,7 +46,13 @@ public class AIBehaviour_SingleAttackRun : AIBehaviour
 			ShouldBeAttacking = true;
 			currentAttackParameters = enemyControl.SelectAttack();
 		}
-		// A null attack selection makes the AttackRange read throw.
+		// A null attack selection ends the run as an invalid state does: the next Update gives the
+		// token back and backs off.
+		if( currentAttackParameters == null )
+		{
+			StopTryingToAttack();
+			return;
+		}
 		movementControl.StartMoveCloseForAttack( null, currentAttackParameters.AttackRange ); // null target to start attack.
 	}
 
@@ -190,7 +196,7 @@ public class AIBehaviour_SingleAttackRun : AIBehaviour
 
 	private void OnCompletedAttack()
 	{
-		FinishedBehaviour();
+		FinishedBehaviour?.Invoke();
 	}
 
 	public override void SetFinishedBehaviour( System.Action OnFinishedBehaviour )
