@@ -151,7 +151,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
 	
 	private void Save()
 	{
-		if(allAchievements == null)
+		if(allAchievements == null || allAchievements.Count == 0)
 			return;
 
         // Step 1 we need the header
