@@ -80,9 +80,18 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager>
         {
             NTExtensions.LogWarningTime("Failed to download " + data.URL + " due to " + www.error);
             www.Dispose();
-            // On failure, waiting callbacks are dropped and never called, and the key can be
+            // On failure, waiting callbacks are called with null, and the key can be
             // requested again.
-            downloadRequestDelegate.Remove(GetKey(data.URL, data.Version));
+            string failedKey = GetKey(data.URL, data.Version);
+            List<Action<AssetBundle>> failedDels = downloadRequestDelegate[failedKey];
+            downloadRequestDelegate.Remove(failedKey);
+            foreach (Action<AssetBundle> failedDel in failedDels)
+            {
+                if (failedDel != null)
+                {
+                    failedDel(null);
+                }
+            }
             downloadCoroutineHandler = null;
             if (downloadRequestQueue.Count > 0)
             {
