@@ -37,6 +37,8 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 
 	protected List<ReadyDelegate> managerReadyDelegates = new List<ReadyDelegate>();
 
+	private bool elementsSorted;
+
 	public virtual string AssetBundleFolder => "SHOULD_BE_OVERRIDEN";
 
 	public void RegisterReadyDelegate(ReadyDelegate readyDel)
@@ -91,9 +93,8 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 
 	public bool IsReady()
 	{
-		// Becomes true as soon as Setup creates the dictionary, which happens before elements are
-		// fetched and sorted, so it can report ready while sorting is still in progress.
-		if (sortedElements == null)
+		// Becomes true only once Setup has fetched and sorted all elements.
+		if (sortedElements == null || !elementsSorted)
 		{
 			return false;
 		}
@@ -165,6 +166,7 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 				sortedElements[obj][category].Add(element);
 			}
 		}
+		elementsSorted = true;
 		if (managerReadyDelegates != null)
 		{
 			managerReadyDelegates.ForEach(delegate(ReadyDelegate readyDel)
