@@ -417,26 +417,26 @@ public partial class CustomisationPlayer : MonoBehaviour
 		
 	int mcurrentCoins{
 		get{
-			if(currentCoins==0){
+			if(currentCoins==0 || currentCoins==mEncryptKey){
 				return  currentCoins;
 			}else{
 				return currentCoins^mEncryptKey;
 			}
 		}set{
-			currentCoins = value = value^mEncryptKey;
+			currentCoins = value = (value==0 || value==mEncryptKey) ? value : value^mEncryptKey;
 		}
 
 	}
 	
 	int mcurrentGold{
 		get{
-			if(currentGold==0){
+			if(currentGold==0 || currentGold==mEncryptKey){
 				return  currentGold;
 			}else{
 				return currentGold^mEncryptKey;
 			}
 		}set{
-			currentGold = value = value^mEncryptKey;
+			currentGold = value = (value==0 || value==mEncryptKey) ? value : value^mEncryptKey;
 		}
 	}
 	
