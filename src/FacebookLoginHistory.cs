@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using MiniJSON;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Facebook login state kept in PlayerPrefs as "|FacebookLoginHistory|" followed by a JSON object.
@@ -59,8 +60,8 @@ public class FacebookLoginHistory
 
     public string GetAsJSON()
     {
-        // Dates and flags are stored as strings in the current culture's format and read back with
-        // Convert in the same way.
+        // Dates and flags are stored as strings in the current culture's format; dates are read back
+        // in the current culture, then the invariant one, else as tick 0.
         var FirstLoginStr = Convert.ToString(FirstFacebookLogin);
         var MostRecentLoginStr = Convert.ToString(MostRecentFacebookLogin);
 
@@ -130,7 +131,12 @@ public class FacebookLoginHistory
 
         if (hasJsonvalue)
         {
-            val = Convert.ToDateTime(jsonBlobVal);
+            string s = Convert.ToString(jsonBlobVal, CultureInfo.InvariantCulture);
+            if (!DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out val)
+                && !DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out val))
+            {
+                val = new DateTime(0);
+            }
         }
 
         return val;
