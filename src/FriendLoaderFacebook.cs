@@ -53,11 +53,16 @@ public class FriendLoaderFacebook : MonoBehaviour, FriendLoaderInterface
     }
     
     /// <summary>
-    /// FriendsLoadComplete runs exactly once per response, whether the response is good or bad.
+    /// While loading is active, FriendsLoadComplete runs exactly once per response, whether the response is good or bad.
     /// Entries that are not dictionaries are skipped.
     /// </summary>
     private void OnGetProfileDataCompleted( IDictionary dict )
     {
+        if ( !LoadingActive )
+        {
+            return;
+        }
+
         List<System.Object> data = (dict == null) ? null : (dict["data"] as List<System.Object>);
                 
         if ( dict == null || data == null )
