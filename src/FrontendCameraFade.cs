@@ -59,11 +59,11 @@ public class FrontendCameraFade : MonoBehaviour
                 float num2 = this.fadeStep * num;
                 if (this.fadeUp)
                 {
-                    // Fading up inverts the ramp. Example: a black-to-clear pair gives 1 -
-                    // |Δ|·progress, so each channel goes from 1 toward 0.
-                    this.currentColour.r = 1f - Mathf.Abs((this.fadeToColor.r - this.fadeFromColor.r) * num2);
-                    this.currentColour.g = 1f - Mathf.Abs((this.fadeToColor.g - this.fadeFromColor.g) * num2);
-                    this.currentColour.b = 1f - Mathf.Abs((this.fadeToColor.b - this.fadeFromColor.b) * num2);
+                    // Fading up inverts the alpha ramp. Example: a black-to-clear pair keeps each
+                    // colour channel at 0 while alpha goes from 1 toward 0.
+                    this.currentColour.r = Mathf.Lerp(this.fadeToColor.r, this.fadeFromColor.r, num2);
+                    this.currentColour.g = Mathf.Lerp(this.fadeToColor.g, this.fadeFromColor.g, num2);
+                    this.currentColour.b = Mathf.Lerp(this.fadeToColor.b, this.fadeFromColor.b, num2);
                     this.currentColour.a = 1f - Mathf.Abs((this.fadeToColor.a - this.fadeFromColor.a) * num2);
                     this.fadeTexture.SetPixel(1, 1, this.currentColour);
                 }
