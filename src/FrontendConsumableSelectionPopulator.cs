@@ -28,11 +28,21 @@ public class FrontendConsumableSelectionPopulator : MonoBehaviour
 
     void Update()
     {
+        if (forceRegeneration)
+        {
+            for (int i = transform.childCount - 1; i >= 0; --i)
+            {
+                Transform oldChild = transform.GetChild(i);
+                oldChild.parent = null;
+                Destroy(oldChild.gameObject);
+            }
+            Regenerate();
+        }
     }
     
     void OnEnable()
     {
-        // Only flags a rebuild; nothing shown here reads the flag or calls Regenerate.
+        // Only flags a rebuild; the next Update reads the flag and calls Regenerate.
         forceRegeneration = true;
     }
 
