@@ -151,6 +151,8 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
                         durL.text = durationValue + " " + Localization.instance.Get(plural? "FloorPlural" : "Floor");
                     else if (durationType == FrontendConsumablesMediator.DurationType.Hours)
                         durL.text = durationValue + " " + Localization.instance.Get(plural? "HourPlural" : "Hour");
+                    else if (durationType == FrontendConsumablesMediator.DurationType.Minutes)
+                        durL.text = durationValue + " " + Localization.instance.Get(plural? "MinutePlural" : "Minute");
                     else if (durationType == FrontendConsumablesMediator.DurationType.Uses)
                         durL.text = durationValue + " " + Localization.instance.Get(plural? "ConsumableUseCounterPlural" : "ConsumableUseCounter");
                     else
@@ -273,10 +275,18 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
         {
             if (consumableType.lifetimeMinutes > 0)
             {
-                durationType = FrontendConsumablesMediator.DurationType.Hours;
-                // Shown as Hours but carries the raw minute count, e.g. 120 minutes displays as
-                // 120.
-                durationValue = (int)consumableType.lifetimeMinutes;
+                // Whole hours are shown as Hours (120 minutes displays as 2), anything else as
+                // Minutes rounded up (30 displays as 30).
+                if (consumableType.lifetimeMinutes % 60f == 0f)
+                {
+                    durationType = FrontendConsumablesMediator.DurationType.Hours;
+                    durationValue = (int)(consumableType.lifetimeMinutes / 60f);
+                }
+                else
+                {
+                    durationType = FrontendConsumablesMediator.DurationType.Minutes;
+                    durationValue = Mathf.CeilToInt(consumableType.lifetimeMinutes);
+                }
                 return true;
             }
             else if (consumableType.lifetimeFloors > 0)

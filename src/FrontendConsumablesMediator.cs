@@ -14,7 +14,8 @@ public class FrontendConsumablesMediator : MonoBehaviour, IFrontendShopMediator
 		Forever,
 		Floors,
 		Hours,
-		Uses
+		Uses,
+		Minutes
 	}
 
 	/// <summary>Fractions, e.g. 0.25 takes a quarter off; the last entry for an item wins.</summary>
