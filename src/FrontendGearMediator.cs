@@ -277,7 +277,10 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 		isMenuActive = false;
 		CustomisationMgr.GearItem gearItem;
 		customisationMgr.FindGearItem(currentGearType, currentGear, out gearItem);
-		TimeOnCurrentGearAnalytics(gearItem.swrveID);
+		if (gearItem != null)
+		{
+			TimeOnCurrentGearAnalytics(gearItem.swrveID);
+		}
  		DestroyPedastalObject();
 		currentGear = string.Empty;
         playerInstanceState.ConfigCharacterEquippedGears(playerInstanceState.GetFrontendCharacterName());
@@ -964,7 +967,11 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 			CustomisationMgr.GearItem verifiedGearItem;
 			if (customisationMgr.FindGearItem(gearType, uniqueTag, out verifiedGearItem))
 			{
+				currentGearType = gearType;
+				currentGear = uniqueTag;
 				DeliverGear(uniqueTag, verifiedGearItem.partTag, 0, verifiedGearItem.durability, verifiedGearItem.shieldProtection, verifiedGearItem.maxSlots, verifiedGearItem.defaultPerks);
+				// Cleared so that centring the gift, as the prompt does next, shows its values.
+				currentGear = string.Empty;
 			}
 			else
 			{
