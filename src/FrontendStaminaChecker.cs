@@ -123,8 +123,8 @@ public class FrontendStaminaChecker : MonoBehaviour
 		{
 			
 			int number=int.Parse(WillLoadscenes.TowerName.Substring(5, 1));
-			if(number>5){
-				return false;
+			if(number<=5){
+				return true;
 			}
 			return  judeifDownLoad(number);
 		}
