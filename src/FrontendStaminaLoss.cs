@@ -46,6 +46,8 @@ public class FrontendStaminaLoss : MonoBehaviour {
 	{
 		//Setup to pull actual data from the game
 		moddedCurrentNumber=StaminaBridge.Instance.GetCurrentStamina(forGameMode);
+		if (CustomisationPlayer.GetPersistentInstance().GetStaminInfinity())
+			moddedCurrentNumber = StaminaBridge.Instance.GetMaxStamina(forGameMode);
 		
 		//Change the size of sprite
 		filledSprite.fillAmount = Mathf.Clamp01(moddedCurrentNumber / (float)StaminaBridge.Instance.GetMaxStamina(forGameMode));
@@ -63,7 +65,7 @@ public class FrontendStaminaLoss : MonoBehaviour {
 		int staminaReduction = StaminaBridge.Instance.NormalStaminaReduction;
 		if (isEndless) staminaReduction = StaminaBridge.Instance.EndlessStaminaReduction;
 		
-		if (moddedCurrentNumber == staminaReduction - 1) return;
+		if (moddedCurrentNumber < staminaReduction) return;
 		
 		// Returns when the current value is beyond the particle slots, which would index past the
 		// array.
