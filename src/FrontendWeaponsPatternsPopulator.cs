@@ -109,6 +109,7 @@ public class FrontendWeaponsPatternsPopulator : MonoBehaviour
 		// can wrap. With 4 visible patterns this gives 12 cells.
 		while (transform.GetChildCount() < 11)
 		{
+			int countBefore = transform.GetChildCount();
 			foreach (CustomisationMgr.WeaponPattern pattern in patterns)
 			{
 				if (pattern.hidden)
@@ -124,6 +125,10 @@ public class FrontendWeaponsPatternsPopulator : MonoBehaviour
 
 				FrontendWeaponsPatternsButton newButton = newTransform.GetComponent<FrontendWeaponsPatternsButton>();
 				newButton.Initialise( pattern.uniqueTag, this );
+			}
+			if (transform.GetChildCount() == countBefore)
+			{
+				break;
 			}
 		}
 
