@@ -16,7 +16,9 @@ public class GetLableText : MonoBehaviour
 		text=ChangeEncode(text);
 		if(labletype==LableType.Date){
 			string[] tempdate=text.Split('：');
-			text=tempdate[0]+"："+"[1ede0a]"+tempdate[1];
+			if(tempdate.Length>1){
+				text=tempdate[0]+"："+"[1ede0a]"+tempdate[1];
+			}
 		}
 		transform.GetComponent<UILabel>().text=text;
 	}
