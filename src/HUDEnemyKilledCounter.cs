@@ -20,6 +20,12 @@ public class HUDEnemyKilledCounter : MonoBehaviour
 		EnemyController.EnemyDestroyed += UnregisterEnemyCallbacks;
 	}
 
+	void OnDestroy()
+	{
+		EnemyController.EnemySpawned -= RegisterEnemyCallbacks;
+		EnemyController.EnemyDestroyed -= UnregisterEnemyCallbacks;
+	}
+
 	#region Register/unregister player enemy disconnected callbacks
 	
 	private void RegisterEnemyCallbacks(EnemyController enemy)
