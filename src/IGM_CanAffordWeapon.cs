@@ -68,8 +68,8 @@ public class IGM_CanAffordWeapon : IGMConditionEvent
             }
         }
 
-        // Both balances must cover their price at once. When no upgrade matches, both prices stay
-        // -1 and this returns true.
-        return (coinPrice <= playerDataInst.GetCurrentCoins() && goldPrice <= playerDataInst.GetCurrentGold());
+        // Either balance covering its price is enough. When no upgrade matches, both prices stay
+        // -1 and this returns false.
+        return ((coinPrice >= 0 && coinPrice <= playerDataInst.GetCurrentCoins()) || (goldPrice >= 0 && goldPrice <= playerDataInst.GetCurrentGold()));
     }
 }
