@@ -77,10 +77,14 @@ public class IGM_CanAffordWeaponAttachment : IGMConditionEvent
                     continue; //not the same level
                 }
 
-                // Upgrade attachments are priced without an ownership check, so owned ones still
-                // count as affordable.
+                // Upgrade attachments that are already owned are skipped, as for the base weapon.
                 foreach (CustomisationMgr.WeaponAttachment attachment in info.attachments)
                 {
+                    if (playerDataInst.IsWeaponAttachmentOwned(equippedWeapon, weaponLevel - 1, attachment.uniqueTag)) //the starter level is 0 based
+                    {
+                        continue;
+                    }
+
                     itemCoinsPrice = IGMUtils.GetDiscountedPrice(attachment.coinPrice, coinsDiscount);
                     itemGoldPrice = IGMUtils.GetDiscountedPrice(attachment.goldPrice, goldDiscount);
 
