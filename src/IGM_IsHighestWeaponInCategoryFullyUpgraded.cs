@@ -33,7 +33,7 @@ public class IGM_IsHighestWeaponInCategoryFullyUpgraded : IGMConditionEvent
 			}
 		}
 		
-		bool requiredRemaining = (true);
+		bool requiredRemaining = (currentLevel != -1);
 		if(currentLevel == 1)
 		{
 			foreach(CustomisationMgr.WeaponAttachment att in equippedWepType.attachments)
