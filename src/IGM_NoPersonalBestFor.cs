@@ -19,15 +19,15 @@ public class IGM_NoPersonalBestFor : IGMConditionEvent
 		{
 			TimeSpan timeSinceWaveReached = (DateTime.UtcNow - player.TimeHighestWaveReached);
 			
-			// Fractional totals rarely hit an exact multiple, e.g. 2.0001 days % 2 isn't 0, so the
-			// time branches only pass at exact instants.
-			return timeSinceWaveReached.TotalDays % amount == 0 && timeSinceWaveReached.TotalDays > 0;
+			// Totals are truncated to whole units, e.g. 2.0001 days counts as 2, so the time
+			// branches pass throughout every amount-th unit.
+			return (long)timeSinceWaveReached.TotalDays % amount == 0 && (long)timeSinceWaveReached.TotalDays > 0;
 		}
 		else if (timeType == IGMTimeType.Hours)
 		{
 			TimeSpan timeSinceWaveReached = (DateTime.UtcNow - player.TimeHighestWaveReached);
 			
-			return timeSinceWaveReached.TotalHours % amount == 0 && timeSinceWaveReached.TotalHours > 0;
+			return (long)timeSinceWaveReached.TotalHours % amount == 0 && (long)timeSinceWaveReached.TotalHours > 0;
 		}
 		else if (timeType == IGMTimeType.Sessions)
 		{
@@ -40,7 +40,7 @@ public class IGM_NoPersonalBestFor : IGMConditionEvent
 		{
 			TimeSpan timeSinceWaveReached = (DateTime.UtcNow - player.TimeHighestWaveReached);
 			
-			return timeSinceWaveReached.TotalMinutes % amount == 0 && timeSinceWaveReached.TotalMinutes > 0;
+			return (long)timeSinceWaveReached.TotalMinutes % amount == 0 && (long)timeSinceWaveReached.TotalMinutes > 0;
 		}
 		
 		return false;
