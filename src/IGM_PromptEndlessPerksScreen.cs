@@ -16,11 +16,14 @@ public class IGM_PromptEndlessPerksScreen : IGMActionEvent
 		// target level.
 		LevelManager.Instance.SetLatestLevelData(0, 0, 0, true);
 		LevelManager.Instance.PromptEndlessModePerks();
-		// Finish runs only as the map load callback, so if the map screen is already open nothing
-		// here invokes it.
+		// Finish runs as the map load callback, or directly if the map screen is already open.
 		if (Application.loadedLevelName != "MapScreen")
 		{
             LevelManager.Instance.LoadMapScreen(new Action(Finish));
+		}
+		else
+		{
+			Finish();
 		}
 		
 		return true;
