@@ -70,7 +70,11 @@ public class IGM_PromptMostExpensiveAttachment : IGMActionEvent
 				
 				foreach (CustomisationMgr.WeaponAttachment attachment in upgrade.attachments)
 				{
-					// Ownership is not checked for upgrade attachments.
+					// Owned upgrade attachments are skipped, checked at the same 0-based level as the prompt.
+					if (playerData.IsWeaponAttachmentOwned(equippedWeaponTag, equippedWeaponConfigLevel - 1, attachment.uniqueTag))
+					{
+						continue;
+					}
 					if (attachment.coinPrice != -1 && attachment.coinPrice > newMostExpensiveCoins && numCoins >= attachment.coinPrice)
 					{
 						mostExpensiveAttachment = attachment.uniqueTag;
