@@ -129,8 +129,8 @@ public class PlayerSaveData
 		// The format is "Ver|1|MaxHealth|<max>|CurrentHealth|<cur>"; LoadVer1 reads it as
 		// key/value pairs.
 		data_string = "Ver" + splitter + output_version;
-		data_string += splitter + "MaxHealth" + splitter + MaxHealth;
-		data_string += splitter + "CurrentHealth" + splitter + CurrentHealth;
+		data_string += splitter + "MaxHealth" + splitter + MaxHealth.ToString(CultureInfo.InvariantCulture);
+		data_string += splitter + "CurrentHealth" + splitter + CurrentHealth.ToString(CultureInfo.InvariantCulture);
 
 		PlayerPrefs.SetString(this.GetType().ToString(), data_string);
 	}
@@ -142,8 +142,8 @@ public class PlayerSaveData
 		for(int index = 0; data.Length > 1 && index < data.Length; index += 2) {
 			switch(data[index]) {
 			case "MaxHealth":
-					// Parsing uses the invariant culture, but Save concatenates floats with the
-					// current culture, so a comma decimal separator would not parse back.
+					// Parsing uses the invariant culture, matching the culture Save uses to
+					// format the floats.
 					MaxHealth = float.Parse(data[index + 1], CultureInfo.InvariantCulture);
 					if (MaxHealth <= 0)
 					{
