@@ -112,7 +112,7 @@ public class PlayerXPState
 	/// </summary>
 	public bool WouldLevelUp(int addedXP)
 	{
-		int currentLevelIndex = mcurrentLevel-1;
+		int currentLevelIndex = GetCurrentLevel()-1;
 		if (currentLevelIndex >= xpToLevelTable.Length)
 		{
 			return false;
@@ -182,6 +182,8 @@ public class PlayerXPState
 			return;
 		}
 		
+		// Read before the XP changes, so the level-up count starts from the level held.
+		GetCurrentLevel();
 		int maxXPForPlayer = currentXP + addedXP;
 
 		currentXP = maxXPForPlayer;
