@@ -31,6 +31,10 @@ public class ProgressionRetrieverFromWWW : IPlayerProgressionRetriever
 	        decoder.Decode(www.text.ToString());
 	        return ProgressRetrieveStatus.RetrieveSucceeded;
 	    }
+    	if(timeElapsed >= duration)
+	    {
+	        return ProgressRetrieveStatus.RetrieveFailed;
+	    }
     	return ProgressRetrieveStatus.RetrieveInProgress;
     }
     
