@@ -42,9 +42,9 @@ public class SequentialAudio : MonoBehaviour
 				}
 				else
 				{
-					// Kill disables the source before Play below, so a non-looping final clip is
-					// stopped rather than heard.
-					KillSequentialAudio();
+					// Kill is deferred until the final clip has played, so it is heard before the
+					// source is stopped and disabled.
+					Invoke("KillSequentialAudio", audio.clip.length);
 				}
 			}
 			
