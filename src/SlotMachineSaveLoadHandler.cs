@@ -178,6 +178,12 @@ public class SlotMachineSaveLoadHandler
 			}
 		}
 		
+		// A save without a Version tag is an older v1 save.
+		if(version == -1)
+		{
+			version = 1;
+		}
+		
 		if(hasReadAllData)
 		{
 			LoadDefaultValues();
