@@ -50,7 +50,9 @@ public class StateProcess_MultipleProcesses : StateProcess
 		{
 			if(m_ProcessFinished != null)
 			{
-				m_ProcessFinished(this);
+				Action<StateProcess> onFinished = m_ProcessFinished;
+				m_ProcessFinished = null;
+				onFinished(this);
 			}
 		}
 	}
