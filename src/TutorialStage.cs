@@ -538,6 +538,7 @@ public class TutorialStage : ScriptableObject {
 
 			// Restarting the clock makes NextDisplayDelay and the input-disable delay count from
 			// this step.
+			pauseDuration = 0;
 			SetStartTime();
 			if(NextDisplayDelay == 0)
 			{
