@@ -211,8 +211,12 @@ public class ValuePackBuyer : MonoBehaviour
 	/// <param name="pack">Pack.</param>
 	private void BuyPatterns( ValuePack pack )
 	{
-		// Unlike attachments, this has no empty-list guard, so it reads the first weapon index
-		// even when the pack has no patterns.
+		// Like attachments, nothing is read when the pack has no patterns.
+		if( pack.patternIndices.Count <= 0 )
+		{
+			return;
+		}
+
 		CustomisationMgr.WeaponType weaponType = customisationManager.allWeaponTypes[ pack.weaponIndices[0] ];
 		string weaponTag = weaponType.uniqueTag;
 
