@@ -37,7 +37,7 @@ public class uIGM_GetDiscount : uIGM_Script
                     iffind = true;
                     // The stored value is the price fraction, so the discount is 1 minus it; 0.8
                     // gives 20.
-                    goldDiscount = coinsDiscount = 1 - float.Parse(aa.Value.ToString());
+                    goldDiscount = coinsDiscount = (float)(1m - decimal.Parse(aa.Value.ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands));
                     break;
                 }
 
@@ -55,15 +55,16 @@ public class uIGM_GetDiscount : uIGM_Script
             }
             else
             {
-                goldDiscount = coinsDiscount = 0f;
+                return "0";
 
             }
 
 
         }
 
-        // The percentage is truncated, so 0.199 shows as "19".
-        return "" + (int)(coinsDiscount * 100);
+        // The percentage is truncated, so 0.199 shows as "19"; through decimal, a float such as
+        // 0.59f (0.58999997) still shows as "59".
+        return "" + (int)((decimal)coinsDiscount * 100);
 
     }
 
