@@ -4,9 +4,12 @@ public class NotifyAIofSmartBombComplete : MonoBehaviour
 {
 	private void Start()
 	{
-		// The handler is never removed, so a destroyed instance stays subscribed to the static
-		// event.
 		SmartBombController.SmartBombEnded += OnSmartBombEnded;
+	}
+
+	private void OnDestroy()
+	{
+		SmartBombController.SmartBombEnded -= OnSmartBombEnded;
 	}
 
 	private void OnSmartBombEnded()
