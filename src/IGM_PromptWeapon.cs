@@ -56,7 +56,9 @@ public class IGM_PromptWeapon : IGMActionEvent
 			}
 			else
 			{
-				coinsDiscount = goldDiscount = 0f;
+				// Nothing is written to the fields, so a later call still reads the configured values.
+				frontendMediator.PromptItem(weaponUniqueID, weaponLevel, false);
+				return true;
 			}
 		}
 
