@@ -110,6 +110,27 @@ public class WeaponsShopTests : ServerTest, IDisposable
 	}
 
 	[Fact]
+	public void AnUpgradeWithNoPatternsShowsAnEmptyPatternRibbon()
+	{
+		FrontendWeaponsMediator shop = Shop("patterns", 0, "M16");
+		shop.UpdateCenterSelectionItem(1);
+		Assert.Empty(shop.GetCurrentSelectedPatterns());
+		// The patterns option: a ribbon of pattern cells in a draggable panel.
+		GameObject panel = new GameObject("Panel_Patterns");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIDraggablePanel>();
+		GameObject ribbon = Child(panel, "Grid_Patterns");
+		ribbon.AddComponent<UIInfiniteRibbon>();
+		ribbon.AddComponent<UICenterOnChild>();
+		GameObject cell = new GameObject("PatternCell");
+		cell.AddComponent<FrontendWeaponsPatternsButton>();
+		ribbon.AddComponent<FrontendWeaponsPatternsPopulator>().patternButtonPrefab = cell;
+		Host.Frames(2);
+		Assert.Equal(0, ribbon.transform.childCount);
+		Assert.Empty(thrown);
+	}
+
+	[Fact]
 	public void TheScopeBoughtAndFittedWithTheEquipButtonAddsFirePowerAndStaysFittedAfterARestart()
 	{
 		FrontendWeaponsMediator shop = Shop("fitter", 1800, "M16");
