@@ -70,6 +70,20 @@ public class SlotMachineTests : HostTest
 	}
 
 	[Fact]
+	public void OpeningTheDialogKeepsAnOlderSaveWithoutVersionTag()
+	{
+		PlayerPrefs.SetString("SlotMachineData", "TotalAmountSlotMachineUsed|7|OpenedCount|4|TotalSlotCashEarned|300");
+		Boot.CreateBootObjects();
+		new GameObject("SlotMachine").AddComponent<FrontendSlotMachine>(); // OnEnable loads, then saves
+
+		SlotMachineSaveLoadHandler loaded = new SlotMachineSaveLoadHandler();
+		loaded.Load();
+		Assert.Equal(7, loaded.TotalAmountSlotMachineUsed);
+		Assert.Equal(5, loaded.OpenedCount);
+		Assert.Equal(300, loaded.TotalSlotCashEarned);
+	}
+
+	[Fact]
 	public void FreeAttemptIsDueAfterTheInterval()
 	{
 		System.DateTime given = new System.DateTime(2026, 1, 1, 0, 0, 0);
