@@ -226,4 +226,16 @@ public class CombatTests : HostTest
 		Assert.Contains("|Achievement|ACH_KILL_100|SuccessesLeft|99", saved);
 		Assert.Contains("|Achievement|ACH_PURCHASE_1|SuccessesLeft|1", saved);
 	}
+
+	[Fact]
+	public void StoredAchievementProgressSurvivesAPauseBeforeTheListIsFilled()
+	{
+		PlayerPrefs.SetString("AchievementState", "Version|3|Timestamp|01/01/2026 00:00:00|Achievement|ACH_KILL_100|SuccessesLeft|42");
+		Boot.CreateBootObjects();
+		Host.Broadcast("OnApplicationPause", true); // before the first Update fills the list
+
+		Host.Frame(0.1f);
+		Host.Broadcast("OnApplicationPause", true);
+		Assert.Contains("|Achievement|ACH_KILL_100|SuccessesLeft|42", PlayerPrefs.GetString("AchievementState"));
+	}
 }
