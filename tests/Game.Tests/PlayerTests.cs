@@ -108,6 +108,26 @@ public class PlayerTests : HostTest
 	}
 
 	[Fact]
+	public void XPLoadedFromTheProfileCountsTowardsTheNextLevel()
+	{
+		Catalogue();
+		PlayerPrefs.SetString("CustomisationState", "Version|13|XP|90");
+		CustomisationPlayer player = Player();
+		Assert.True(player.GetWouldLevelUp(10));
+		player.AddXP(10);
+		Assert.True(player.GetHasJustLeveled());
+
+		// Reloaded (as MyNetCheck reloads) at 260 XP, level 3: 5 more is no level-up.
+		PlayerPrefs.SetString("CustomisationState", "Version|13|XP|260");
+		player.StartCoroutine(player.DoLoad());
+		Host.Frame();
+		Assert.False(player.GetWouldLevelUp(5));
+		player.AddXP(5);
+		Assert.False(player.GetHasJustLeveled());
+		Assert.Equal(3, player.GetCurrentLevel());
+	}
+
+	[Fact]
 	public void TimedBuffAppliesUntilItExpiresAndFloorPerkLastsItsFloors()
 	{
 		CustomisationMgr mgr = Catalogue();
