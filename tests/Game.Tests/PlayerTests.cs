@@ -78,6 +78,24 @@ public class PlayerTests : HostTest
 	}
 
 	[Fact]
+	public void CoinsAndGoldOf5162AreKeptAndSaved()
+	{
+		Catalogue();
+		PlayerPrefs.SetString("CustomisationState", "Version|13|Coins|5462|Gold|5164");
+		CustomisationPlayer player = Player();
+		Assert.True(player.AttemptPurchase(300, true));
+		Assert.True(player.AttemptPurchase(2, false));
+		Assert.Equal(5162, player.GetCurrentCoins());
+		Assert.Equal(5162, player.GetCurrentGold());
+		player.ForceSave();
+		UnityEngine.Object.DestroyImmediate(player.gameObject);
+
+		player = Player();
+		Assert.Equal(5162, player.GetCurrentCoins());
+		Assert.Equal(5162, player.GetCurrentGold());
+	}
+
+	[Fact]
 	public void EarnedCoinsAreNotAddedWhenTheServerCannotBeReached()
 	{
 		Catalogue();
