@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json.Nodes;
@@ -36,6 +37,25 @@ public class OnlineTests : ServerTest
 		Assert.Equal("100", FacebookProxy.Instance.UserId);
 		Assert.True(button.HasEverLoggedInToFacebook);
 		Assert.Contains("\"HasEverLoggedInToFacebook\":\"True\"", PlayerPrefs.GetString("FacebookHistory"));
+	}
+
+	[Fact]
+	public void LoginHistorySavedInEnglishLoadsInGerman()
+	{
+		CultureInfo was = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			DateTime first = new DateTime(2025, 5, 25, 15, 30, 0);
+			new FacebookLoginHistory { HasFacebookHistoryBeenUpgraded = true, HasEverLoggedInToFacebook = true, FirstFacebookLogin = first, MostRecentFacebookLogin = first }.Save();
+
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			FacebookLoginHistory loaded = new FacebookLoginHistory();
+			loaded.Load();
+			Assert.True(loaded.HasEverLoggedInToFacebook);
+			Assert.Equal(first, loaded.FirstFacebookLogin);
+		}
+		finally { CultureInfo.CurrentCulture = was; }
 	}
 
 	[Fact]
