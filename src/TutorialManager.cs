@@ -38,8 +38,8 @@ public class TutorialEventCheck_Distance : TutorialEventCheck
 			{
 				if (this.checkActive)
 				{
-					float num = enemyController.transform.position.x - this.player.transform.position.x;
-					if (num < this.maxDistance && num > 0f)
+					float distanceX = enemyController.transform.position.x - this.player.transform.position.x;
+					if (distanceX < this.maxDistance && distanceX > 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInDistance, enemyController.gameObject, 0));
 						this.checkActive = false;
@@ -104,8 +104,8 @@ public class TutorialEventCheck_DistanceLeft : TutorialEventCheck
 			{
 				if (this.checkActive)
 				{
-					float num = enemyController.transform.position.x - this.player.transform.position.x;
-					if (num > -this.maxDistance && num < 0f)
+					float distanceX = enemyController.transform.position.x - this.player.transform.position.x;
+					if (distanceX > -this.maxDistance && distanceX < 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInDistanceLeft, enemyController.gameObject, 0));
 						this.checkActive = false;
@@ -170,8 +170,8 @@ public class TutorialEventCheck_IntroDistance : TutorialEventCheck
 			{
 				if (this.checkActive)
 				{
-					float num = Mathf.Abs(enemyController.transform.position.x - this.player.transform.position.x);
-					if (num < this.maxDistance && num > 0f)
+					float distanceX = Mathf.Abs(enemyController.transform.position.x - this.player.transform.position.x);
+					if (distanceX < this.maxDistance && distanceX > 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInIntroDistance, enemyController.gameObject, 0));
 						this.checkActive = false;
@@ -221,8 +221,8 @@ public class TutorialEventCheck_KickDistance : TutorialEventCheck
 			{
 				if (enemyController.gameObject.GetComponent<CombatAttackComponent>().CurrentAttack != null)
 				{
-					float num = enemyController.transform.position.x - this.player.transform.position.x;
-					if (num < 1.5f && num > 0f)
+					float distanceX = enemyController.transform.position.x - this.player.transform.position.x;
+					if (distanceX < 1.5f && distanceX > 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInKickDistance, enemyController.gameObject, 0));
 						return true;
@@ -254,8 +254,8 @@ public class TutorialEventCheck_KickDistanceLeft : TutorialEventCheck
 			{
 				if (enemyController.gameObject.GetComponent<CombatAttackComponent>().CurrentAttack != null)
 				{
-					float num = enemyController.transform.position.x - this.player.transform.position.x;
-					if (num > -1.5f && num < 0f)
+					float distanceX = enemyController.transform.position.x - this.player.transform.position.x;
+					if (distanceX > -1.5f && distanceX < 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInKickDistanceLeft, enemyController.gameObject, 0));
 						return true;
@@ -287,8 +287,8 @@ public class TutorialEventCheck_PunchDistance : TutorialEventCheck
 			{
 				if (enemyController.gameObject.GetComponent<CombatAttackComponent>().CurrentAttack != null)
 				{
-					float num = enemyController.transform.position.x - this.player.transform.position.x;
-					if (num < 1.5f && num > 0f)
+					float distanceX = enemyController.transform.position.x - this.player.transform.position.x;
+					if (distanceX < 1.5f && distanceX > 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInPunchDistance, enemyController.gameObject, 0));
 						return true;
@@ -320,8 +320,8 @@ public class TutorialEventCheck_PunchDistanceLeft : TutorialEventCheck
 			{
 				if (enemyController.gameObject.GetComponent<CombatAttackComponent>().CurrentAttack != null)
 				{
-					float num = enemyController.transform.position.x - this.player.transform.position.x;
-					if (num > -1.5f && num < 0f)
+					float distanceX = enemyController.transform.position.x - this.player.transform.position.x;
+					if (distanceX > -1.5f && distanceX < 0f)
 					{
 						SingletonBehaviour<EventDistributor>.Instance.RecieveEvent(new GameplayEvent(GameplayEvent.Type.EnemyInPunchDistanceLeft, enemyController.gameObject, 0));
 						return true;
@@ -645,42 +645,42 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 		{
 			return;
 		}
-		int num = 4;
-		string text = string.Concat(new object[]
+		int saveVersion = 4;
+		string saveData = string.Concat(new object[]
 		{
 			"Version|",
-			num,
+			saveVersion,
 			"|Timestamp|",
 			DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)
 		});
-		int num2 = 0;
+		int stageIndex = 0;
 		foreach (TutorialStage tutorialStage in this.tutorialStages)
 		{
 			if (!(tutorialStage == null))
 			{
-				text += string.Concat(new object[]
+				saveData += string.Concat(new object[]
 				{
 					"|Stage|",
 					tutorialStage.Name,
 					"|Completed|",
 					tutorialStage.State == TutorialStage.Phase.Done,
 					"|Index|",
-					num2
+					stageIndex
 				});
-				num2++;
+				stageIndex++;
 			}
 			else
 			{
-				num2++;
+				stageIndex++;
 			}
 		}
-		text = text + "|WeaponTutorialFired|" + this.weaponButtonTutorialFired;
-		text = text + "|PickupTutorialFired|" + this.tutorialEffectFired;
-		text = text + "|TutorialProgress|" + this.tutorialStage;
-		text = text + "|WeaponModeTutorialFired|" + this.weaponModeTutorialFired;
-		PlayerPrefs.SetString(this.tutorialSaveDataKey, text);
+		saveData = saveData + "|WeaponTutorialFired|" + this.weaponButtonTutorialFired;
+		saveData = saveData + "|PickupTutorialFired|" + this.tutorialEffectFired;
+		saveData = saveData + "|TutorialProgress|" + this.tutorialStage;
+		saveData = saveData + "|WeaponModeTutorialFired|" + this.weaponModeTutorialFired;
+		PlayerPrefs.SetString(this.tutorialSaveDataKey, saveData);
 		PlayerPrefs.Save();
-		base.StartCoroutine(this.WaitSave(text));
+		base.StartCoroutine(this.WaitSave(saveData));
 	}
 
 	private IEnumerator WaitSave(string data)
@@ -788,51 +788,51 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 			this.Save();
 			return;
 		}
-		int num = -1;
-		string[] array = loadStr.Split(new char[]
+		int version = -1;
+		string[] fields = loadStr.Split(new char[]
 		{
 			'|'
 		});
-		int num2 = array.Length;
-		int num3 = 0;
-		int num4 = 0;
-		while (num3 < num2)
+		int fieldCount = fields.Length;
+		int fieldIndex = 0;
+		int stageIndex = 0;
+		while (fieldIndex < fieldCount)
 		{
-			string text = array[num3];
-			switch (text)
+			string fieldName = fields[fieldIndex];
+			switch (fieldName)
 			{
 			case "Version":
-				if (num3 + 1 >= num2 || !int.TryParse(array[num3 + 1], out num))
+				if (fieldIndex + 1 >= fieldCount || !int.TryParse(fields[fieldIndex + 1], out version))
 				{
 					return;
 				}
-				if (num < 1 || num > 4)
+				if (version < 1 || version > 4)
 				{
-					NTExtensions.LogErrorTime("Version number mismatch expected 4 got " + num);
+					NTExtensions.LogErrorTime("Version number mismatch expected 4 got " + version);
 				}
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			case "Timestamp":
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			case "Stage":
 			{
-				bool flag;
-				if (num3 + 3 >= num2 || !bool.TryParse(array[num3 + 3], out flag))
+				bool completed;
+				if (fieldIndex + 3 >= fieldCount || !bool.TryParse(fields[fieldIndex + 3], out completed))
 				{
 					return;
 				}
-				if (num == 4)
+				if (version == 4)
 				{
-					if (num3 + 5 >= num2 || !int.TryParse(array[num3 + 5], out num4))
+					if (fieldIndex + 5 >= fieldCount || !int.TryParse(fields[fieldIndex + 5], out stageIndex))
 					{
 						return;
 					}
 				}
-				TutorialStage tutorialStage = (num4 >= 0 && num4 < this.tutorialStages.Count) ? this.tutorialStages[num4] : null;
+				TutorialStage tutorialStage = (stageIndex >= 0 && stageIndex < this.tutorialStages.Count) ? this.tutorialStages[stageIndex] : null;
 				if (tutorialStage != null)
 				{
-					if (flag)
+					if (completed)
 					{
 						tutorialStage.Complete();
 					}
@@ -841,57 +841,57 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 						tutorialStage.Reset();
 					}
 				}
-				num4++;
-				num3 += ((num != 4) ? 4 : 6);
+				stageIndex++;
+				fieldIndex += ((version != 4) ? 4 : 6);
 				break;
 			}
 			case "WeaponTutorialFired":
 			{
 				bool weaponFired;
-				if (num3 + 1 >= num2 || !bool.TryParse(array[num3 + 1], out weaponFired))
+				if (fieldIndex + 1 >= fieldCount || !bool.TryParse(fields[fieldIndex + 1], out weaponFired))
 				{
 					return;
 				}
 				this.weaponButtonTutorialFired = weaponFired;
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			}
 			case "PickupTutorialFired":
 			{
 				bool pickupFired;
-				if (num3 + 1 >= num2 || !bool.TryParse(array[num3 + 1], out pickupFired))
+				if (fieldIndex + 1 >= fieldCount || !bool.TryParse(fields[fieldIndex + 1], out pickupFired))
 				{
 					return;
 				}
 				this.tutorialEffectFired = pickupFired;
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			}
 			case "TutorialProgress":
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			case "CombatTutorialsActive":
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			case "PunchTutorialFired":
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			case "KickTutorialFired":
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			case "WeaponModeTutorialFired":
 			{
 				bool weaponModeFired;
-				if (num3 + 1 >= num2 || !bool.TryParse(array[num3 + 1], out weaponModeFired))
+				if (fieldIndex + 1 >= fieldCount || !bool.TryParse(fields[fieldIndex + 1], out weaponModeFired))
 				{
 					return;
 				}
 				this.weaponModeTutorialFired = weaponModeFired;
-				num3 += 2;
+				fieldIndex += 2;
 				break;
 			}
 			default:
-				num3++;
+				fieldIndex++;
 				break;
 			}
 		}
