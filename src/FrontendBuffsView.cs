@@ -14,12 +14,12 @@ public class FrontendBuffsView : MonoBehaviour
         this.playerState = CustomisationPlayer.GetPersistentInstance();
         for (int i = 0; i < NumSlots; i++)
         {
-            Transform transform = base.transform.FindChild(this.GetBuffSlotName(i));
-            if (transform)
+            Transform slotTransform = base.transform.FindChild(this.GetBuffSlotName(i));
+            if (slotTransform)
             {
                 // A missing slot is stored as null, and SetSlot would then fail if that index is
                 // filled.
-                this.buffSlots[i] = transform.gameObject;
+                this.buffSlots[i] = slotTransform.gameObject;
             }
             else
             {
@@ -40,39 +40,37 @@ public class FrontendBuffsView : MonoBehaviour
             return;
         }
         this.forceUpdate = false;
-        int num = 0;
+        int slotIndex = 0;
         List<CustomisationPlayer.Upgrade> temporaryBuffsLoadout = this.playerState.GetTemporaryBuffsLoadout();
         // Loadout buffs are placed first and time-based buffs after them, all sharing the slot
-        // counter num.
+        // counter slotIndex.
         foreach (CustomisationPlayer.Upgrade upgrade in temporaryBuffsLoadout)
         {
             if (!upgrade.upgrade.IsDisplayedOnBuffView())
             {
                 continue;
             }
-            if (num >= NumSlots)
+            if (slotIndex >= NumSlots)
             {
                 break;
             }
-            CustomisationPlayer.Upgrade upgrade2 = upgrade;
-            if (upgrade2 is CountdownUpgrade)
+            if (upgrade is CountdownUpgrade)
             {
-                CountdownUpgrade countdownUpgrade = upgrade2 as CountdownUpgrade;
+                CountdownUpgrade countdownUpgrade = upgrade as CountdownUpgrade;
                 // Countdown buffs with no whole seconds left take no slot at all.
                 if ((int)countdownUpgrade.secondsRemaining > 0)
                 {
-                    this.SetSlot(num++, upgrade.upgrade.GetHudIconName(), true, ((int)countdownUpgrade.secondsRemaining).ToString());
+                    this.SetSlot(slotIndex++, upgrade.upgrade.GetHudIconName(), true, ((int)countdownUpgrade.secondsRemaining).ToString());
                 }
             }
-            else if (upgrade2 is CustomisationPlayer.TemporaryUpgrade)
+            else if (upgrade is CustomisationPlayer.TemporaryUpgrade)
             {
-                CustomisationPlayer.TemporaryUpgrade temporaryUpgrade = upgrade2 as CustomisationPlayer.TemporaryUpgrade;
-                this.SetSlot(num++, upgrade.upgrade.GetHudIconName(), true, temporaryUpgrade.numOfLimit.ToString());
+                CustomisationPlayer.TemporaryUpgrade temporaryUpgrade = upgrade as CustomisationPlayer.TemporaryUpgrade;
+                this.SetSlot(slotIndex++, upgrade.upgrade.GetHudIconName(), true, temporaryUpgrade.numOfLimit.ToString());
             }
-            else if (upgrade2 is TimeBasedUpgrade)
+            else if (upgrade is TimeBasedUpgrade)
             {
-                CustomisationPlayer.TemporaryUpgrade temporaryUpgrade2 = upgrade2 as CustomisationPlayer.TemporaryUpgrade;
-                this.SetSlot(num++, upgrade.upgrade.GetHudIconName(), true, string.Empty);
+                this.SetSlot(slotIndex++, upgrade.upgrade.GetHudIconName(), true, string.Empty);
             }
         }
         List<TimeBasedUpgrade> timeBasedBuffs = this.playerState.GetTimeBasedBuffs();
@@ -82,19 +80,19 @@ public class FrontendBuffsView : MonoBehaviour
             {
                 continue;
             }
-            if (num >= NumSlots)
+            if (slotIndex >= NumSlots)
             {
                 break;
             }
             // Only the Hours component is shown, not the total hours. Example: 1 day 3 hours left
             // displays "3", and under an hour displays "0".
-            int num2 = (timeBasedUpgrade.expireTime - DateTime.UtcNow).Hours;
-            string limitValue = num2.ToString();
-            this.SetSlot(num++, timeBasedUpgrade.upgrade.GetHudIconName(), true, limitValue);
+            int hoursLeft = (timeBasedUpgrade.expireTime - DateTime.UtcNow).Hours;
+            string limitValue = hoursLeft.ToString();
+            this.SetSlot(slotIndex++, timeBasedUpgrade.upgrade.GetHudIconName(), true, limitValue);
         }
-        while (num < NumSlots)
+        while (slotIndex < NumSlots)
         {
-            NGUITools.SetActive(this.buffSlots[num++], false);
+            NGUITools.SetActive(this.buffSlots[slotIndex++], false);
         }
         // Clears the change flag so the slots are not rebuilt again until the next change.
         this.playerState.BuffViewUpdated();
@@ -115,31 +113,31 @@ public class FrontendBuffsView : MonoBehaviour
         }
         // Names are 1-based and zero-padded to two digits. Example: i = 0 gives "Buff01", i = 10
         // gives "Buff11".
-        int num = i + 1;
-        if (num >= 100)
+        int slotNumber = i + 1;
+        if (slotNumber >= 100)
         {
             NTExtensions.LogErrorTime("This doesn't really work for large numbers");
         }
-        return "Buff" + ((num >= 10) ? num.ToString() : ("0" + num.ToString()));
+        return "Buff" + ((slotNumber >= 10) ? slotNumber.ToString() : ("0" + slotNumber.ToString()));
     }
 
     private void SetSlot(int index, string iconName, bool isLimited, string limitValue)
     {
-        GameObject gameObject = this.buffSlots[index];
-        NGUITools.SetActive(gameObject, true);
-        Transform transform = gameObject.transform;
-        string text = "Sprite_" + this.GetBuffSlotName(index);
-        Transform transform2 = transform.FindChild(text);
-        UISprite component = transform2.gameObject.GetComponent<UISprite>();
-        component.spriteName = iconName;
-        component.MarkAsChanged();
-        Transform transform3 = transform.FindChild("Label_Limit");
-        NGUITools.SetActive(transform3.gameObject, isLimited);
+        GameObject slot = this.buffSlots[index];
+        NGUITools.SetActive(slot, true);
+        Transform slotTransform = slot.transform;
+        string spriteChildName = "Sprite_" + this.GetBuffSlotName(index);
+        Transform spriteTransform = slotTransform.FindChild(spriteChildName);
+        UISprite sprite = spriteTransform.gameObject.GetComponent<UISprite>();
+        sprite.spriteName = iconName;
+        sprite.MarkAsChanged();
+        Transform limitLabelTransform = slotTransform.FindChild("Label_Limit");
+        NGUITools.SetActive(limitLabelTransform.gameObject, isLimited);
         if (isLimited)
         {
-            UILabel component2 = transform3.GetComponent<UILabel>();
-            component2.text = limitValue;
-            component2.MarkAsChanged();
+            UILabel limitLabel = limitLabelTransform.GetComponent<UILabel>();
+            limitLabel.text = limitValue;
+            limitLabel.MarkAsChanged();
         }
     }
 
@@ -147,7 +145,7 @@ public class FrontendBuffsView : MonoBehaviour
 
     private CustomisationPlayer playerState;
 
-    private GameObject[] buffSlots = new GameObject[11];
+    private GameObject[] buffSlots = new GameObject[NumSlots];
 
     private bool forceUpdate = true;
 }
