@@ -217,41 +217,41 @@ public class HUDTutorialVisibility : MonoBehaviour
 	private void ShowUnityFinger(int objNumber)
 	{
 		unityfingerObject.transform.localPosition = FingerStartPosition;
-		Vector3 vector = unityfingerObject.transform.localPosition;
+		Vector3 from = unityfingerObject.transform.localPosition;
 		Vector3 to;
 		switch (objNumber)
 		{
 		case 0:
-			vector += new Vector3(0f, -40f, 0f);
-			to = vector + Vector3.right * 300f;
+			from += new Vector3(0f, -40f, 0f);
+			to = from + Vector3.right * 300f;
 			break;
 		case 1:
-			vector += new Vector3(-30f, 0f, 0f);
-			to = vector - Vector3.up * 300f;
+			from += new Vector3(-30f, 0f, 0f);
+			to = from - Vector3.up * 300f;
 			break;
 		case 2:
-			to = vector + Vector3.up * 300f;
+			to = from + Vector3.up * 300f;
 			break;
 		case 3:
-			to = vector + new Vector3(Mathf.Sqrt(45000f), Mathf.Sqrt(45000f), -10f);
+			to = from + new Vector3(Mathf.Sqrt(45000f), Mathf.Sqrt(45000f), -10f);
 			break;
 		case 4:
-			to = vector + new Vector3(Mathf.Sqrt(45000f), 0f - Mathf.Sqrt(45000f), -10f);
+			to = from + new Vector3(Mathf.Sqrt(45000f), 0f - Mathf.Sqrt(45000f), -10f);
 			break;
 		case 5:
-			to = vector - Vector3.right * 300f;
+			to = from - Vector3.right * 300f;
 			break;
 		case 6:
-			to = vector + new Vector3(0f - Mathf.Sqrt(45000f), Mathf.Sqrt(45000f), -10f);
+			to = from + new Vector3(0f - Mathf.Sqrt(45000f), Mathf.Sqrt(45000f), -10f);
 			break;
 		case 7:
-			to = vector + new Vector3(0f - Mathf.Sqrt(45000f), 0f - Mathf.Sqrt(45000f), -10f);
+			to = from + new Vector3(0f - Mathf.Sqrt(45000f), 0f - Mathf.Sqrt(45000f), -10f);
 			break;
 		default:
 			to = FingerStartPosition;
 			break;
 		}
-		unityfingerObject.GetComponent<TweenPosition>().from = vector;
+		unityfingerObject.GetComponent<TweenPosition>().from = from;
 		unityfingerObject.GetComponent<TweenPosition>().to = to;
 		// Stored on the manager so OnTutorialArrowDisable can find the finger and hide it.
 		SingletonBehaviour<TutorialManager>.Instance.MidGameObjectUnityPannel = unityfingerObject;
@@ -423,21 +423,21 @@ public class HUDTutorialVisibility : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the black board, waits three seconds, then swaps obj1 for obj2, plays the clip and
-	/// hides the board.
+	/// Shows the black board, waits three seconds, then swaps hiddenObject for shownObject, plays
+	/// the clip and hides the board.
 	/// </summary>
-	public void unityAddTextShow(GameObject obj1, GameObject obj2, AudioClip aud1)
+	public void unityAddTextShow(GameObject hiddenObject, GameObject shownObject, AudioClip clip)
 	{
 		unityblackBoad.SetActive(true);
-		StartCoroutine(IenutorShow(obj1, obj2, aud1));
+		StartCoroutine(IenutorShow(hiddenObject, shownObject, clip));
 	}
 
-	private IEnumerator IenutorShow(GameObject obj1, GameObject obj2, AudioClip aud1)
+	private IEnumerator IenutorShow(GameObject hiddenObject, GameObject shownObject, AudioClip clip)
 	{
 		yield return new WaitForSeconds(3f);
-		obj1.SetActive(false);
-		obj2.SetActive(true);
-		NGUITools.PlaySound(aud1);
+		hiddenObject.SetActive(false);
+		shownObject.SetActive(true);
+		NGUITools.PlaySound(clip);
 		unityblackBoad.SetActive(false);
 	}
 }
