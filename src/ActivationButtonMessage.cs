@@ -357,49 +357,49 @@ public class ActivationButtonMessage : MonoBehaviour
 	}
 	#region Add Gold/Diamond
 	//ADD 1
-	void AddEarnedGold(int num)
+	void AddEarnedGold(int amount)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.AddGoldearn(num);
+		manager.AddGoldearn(amount);
 	}
 	//ADD 2
-	void AddEarnedCoin(int num)
+	void AddEarnedCoin(int amount)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.AddCoinearn(num);
+		manager.AddCoinearn(amount);
 	}
 	//add Stamina
 	//ADD 3
-	void AddStaminaBig(int num)
+	void AddStaminaBig(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.AddStaminaBig(num);
+		manager.AddStaminaBig(count);
 	}
 	//ADD 4
-	void AddStaminaSmall(int num)
+	void AddStaminaSmall(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.AddStaminaSmall(num);
+		manager.AddStaminaSmall(count);
 	}
 	//Quick loading
 	//ADD 5
-	void AddTimesaAddWeaponTime(int num)
+	void AddTimesaAddWeaponTime(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.getsetTimesaAddWeaponTime=num; // the setter adds
+		manager.getsetTimesaAddWeaponTime=count; // the setter adds
 	}
 	//ADD 11
-	void Addperks_Invincible(int num)
+	void Addperks_Invincible(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.SetFivePerks(2,num);
+		manager.SetFivePerks((int)ugcfiveperks.Invincible,count);
 	}
 	//Double the Damage
 	//ADD 6
-	void AddPowerAddDamage(int num)
+	void AddPowerAddDamage(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.getsetTimesaAddDamage=num; // the setter adds
+		manager.getsetTimesaAddDamage=count; // the setter adds
 	}
 	//Start Tattoo
 	void ActiveSendTatoo(int index)
@@ -421,17 +421,17 @@ public class ActivationButtonMessage : MonoBehaviour
 	}
 	//Kick Power * 2
 	//ADD 9
-	void Addpowerkick(int num)
+	void Addpowerkick(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.SetFivePerks(4,num);
+		manager.SetFivePerks((int)ugcfiveperks.powerkick,count);
 	}
 	//Life * 2
 	//ADD 10
-		void Adddoublelifves(int num)
+		void Adddoublelifves(int count)
 	{
 		CustomisationPlayer manager = CustomisationPlayer.GetPersistentInstance();
-		manager.SetFivePerks(1,num);
+		manager.SetFivePerks((int)ugcfiveperks.doublelifves,count);
 	}
 	#endregion
 }
