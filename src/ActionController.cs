@@ -97,31 +97,31 @@ public class ActionController : MonoBehaviour
 		runningAction.Context = context;
 		m_RunningActions.Add(runningAction);
 
-		IEnumerator enumerator = action.Run(context);
-		runningAction.CurrentEnumerator = enumerator;
-		while(enumerator.MoveNext())
+		IEnumerator actionRoutine = action.Run(context);
+		runningAction.CurrentEnumerator = actionRoutine;
+		while(actionRoutine.MoveNext())
 		{
 			// Check if it's a special yield instruction.
-			if(enumerator.Current is WaitForFinishOr)
+			if(actionRoutine.Current is WaitForFinishOr)
 			{
 				// We'll get interrupted by our action, let's wait for our other instruction.
-				var waitOther = (enumerator.Current as WaitForFinishOr);
+				var waitOther = (actionRoutine.Current as WaitForFinishOr);
 				runningAction.WaitInstruction = waitOther;
 				yield return waitOther.OtherWaitInstruction;
 				// Once the other instruction completes, the loop resumes the action with its next
 				// MoveNext.
 				waitOther.OtherFinished = true;
 			}
-			else if(enumerator.Current is WaitForFinish)
+			else if(actionRoutine.Current is WaitForFinish)
 			{
-				var waitInstruction = (enumerator.Current as WaitForFinish);
+				var waitInstruction = (actionRoutine.Current as WaitForFinish);
 				runningAction.WaitInstruction = waitInstruction;
 				// We'll get interrupted somehow, let's wait almost forever.
 				while(true)
 					yield return new WaitForSeconds(Mathf.Infinity);
 			}
 			else
-				yield return enumerator.Current;
+				yield return actionRoutine.Current;
 		}
 
 		runningAction.Finish(false);
