@@ -41,8 +41,8 @@ public class FrontendCameraFade : MonoBehaviour
         if (this.isFading)
         {
             // Unscaled real time is used, so the fade still runs while level time is paused.
-            float num = Time.realtimeSinceStartup - this.fadeStarted;
-            if (num >= this.fadeTime)
+            float elapsed = Time.realtimeSinceStartup - this.fadeStarted;
+            if (elapsed >= this.fadeTime)
             {
                 // Input and level time are turned back on only when the fade finishes, because
                 // StartFade disabled them.
@@ -56,23 +56,23 @@ public class FrontendCameraFade : MonoBehaviour
             }
             else
             {
-                float num2 = this.fadeStep * num;
+                float progress = this.fadeStep * elapsed;
                 if (this.fadeUp)
                 {
                     // Fading up inverts the alpha ramp. Example: a black-to-clear pair keeps each
                     // colour channel at 0 while alpha goes from 1 toward 0.
-                    this.currentColour.r = Mathf.Lerp(this.fadeToColor.r, this.fadeFromColor.r, num2);
-                    this.currentColour.g = Mathf.Lerp(this.fadeToColor.g, this.fadeFromColor.g, num2);
-                    this.currentColour.b = Mathf.Lerp(this.fadeToColor.b, this.fadeFromColor.b, num2);
-                    this.currentColour.a = 1f - Mathf.Abs((this.fadeToColor.a - this.fadeFromColor.a) * num2);
+                    this.currentColour.r = Mathf.Lerp(this.fadeToColor.r, this.fadeFromColor.r, progress);
+                    this.currentColour.g = Mathf.Lerp(this.fadeToColor.g, this.fadeFromColor.g, progress);
+                    this.currentColour.b = Mathf.Lerp(this.fadeToColor.b, this.fadeFromColor.b, progress);
+                    this.currentColour.a = 1f - Mathf.Abs((this.fadeToColor.a - this.fadeFromColor.a) * progress);
                     this.fadeTexture.SetPixel(1, 1, this.currentColour);
                 }
                 else
                 {
-                    this.currentColour.r = Mathf.Abs((this.fadeToColor.r - this.fadeFromColor.r) * num2);
-                    this.currentColour.g = Mathf.Abs((this.fadeToColor.g - this.fadeFromColor.g) * num2);
-                    this.currentColour.b = Mathf.Abs((this.fadeToColor.b - this.fadeFromColor.b) * num2);
-                    this.currentColour.a = Mathf.Abs((this.fadeToColor.a - this.fadeFromColor.a) * num2);
+                    this.currentColour.r = Mathf.Abs((this.fadeToColor.r - this.fadeFromColor.r) * progress);
+                    this.currentColour.g = Mathf.Abs((this.fadeToColor.g - this.fadeFromColor.g) * progress);
+                    this.currentColour.b = Mathf.Abs((this.fadeToColor.b - this.fadeFromColor.b) * progress);
+                    this.currentColour.a = Mathf.Abs((this.fadeToColor.a - this.fadeFromColor.a) * progress);
                     this.fadeTexture.SetPixel(1, 1, this.currentColour);
                 }
                 this.fadeTexture.Apply();
@@ -80,7 +80,7 @@ public class FrontendCameraFade : MonoBehaviour
         }
         if (!this.IsFadeTextureTransparent())
         {
-            GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.fadeTexture);
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.fadeTexture);
         }
     }
 
