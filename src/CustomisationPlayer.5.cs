@@ -89,19 +89,19 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 		/// </summary>
 		public static CustomisationPlayer.IUpgrade ParseUpgrade(string saveStr)
 		{
-			string[] array = saveStr.Split(new char[]
+			string[] fields = saveStr.Split(new char[]
 			{
 				'^'
 			});
-			if (array.Length < 1)
+			if (fields.Length < 1)
 			{
 				NTExtensions.LogErrorTime("Not possible to get this except through a corrupt save");
 				return null;
 			}
-			CustomisationPlayer.IUpgrade upgrade = CustomisationPlayer.UpgradeBase.Create(array[0]);
+			CustomisationPlayer.IUpgrade upgrade = CustomisationPlayer.UpgradeBase.Create(fields[0]);
 			if (upgrade != null)
 			{
-				upgrade.Load(array);
+				upgrade.Load(fields);
 				return upgrade;
 			}
 			return null;
@@ -114,11 +114,11 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 		/// </summary>
 		public static CustomisationPlayer.IUpgrade ParseUpgradeWithUID(string saveStr)
 		{
-			string[] array = saveStr.Split(new char[]
+			string[] fields = saveStr.Split(new char[]
 			{
 				'^'
 			});
-			if (array.Length < 1)
+			if (fields.Length < 1)
 			{
 				NTExtensions.LogErrorTime("Not possible to get this except through a corrupt save");
 				return null;
@@ -127,7 +127,7 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			CustomisationPlayer customisationPlayer = CustomisationPlayer.GetPersistentInstance();
 			CustomisationMgr.ConsumableType ct;
 			CustomisationMgr.ConsumableGroup cg;
-			if (fromCustomisationCentral.FindConsumableTypeAndGroup(array[0], out ct, out cg))
+			if (fromCustomisationCentral.FindConsumableTypeAndGroup(fields[0], out ct, out cg))
 			{
 				CustomisationPlayer.IUpgrade upgrade = customisationPlayer.Translate(cg.effect, ct);
 				return upgrade;
@@ -1059,7 +1059,7 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 
 		/// <summary>
 		/// Shown value for the current part relative to the last part of the previous level. At
-		/// level 1 there is no level 0 entry, so num2 stays 0 and the full display value is
+		/// level 1 there is no level 0 entry, so previousLevelEndValue stays 0 and the full display value is
 		/// returned. Example: previous level's last value is 120 and the current part shows 150, so
 		/// this returns 30.
 		/// </summary>
@@ -1070,15 +1070,15 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			{
 				return 0f;
 			}
-			float num = 0f;
-			float num2 = 0f;
+			float currentValue = 0f;
+			float previousLevelEndValue = 0f;
 			CustomisationMgr.DojoSkillData dojoSkillData;
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.attackLevel - 1, CustomisationMgr.DojoSkillData.SkillType.Attack))
 			{
-				num2 = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				previousLevelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
-			num = (float)this.GetAttackDisplayValue();
-			return num - num2;
+			currentValue = this.GetAttackDisplayValue();
+			return currentValue - previousLevelEndValue;
 		}
 
 		public float GetDisplayDefenseMultiplier()
@@ -1088,21 +1088,21 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			{
 				return 0f;
 			}
-			float num = 0f;
-			float num2 = 0f;
+			float currentValue = 0f;
+			float previousLevelEndValue = 0f;
 			CustomisationMgr.DojoSkillData dojoSkillData;
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.defenseLevel - 1, CustomisationMgr.DojoSkillData.SkillType.Defense))
 			{
-				num2 = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				previousLevelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
-			num = (float)this.GetDefenseDisplayValue();
-			return num - num2;
+			currentValue = this.GetDefenseDisplayValue();
+			return currentValue - previousLevelEndValue;
 		}
 
 		/// <summary>
 		/// Preview of the next training step, as a display-value delta from the end of the previous
 		/// level. At level 1 it reads proportions[attackPart] and not attackPart + 1, so the first
-		/// step can be previewed from part 0. If the current part is the last one in the level, num
+		/// step can be previewed from part 0. If the current part is the last one in the level, nextValue
 		/// stays 0 and the result is 0 minus the previous level's last value. Example: previous
 		/// level ends at 120 and the next part shows 135, so this returns 15.
 		/// </summary>
@@ -1113,25 +1113,25 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			{
 				return 0f;
 			}
-			float num = 0f;
-			float num2 = 0f;
+			float nextValue = 0f;
+			float previousLevelEndValue = 0f;
 			CustomisationMgr.DojoSkillData dojoSkillData;
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.attackLevel - 1, CustomisationMgr.DojoSkillData.SkillType.Attack))
 			{
-				num2 = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				previousLevelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.attackLevel, CustomisationMgr.DojoSkillData.SkillType.Attack))
 			{
 				if (this.attackLevel == 1 && this.attackPart < dojoSkillData.proportions.Count)
 				{
-					num = (float)dojoSkillData.proportions[this.attackPart].mdisplayValue;
+					nextValue = dojoSkillData.proportions[this.attackPart].mdisplayValue;
 				}
 				else if (this.attackPart + 1 < dojoSkillData.proportions.Count)
 				{
-					num = (float)dojoSkillData.proportions[this.attackPart + 1].mdisplayValue;
+					nextValue = dojoSkillData.proportions[this.attackPart + 1].mdisplayValue;
 				}
 			}
-			return num - num2;
+			return nextValue - previousLevelEndValue;
 		}
 
 		/// <summary>
@@ -1145,25 +1145,25 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			{
 				return 0f;
 			}
-			float num = 0f;
-			float num2 = 0f;
+			float nextValue = 0f;
+			float previousLevelEndValue = 0f;
 			CustomisationMgr.DojoSkillData dojoSkillData;
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.defenseLevel - 1, CustomisationMgr.DojoSkillData.SkillType.Defense))
 			{
-				num2 = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				previousLevelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.defenseLevel, CustomisationMgr.DojoSkillData.SkillType.Defense))
 			{
 				if (this.defenseLevel == 1 && this.defensePart < dojoSkillData.proportions.Count)
 				{
-					num = (float)dojoSkillData.proportions[this.defensePart].mdisplayValue;
+					nextValue = dojoSkillData.proportions[this.defensePart].mdisplayValue;
 				}
 				else if (this.defensePart + 1 < dojoSkillData.proportions.Count)
 				{
-					num = (float)dojoSkillData.proportions[this.defensePart + 1].mdisplayValue;
+					nextValue = dojoSkillData.proportions[this.defensePart + 1].mdisplayValue;
 				}
 			}
-			return num - num2;
+			return nextValue - previousLevelEndValue;
 		}
 
 		/// <summary>
@@ -1177,18 +1177,18 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			{
 				return 0f;
 			}
-			float num = 0f;
-			float num2 = 0f;
+			float levelEndValue = 0f;
+			float previousLevelEndValue = 0f;
 			CustomisationMgr.DojoSkillData dojoSkillData;
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.attackLevel - 1, CustomisationMgr.DojoSkillData.SkillType.Attack))
 			{
-				num2 = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				previousLevelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.attackLevel, CustomisationMgr.DojoSkillData.SkillType.Attack))
 			{
-				num = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				levelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
-			return num - num2;
+			return levelEndValue - previousLevelEndValue;
 		}
 
 		public float GetMaxDefenseMultiplierForLevel()
@@ -1198,18 +1198,18 @@ public partial class CustomisationPlayer : UnityEngine.MonoBehaviour
 			{
 				return 0f;
 			}
-			float num = 0f;
-			float num2 = 0f;
+			float levelEndValue = 0f;
+			float previousLevelEndValue = 0f;
 			CustomisationMgr.DojoSkillData dojoSkillData;
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.defenseLevel - 1, CustomisationMgr.DojoSkillData.SkillType.Defense))
 			{
-				num2 = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				previousLevelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
 			if (fromCustomisationCentral.FindDojoItem(out dojoSkillData, this.defenseLevel, CustomisationMgr.DojoSkillData.SkillType.Defense))
 			{
-				num = (float)NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
+				levelEndValue = NTExtensions.Last<CustomisationMgr.DojoSkillProp>(dojoSkillData.proportions).mdisplayValue;
 			}
-			return num - num2;
+			return levelEndValue - previousLevelEndValue;
 		}
 
 		/// <summary>
