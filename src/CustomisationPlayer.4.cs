@@ -115,13 +115,13 @@ public partial class CustomisationPlayer : MonoBehaviour
                 case "Clothes":
                     {
                         OwnedGearItem newItem =  new OwnedGearItem();
-                        string str = tokens[i + 1];
+                        string clothesEntry = tokens[i + 1];
                         int charge = 0;
                         int shielding = 0;
                         // New format is "tag^charges"; old saves hold only the tag. Example:
                         // "VestA^12" keeps 12 charges and reads shielding from data, "VestA" takes
                         // both from data.
-                        string[] clotheTokens = str.Split('^');
+                        string[] clotheTokens = clothesEntry.Split('^');
                         // if we have more than one token we support the new format
                         if (clotheTokens.Length > 1)
                         {
