@@ -223,11 +223,10 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 		{
 			// Object base bundles are named "<obj><split char><base name>.assetbundle" and
 			// requested only once per object.
-			string str = obj + ObjectElementBundleData<T>.OE_SPLIT_CAHR + ObjectBaseBundleData.OB_OBJECT_NAME;
-			string text = str + ".assetbundle";
-			ObjectBaseBundleData value = new ObjectBaseBundleData(text);
+			string bundleName = obj + ObjectElementBundleData<T>.OE_SPLIT_CAHR + ObjectBaseBundleData.OB_OBJECT_NAME + ".assetbundle";
+			ObjectBaseBundleData value = new ObjectBaseBundleData(bundleName);
 			objectBases.Add(obj, value);
-			SingletonBehaviour<AssetBundleManager>.Instance.DownloadBundle(AssetBundleDirectory + text, bundleVersion, value.AssetBundleDownloaded);
+			SingletonBehaviour<AssetBundleManager>.Instance.DownloadBundle(AssetBundleDirectory + bundleName, bundleVersion, value.AssetBundleDownloaded);
 		}
 	}
 
@@ -314,13 +313,13 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 		foreach (KeyValuePair<string, List<ObjectElementBundleData<T>>> item in sortedElements[obj])
 		{
 			List<ObjectElementBundleData<T>> value = item.Value;
-			foreach (ObjectElementBundleData<T> item2 in value)
+			foreach (ObjectElementBundleData<T> element in value)
 			{
 				// Unloads every sorted element of the object, not only the configured ones, and
 				// destroys objects already loaded from those bundles.
-				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + item2.materialBundleName, bundleVersion, unloadAllLoadedObjects: true);
-				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + item2.sharedBundleName, bundleVersion, unloadAllLoadedObjects: true);
-				item2.ClearData();
+				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + element.materialBundleName, bundleVersion, unloadAllLoadedObjects: true);
+				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + element.sharedBundleName, bundleVersion, unloadAllLoadedObjects: true);
+				element.ClearData();
 			}
 		}
 	}
@@ -339,11 +338,11 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 				continue;
 			}
 			List<ObjectElementBundleData<T>> value = item.Value;
-			foreach (ObjectElementBundleData<T> item2 in value)
+			foreach (ObjectElementBundleData<T> element in value)
 			{
-				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + item2.materialBundleName, bundleVersion, unloadAllLoadedObjects: true);
-				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + item2.sharedBundleName, bundleVersion, unloadAllLoadedObjects: true);
-				item2.ClearData();
+				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + element.materialBundleName, bundleVersion, unloadAllLoadedObjects: true);
+				SingletonBehaviour<AssetBundleManager>.Instance.UnloadBundle(AssetBundleDirectory + element.sharedBundleName, bundleVersion, unloadAllLoadedObjects: true);
+				element.ClearData();
 			}
 		}
 	}
@@ -411,21 +410,21 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 		// The shared bundle name is "<obj><split char><category>_<rest>"; e.g. with '-' as split
 		// char, "Gun-Barrel_01" gives obj "Gun" and category "Barrel". A category part without an
 		// underscore is rejected.
-		string[] array = element.sharedBundleName.Split(ObjectElementBundleData<T>.OE_SPLIT_CAHR);
-		if (array.Length < 2)
+		string[] parts = element.sharedBundleName.Split(ObjectElementBundleData<T>.OE_SPLIT_CAHR);
+		if (parts.Length < 2)
 		{
 			NTExtensions.LogWarningTime("Failed to find obj element obj name.");
 			return false;
 		}
-		obj = array[0];
-		category = array[1];
-		array = category.Split('_');
-		if (array.Length < 2)
+		obj = parts[0];
+		category = parts[1];
+		parts = category.Split('_');
+		if (parts.Length < 2)
 		{
 			NTExtensions.LogWarningTime("Failed to find obj element category name.");
 			return false;
 		}
-		category = array[0];
+		category = parts[0];
 		return true;
 	}
 
@@ -433,12 +432,12 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 	{
 		// Same category rule as above, applied to transform and mesh names: the text before the
 		// first underscore, or empty if there is none.
-		string[] array = name.Split('_');
-		if (array.Length < 2)
+		string[] parts = name.Split('_');
+		if (parts.Length < 2)
 		{
 			return string.Empty;
 		}
-		return array[0];
+		return parts[0];
 	}
 
 	protected void GetAllTransformInChildren(Transform parent, ref List<Transform> allTransforms)
