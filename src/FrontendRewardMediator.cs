@@ -221,14 +221,14 @@ public class FrontendRewardMediator : MonoBehaviour
 		GameObject gameObject = GameObject.Find(name);
 		if ((bool)gameObject)
 		{
-			FrontendRewardMediator component = gameObject.GetComponent<FrontendRewardMediator>();
-			if (component == null)
+			FrontendRewardMediator mediator = gameObject.GetComponent<FrontendRewardMediator>();
+			if (mediator == null)
 			{
 				NTExtensions.LogErrorTime("Found the \"" + name + "\" game object but it does not have a FrontendRewardMediator component on it");
 			}
 			else
 			{
-				return component;
+				return mediator;
 			}
 		}
 		else
@@ -548,18 +548,18 @@ public class FrontendRewardMediator : MonoBehaviour
 			break;
 		case MyState.FloorFinalise:
 		{
-			float num = 1f;
+			float replayModifier = 1f;
 			if (lastReport.isReplayPlay)
 			{
-				num = GetReplayModifier(lastReport.district, lastReport.tower, lastReport.floor);
+				replayModifier = GetReplayModifier(lastReport.district, lastReport.tower, lastReport.floor);
 			}
-			int num2 = GetFloorCompleteMoney(lastReport.district, lastReport.tower, lastReport.floor, true, lastReport.isReplayPlay);
-			num2 += GetScoreMoney(lastReport.district, lastReport.tower, lastReport.floor, true, lastReport.isReplayPlay, lastReport.scoreStarCount);
-			num2 += GetAccessoriesMoney();
+			int floorMoney = GetFloorCompleteMoney(lastReport.district, lastReport.tower, lastReport.floor, true, lastReport.isReplayPlay);
+			floorMoney += GetScoreMoney(lastReport.district, lastReport.tower, lastReport.floor, true, lastReport.isReplayPlay, lastReport.scoreStarCount);
+			floorMoney += GetAccessoriesMoney();
 			// Tattoo money is scaled and rounded up before adding, matching the secondary value
 			// shown by GetWorkingValues, e.g. 7 with a 1.5 multiplier gives 11.
-			num2 += Mathf.CeilToInt((float)GetTattoosMoney() * playerInstance.GetTattooCashMultiplier());
-			num2 += SingletonBehaviour<ScoreManager>.Instance.GetTotalBonusType(PickupBonus.BonusType.Money);
+			floorMoney += Mathf.CeilToInt(GetTattoosMoney() * playerInstance.GetTattooCashMultiplier());
+			floorMoney += SingletonBehaviour<ScoreManager>.Instance.GetTotalBonusType(PickupBonus.BonusType.Money);
 			// Money pickup bonuses are purged right after being read, so re-entering FloorFinalise
 			// would not add them a second time.
 			SingletonBehaviour<ScoreManager>.Instance.PurgeBonuses(PickupBonus.BonusType.Money);
@@ -572,7 +572,7 @@ public class FrontendRewardMediator : MonoBehaviour
 			// Cash multiplier applies to the whole floor total after summing, e.g. 200 coins with
 			// a multiplier of 1.5 gives 300; Convert.ToInt32 rounds to nearest (banker's
 			// rounding), not floor.
-			totalMoneyForCollection = Convert.ToInt32((float)num2 * cashMultiplier);
+			totalMoneyForCollection = Convert.ToInt32(floorMoney * cashMultiplier);
 			floorFinalScoreLabel.text = "[FFFFFF]{[-]" + string.Format("{0:n0}", totalMoneyForCollection);
 			floorFinalScoreLabel.MarkAsChanged();
 			NGUITools.SetActive(floorFinalScoreLabel.gameObject, true);
@@ -788,11 +788,11 @@ public class FrontendRewardMediator : MonoBehaviour
 				// Only a successful level earns floor XP; a failure still collects XP pickup
 				// bonuses.
 				int levelXP = ((lastReport.result == FrontendReportCard.Result.Success) ? customisationMgr.GetFloorCompleteXP(lastReport.district, lastReport.tower, lastReport.floor) : 0);
-				int num4 = Convert.ToInt32((float)levelXP * xpMultiplier);
-				num4 += SingletonBehaviour<ScoreManager>.Instance.GetTotalBonusType(PickupBonus.BonusType.XP);
+				int earnedXP = Convert.ToInt32(levelXP * xpMultiplier);
+				earnedXP += SingletonBehaviour<ScoreManager>.Instance.GetTotalBonusType(PickupBonus.BonusType.XP);
 				SingletonBehaviour<ScoreManager>.Instance.PurgeBonuses(PickupBonus.BonusType.XP);
 				int currentLevel = playerInstance.GetCurrentLevel();
-				playerInstance.AddXP(num4);
+				playerInstance.AddXP(earnedXP);
 				// Level-up is detected by comparing the level before and after AddXP, so it must
 				// be read before the XP is added.
 				hasTriggeredLevelUp = currentLevel < playerInstance.GetCurrentLevel();
@@ -842,9 +842,9 @@ public class FrontendRewardMediator : MonoBehaviour
 		{
 			// Replays scale by the floor's replay modifier and failures by its failure modifier;
 			// the result is floored, e.g. 150 bounty, 0.5 replay and 1 success gives 75.
-			float num = (isRepeatPlay ? floorData.replayModifier : 1f);
-			float num2 = (success ? 1f : floorData.failureModifier);
-			return Mathf.FloorToInt((float)floorData.floorBounty * num2 * num);
+			float replayScale = (isRepeatPlay ? floorData.replayModifier : 1f);
+			float failureScale = (success ? 1f : floorData.failureModifier);
+			return Mathf.FloorToInt(floorData.floorBounty * failureScale * replayScale);
 		}
 		// With no map data for the floor, the manager's bounty table is used instead.
 		return customisationMgr.GetFloorBounty(districtNumber, towerNumber, floorNumber, success, isRepeatPlay);
@@ -896,10 +896,10 @@ public class FrontendRewardMediator : MonoBehaviour
 		if (floorData != null)
 		{
 			// Replays do not change score money; only failure scales it.
-			float num = (success ? 1f : floorData.failureModifier);
+			float failureScale = (success ? 1f : floorData.failureModifier);
 			// starCount indexes the star bounty array directly, so it must be within that array's
 			// range.
-			return Mathf.FloorToInt((float)floorData.starBounty[starCount] * num);
+			return Mathf.FloorToInt(floorData.starBounty[starCount] * failureScale);
 		}
 		return customisationMgr.GetStarBounty(districtNumber, towerNumber, floorNumber)[starCount];
 	}
