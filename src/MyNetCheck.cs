@@ -181,12 +181,12 @@ public class MyNetCheck : MonoBehaviour
     /// Throws if the runtime lacks the GB2312 code page. Characters GB2312 cannot encode are
     /// replaced by the encoder's fallback.
     /// </summary>
-    private string LanChange(string str)
+    private string LanChange(string text)
     {
         Encoding utf8 = Encoding.GetEncoding("UTF-8");
         Encoding gb = Encoding.GetEncoding("GB2312");
 
-        byte[] temp = gb.GetBytes(str);
+        byte[] temp = gb.GetBytes(text);
         temp = Encoding.Convert(gb, utf8, temp);
         return utf8.GetString(temp);
     }
