@@ -78,8 +78,7 @@ public class CustomCharacterManager : CustomObjectManager<SkinnedMeshRenderer>
 			SkinnedMeshRenderer mr = element.GetRenderer();
 			GameObject elementObj = null;
 			bool reservedOneMesh = false;
-			Transform[] array = transforms;
-			foreach (Transform tran in array)
+			foreach (Transform tran in transforms)
 			{
 				if (tran == null)
 				{
@@ -109,12 +108,11 @@ public class CustomCharacterManager : CustomObjectManager<SkinnedMeshRenderer>
 			// shortens the bone array relative to the mesh's bone order.
 			foreach (string bone in boneNames)
 			{
-				Transform[] array2 = transforms;
-				foreach (Transform tran2 in array2)
+				foreach (Transform boneTransform in transforms)
 				{
-					if (!(tran2.name != bone))
+					if (!(boneTransform.name != bone))
 					{
-						bones.Add(tran2);
+						bones.Add(boneTransform);
 						break;
 					}
 				}
