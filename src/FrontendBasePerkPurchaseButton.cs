@@ -95,7 +95,7 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
     {
          if (ifneedNet)
          {
-             int price = (int)this.GetPrice();
+             int price = this.GetPrice();
              // The local purchase below waits on this coroutine, so the balance is only charged
              // after the server call finishes.
              yield return StartCoroutine(player.ConnectTheNetTOdelMoney("userud", "chanel", "REDUCE", isCoins ? "coin" : "gold", price));
@@ -162,8 +162,8 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
         }
 
         bool ShuaiXxiObtained = false;
-        int num = 0;
-        // num stays 0 when a free use is spent, so analytics records a zero cost for that
+        int price = 0;
+        // price stays 0 when a free use is spent, so analytics records a zero cost for that
         // purchase.
         if (UGC_Perk_TimesJudge != null && player.GetFivePerks(UGC_Perk_TimesJudge.UGCperkItem) > 0)
         {
@@ -174,8 +174,8 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
         }
         else
         {
-            num = (int)this.GetPrice();
-            ShuaiXxiObtained = this.player.AttemptPurchase(num, this.isCoins, false);
+            price = this.GetPrice();
+            ShuaiXxiObtained = this.player.AttemptPurchase(price, this.isCoins, false);
         }
         
         
@@ -193,11 +193,11 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
                 // consumable's own ID.
                 if (this.GetGroup().effect == CustomisationMgr.ConsumedEffect.Ammo && this.IsOneShot)
                 {
-                    AnalyticsSubmitter.Instance.SubmitAnyPurchase(AnalyticsSubmitter.PurchaseStatType.Perk_Any, "PRK_AMMO", 1, this.isCoins, num, AnalyticsAttributes.PurchaseOriginType.OriginType.Shop, false);
+                    AnalyticsSubmitter.Instance.SubmitAnyPurchase(AnalyticsSubmitter.PurchaseStatType.Perk_Any, "PRK_AMMO", 1, this.isCoins, price, AnalyticsAttributes.PurchaseOriginType.OriginType.Shop, false);
                 }
                 else
                 {
-                    AnalyticsSubmitter.Instance.SubmitAnyPurchase(AnalyticsSubmitter.PurchaseStatType.Perk_Any, consumableType.swrveID, 1, this.isCoins, num, AnalyticsAttributes.PurchaseOriginType.OriginType.Shop, false);
+                    AnalyticsSubmitter.Instance.SubmitAnyPurchase(AnalyticsSubmitter.PurchaseStatType.Perk_Any, consumableType.swrveID, 1, this.isCoins, price, AnalyticsAttributes.PurchaseOriginType.OriginType.Shop, false);
                 }
                 return true;
             }
