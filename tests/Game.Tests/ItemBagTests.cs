@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 32, from the start's boot objects and the shipped data: an endless run's item bags hold the bonus
+// From the start's boot objects and the shipped data: an endless run's item bags hold the bonus
 // consumables their chances pick, and the endless results screen pays each bag, and the cash bags' total, once.
 public class ItemBagTests : ServerTest
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Issue 29, items 4-6, from the start's boot objects and the shipped data: the exit's cancel handler, the weekly
+// From the start's boot objects and the shipped data: the exit's cancel handler, the weekly
 // countdown's days, the endless award run after a level-up bag, the tower unlock on the reward screen and the HUD's
 // stamina fail panel.
 public class ScreenSlipTests : HostTest
