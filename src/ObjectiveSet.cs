@@ -67,15 +67,15 @@ public class ObjectiveSet
 	/// </summary>
 	public int GetReward()
 	{
-		int num = 0;
+		int reward = 0;
 		List<Challenge> subObjectives = GetSubObjectives();
 		foreach (Challenge challenge in subObjectives)
 		{
 			if (challenge.Completed)
 			{
-				num += challenge.reward.rewardValue;
+				reward += challenge.reward.rewardValue;
 			}
 		}
-		return num;
+		return reward;
 	}
 }
