@@ -124,20 +124,20 @@ public class FrontendBuyGold : MonoBehaviour
 
     private void OnPurchaseFailed(string extraInfo)
     {
-        decimal num;
+        decimal price;
         // If no price is available, -1 is sent to analytics as the cost.
-        if (!this.itemToPurchase.TryGetPrice(out num))
+        if (!this.itemToPurchase.TryGetPrice(out price))
         {
             NTExtensions.LogErrorTime(string.Format("NT: \"{0}\" does not have an amount specified.", this.itemToPurchase.FriendlyName));
-            num = -1m;
+            price = -1m;
         }
         DateTime now = DateTime.Now;
         AnalyticsSubmitter.Instance.Submit(new IAPAnalyticsEvent("IAP_Cancelled", new AnalyticsAttributes.ISessionID[]
         {
             new AnalyticsAttributes.SessionID(AnalyticsSubmitter.SessionID),
             new AnalyticsAttributes.LocalCurrency(LocaleManager.CurrentRegion.CurrencySymbol),
-            new AnalyticsAttributes.LocalCost((double)num),
-            new AnalyticsAttributes.PlayerLevel((int)this.player.GetCurrentLevel()),
+            new AnalyticsAttributes.LocalCost((double)price),
+            new AnalyticsAttributes.PlayerLevel(this.player.GetCurrentLevel()),
             new AnalyticsAttributes.CampaignProgress(SingletonBehaviour<LevelManager>.Instance.LatestCompletedLevel.DistrictIndex + 1, SingletonBehaviour<LevelManager>.Instance.LatestCompletedLevel.TowerIndex + 1, SingletonBehaviour<LevelManager>.Instance.LatestCompletedLevel.FloorIndex + 1),
             new AnalyticsAttributes.TimeOfDay(now.Hour, now.Minute),
             AnalyticsAttributes.CumulativeGameTime.CurrentCumulativeTime,
