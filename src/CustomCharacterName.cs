@@ -8,12 +8,11 @@ public class CustomCharacterName : ScriptableObject {
 	[SerializeField] private DeviceString[] deviceSpecificFrondEndCharacterName;
 
 	public string GetFrontendCharacterName() {
-		DeviceString[] array = deviceSpecificFrondEndCharacterName;
 		// Returns the first entry whose quality level is met and whose name is set, so array order
 		// sets priority; with no match the result is an empty string.
-		foreach (DeviceString str in array) {
-			if (NTExtensions.AtLeastQualityLevel(str.quality) && !string.IsNullOrEmpty(str.str)) {
-				return str.str;
+		foreach (DeviceString entry in deviceSpecificFrondEndCharacterName) {
+			if (NTExtensions.AtLeastQualityLevel(entry.quality) && !string.IsNullOrEmpty(entry.str)) {
+				return entry.str;
 			}
 		}
 		return string.Empty;
