@@ -62,15 +62,22 @@ public class WeaponsShopTests : ServerTest, IDisposable
 		return row;
 	}
 
+	// A list of the shop's options: a centring layout of the given kind in a draggable panel.
+	static GameObject Centred<TLayout>(string panelName, string listName) where TLayout : Component
+	{
+		GameObject panel = new GameObject(panelName);
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIDraggablePanel>();
+		GameObject list = Child(panel, listName);
+		list.AddComponent<TLayout>();
+		list.AddComponent<UICenterOnChild>();
+		return list;
+	}
+
 	// The picked weapon's list of levels: a grid in a draggable panel, its rows made from the row prefab.
 	static Transform Rows()
 	{
-		GameObject panel = new GameObject("Panel_Items");
-		panel.AddComponent<UIPanel>();
-		panel.AddComponent<UIDraggablePanel>();
-		GameObject grid = Child(panel, "Grid_Items");
-		grid.AddComponent<UIGrid>();
-		grid.AddComponent<UICenterOnChild>();
+		GameObject grid = Centred<UIGrid>("Panel_Items", "Grid_Items");
 		grid.AddComponent<FrontendWeaponsItemPopulator>().itemRowPrefab = Row();
 		Host.Frames(2);
 		return grid.transform;
@@ -116,12 +123,7 @@ public class WeaponsShopTests : ServerTest, IDisposable
 		shop.UpdateCenterSelectionItem(1);
 		Assert.Empty(shop.GetCurrentSelectedPatterns());
 		// The patterns option: a ribbon of pattern cells in a draggable panel.
-		GameObject panel = new GameObject("Panel_Patterns");
-		panel.AddComponent<UIPanel>();
-		panel.AddComponent<UIDraggablePanel>();
-		GameObject ribbon = Child(panel, "Grid_Patterns");
-		ribbon.AddComponent<UIInfiniteRibbon>();
-		ribbon.AddComponent<UICenterOnChild>();
+		GameObject ribbon = Centred<UIInfiniteRibbon>("Panel_Patterns", "Grid_Patterns");
 		GameObject cell = new GameObject("PatternCell");
 		cell.AddComponent<FrontendWeaponsPatternsButton>();
 		ribbon.AddComponent<FrontendWeaponsPatternsPopulator>().patternButtonPrefab = cell;
