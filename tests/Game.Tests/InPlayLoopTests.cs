@@ -14,10 +14,21 @@ public class InPlayLoopTests : HostTest
 	// An enemy as a scene builds it: its behaviour sequence, looping, from the game's behaviour components.
 	static EnemyController LoopingEnemy(float x, params BehaviourFactoryInterface[] behaviours)
 	{
+		return Enemy(x, CombatTests.Attacks(CombatTests.Attack(1f, 1.5f)), go => go.AddComponent<AIBehaviourComponent_Sequence>().BehaviourList = behaviours);
+	}
+
+	// An enemy with its normal state's attacks and only the given behaviour.
+	static EnemyController SingleBehaviourEnemy(float x, AttackList attacks, BehaviourFactoryInterface behaviour)
+	{
+		return Enemy(x, attacks, go => go.AddComponent<AIBehaviourComponent_Single>().SingleBehaviour = behaviour);
+	}
+
+	static EnemyController Enemy(float x, AttackList attacks, System.Action<GameObject> addBehaviour)
+	{
 		GameObject go = CombatTests.EnemyPrefab("Enemy", null);
 		go.AddComponent<MovementController>();
-		go.GetComponent<EnemyController>().EnemyParameters.States[0].Parameters.Attacks = CombatTests.Attacks(CombatTests.Attack(1f, 1.5f));
-		go.AddComponent<AIBehaviourComponent_Sequence>().BehaviourList = behaviours;
+		go.GetComponent<EnemyController>().EnemyParameters.States[0].Parameters.Attacks = attacks;
+		addBehaviour(go);
 		go.transform.position = new Vector3(x, 0f, 0f);
 		go.SetActive(true);
 		return go.GetComponent<EnemyController>();
@@ -70,6 +81,40 @@ public class InPlayLoopTests : HostTest
 		{
 			Assert.True(made.Count >= 6);
 			for (int i = 0; i < made.Count; i++) Assert.Equal(multiAttack && i % 2 == 1 ? 2 : 1, made[i]);
+		}
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void AnEnemyWithNoAttackToPickGivesTheTokenOnToAnArmedOne(bool multiAttack)
+	{
+		CombatHealth player = InPlayTests.ScenePlayer().GetComponent<CombatHealth>();
+		// Its normal state's attack list is empty, so its attack selection is null.
+		SingleBehaviourEnemy(-3f, CombatTests.Attacks(), multiAttack ? ScriptableObject.CreateInstance<AIBehaviour_MultiAttackMaintainParameters>() : ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>());
+		SingleBehaviourEnemy(3f, CombatTests.Attacks(CombatTests.Attack(1f, 1.5f)), ScriptableObject.CreateInstance<AIBehaviour_SingleAttackRunParameters>());
+		List<string> errors = new List<string>();
+		System.Action<LogType, string> record = (type, text) => { if (type == LogType.Exception) errors.Add(text); };
+		Debug.Logged += record;
+		try { Assert.True(Host.RunUntil(() => player.CurrentHealth < player.MaxHealth, 20f)); }
+		finally { Debug.Logged -= record; }
+
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void AnEnemyMaintainingItsAttacksMakesItsFullCountOnEveryRun()
+	{
+		InPlayTests.ScenePlayer();
+		AIBehaviour_MultiAttackMaintainParameters maintain = ScriptableObject.CreateInstance<AIBehaviour_MultiAttackMaintainParameters>();
+		maintain.NumAttacksForRetreat = 2;
+		AttackList attacks = CombatTests.Attacks(CombatTests.Attack(1f, 1.5f));
+		EnemyController[] enemies = { SingleBehaviourEnemy(-3f, attacks, maintain), SingleBehaviourEnemy(-4f, attacks, maintain) };
+
+		foreach (List<int> made in Turns(enemies, 40f))
+		{
+			Assert.True(made.Count >= 2);
+			Assert.All(made, n => Assert.Equal(2, n));
 		}
 	}
 
