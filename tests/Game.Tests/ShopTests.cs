@@ -145,6 +145,26 @@ public class ShopTests : ServerTest
 	}
 
 	[Fact]
+	public void GiftedGearIsOwnedAsItsOwnTypeAndShownWithItsOwnValues()
+	{
+		CustomisationPlayer player = Boot("gift", 0);
+		FrontendGearMediator shop = GearShop(CustomisationPlayer.GearType.Clothing, out _);
+		Host.Frame(0.1f);
+		shop.OnGearMenuActivate();
+		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Basic"));
+
+		new IGMGift("Vest_Kevlar", "Gears").CompleteActionOKResponse();
+		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Kevlar"));
+		Assert.True(player.IsGearOwned("Vest_Kevlar", CustomisationPlayer.GearType.Clothing));
+		Assert.Equal((50, 5), (shop.currentGearShieldProtection, shop.currentGearDurabilityMax));
+
+		// A tattoo gifted while the vests are shown is kept as a tattoo.
+		new IGMGift("Tattoo_Dragon", "Gears").CompleteActionOKResponse();
+		Assert.True(player.IsGearOwned("Tattoo_Dragon", CustomisationPlayer.GearType.Tattoos));
+		Assert.Equal(0, player.GetCurrentCoins());
+	}
+
+	[Fact]
 	public void DojoSkillPartIsSpentOnTheServerThenUpgraded()
 	{
 		// 300 coins saved on the device that the server's ledger never paid out: the spend is refused.
