@@ -53,6 +53,17 @@ public class ShopTests : ServerTest
 		return shop;
 	}
 
+	// The gear shop opened on its vests, the first one centred.
+	FrontendGearMediator VestShop(string id, int coins, out CustomisationPlayer player)
+	{
+		player = Boot(id, coins);
+		FrontendGearMediator shop = GearShop(CustomisationPlayer.GearType.Clothing, out _);
+		Host.Frame(0.1f);
+		shop.OnGearMenuActivate();
+		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Basic"));
+		return shop;
+	}
+
 	static T Button<T>() where T : MonoBehaviour
 	{
 		T button = new GameObject(typeof(T).Name).AddComponent<T>();
@@ -126,11 +137,7 @@ public class ShopTests : ServerTest
 	[Fact]
 	public void VestIsBoughtAtTheInGameMessagesDiscountOnTheServerAndWorn()
 	{
-		CustomisationPlayer player = Boot("gear", 2000);
-		FrontendGearMediator shop = GearShop(CustomisationPlayer.GearType.Clothing, out _);
-		Host.Frame(0.1f);
-		shop.OnGearMenuActivate();
-		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Basic"));
+		FrontendGearMediator shop = VestShop("gear", 2000, out CustomisationPlayer player);
 
 		new IGMDiscount("Vest_Kevlar", "Gears", 0f, 0.25f).CompleteActionYesResponse();
 		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Kevlar"));
@@ -147,11 +154,7 @@ public class ShopTests : ServerTest
 	[Fact]
 	public void GiftedGearIsOwnedAsItsOwnTypeAndShownWithItsOwnValues()
 	{
-		CustomisationPlayer player = Boot("gift", 0);
-		FrontendGearMediator shop = GearShop(CustomisationPlayer.GearType.Clothing, out _);
-		Host.Frame(0.1f);
-		shop.OnGearMenuActivate();
-		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Basic"));
+		FrontendGearMediator shop = VestShop("gift", 0, out CustomisationPlayer player);
 
 		new IGMGift("Vest_Kevlar", "Gears").CompleteActionOKResponse();
 		Assert.True(RunUntil(() => shop.GetCurrentGearID() == "Vest_Kevlar"));
