@@ -67,9 +67,9 @@ public class ProgressAuthenticatorAmazon : MonoBehaviour, ProgressAuthenticatorI
 		(
 			"{0}?providerName={1}&providerUserId={2}&providerToken={3}",
 			BaseAmazonUrl,
-			EscapeQueryValue(playerMinProgress.idProvider),
-			EscapeQueryValue(playerMinProgress.playerID),
-			EscapeQueryValue(localPlayer.AuthToken)
+			WWW.EscapeURL(playerMinProgress.idProvider),
+			WWW.EscapeURL(playerMinProgress.playerID),
+			WWW.EscapeURL(localPlayer.AuthToken)
 		);
         // A request already in flight is reused; the new caller just joins its callback list, even
         // if for a different player.
@@ -78,10 +78,6 @@ public class ProgressAuthenticatorAmazon : MonoBehaviour, ProgressAuthenticatorI
             CurrentlyRunningRequest = new AuthenticationRequest(localPlayer, new WWW(finalUrl));
         }
         CurrentlyRunningRequest.AddFinishedCallback(authenticationFinished);
-    }
-    private static string EscapeQueryValue(object value)
-    {
-        return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
     }
     private void Start()
     {
