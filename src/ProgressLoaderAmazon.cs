@@ -36,10 +36,11 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
 
     private void LoadAuthenticatedProgress(ProgressAuthenticatorInterface authenticator, FriendProgressItem friend, Action<FriendProgressItem, bool> completeCallback)
     {
-        // Authentication failure ends here without calling completeCallback.
+        // Authentication failure ends here, reported to completeCallback as a failed load.
         if (authenticator != null && !authenticator.HasValidCredentials)
         {
             NTExtensions.LogErrorTime("Must have valid credentials at this point to load progress, aborting query.");
+            completeCallback(friend, false);
             return;
         }
 
@@ -58,6 +59,7 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
     public void Update()
     {
         List<IPlayerProgressionRetriever> workerToRemove = new List<IPlayerProgressionRetriever>();
+        List<IPlayerProgressionRetriever> workerFailed = new List<IPlayerProgressionRetriever>();
         foreach (IPlayerProgressionRetriever worker in workers)
         {
             ProgressRetrieveStatus status = worker.Update(Time.deltaTime);
@@ -65,6 +67,10 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
             if (status != ProgressRetrieveStatus.RetrieveInProgress)
             {
                 workerToRemove.Add(worker);
+                if (status != ProgressRetrieveStatus.RetrieveSucceeded)
+                {
+                    workerFailed.Add(worker);
+                }
                 // Credentials are dropped so the next load authenticates again.
                 if (status == ProgressRetrieveStatus.RetrieveNotAuthenticated)
                 {
@@ -81,8 +87,7 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
         foreach (IPlayerProgressionRetriever worker in workerToRemove)
         {
             workers.Remove(worker);
-            // Always reports true, whatever status the worker ended with.
-            workerComplete(worker.GetResult(), true);
+            workerComplete(worker.GetResult(), !workerFailed.Contains(worker));
         }
 
         workerToRemove.Clear();

@@ -79,19 +79,19 @@ public class SocialMediaJobQueue
 
 	private void OnCompletedCurrentJob ()
 	{
-		// Counted before the handler runs, so jobs it enqueues are not cleared below.
+		// Counted before the handler runs, so jobs it enqueues are not cleared.
 		int startJobs = PendingJobs.Count;
+		
+		if (!CurrentJob.WasSuccessful && CurrentJob.IsCritical)
+		{
+			// Only jobs pending before the handler runs are cleared, e.g. 2 left behind a failed
+			// login are dropped.
+			ClearJobs (startJobs);
+		}
 		
 		if (CurrentOnCompletedEvent != null)
 		{
 			CurrentOnCompletedEvent (CurrentJob, CurrentJob.WasSuccessful, string.Empty);
-		}
-		
-		if (!CurrentJob.WasSuccessful && CurrentJob.IsCritical)
-		{
-			// Only jobs pending before the handler ran are cleared, e.g. 2 left behind a failed
-			// login are dropped.
-			ClearJobs (startJobs);
 		}
 		
 		CurrentJob.Dispose ();

@@ -58,16 +58,22 @@ public class OnlineTests : ServerTest
 		finally { CultureInfo.CurrentCulture = was; }
 	}
 
-	[Fact]
-	public void FriendListHoldsTheInstalledFriends()
+	static FriendTrackerProxy LoadFriendsSignedInAs(string user)
 	{
-		SignInFile(User);
+		SignInFile(user);
 		FB.Login("basic_info", null);
 		FriendTrackerProxy tracker = new GameObject("FriendTracker").AddComponent<FriendTrackerProxy>();
 		tracker.friendLoaderFactory = ScriptableObject.CreateInstance<FriendLoaderFacebookFactory>();
 		tracker.avatarLoaderFactory = ScriptableObject.CreateInstance<FriendAvatarLoaderFacebookFactory>();
 		Host.Frame();
 		tracker.StartBackgroundLoading();
+		return tracker;
+	}
+
+	[Fact]
+	public void FriendListHoldsTheInstalledFriends()
+	{
+		FriendTrackerProxy tracker = LoadFriendsSignedInAs(User);
 		Assert.True(Host.RunUntil(() => tracker.AreAllFriendsLoaded() && tracker.GetLocalUser().Name == "Me"
 			&& tracker.FriendListCount > 0 && tracker.FriendList()[0].ProfileImage != null, 2f));
 
@@ -75,6 +81,15 @@ public class OnlineTests : ServerTest
 		Assert.Equal("fb:2", ann.PlayerIDWithNetwork);
 		Assert.Equal("Ann", ann.Name);
 		Assert.Equal(50, ann.ProfileImage.width);
+	}
+
+	[Fact]
+	public void AFailedFriendListRequestStillEndsTheLoading()
+	{
+		// Signed in, but Facebook has no friend list to answer with.
+		FriendTrackerProxy tracker = LoadFriendsSignedInAs(Sender("5"));
+		Assert.True(Host.RunUntil(() => tracker.AreAllFriendsLoaded(), 2f));
+		Assert.Equal(0, tracker.FriendListCount);
 	}
 
 	[Fact]
@@ -96,6 +111,23 @@ public class OnlineTests : ServerTest
 		Host.Frames(10);
 		Assert.Equal(new[] { false }, results);
 		Assert.False(FacebookProxy.Instance.IsLoggedIn);
+	}
+
+	[Fact]
+	public void ABatchStartedWhenACriticalJobFailsStillRuns()
+	{
+		SignInFile("{\"loginError\":\"User cancelled\"}");
+		List<bool> results = new List<bool>();
+		Action<bool, string> onShared = null;
+		onShared = (ok, error) =>
+		{
+			results.Add(ok);
+			// The player tries again after the failed login, and signs in this time.
+			if (results.Count == 1) { SignInFile(User); FacebookProxy.Instance.StartShareWithFriends("Title", "Play with me", onShared); }
+		};
+		FacebookProxy.Instance.StartShareWithFriends("Title", "Play with me", onShared);
+		Host.Frames(10);
+		Assert.Equal(new[] { false, true, true }, results);
 	}
 
 	const string Ann = "{\"userId\":\"2\",\"accessToken\":\"a\",\"graph\":{\"/me?fields=name\":{\"name\":\"Ann\"},"
@@ -141,6 +173,19 @@ public class OnlineTests : ServerTest
 		return FriendTrackerProxy.Instance;
 	}
 
+	[Fact]
+	public void ProgressThatCouldNotLoadOfflineLoadsOnceTheServerAnswers()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		FriendTrackerProxy tracker = BootSignedInAs(User, "offline");
+		tracker.LoadLocalPlayerProgress();
+		Assert.True(RunUntil(() => !tracker.IsRequestingLocalPlayerProgress));
+
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
+		tracker.LoadLocalPlayerProgress();
+		Assert.True(RunUntil(() => tracker.GetLocalUser().serverTimestamp != default(DateTime)));
+	}
+
 	static string Sender(string id)
 	{
 		return "{\"userId\":\"" + id + "\",\"accessToken\":\"t" + id + "\"}";
@@ -180,6 +225,13 @@ public class OnlineTests : ServerTest
 		for (int i = 0; i < 3; i++)
 			tracker.RequestGiftCollect(i);
 		Assert.True(RunUntil(() => claimed.Count == 3 && (int?)server.Player("gifted")?["coin"] == 750 && (int?)server.Player("gifted")?["gold"] == 2));
+
+		// A reload that fails (no connection) leaves the claimed gifts claimed.
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		tracker.LoadLocalPlayerProgress();
+		Assert.True(RunUntil(() => !tracker.IsRequestingLocalPlayerProgress));
+		Assert.False(tracker.Gift1Available || tracker.Gift2Available || tracker.Gift3Available);
+		Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
 
 		tracker.LoadLocalPlayerProgress();
 		Assert.True(RunUntil(() => !tracker.IsRequestingLocalPlayerProgress));
