@@ -3117,7 +3117,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (innerData.TowerNumber == towerNumber)
                     {
-                        if (innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= innerData.FloorData.Count && innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return CalculateFloorBounty(innerData.FloorData[floorNumber - 1], success, isRepeatPlay);
                         }
@@ -3162,7 +3162,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (innerData.TowerNumber == towerNumber)
                     {
-                        if (innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= innerData.FloorData.Count && innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return CalculateStarBounty(innerData.FloorData[floorNumber - 1]);
                         }
@@ -3214,7 +3214,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (innerData.TowerNumber == towerNumber)
                     {
-                        if (innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= innerData.FloorData.Count && innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return (1.0f / (float)innerData.FloorData[floorNumber - 1].ReplayDivisor);
                         }
@@ -3244,7 +3244,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (innerData.TowerNumber == towerNumber)
                     {
-                        if (innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= innerData.FloorData.Count && innerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return (1.0f / (float)innerData.FloorData[floorNumber - 1].FailureDivisor);
                         }

@@ -45,6 +45,14 @@ public class CatalogueTests : HostTest
 	}
 
 	[Fact]
+	public void AFloorBeyondTheTowersRewardRowsHasNoBounty()
+	{
+		CustomisationMgr mgr = BootCatalogue();
+		Assert.Null(mgr.GetStarBounty(1, 1, 99));
+		Assert.Equal(0, mgr.GetFloorBounty(1, 1, 99, true, false));
+	}
+
+	[Fact]
 	public void StarsAndUnlocksAddUpAcrossTowersAndSurviveSaveAndLoad()
 	{
 		LevelProgressionData progress = SingletonBehaviour<LevelProgressionData>.Instance;
