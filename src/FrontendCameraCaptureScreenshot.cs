@@ -55,16 +55,16 @@ public class FrontendCameraCaptureScreenshot : MonoBehaviour
             camera.targetTexture = null;
             RenderTexture.active = null;
             UnityEngine.Object.Destroy(targetTexture);
+            camera.clearFlags = clearFlags;
+            camera.transform.rotation = Quaternion.Euler(eulerAngles);
+            this.screenshotReqd = false;
             byte[] bytes = this.takenScreenshot.EncodeToPNG();
             string text = ScreenShotName();
             // The file name has one-second resolution, so two captures in the same second
             // overwrite the same file.
             File.WriteAllBytes(text, bytes);
             NTExtensions.LogTime(string.Format("Took screenshot to: {0}", text));
-            camera.clearFlags = clearFlags;
-            camera.transform.rotation = Quaternion.Euler(eulerAngles);
             this.lastTakenScreenshotPath = text;
-            this.screenshotReqd = false;
             if (this.shotRequester)
             {
                 // The requester is notified once and then dropped, so later captures made by click

@@ -42,6 +42,23 @@ public class FrontendTests : HostTest
 	}
 
 	[Fact]
+	public void AScreenshotThatCannotBeSavedLeavesTheCameraAsItWas()
+	{
+		GameObject cameraObject = new GameObject("ScreenshotCamera");
+		Camera camera = cameraObject.AddComponent<Camera>();
+		camera.clearFlags = CameraClearFlags.Skybox;
+		cameraObject.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
+		FrontendCharacterScreenshotButton button = new GameObject("Screenshot").AddComponent<FrontendCharacterScreenshotButton>();
+		button.screenshotCamera = cameraObject.AddComponent<FrontendCameraCaptureScreenshot>();
+		Assert.False(System.IO.Directory.Exists(Application.dataPath + "/../screenshots")); // so the save fails
+
+		button.gameObject.SendMessage("OnClick");
+		Host.Frame();
+		Assert.Equal(CameraClearFlags.Skybox, camera.clearFlags);
+		Assert.Equal(30f, cameraObject.transform.eulerAngles.y, 3);
+	}
+
+	[Fact]
 	public void RewardXPBarFillsUpThroughALevelUpThenTellsTheRewardScreen()
 	{
 		CustomisationPlayer player = Boot();
