@@ -9,17 +9,13 @@ public class FacebookPostLinkJob : SocialMediaBaseJob, IDisposable, ISocialMedia
 	private string LinkTitle;
 	private string LinkCaption;
 	
-	/// <summary>
-	/// The caption is stored as the title and the title as the caption, and FB.Feed gets them in
-	/// that order.
-	/// </summary>
 	public FacebookPostLinkJob(string message, string link, string caption, string title)
 	{
 		Message = message;
 		Link = link;
 		
-		LinkTitle = caption;
-		LinkCaption = title;
+		LinkTitle = title;
+		LinkCaption = caption;
 	}
 	
 	#region IDisposable implementation
