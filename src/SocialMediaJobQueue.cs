@@ -79,14 +79,11 @@ public class SocialMediaJobQueue
 
 	private void OnCompletedCurrentJob ()
 	{
-		// Counted before the handler runs, so jobs it enqueues are not cleared.
-		int startJobs = PendingJobs.Count;
-		
 		if (!CurrentJob.WasSuccessful && CurrentJob.IsCritical)
 		{
-			// Only jobs pending before the handler runs are cleared, e.g. 2 left behind a failed
-			// login are dropped.
-			ClearJobs (startJobs);
+			// Cleared before the handler runs, so jobs it enqueues are kept, e.g. 2 left behind a
+			// failed login are dropped.
+			ClearPendingJobs ();
 		}
 		
 		if (CurrentOnCompletedEvent != null)
@@ -96,18 +93,6 @@ public class SocialMediaJobQueue
 		
 		CurrentJob.Dispose ();
 		CurrentJob = null;
-	}
-	
-	private void ClearJobs (int jobs)
-	{
-		for (int i = 0; i < jobs; ++i)
-		{
-			ISocialMediaJob job = PendingJobs.Dequeue ();
-			if (job != null)
-			{
-				job.Dispose ();
-			}
-		}
 	}
 	
 	private void ClearPendingJobs ()
